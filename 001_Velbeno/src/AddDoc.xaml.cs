@@ -1,0 +1,339 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Dynamic;
+using System.Net.Http.Headers;
+using System.Text;
+using System.Threading.Tasks;
+using Plugin.FilePicker;
+using System.Net.Http;
+using Newtonsoft.Json;
+using Rg.Plugins.Popup.Extensions;
+using Rg.Plugins.Popup.Pages;
+using SQLite;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using XamarinForms.SQLite;
+
+namespace Velbeno
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class AddDoc : ContentPage
+    {
+        private readonly SQLiteConnection _sqLiteConnection;
+
+        public ObservableCollection<GetDownload> ScStds { get; set; }
+
+        public AddDoc()
+        {
+            InitializeComponent();
+            _sqLiteConnection = DependencyService.Get<XamarinForms.SQLite.SQLite.ISQLite>().GetConnection();
+            ScStds = new ObservableCollection<GetDownload>();
+        }
+
+        private async void btnClick(object sender, EventArgs e)
+        {
+            if (DocPicker.SelectedIndex == -1)
+            {
+                await DisplayAlert("Notification", "Error Please select The Document Type", "OK");
+            }
+            else
+            {
+                DependencyService.Get<INetworkConnection>().CheckNetworkConnection();
+                var networkStatus = DependencyService.Get<INetworkConnection>().IsConnected ? "You are Connected" : "You are Not Connected";
+                if (networkStatus == "You are Connected")
+                {
+                    try
+                    {
+
+                        string responJsonText = null;
+                        var data = _sqLiteConnection.Get<TrustProfile>(1);
+                        var file = await CrossFilePicker.Current.PickFile();
+
+
+                        var imgArray = file.DataArray;
+
+
+                        var tempFlName = file.FileName;
+                        var flType = tempFlName.Substring(tempFlName.LastIndexOf('.') + 1);
+                        var flName = tempFlName.Substring(0, tempFlName.IndexOf('.')) + "_" + data.userid +
+                                     tempFlName.Substring(tempFlName.LastIndexOf('.'));
+
+                        fileDetail fl = new fileDetail
+                        {
+                            Image = imgArray,
+                            DocumentType = DocPicker.Items[DocPicker.SelectedIndex],
+                            Stud_Id = Convert.ToInt32(data.Stud_Id),
+                            ImageName = flName,
+                            ContentType = flType
+                        };
+
+                        if (responJsonText == null)
+                        {
+                            ListView1.IsRefreshing = true;
+                            ListView1.IsEnabled = false;
+                            DocPicker.IsEnabled = false;
+                            browse.IsEnabled = false;
+                        }
+                        else
+                        {
+                            ListView1.IsRefreshing = false;
+                            ListView1.IsEnabled = true;
+                            DocPicker.IsEnabled = true;
+                            browse.IsEnabled = true;
+                        }
+
+                        dynamic expando = new ExpandoObject();
+                        var oJsonObject = "";
+                        oJsonObject = JsonConvert.SerializeObject(fl);
+
+                        var url = new System.Uri("http://203.0.113.10/docs_testing1/api/File/");
+                        var client = new HttpClient();
+                        HttpResponseMessage add = await client.PostAsync(url,
+                            new StringContent(oJsonObject, Encoding.UTF8, "text/json"));
+
+                        var responseText = await add.Content.ReadAsStringAsync();
+                        responJsonText = responseText;
+
+                        if (responJsonText == null)
+                        {
+                            ListView1.IsRefreshing = true;
+                            ListView1.IsEnabled = false;
+                            DocPicker.IsEnabled = false;
+                            browse.IsEnabled = false;
+                            return;
+                        }
+
+                        ListView1.IsRefreshing = false;
+                        ListView1.IsEnabled = true;
+                        DocPicker.IsEnabled = true;
+                        browse.IsEnabled = true;
+
+                        if (responJsonText == "\"Success\"")
+                        {
+                            await DisplayAlert("Notification", "Your Document is Uploaded", "OK");
+                            await RefreshItems(true);
+                        }
+                        else
+                        {
+                            await DisplayAlert("Notification", "Error while Uploading Please Try Again", "OK");
+                        }
+                    }
+                    catch (Exception exception)
+                    {
+                        await DisplayAlert("Notification", "Please Select The File", "OK");
+                    }
+                }
+                else
+                {
+                    await DisplayAlert("Notification", "No Internet", "OK");
+                }
+            }
+        }
+
+        private async void AddDoc_OnAppearing(object sender, EventArgs e)
+        {
+            //your progress bar start
+            LoadingPopupPage loadingPage = new LoadingPopupPage();
+            await Navigation.PushPopupAsync(loadingPage);
+
+
+            int isException = 0;
+
+            try
+            {
+                DependencyService.Get<INetworkConnection>().CheckNetworkConnection();
+                var networkStatus = DependencyService.Get<INetworkConnection>().IsConnected ? "You are Connected" : "You are Not Connected";
+
+                if (networkStatus == "You are Connected")
+                {
+                    var data = _sqLiteConnection.Get<TrustProfile>(1);
+                    var uri = new Uri("http://203.0.113.10/docs_testing1/GetDoc/" + data.Stud_Id);
+                    using (var client = new HttpClient())
+                    {
+                        var per = await client.GetStringAsync(uri);
+
+                        var results = JsonConvert.DeserializeObject<GetDownload[]>(per);
+                        ScStds.Clear();
+                        foreach (var stud in results)
+                        {
+                            ScStds.Add(stud);
+                        }
+
+                        ListView1.ItemsSource = ScStds;
+
+                        await Navigation.RemovePopupPageAsync(loadingPage);
+                        
+                    }
+                }
+                else
+                {
+                    await DisplayAlert("Notification", "No Internet", "OK");
+                    await Navigation.RemovePopupPageAsync(loadingPage);
+                }
+            }
+            catch (Exception exception)
+            {
+                isException = 1;
+            }
+            finally
+            {
+                if (isException == 1)
+                {
+                    await Navigation.RemovePopupPageAsync(loadingPage);
+                }
+            }
+        }
+
+        private async void ListView1_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+            ListView1.IsRefreshing = true;
+            ListView1.IsEnabled = false;
+            if( e == null)
+                return;
+
+            try
+            {
+                DependencyService.Get<INetworkConnection>().CheckNetworkConnection();
+                var networkStatus = DependencyService.Get<INetworkConnection>().IsConnected ? "You are Connected" : "You are Not Connected";
+                if (networkStatus == "You are Connected")
+                {
+                    GetDownload Dwn = (GetDownload) e.SelectedItem;
+               
+                    DocPicker.IsEnabled = false;
+                    browse.IsEnabled = false;
+                    using (var client = new HttpClient())
+                    {
+                        var per = await client.GetByteArrayAsync("http://203.0.113.10/docs_testing1/GetDocDownload/" + Dwn.Stud_Image_ID);
+                        byte[] imgByte = per;
+
+                        DependencyService.Get<ISaveAndLoad>()
+                            .SaveText(LocalFileName(Dwn.ImageName), imgByte);
+
+
+                        string returnString = DependencyService.Get<ISaveAndLoad>().Return();
+                        await DisplayAlert("Notification", returnString, "OK");
+                    }
+
+                    DocPicker.IsEnabled = true;
+                    browse.IsEnabled = true;
+                    ListView1.IsRefreshing = false;
+                    ListView1.IsEnabled = true;
+                }
+                else
+                {
+                    await DisplayAlert("Notification", "No Internet", "OK");
+                }
+            }
+            catch (Exception exception)
+            {
+            }
+        }
+
+        private static string LocalFileName(string name)
+        {
+            if (name == null)
+                return null;
+            var start = name.LastIndexOfAny(new[] { '/', '\\' }) + 1;
+            return name.Substring(start);
+        }
+
+        public async void OnRefresh(object sender, EventArgs e)
+        {
+            var list = (ListView)sender;
+            Exception error = null;
+            try
+            {
+                await RefreshItems(false);
+                return;
+            }
+            catch (Exception ex)
+            {
+                error = ex;
+            }
+            finally
+            {
+                list.EndRefresh();
+            }
+
+            if (error != null)
+                await DisplayAlert("Refresh Error",
+                    "Couldn't refresh data (" + error.Message + ")", "OK");
+        }
+
+
+        async Task RefreshItems(bool showActivityIndicator)
+        {
+            try
+            {
+                DependencyService.Get<INetworkConnection>().CheckNetworkConnection();
+                var networkStatus = DependencyService.Get<INetworkConnection>().IsConnected ? "You are Connected" : "You are Not Connected";
+                if (networkStatus == "You are Connected")
+                {
+
+
+
+                    var data = _sqLiteConnection.Get<TrustProfile>(1);
+                    var uri = new Uri("http://203.0.113.10/docs_testing1/GetDoc/" + data.Stud_Id);
+                    using (var client = new HttpClient())
+                    {
+                        var per = await client.GetStringAsync(uri);
+                        var results = JsonConvert.DeserializeObject<GetDownload[]>(per);
+
+
+                        ScStds.Clear();
+                        foreach (var stud in results)
+                        {
+                            ScStds.Add(stud);
+                        }
+
+                        ListView1.ItemsSource = ScStds;
+                    }
+                }
+                else
+                {
+                    await DisplayAlert("Notification", "No Internet", "OK");
+                }
+            }
+            catch (Exception exception)
+            {
+            }
+        }
+
+        private class ActivityIndicatorScope : IDisposable
+        {
+            private bool showIndicator;
+            private ActivityIndicator indicator;
+            private Task indicatorDelay;
+
+            public ActivityIndicatorScope(ActivityIndicator indicator, bool showIndicator)
+            {
+                this.indicator = indicator;
+                this.showIndicator = showIndicator;
+
+                if (showIndicator)
+                {
+                    indicatorDelay = Task.Delay(2000);
+                    SetIndicatorActivity(true);
+                }
+                else
+                {
+                    indicatorDelay = Task.FromResult(0);
+                }
+            }
+
+            private void SetIndicatorActivity(bool isActive)
+            {
+                indicator.IsVisible = isActive;
+                indicator.IsRunning = isActive;
+            }
+
+            public void Dispose()
+            {
+                if (showIndicator)
+                {
+                    SetIndicatorActivity(false);
+                }
+            }
+        }
+    }
+}

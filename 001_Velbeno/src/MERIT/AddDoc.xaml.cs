@@ -1,0 +1,317 @@
+using System;
+using System.Dynamic;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using System.Collections.ObjectModel;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using SQLite;
+using XamarinForms.SQLite;
+using XamarinForms.SQLite.SQLite;
+using System.IO;
+using ImageCircle.Forms.Plugin.Abstractions;
+using Newtonsoft.Json;
+using Plugin.FilePicker;
+using Plugin.FilePicker.Abstractions;
+using Plugin.Media;
+using Plugin.Media.Abstractions;
+using Rg.Plugins.Popup.Extensions;
+
+namespace Velbeno.MERIT
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class AddDoc : ContentPage
+    {
+        private readonly SQLiteConnection _sqLiteConnection;
+
+        public ObservableCollection<GetDownloadMed_Merit> ScStds { get; set; }
+
+        public AddDoc()
+        {
+            InitializeComponent();
+            _sqLiteConnection = DependencyService.Get<ISQLite>().GetConnection();
+            ScStds = new ObservableCollection<GetDownloadMed_Merit>();
+        }
+
+        private async void btnClick(object sender, EventArgs e)
+        {
+            try
+            {
+                string responJsonText = null;
+                var data = _sqLiteConnection.Get<MeritProfileSql>(1);
+
+                var file = await CrossFilePicker.Current.PickFile();
+
+                byte[] filedata = file.DataArray;
+                string _filename = file.FileName;
+
+                fileDetail filebyte = new fileDetail
+                {
+                    databyte = filedata,
+                    docname = DocPicker.Items[DocPicker.SelectedIndex],
+                    FileID = data.userid,
+                    FileName = _filename
+
+                };
+
+                if (responJsonText == null)
+                {
+                    ListView1.IsRefreshing = true;
+                    ListView1.IsEnabled = false;
+                    DocPicker.IsEnabled = false;
+                    browse.IsEnabled = false;
+                }
+                else
+                {
+                    ListView1.IsRefreshing = false;
+                    ListView1.IsEnabled = true;
+                    DocPicker.IsEnabled = true;
+                    browse.IsEnabled = true;
+                }
+
+                LoadingPopupPage loadingPage = new LoadingPopupPage();
+                await Navigation.PushPopupAsync(loadingPage);
+
+                ExpandoObject responCloudit = new ExpandoObject();
+
+                string Xvalue = "";
+
+                Xvalue = (string)JsonConvert.SerializeObject(filebyte);
+
+                Uri myuri = new Uri("http://203.0.113.10/Merit_Api/api/File/");
+
+                HttpContent contentPost = new StringContent(Xvalue, Encoding.UTF8, "text/json");
+                HttpClient _httpClient = new HttpClient();
+
+                HttpResponseMessage respons1 = await _httpClient.PostAsync(myuri, contentPost);
+
+                string s = await respons1.Content.ReadAsStringAsync();
+                responJsonText = s;
+
+                await Navigation.RemovePopupPageAsync(loadingPage);
+
+                if (responJsonText == null)
+                {
+                    ListView1.IsRefreshing = true;
+                    ListView1.IsEnabled = false;
+                    DocPicker.IsEnabled = false;
+                    browse.IsEnabled = false;
+                    return;
+                }
+                else
+                {
+                    ListView1.IsRefreshing = false;
+                    ListView1.IsEnabled = true;
+                    DocPicker.IsEnabled = true;
+                    browse.IsEnabled = true;
+                }
+
+                if (responJsonText == "\"Success\"")
+                {
+                    await Navigation.RemovePopupPageAsync(loadingPage);
+                    await DisplayAlert("Notification", "Your Document is Uploaded", "OK");
+                    await RefreshItems(true);
+                }
+                else
+                {
+                    await Navigation.RemovePopupPageAsync(loadingPage);
+                    await DisplayAlert("Notification", "Error while Uploading Please Try Again", "OK");
+                }
+
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Notification", "Please Select The File", "OK");
+            }
+        }
+
+        private async void AddDoc_OnAppearing(object sender, EventArgs e)
+        {
+            LoadingPopupPage loadingPage = new LoadingPopupPage();
+            await Navigation.PushPopupAsync(loadingPage);
+
+            try
+            {
+                DependencyService.Get<INetworkConnection>().CheckNetworkConnection();
+
+                var connection = DependencyService.Get<INetworkConnection>().IsConnected ? "You are Connected" : "You are Not Connected";
+
+                if (connection == "You are Connected")
+                {
+
+                    var data = _sqLiteConnection.Get<MeritProfileSql>(1);
+
+                    Uri myuri = new Uri("http://203.0.113.10/Merit_Api/GetDoc/" + data.userid);
+
+                    using (var client = new HttpClient())
+                    {
+                        var content = await client.GetStringAsync(myuri);
+                        foreach (var datas in JsonConvert.DeserializeObject<GetDownloadMed_Merit[]>(content))
+                        {
+                            ScStds.Add(datas);
+                        }
+                        ListView1.ItemsSource = ScStds;
+                    }
+
+                }
+                else
+                {
+                    await Navigation.RemovePopupPageAsync(loadingPage);
+                    await DisplayAlert("Notification", "No Internet", "OK");
+
+                }
+                await Navigation.RemovePopupPageAsync(loadingPage);
+            }
+            catch (Exception ex)
+            {
+                await Navigation.RemovePopupPageAsync(loadingPage);
+            }
+
+        }
+
+        private async void ListView1_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+            ListView1.IsRefreshing = true;
+            ListView1.IsEnabled = false;
+            if (e == null) return;
+            try
+            {
+                DependencyService.Get<INetworkConnection>().CheckNetworkConnection();
+
+                var connection = DependencyService.Get<INetworkConnection>().IsConnected ? "You are Connected" : "You are Not Connected";
+
+                if (connection == "You are Connected")
+                {
+                    GetDownloadMed_Merit t;
+                    t = (GetDownloadMed_Merit)e.SelectedItem;
+
+                    string name = t.FileName.Substring(t.FileName.LastIndexOf('/') + 1);
+
+                    DocPicker.IsEnabled = false;
+                    browse.IsEnabled = false;
+
+                    using (var client = new HttpClient())
+                    {
+                        var bytes = await client.GetByteArrayAsync("http://203.0.113.10/MeritList/Uploads/" + name);
+
+                        DependencyService.Get<ISaveAndLoad>().SaveText(name, bytes);
+                        await DisplayAlert("Notification", DependencyService.Get<ISaveAndLoad>().Return(), "OK");
+                    }
+
+                    DocPicker.IsEnabled = true;
+                    browse.IsEnabled = true;
+
+                    ListView1.IsRefreshing = false;
+                    ListView1.IsEnabled = true;
+
+                }
+                else
+                {
+                    await DisplayAlert("Notification", "No Internet", "OK");
+                }
+            }
+            catch (Exception ex)
+            {
+            }
+        }
+
+        public async void OnRefresh(object sender, EventArgs e)
+        {
+            var list = (ListView)sender;
+            Exception error = null;
+            try
+            {
+                await RefreshItems(false);
+            }
+            catch (Exception ex)
+            {
+                error = ex;
+            }
+            finally
+            {
+                list.EndRefresh();
+            }
+
+            if (error != null)
+            {
+                await DisplayAlert("Refresh Error", "Couldn't refresh data (" + error.Message + ")", "OK");
+            }
+        }
+        class ActivityIndicatorScope : IDisposable
+        {
+            bool showIndicator;
+            ActivityIndicator indicator;
+            Task indicatorDelay;
+
+            public ActivityIndicatorScope(ActivityIndicator indicator, bool showIndicator)
+            {
+                this.indicator = indicator;
+                this.showIndicator = showIndicator;
+
+                if (showIndicator)
+                {
+                    indicatorDelay = Task.Delay(2000);
+                    SetIndicatorActivity(true);
+                }
+                else
+                {
+                    indicatorDelay = Task.FromResult(0);
+                }
+            }
+
+            private void SetIndicatorActivity(bool isActive)
+            {
+                indicator.IsVisible = isActive;
+                indicator.IsRunning = isActive;
+            }
+
+            public void Dispose()
+            {
+                if (showIndicator)
+                {
+                    SetIndicatorActivity(false);
+                }
+            }
+        }
+
+        async Task RefreshItems(bool showActivityIndicator)
+        {
+            try
+            {
+                DependencyService.Get<INetworkConnection>().CheckNetworkConnection();
+
+                var connection = DependencyService.Get<INetworkConnection>().IsConnected ? "You are Connected" : "You are Not Connected";
+
+                if (connection == "You are Connected")
+                {
+                    var data = _sqLiteConnection.Get<MeritProfileSql>(1);
+
+                    Uri myuri = new Uri("http://203.0.113.10/Merit_Api/GetDoc/" + data.userid);
+
+                    using (var client = new HttpClient())
+                    {
+                        var content = await client.GetStringAsync(myuri);
+                        var postAdd = JsonConvert.DeserializeObject<GetDownloadMed_Merit[]>(content);
+
+                        ScStds.Clear();
+                        foreach (var data1 in postAdd)
+                        {
+                            ScStds.Add(data1);
+                        }
+
+                        ListView1.ItemsSource = ScStds;
+                    }
+
+                }
+                else
+                {
+                    await DisplayAlert("Notification", "No Internet", "OK");
+                }
+            }
+            catch (Exception ex)
+            {
+            }
+        }
+    }
+}

@@ -1,0 +1,328 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Dynamic;
+using System.IO;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using Velbeno.MERIT;
+using Newtonsoft.Json;
+using Plugin.FilePicker;
+using Plugin.FilePicker.Abstractions;
+using Rg.Plugins.Popup.Extensions;
+using SQLite;
+using XamarinForms.SQLite;
+using XamarinForms.SQLite.SQLite;
+using Xamarin.Forms;
+
+namespace Velbeno.Mediclaim
+{
+    [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
+    public partial class AddDoc : ContentPage
+    {
+        private readonly SQLiteConnection _sqLiteConnection;
+        public ObservableCollection<GetDownloadMed_Merit> ScStds { get; set; }
+        public AddDoc()
+        
+        {
+            InitializeComponent();
+            _sqLiteConnection = DependencyService.Get<ISQLite>().GetConnection();
+            ScStds = new ObservableCollection<GetDownloadMed_Merit>();
+        }
+        private async void btnClick(object sender, EventArgs e)
+        {
+            var loadingPage = new LoadingPopupPage();
+            await Navigation.PushPopupAsync(loadingPage);
+
+            try
+            {
+                string responJsonText = null;
+                var data = _sqLiteConnection.Get<SqlMediclaim>(1);
+                var file = await CrossFilePicker.Current.PickFile();
+                var getFileName = file.DataArray;
+                var namefile = file.FileName;
+
+                fileDetail collection = new fileDetail();
+                collection.databyte = getFileName;
+                collection.docname = DocPicker.Items[DocPicker.SelectedIndex];
+                collection.FileID = data.userid;
+                collection.FileName = namefile;
+                if (responJsonText == null)
+                {
+                    ListView1.IsRefreshing = true;
+                    ListView1.IsEnabled = false;
+                    DocPicker.IsEnabled = false;
+                    browse.IsEnabled = false;
+                }
+                else
+                {
+                    ListView1.IsRefreshing = false;
+                    ListView1.IsEnabled = true;
+                    DocPicker.IsEnabled = true;
+                    browse.IsEnabled = true;
+                }
+
+                dynamic expando = new ExpandoObject();
+                string json = "";
+                json = JsonConvert.SerializeObject(collection);
+                var url = new Uri("http://203.0.113.10/Mediclaim_Api/api/File/");
+                HttpClient client = new HttpClient();
+                var response = await client.PostAsync(url, new StringContent(json, Encoding.UTF8, "text/json"));
+                string responJson = await response.Content.ReadAsStringAsync();
+
+                responJsonText = responJson;
+
+                if (responJsonText == null)
+                {
+                    ListView1.IsRefreshing = true;
+                    ListView1.IsEnabled = false;
+                    DocPicker.IsEnabled = false;
+                    browse.IsEnabled = false;
+                    await Navigation.RemovePopupPageAsync(loadingPage);
+                    return;
+                }
+                else
+                {
+                    ListView1.IsRefreshing = false;
+                    ListView1.IsEnabled = true;
+                    DocPicker.IsEnabled = true;
+                    browse.IsEnabled = true;
+                }
+
+                if (responJsonText == "\"Success\"")
+                {
+                    await Navigation.RemovePopupPageAsync(loadingPage);
+                    await this.DisplayAlert("Notification", "Your Document is Uploaded", "OK");
+                    await RefreshItems(true);
+
+                    return;
+                }
+                else
+                {
+                    await Navigation.RemovePopupPageAsync(loadingPage);
+                    await this.DisplayAlert("Notification", "Error while Uploading Please Try Again", "OK");
+                }
+
+            }
+
+            catch (Exception exc)
+            {
+                await Navigation.RemovePopupPageAsync(loadingPage);
+                await this.DisplayAlert("Notification", "Please Select The File", "OK");
+            }
+        }
+      
+        private async void AddDoc_OnAppearing(object sender, EventArgs e)
+        {
+            var loadingPage = new LoadingPopupPage();
+            await Navigation.PushPopupAsync(loadingPage);
+            try
+            {
+                DependencyService.Get<INetworkConnection>().CheckNetworkConnection();
+                string isconnected;
+                if (DependencyService.Get<INetworkConnection>().IsConnected)
+                {
+                    isconnected = "You are Connected";
+                }
+                else
+                {
+                    isconnected = "You are Not Connected";
+                }
+              
+                    if (isconnected == "You are Connected")
+                    {
+                    var data = _sqLiteConnection.Get<SqlMediclaim>(1);
+                    var uri = new Uri("http://203.0.113.10/Mediclaim_Api/GetDoc/" + data.userid);
+
+                    using (var client = new HttpClient())
+                    {
+                        var content = await client.GetStringAsync(uri);
+                        foreach (var entry in JsonConvert.DeserializeObject<GetDownloadMed_Merit[]>(content))
+                        {
+                            ScStds.Add(entry);
+                        }
+
+                        ListView1.ItemsSource = ScStds;
+                        await Navigation.RemovePopupPageAsync(loadingPage);
+                    }
+                }
+                    else
+                    {
+                        await Navigation.RemovePopupPageAsync(loadingPage);
+                       
+                        await this.DisplayAlert("Notification", "No Internet", "OK");
+                    }
+                }
+            
+            catch (System.Exception)
+            {
+                await Navigation.RemovePopupPageAsync(loadingPage);
+            }
+        }
+
+        private async void ListView1_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+            ListView1.IsRefreshing = true;
+            ListView1.IsEnabled = false;
+            if (e == null) return; // has been set to null, do not 'process' tapped event
+            try
+            {
+                
+                DependencyService.Get<INetworkConnection>().CheckNetworkConnection();
+                string isconnected;
+                if (DependencyService.Get<INetworkConnection>().IsConnected)
+                {
+                    isconnected = "You are Connected";
+                }
+                else
+                {
+                    isconnected = "You are Not Connected";
+                }
+               
+                    if (isconnected == "You are Connected")
+                    {
+                        var tappedItem = (GetDownloadMed_Merit)e.SelectedItem;
+                        var fileNameofselecteditem = tappedItem.FileName.Substring(tappedItem.FileName.LastIndexOf('/') + 1);
+
+
+                        DocPicker.IsEnabled = false;
+                        browse.IsEnabled = false;
+                        using (var client = new HttpClient())
+                        {
+                            var content = await client.GetByteArrayAsync("http://203.0.113.10/Trust_Mediclaim/Uploads/" + fileNameofselecteditem);
+                            byte[] audioBytes = content;
+
+                            DependencyService.Get<ISaveAndLoad>().SaveText(fileNameofselecteditem, audioBytes);
+
+                            var savedfilepath = DependencyService.Get<ISaveAndLoad>().Return(); 
+                            await this.DisplayAlert("Notification", savedfilepath, "OK");
+                            DocPicker.IsEnabled = true;
+                            browse.IsEnabled = true;
+                        ListView1.IsRefreshing = false;
+                        ListView1.IsEnabled = true;
+
+                    }
+                    }
+                    else
+                    {
+                        await this.DisplayAlert("Notification", "No Internet", "OK");
+                    }
+               
+            }
+            catch (System.Exception)
+            {
+             
+            }
+            finally
+            {
+                DocPicker.IsEnabled = true;
+                browse.IsEnabled = true;
+                ListView1.IsRefreshing = false;
+                ListView1.IsEnabled = true;
+            }
+        }
+        public async void OnRefresh(object sender, EventArgs e)
+        {
+            var list = (ListView)sender;
+            Exception error = null;
+            try
+            {
+                await RefreshItems(false);
+            }
+            catch (Exception ex)
+            {
+                error = ex;
+            }
+            finally
+            {
+                list.EndRefresh();
+            }
+
+            if (error != null)
+            {
+                await this.DisplayAlert("Refresh Error", "Couldn't refresh data (" + error.Message + ")", "OK");
+            }
+        }
+        async Task RefreshItems(bool showActivityIndicator)
+        {
+            try
+            {
+
+                DependencyService.Get<INetworkConnection>().CheckNetworkConnection();
+                string isconnected;
+                if (DependencyService.Get<INetworkConnection>().IsConnected)
+                {
+                    isconnected = "You are Connected";
+                }
+                else
+                {
+                    isconnected = "You are Not Connected";
+                }
+               
+                    if (isconnected == "You are Connected")
+                    {
+                        var data = _sqLiteConnection.Get<SqlMediclaim>(1);
+                        var uri = new Uri("http://203.0.113.10/Mediclaim_Api/GetDoc/" + data.userid);
+                        using (var client = new HttpClient())
+                        {
+                            var content = await client.GetStringAsync(uri);
+                            var collection = JsonConvert.DeserializeObject<GetDownloadMed_Merit[]>(content);
+                            ScStds.Clear();
+                            foreach (var entry in collection)
+                            {
+                                ScStds.Add(entry);
+                            }
+
+                            ListView1.ItemsSource = ScStds;
+                        }
+                    }
+                    else
+                    {
+                        await this.DisplayAlert("Notification", "No Internet", "OK");
+                    }
+                
+            }
+            catch (System.Exception)
+            {
+
+            }
+        }
+
+        private class ActivityIndicatorScope : IDisposable
+        {
+            private bool showIndicator;
+            private ActivityIndicator indicator;
+            private Task indicatorDelay;
+
+            public ActivityIndicatorScope(ActivityIndicator indicator, bool showIndicator)
+            {
+                this.indicator = indicator;
+                this.showIndicator = showIndicator;
+
+                if (showIndicator)
+                {
+                    indicatorDelay = Task.Delay(2000);
+                    SetIndicatorActivity(true);
+                }
+                else
+                {
+                    indicatorDelay = Task.FromResult(0);
+                }
+            }
+
+            private void SetIndicatorActivity(bool isActive)
+            {
+                indicator.IsVisible = isActive;
+                indicator.IsRunning = isActive;
+            }
+
+            public void Dispose()
+            {
+                if (showIndicator)
+                {
+                    SetIndicatorActivity(false);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,346 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using Rg.Plugins.Popup.Extensions;
+using SQLite;
+using XamarinForms.SQLite;
+using XamarinForms.SQLite.SQLite;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using System.Dynamic;
+
+namespace Velbeno.Mediclaim
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class FollowUpMed : TabbedPage
+    {
+        private readonly SQLiteConnection _sqLiteConnection;
+        public FollowUpMed()
+        {
+            InitializeComponent();
+            _sqLiteConnection = DependencyService.Get<ISQLite>().GetConnection();
+            ScStds = new ObservableCollection<GETfollowup>();
+            var tableInfo = _sqLiteConnection.GetTableInfo("MEDfollowup");
+            if (!tableInfo.Any())
+            {
+                _sqLiteConnection.CreateTable<MEDfollowup>();
+
+            }
+        }
+
+        public string p1, p2;
+        class ActivityIndicatorScope : IDisposable
+        {
+            private bool showIndicator;
+            private ActivityIndicator indicator;
+            private Task indicatorDelay;
+
+            public ActivityIndicatorScope(ActivityIndicator indicator, bool showIndicator)
+            {
+                this.indicator = indicator;
+                this.showIndicator = showIndicator;
+
+                if (showIndicator)
+                {
+                    indicatorDelay = Task.Delay(2000);
+                    SetIndicatorActivity(true);
+                }
+                else
+                {
+                    indicatorDelay = Task.FromResult(0);
+                }
+            }
+            private void SetIndicatorActivity(bool isActive)
+            {
+                indicator.IsVisible = isActive;
+                indicator.IsRunning = isActive;
+            }
+
+            public void Dispose()
+            {
+                if (showIndicator)
+                {
+                    SetIndicatorActivity(false);
+                }
+            }
+        }
+
+
+
+        private static string PathSegment(string value)
+        {
+            return Uri.EscapeDataString(value ?? "");
+        }
+
+        public ObservableCollection<GETfollowup> ScStds { get; set; }
+
+        public BindableProperty GETfollowup { get; set; }
+
+        private async Task RefreshItems(bool showActivityIndicator)
+        {
+
+            var dataON = _sqLiteConnection.Get<SqlMediclaim>(1);
+
+            using (new ActivityIndicatorScope(syncIndicator, showActivityIndicator))
+            {
+
+
+                try
+                {
+                    var uri = new Uri("http://203.0.113.10/Mediclaim_Api/GETfolloup/" + PathSegment(dataON.ID_Increment) + "");
+                    using (var client = new HttpClient())
+                    {
+                        var responJsonText = await client.GetStringAsync(uri);
+                        var responJsonObject = JsonConvert.DeserializeObject<GETfollowup[]>(responJsonText);
+
+                        ScStds.Clear();
+                        foreach (var x in responJsonObject)
+                        {
+                            ScStds.Add(x);
+                        }
+
+                        ListView1.ItemsSource = ScStds;
+
+                        try
+                        {
+
+                            _sqLiteConnection.DropTable<MEDfollowup>();
+                            _sqLiteConnection.CreateTable<MEDfollowup>();
+                            for (int i = 0; i < ScStds.Count(); i++)
+                            {
+                                var a = ScStds.ElementAt(i);
+                                _sqLiteConnection.Insert(new MEDfollowup
+                                {
+
+                                    flag = 1,
+                                    FollowUpName = a.FollowUpName,
+                                    MothlyReqAmt = a.MothlyReqAmt,
+                                    FromDate = a.FromDate,
+                                    ToDate = a.ToDate,
+                                    StudID = dataON.ID_Increment,
+                                    FollowUpID = a.FollowUpID,
+                                    
+                                });
+
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                        }
+                    }
+                    ListView1.IsVisible = true;
+                }
+                catch (Exception ex)
+                {
+                    try
+                    {
+                        var data = _sqLiteConnection.Table<MEDfollowup>();
+                        ListView1.ItemsSource = data;
+                        ListView1.IsVisible = true;
+                    }
+                    catch (Exception ex1)
+                    {
+                       DisplayAlert("Error", "Something went wrong", "Ok");
+                    }
+                }
+            }
+        }
+
+        private async void FollowUpMed_OnAppearing(object sender, EventArgs e)
+        {
+            LoadingPopupPage loadingPage = new LoadingPopupPage();
+            await Navigation.PushPopupAsync(loadingPage, true);
+            btn.IsEnabled = true;
+            NameOfFollowUp.IsEnabled = true;
+            MonthlyReqAmount.IsEnabled = true;
+            FromDate.IsEnabled = true;
+            ToDate.IsEnabled = true;
+            var dataON = _sqLiteConnection.Get<SqlMediclaim>(1);
+
+            try
+            {
+                var cid = _sqLiteConnection.Table<MEDfollowup>().ToList();
+                for (int i = 0; i < cid.Count(); i++)
+                {
+                    int j = i;
+                    var AGQ = _sqLiteConnection.Get<MEDfollowup>(++j);
+
+                   
+
+                    if (AGQ.flag == 0)
+                    {
+                        var sta = AGQ.FromDate.Date.ToString("MM-dd-yyyy");
+                        var end = AGQ.ToDate.Date.ToString("MM-dd-yyyy");
+                        var uri = new Uri("http://203.0.113.10/Mediclaim_Api/FollowUP/" + PathSegment(AGQ.FollowUpName) + "/" + PathSegment(AGQ.MothlyReqAmt.ToString()) + "/" + sta + "/" + end + "/" + PathSegment(dataON.ID_Increment) + "");
+
+                        dynamic element = new ExpandoObject();
+                        string responJsonObject = JsonConvert.SerializeObject(element);
+
+                        var httpClient = new HttpClient();
+
+                        var response = await httpClient.PostAsync(uri, new StringContent(responJsonObject, Encoding.UTF8, "application/json"));
+
+                        var res = await response.Content.ReadAsStringAsync();
+
+                        AGQ.flag = 1;
+                        _sqLiteConnection.Update(AGQ);
+                    
+                }
+                }
+                await Navigation.RemovePopupPageAsync(loadingPage, true);
+            }
+            catch (Exception ex)
+            {
+                await Navigation.RemovePopupPageAsync(loadingPage, true);
+            }
+        }
+
+        private void ListView1_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+            btn.IsEnabled = false;
+            NameOfFollowUp.IsEnabled = false;
+            MonthlyReqAmount.IsEnabled = false;
+            FromDate.IsEnabled = false;
+            ToDate.IsEnabled = false;
+
+            StackLayout.IsVisible = true;
+            ListView1.IsVisible = false;
+            if (e == null || e.SelectedItem == null) return;
+            try
+            {
+                NameOfFollowUp.Text = (e.SelectedItem as GETfollowup).FollowUpName;
+                MonthlyReqAmount.Text = (e.SelectedItem as GETfollowup).MothlyReqAmt.ToString();
+                FromDate.Date = (e.SelectedItem as GETfollowup).FromDate;
+                ToDate.Date = (e.SelectedItem as GETfollowup).ToDate;
+
+            }
+            catch (Exception ex123)
+            {
+                NameOfFollowUp.Text = (e.SelectedItem as MEDfollowup).FollowUpName;
+                MonthlyReqAmount.Text = (e.SelectedItem as MEDfollowup).MothlyReqAmt.ToString();
+                FromDate.Date = (e.SelectedItem as MEDfollowup).FromDate;
+                ToDate.Date = (e.SelectedItem as MEDfollowup).ToDate;
+            }
+        }
+
+
+        private async void Btn_OnClicked(object sender, EventArgs e)
+        {
+            LoadingPopupPage loadingPage = new LoadingPopupPage();
+            await Navigation.PushPopupAsync(loadingPage, true);
+            var dataON = _sqLiteConnection.Get<SqlMediclaim>(1);
+
+
+            var val1 = NameOfFollowUp.Text;
+            if (val1 == "" || val1 == null) { NameOfFollowUp.Text = "NULL"; }
+            var val2 = MonthlyReqAmount.Text;
+            if (val2 == "" || val2 == null) { MonthlyReqAmount.Text = 0.ToString(); }
+            
+            p1 = FromDate.Date.ToString("MM-dd-yyyy");
+            p2 = ToDate.Date.ToString("MM-dd-yyyy");
+            try
+            {
+                var uri = new Uri("http://203.0.113.10/Mediclaim_Api/FollowUP/" + PathSegment(NameOfFollowUp.Text.Trim()) + "/" + PathSegment(MonthlyReqAmount.Text.Trim()) + "/" + p1 + "/" + p2 + "/" + PathSegment(dataON.ID_Increment) + "");
+
+                dynamic element = new ExpandoObject();
+                string responJsonText = "";
+                string responJsonObject = JsonConvert.SerializeObject(element);
+
+                var httpClient = new HttpClient();
+
+                var response = await httpClient.PostAsync(uri, new StringContent(responJsonObject, Encoding.UTF8, "application/json"));
+
+                var res = await response.Content.ReadAsStringAsync();
+                responJsonText = res;
+                await Navigation.RemovePopupPageAsync(loadingPage, true);
+                if (responJsonText == "\"Updated Successfully\"")
+                {
+                    _sqLiteConnection.Insert(new MEDfollowup
+                    {
+                        flag = 1,
+                        StudID = dataON.ID_Increment,
+                        FollowUpName = NameOfFollowUp.Text,
+                        MothlyReqAmt = Convert.ToDouble(MonthlyReqAmount.Text),
+                        FromDate = FromDate.Date,
+                        ToDate = ToDate.Date,
+                    });
+                    await Navigation.RemovePopupPageAsync(loadingPage, true);
+                    var answer = await DisplayAlert("Notification", "" + responJsonText + "", "OK", "CANCEL");
+                    if (answer.ToString() == "True")
+                    {
+                        await Navigation.RemovePopupPageAsync(loadingPage, true);
+                        Navigation.RemovePage(this);
+                    }
+                }
+                else
+                {
+                    await Navigation.RemovePopupPageAsync(loadingPage, true);
+                    DisplayAlert("Notification", "please fill all the fields AND check your Internet", "ok");
+                 
+                }
+            }
+            catch (Exception ex)
+            {
+                await Navigation.RemovePopupPageAsync(loadingPage, true);
+                _sqLiteConnection.Insert(new MEDfollowup
+                {
+                    flag = 0,
+                    StudID = dataON.ID_Increment,
+                    FollowUpName = NameOfFollowUp.Text,
+                    MothlyReqAmt = Convert.ToDouble(MonthlyReqAmount.Text),
+                    FromDate = FromDate.Date,
+                    ToDate = ToDate.Date,
+                });
+                var answer = await DisplayAlert("Notification", "Updated Successfully" , "OK", "CANCEL");
+                if (answer.ToString() == "True")
+                {
+                    Navigation.RemovePage(this);
+                }
+            }
+        }
+
+        private async void VIEW_OnClicked(object sender, EventArgs e)
+        {
+            StackLayout.IsVisible = false;
+            await RefreshItems(true);
+        }
+
+        private void ADD_OnClicked(object sender, EventArgs e)
+        {
+            btn.IsEnabled = true;
+            NameOfFollowUp.IsEnabled = true;
+            MonthlyReqAmount.IsEnabled = true;
+            FromDate.IsEnabled = true;
+            ToDate.IsEnabled = true;
+            StackLayout.IsVisible = true;
+            ListView1.IsVisible = false;
+        }
+
+        public async void OnRefresh(object sender, EventArgs e)
+        {
+            var list = (ListView)sender;
+            Exception error = null;
+            try
+            {
+                await RefreshItems(false);
+            }
+            catch (Exception ex)
+            {
+                error = ex;
+            }
+            finally
+            {
+                list.EndRefresh();
+            }
+
+            if (error != null)
+            {
+                await DisplayAlert("Refresh Error", "Couldn't refresh data (" + error.Message + ")", "OK");
+            }
+        }
+    }
+}

@@ -1,0 +1,310 @@
+using System;
+using System.Dynamic;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Collections.ObjectModel;
+using Newtonsoft.Json;
+using Rg.Plugins.Popup.Extensions;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using XamarinForms.SQLite;
+
+
+namespace Velbeno.Mediclaim
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class MedicineMed : TabbedPage
+    {
+        private readonly SQLite.SQLiteConnection _sqLiteConnection;
+        public ObservableCollection<GETmedicine> ScStds { get; set; }
+        public MedicineMed()
+        {
+            InitializeComponent();
+            _sqLiteConnection = DependencyService.Get<XamarinForms.SQLite.SQLite.ISQLite>().GetConnection();
+            ScStds = new ObservableCollection<GETmedicine>();
+
+            var tableInfo = _sqLiteConnection.GetTableInfo("MEDmedicine");
+            if (tableInfo.Any() == false)
+            {
+                _sqLiteConnection.CreateTable<MEDmedicine>();
+            }
+
+        }
+
+        private async void MedicineMed_OnAppearing(object sender, EventArgs e)
+        {
+            var loadingPage = new LoadingPopupPage();
+            await Navigation.PushPopupAsync(loadingPage);
+            btn.IsEnabled = true;
+            Medicinename.IsEnabled = true;
+            Disease.IsEnabled = true;
+            Amount.IsEnabled = true;
+            Quantity.IsEnabled = true;
+
+            var dataON = _sqLiteConnection.Get<SqlMediclaim>(1);
+
+            try
+            {
+          
+                var dt = _sqLiteConnection.Table<MEDmedicine>().ToList();
+
+                for (var flag = 0; flag <= dt.Count(); flag++)
+                {
+                    var id = flag;
+                    id += 1;
+                    var medicine = _sqLiteConnection.Get<MEDmedicine>(id);
+
+                    if (medicine.flag == 0)
+                    {
+                        var dtclclaim = new Uri(
+                            "http://203.0.113.10/Mediclaim_Api/Medicine/" + PathSegment(medicine.Dieseas) + "/" + PathSegment(medicine.MedicineName) + "/" + PathSegment(medicine.Quantity) + "/" + PathSegment(medicine.Amount) + "/" + dataON.ID_Increment);
+
+                        dynamic val = new ExpandoObject();
+                        var conn = "";
+                        conn = JsonConvert.SerializeObject(val);
+                        var httpClient = new System.Net.Http.HttpClient();
+                        var response = await httpClient.PostAsync(dtclclaim, new StringContent(conn, Encoding.UTF8, "application/json"));
+                        var responseString = await response.Content.ReadAsStringAsync();
+
+                        medicine.flag = 1;
+                        _sqLiteConnection.Update(medicine);
+
+                    }
+
+                }
+
+            }
+            catch (Exception)
+            {
+                          
+            }
+
+
+            try
+            {
+
+                var uri = new Uri("http://203.0.113.10/Mediclaim_Api/GETmedicine/" +
+                                  dataON.ID_Increment);
+
+                using (var client = new System.Net.Http.HttpClient())
+                {
+
+                    var responseJsonText = await client.GetStringAsync(uri);
+
+                    var result = JsonConvert.DeserializeObject<GETmedicine[]>(responseJsonText);
+
+                    foreach (var item in result)
+                    {
+                        ScStds.Add(item);
+                    }
+                    ListView1.ItemsSource = ScStds;
+
+                    try
+                    {
+                        _sqLiteConnection.DropTable<MEDmedicine>();
+                        _sqLiteConnection.CreateTable<MEDmedicine>();
+                        for (var flag = 0; flag <= ScStds.Count(); flag++)
+                        {
+                            var id = ScStds.ElementAt(flag);
+
+                            _sqLiteConnection.Insert(new MEDmedicine()
+                            {
+                                flag = 1,
+                                StudID = dataON.ID_Increment,
+                                MedicineID = id.MedicineID,
+                                Amount = id.Amount,
+                                Dieseas = id.Dieseas,
+                                MedicineName = id.MedicineName,
+                                Quantity = id.Quantity,
+                            });
+                        }
+
+                        await Navigation.RemovePopupPageAsync(loadingPage);
+                    }
+                    catch (Exception)
+                    {
+                        await Navigation.RemovePopupPageAsync(loadingPage);
+                    }
+
+                    await Navigation.RemovePopupPageAsync(loadingPage);
+                }
+
+            }
+            catch (Exception e1)
+            {
+                try
+                {
+                    await Navigation.RemovePopupPageAsync(loadingPage);
+                    var dt = _sqLiteConnection.Table<MEDmedicine>();
+                    ListView1.ItemsSource = dt;
+                }
+                catch (Exception e2)
+                {
+                    await Navigation.RemovePopupPageAsync(loadingPage);
+                    DisplayAlert("Error","Something went wrong","Ok");
+
+                }
+
+            }
+
+
+        }
+        void ListView1_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+            btn.IsEnabled = false;
+            Medicinename.IsEnabled = false;
+            Disease.IsEnabled = false;
+            Amount.IsEnabled = false;
+            Quantity.IsEnabled = false;
+
+
+
+            if (e == null)
+                return;
+            try
+            {
+                var data = (GETmedicine)e.SelectedItem;
+
+
+                Disease.Text = data.Dieseas;
+                Quantity.Text = data.Quantity;
+                Medicinename.Text = data.MedicineName;
+                Amount.Text = data.Amount.ToString();
+            }
+            catch (Exception e3)
+            {
+                var data = (MEDmedicine)e.SelectedItem;
+
+              
+                    Disease.Text = data.Dieseas;
+                    Quantity.Text = data.Quantity;
+                    Medicinename.Text = data.MedicineName;
+                    Amount.Text = data.Amount.ToString();
+           
+                
+
+              
+            }
+
+ 
+        }
+        private static string PathSegment(object value)
+        {
+            return Uri.EscapeDataString(Convert.ToString(value) ?? "");
+        }
+
+        private async void Btn_OnClicked(object sender, EventArgs e)
+        {
+            var loadingPage = new LoadingPopupPage();
+            await Navigation.PushPopupAsync(loadingPage);
+
+            var dataON = _sqLiteConnection.Get<SqlMediclaim>(1);
+
+
+
+            if (Disease.Text == "" || Disease.Text == null)
+            {
+                Disease.Text = "NULL";
+            }
+            if (Quantity.Text == "" || Quantity.Text == null)
+            {
+                Quantity.Text = "NULL";
+            }
+            if (Medicinename.Text == "" || Medicinename.Text == null)
+            {
+                Medicinename.Text = "NULL";
+            }
+            if (Amount.Text == "" || Amount.Text == null)
+            {
+                Amount.Text = 0.ToString();
+            }
+
+
+            try
+            {
+                var dtclclaim = new Uri(
+                    "http://203.0.113.10/Mediclaim_Api/Medicine/" + PathSegment(Disease.Text.Trim()) +"/"+ PathSegment(Medicinename.Text.Trim()) + "/"+ PathSegment(Quantity.Text.Trim())+ "/"+ PathSegment(Amount.Text.Trim()) + "/" + dataON.ID_Increment);
+
+                       
+               
+       
+
+                dynamic val = new ExpandoObject();
+                var conn = "";
+
+
+                conn = JsonConvert.SerializeObject(val);
+
+
+                var httpClient = new System.Net.Http.HttpClient();
+                var response = await httpClient.PostAsync(dtclclaim, new StringContent(conn, Encoding.UTF8, "application/json"));
+                var responseString = await response.Content.ReadAsStringAsync();
+
+              
+
+
+                string responJsonText = responseString;
+
+                await Navigation.RemovePopupPageAsync(loadingPage);
+                if (responJsonText == "\"Updated Successfully\"")
+                {
+
+                    _sqLiteConnection.Insert(new MEDmedicine()
+                    {
+                        flag = 1,
+                        StudID = dataON.ID_Increment,
+                        Amount = Convert.ToDouble(Amount.Text),
+                        Dieseas = Disease.Text,
+                        MedicineName = Medicinename.Text,
+                        Quantity = Quantity.Text,
+                
+                    });
+
+
+                    await Navigation.RemovePopupPageAsync(loadingPage);
+                    bool answer = await DisplayAlert("Notification", responJsonText, "OK", "CANCEL");
+                    if (answer.ToString() == "True")
+                    {
+                        await Navigation.RemovePopupPageAsync(loadingPage);
+                        this.Navigation.RemovePage(this);
+                    }
+
+                }
+                else
+                {
+
+                    await Navigation.RemovePopupPageAsync(loadingPage);
+                    this.DisplayAlert("Notification", "please fill all the fields AND check your Internet", "ok");
+                }
+
+            }
+            catch (Exception e1)
+            {
+                await Navigation.RemovePopupPageAsync(loadingPage);
+
+                _sqLiteConnection.Insert(new MEDmedicine()
+                {
+                    flag = 0,
+                    StudID = dataON.ID_Increment,
+                    Amount = Convert.ToDouble(Amount.Text),
+                    Dieseas = Disease.Text,
+                    MedicineName = Medicinename.Text,
+                    Quantity = Quantity.Text,
+                });
+                bool answer = await DisplayAlert("Notification", "Updated Successfully", "OK", "CANCEL");
+                if (answer.ToString() == "True")
+                {
+
+                    this.Navigation.RemovePage(this);
+
+                }
+
+            }
+
+         
+           
+
+        }
+    }
+}

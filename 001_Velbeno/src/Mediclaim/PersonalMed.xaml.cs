@@ -1,0 +1,381 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using Newtonsoft.Json;
+using SQLite;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using XamarinForms.SQLite;
+using System.Net.Http;
+using Rg.Plugins.Popup.Extensions;
+
+namespace Velbeno.Mediclaim
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+
+    public partial class PersonalMed : TabbedPage
+    {
+        private readonly SQLiteConnection _sqLiteConnection;
+
+        public ObservableCollection<GETpersonal> GetPersonals { get; set; }
+        private List<states> sts;
+        private List<District> Dist1;
+        private List<City> Cty;
+        private List<BankName1> Bnk;
+        private List<BankName1> Bnk1;
+        private List<BankCity> Ctybank;
+        private List<BankCity> Ctybank1;
+        private List<BankBranch> Bb;
+        private List<BankIFSC> BI;
+        private List<BankBranch> Bb1;
+        private List<BankIFSC> BI1;
+        private bool isFirstB = true;
+        private bool isFirstC = true;
+        private bool isFirstBB = true;
+        public string b, c, bb;
+        public string gender, state, city, dist, doc, BName, CName, bName;
+
+        public PersonalMed()
+        {
+            InitializeComponent();
+            _sqLiteConnection = DependencyService.Get<XamarinForms.SQLite.SQLite.ISQLite>().GetConnection();
+            GetPersonals = new ObservableCollection<GETpersonal>();
+            // LoadState and LoadBank are async void and are not awaited, so the constructor
+            // returns before the pickers are filled and the two requests run at the same time.
+            LoadState();
+            LoadBank();
+
+            // The table is only created when it has no columns, which avoids recreating it on
+            // every page open; a placeholder row is written just once, on first creation.
+            var cmd = "MEDpersonal"; //Or query through sqlite_master.  
+            var info = _sqLiteConnection.GetTableInfo(cmd);
+            var exists = info.Any();
+            if (!exists)
+            {
+                _sqLiteConnection.CreateTable<MEDpersonal>();
+                _sqLiteConnection.Insert(new MEDpersonal() { Fname = "hello" });
+            }
+
+            sbSearch.TextChanged += (sender, e) =>
+            {
+               BankName(sbSearch.Text);
+                
+            };
+            cityItem.TextChanged += (sender, e) =>
+            {
+                cityNAme(cityItem.Text);
+                
+            };
+            BracnchItem.TextChanged += (sender, e) =>
+            {
+                BranchName(BracnchItem.Text);
+
+            };
+      
+        }
+
+        private async void LoadState()
+        {
+            LoadingPopupPage loadingPage = new LoadingPopupPage();
+            await Navigation.PushPopupAsync(loadingPage, true);
+            string jsonString = "";
+            try
+            {
+                HttpClient client = new HttpClient();
+                string URI = "http://203.0.113.10";               //Cloud Provided IP Address
+
+                client.BaseAddress = new System.Uri(URI);
+                
+
+                string Path;
+                Path = string.Format("/velbeno_testing1/states");
+                HttpResponseMessage response = await client.GetAsync(Path);
+                // .Result blocks on the body read, but the awaited GetAsync has already completed
+                // the response, so here it mostly waits on content download.
+                jsonString = response.Content.ReadAsStringAsync().Result;
+
+                sts = JsonConvert.DeserializeObject<List<states>>(jsonString);
+
+                foreach (var names in sts)
+                {
+                    Picker2.Items.Add(names.StateName);
+                }
+                // The loading popup is removed on both the success and error paths so it cannot
+                // stay on screen.
+                await Navigation.RemovePopupPageAsync(loadingPage, true);
+            }
+            catch (Exception e)
+            {
+                await Navigation.RemovePopupPageAsync(loadingPage, true);
+                DisplayAlert("Notification", 
+                                            ("Error while Fatching"), "OK");
+            }
+        }
+
+        private async void Picker2_OnSelectedIndexChanged(object sender, EventArgs e)
+        {
+            // The state picker stays disabled after the first choice, so districts are only ever
+            // loaded for one state per page instance.
+            Picker2.IsEnabled = false;
+            // The district request uses the picker position plus one as the state id, so this
+            // relies on the server returning states in id order starting at 1; index -1 (nothing
+            // selected) becomes 0.
+            var STDC = Picker2.SelectedIndex;
+            STDC = STDC + 1;
+            string jsonString = "";
+            try
+            {
+                HttpClient client = new HttpClient();
+                string URI = "http://203.0.113.10";               //Cloud Provided IP Address
+
+                client.BaseAddress = new System.Uri(URI);
+                
+
+                string Path;
+                Path = string.Format("/velbeno_testing1/district/" + STDC);
+                HttpResponseMessage response = await client.GetAsync(Path);
+                jsonString = response.Content.ReadAsStringAsync().Result;
+
+                Dist1 = JsonConvert.DeserializeObject<List<District>>(jsonString);
+
+                foreach (var names in Dist1)
+                {
+                    // Picker3 is never cleared here, so choosing another state appends its
+                    // districts after the ones already listed.
+                    Picker3.Items.Add(names.DistrictName + "- " + names.DistrictId);
+                }
+            }
+            catch (Exception ex)
+            {
+                DisplayAlert("Notification", ("Error while Fatching"), "OK");
+            }
+        }
+
+        private async void Picker3_OnSelectedIndexChanged(object sender, EventArgs e)
+        {
+
+            var Text = Picker3.Items[Picker3.SelectedIndex];
+            // District entries are shown as "name- id", so the id is everything after the last
+            // '-'. For "North- 12" this gives " 12", leading space included; a hyphen inside the
+            // name does not matter because the last one is taken.
+            var My = Text.Substring(Text.LastIndexOf('-') + 1);
+
+            string jsonString = "";
+            try
+            {
+                HttpClient client = new HttpClient();
+                string URI = "http://203.0.113.10";               //Cloud Provided IP Address
+
+                client.BaseAddress = new Uri(URI);
+                
+
+                string Path;
+                Path = string.Format("/velbeno_testing1/city/" + My);
+                HttpResponseMessage response = await client.GetAsync(Path);
+                jsonString = response.Content.ReadAsStringAsync().Result;
+
+                Cty = JsonConvert.DeserializeObject<List<City>>(jsonString);
+                Picker4.Items.Clear();
+                foreach (var names in Cty)
+                {
+                    Picker4.Items.Add(names.SubDistrictsName);
+                }
+            }catch(Exception ex)
+            {
+                DisplayAlert("Notification", ("Error while Fatching"), "OK");
+            }
+        }
+
+        private async void LoadBank()
+        {
+            string jsonString = "";
+            try
+            {
+                HttpClient client = new HttpClient();
+                string URI = "http://203.0.113.10";               //Cloud Provided IP Address
+
+                client.BaseAddress = new Uri(URI);
+
+
+                string Path;
+                Path = string.Format("/velbeno_testing1/GetBankName");
+                HttpResponseMessage response = await client.GetAsync(Path);
+                jsonString = response.Content.ReadAsStringAsync().Result;
+
+                Bnk = JsonConvert.DeserializeObject<List<BankName1>>(jsonString);
+                BankNameee.ItemsSource = Bnk;
+            }
+            catch(Exception e)
+            {
+                DisplayAlert("Notification", ("Error while Fatching"), "OK");
+            }
+        }
+
+        private async void BankNameee_OnSelectedIndexChanged(object sender, SelectedItemChangedEventArgs e)
+        {
+            // Setting a ListView's selection to null raises this event with a null SelectedItem,
+            // so the cast below can yield null even when e is not.
+            if (e == null)
+            {
+                return;
+            }
+            // Earlier city and branch lists are emptied first so stale entries from the previous
+            // bank are not shown while the new request runs.
+            if (Ctybank != null)
+            {
+                Ctybank.Clear();
+            }
+            if (Bb != null)
+            {
+                Bb.Clear();
+            }
+            
+            var names1 = (BankName1)e.SelectedItem;
+
+            b = names1.BankName;
+            // "XYZ" is sent in place of a null bank name so the request path keeps all of its
+            // segments.
+            if (b == null)
+            {
+                b = "XYZ";
+
+            }
+            else
+            {
+                // Writing the name into the search bar fires its TextChanged handler, which calls
+                // BankName with the chosen name.
+                sbSearch.Text = b;
+            }
+
+            string jsonString = "";
+            try 
+            {
+                HttpClient client = new HttpClient();
+                string URI = "http://203.0.113.10";               //Cloud Provided IP Address
+
+                client.BaseAddress = new Uri(URI);
+
+
+                string Path;
+                Path = string.Format("/velbeno_testing1/GetBankCityName/" + b);
+                HttpResponseMessage response = await client.GetAsync(Path);
+                jsonString = response.Content.ReadAsStringAsync().Result;
+
+                Ctybank = JsonConvert.DeserializeObject<List<BankCity>>(jsonString);
+                City11.ItemsSource = Ctybank;
+                IFSCCODE.Text = "";
+                BracnchItem.Text = "";
+                // Clearing these fields also fires their TextChanged handlers, so cityNAme and
+                // BranchName run with an empty string.
+                cityItem.Text = "";
+            }
+            catch
+            {
+
+            }
+            // The scroll panes act as steps: bank list, then city list, then branch list. Each
+            // selection hides the current step and shows the next, even when the request failed.
+            scroll.IsVisible = false;
+            CityScroll.IsVisible = true;
+        }
+
+        private async void City11_OnSelectedIndexChanged(object sender, SelectedItemChangedEventArgs e)
+        {
+            if (Bb != null)
+            {
+                Bb.Clear();
+            }
+            
+            var names1 = (BankCity)e.SelectedItem;
+            c = names1.City;
+
+            string jsonString = "";
+            try {
+                HttpClient client = new HttpClient();
+                string URI = "http://203.0.113.10";               //Cloud Provided IP Address
+
+                client.BaseAddress = new Uri(URI);
+
+
+                string Path;
+                // The branch lookup needs both the bank kept in b and the city chosen here, so b
+                // must be set by a bank selection first.
+                Path = string.Format("/velbeno_testing1/GetBranchName/" + b + "/" + c);
+                HttpResponseMessage response = await client.GetAsync(Path);
+                jsonString = response.Content.ReadAsStringAsync().Result;
+
+                Bb = JsonConvert.DeserializeObject<List<BankBranch>>(jsonString);
+                Bracnch.ItemsSource = Bb;
+                IFSCCODE.Text = "";
+                // This null check comes after c has already been put into the request path, so
+                // "XYZ" only affects later IFSC requests.
+                if (c == null)
+                {
+                    c = "XYZ";
+                }
+                else
+                {
+                    cityItem.Text = c;
+                    BracnchItem.Text = "";
+                }
+            }
+            catch
+            {
+
+            }
+            CityScroll.IsVisible = false;
+            BranchScroll.IsVisible = true;
+        }
+
+        private async void Bracnch_OnSelectedIndexChanged(object sender, SelectedItemChangedEventArgs e)
+        {
+            IFSCCODE.Text = "";
+            var names1 = (BankBranch)e.SelectedItem;
+            bb = names1.Branch;
+            if (bb == null)
+            {
+                bb = "XYZ";
+
+            }
+            else
+            {
+                BracnchItem.Text = bb;
+            }
+
+            string jsonString = "";
+            try {
+                HttpClient client = new HttpClient();
+                string URI = "http://203.0.113.10";               //Cloud Provided IP Address
+
+                client.BaseAddress = new Uri(URI);
+
+
+                string Path;
+                // Bank, city and branch are concatenated into the path without escaping, so names
+                // containing '/' add extra path segments.
+                Path = string.Format("/velbeno_testing1/GetIfsc/" + b + "/" + c + "/" + bb);
+                HttpResponseMessage response = await client.GetAsync(Path);
+
+                jsonString = response.Content.ReadAsStringAsync().Result;
+
+                BI = JsonConvert.DeserializeObject<List<BankIFSC>>(jsonString);
+                // If several IFSC rows come back, the last one wins; with no rows the field stays
+                // empty because it was cleared above.
+                foreach(var names2 in BI)
+                {
+                    IFSCCODE.Text = names2.IFSC;
+                }
+            }
+            catch
+            {
+
+            }
+            BranchScroll.IsVisible = false;
+
+        }
+
+
+    }
+
+}

@@ -1,0 +1,184 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using Rg.Plugins.Popup.Extensions;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Newtonsoft.Json;
+
+namespace Velbeno.Mediclaim
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class RegisterMed : ContentPage
+    {
+        List<jamat> Jamats;
+        List<jamat> Jamats1;
+        public string b;
+        public RegisterMed()
+        {
+            InitializeComponent();
+            LoadJamats();
+        }
+        private async void LoadJamats()
+        {
+            LoadingPopupPage loadingPage = new LoadingPopupPage();
+            await Navigation.PushPopupAsync(loadingPage, true);
+            try
+            {
+                DependencyService.Get<INetworkConnection>().CheckNetworkConnection();
+                string IsConnect = (DependencyService.Get<INetworkConnection>().IsConnected) ? "You are Connected" : "You are Not Connected";
+                if (IsConnect == "You are Connected")
+                {
+                    var client = new HttpClient();
+                    client.BaseAddress = new Uri("http://203.0.113.10");
+                    var uri = string.Format("/velbeno_testing1/GetJamat");
+                    var response = await client.GetAsync(uri);
+                    var responJsonText = response.Content.ReadAsStringAsync().Result;
+                    Jamats = JsonConvert.DeserializeObject<List<jamat>>(responJsonText);
+                    jamatList.ItemsSource = Jamats;
+                    await Navigation.RemovePopupPageAsync(loadingPage, true);
+                }
+                else
+                {
+                    await Navigation.RemovePopupPageAsync(loadingPage, true);
+                    await DisplayAlert("Notification", "No Internet", "OK");
+                    Navigation.RemovePage(this);
+                }
+            }
+            catch (Exception)
+            {
+                await Navigation.RemovePopupPageAsync(loadingPage, true);
+                DisplayAlert("Notification", "Error while Fatching", "OK");
+            }
+        }
+        private static string EscapeSegment(string value)
+        {
+            return value == null ? "" : Uri.EscapeDataString(value);
+        }
+        private async void Button_OnClicked(object sender, EventArgs e)
+        {
+            try
+            {
+                LoadingPopupPage loadingPage = new LoadingPopupPage();
+                await Navigation.PushPopupAsync(loadingPage, true);
+
+                DependencyService.Get<INetworkConnection>().CheckNetworkConnection();
+                string IsConnect = (DependencyService.Get<INetworkConnection>().IsConnected) ? "You are Connected" : "You are Not Connected";
+
+                if (IsConnect == "You are Connected")
+                {
+                    if (Label13.Text == null || Label13.Text == "")
+                    {
+                        await Navigation.RemovePopupPageAsync(loadingPage, true);
+                        await DisplayAlert("Notification", "please fill all the fields", "ok");
+                        return;
+                    }
+
+                    if(Document.SelectedIndex == -1)
+                    {
+                        await Navigation.RemovePopupPageAsync(loadingPage, true);
+                        await DisplayAlert("Notification", "please fill all the fields", "ok");
+                        return;
+                    }
+
+                    var cl = new Uri("http://203.0.113.10/Mediclaim_Api/api/GetRegisterCheck?userId=" + EscapeSegment(DocumentNo.Text));
+
+                    using (HttpClient client = new HttpClient())
+                    {
+                        string check = await client.GetStringAsync(cl);
+                        if (check == "\"New\"")
+                        {
+
+                            string jamat = Label13.Text;
+                            string ddl = Document.Items[Document.SelectedIndex];
+                            var uri = new Uri("http://203.0.113.10/Mediclaim_Api/Register/" + EscapeSegment(FirstName.Text) + "/" + EscapeSegment(MiddleName.Text) + "/" + EscapeSegment(LastName.Text) + "/" + EscapeSegment(MobileNo.Text) + "/" + EscapeSegment(jamat) + "/" + EscapeSegment(DocumentNo.Text) +"/"+ EscapeSegment(ddl));
+                            dynamic Json = new System.Dynamic.ExpandoObject();
+                            string stringPayload = JsonConvert.SerializeObject(Json);
+                            var httpClient = new HttpClient();
+                            var responsee = await httpClient.PostAsync(uri, new StringContent(stringPayload, Encoding.UTF8, "application/json"));
+                            var response = await responsee.Content.ReadAsStringAsync();
+                            string responJsonText = response;
+                            await Navigation.RemovePopupPageAsync(loadingPage, true);
+                            if (responJsonText == "\"Registeration Done Successfully\"")
+                            {
+                                var answer = await DisplayAlert("Notification", responJsonText, "OK", "CANCEL");
+                                if (answer.ToString() == "True")
+                                {
+                                    Navigation.RemovePage(this);
+                                }
+                            }
+                            else
+                            {
+                                await Navigation.RemovePopupPageAsync(loadingPage, true);
+                                await DisplayAlert("Notification", "please fill all the fields", "ok");
+                                return;
+                            }
+                        }
+                        else
+                        {
+                            await Navigation.RemovePopupPageAsync(loadingPage, true);
+                            await DisplayAlert("Notification", "You are already Registered please do Login !!!", "ok");
+                            Navigation.RemovePage(this);
+                        }
+                    }
+                }
+
+                else
+                {
+                    await Navigation.RemovePopupPageAsync(loadingPage, true);
+                    await DisplayAlert("Notification", "No Internet", "OK");
+                }
+            }
+            catch (Exception)
+            {
+                await DisplayAlert("Notification", "Something went wrong", "OK");
+            }
+        }
+
+        private void Label13_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            Entry s = (Entry)sender;
+            string jmtName = s.Text;
+            scroll.IsVisible = true;
+            jamatList.BeginRefresh();
+            if (string.IsNullOrWhiteSpace(s.Text))
+            {
+                scroll.IsVisible = false;
+                jamatList.ItemsSource = Jamats;
+            }
+            else
+            {
+                Jamats1 = Jamats.Where(x => x.jamat_Name.ToLower().Contains(jmtName.ToLower())).ToList();
+                jamatList.ItemsSource = Jamats1;
+            }
+            jamatList.EndRefresh();
+        }
+
+        private void jamatList_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+            try
+            {
+                if (e == null)
+                {
+                    return;
+                }
+                var details = e.SelectedItem as jamat;
+                b = details.jamat_Name;
+                if (b == null)
+                {
+                    b = "XYZ";
+                }
+                else
+                {
+                    Label13.Text = b;
+                }
+                scroll.IsVisible = false;
+            }
+            catch (Exception ex)
+            {
+            }
+        }
+    }
+}

@@ -1,0 +1,312 @@
+using ImageCircle.Forms.Plugin.Abstractions;
+using Newtonsoft.Json;
+using Rg.Plugins.Popup.Extensions;
+using Plugin.Media;
+using Plugin.Media.Abstractions;
+using SQLite;
+using System;
+using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Text;
+using System.Threading.Tasks;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Velbeno
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class My_Info : ContentPage
+    {
+        string STUD_ID;
+        private readonly SQLiteConnection _sqLiteConnection;
+
+        public My_Info(string stud_id)
+        {
+            InitializeComponent();
+            _sqLiteConnection = DependencyService.Get<XamarinForms.SQLite.SQLite.ISQLite>().GetConnection();
+
+            string tableName = "Stud_profile";
+
+            var tables = _sqLiteConnection.GetTableInfo(tableName);
+            if (!tables.Any())
+            {
+                _sqLiteConnection.CreateTable<XamarinForms.SQLite.Stud_profile>();
+            }
+            STUD_ID = stud_id;
+        }
+
+        private async void ContentPage_Appearing(object sender, EventArgs e)
+        {
+            try
+            {
+                await img_load();
+                var networkConnection = DependencyService.Get<INetworkConnection>();
+                networkConnection.CheckNetworkConnection();
+                var status = networkConnection.IsConnected ? "You are Connected" : "You are Not Connected";
+                if (status == "You are Connected")
+                {
+                    Uri r1 = new Uri("http://203.0.113.10/velbeno_testing1/GetPersonal/" +STUD_ID);
+
+                    using (var client1 = new HttpClient()) //Get Stud Personal details
+                    {
+                        var x1 = await client1.GetStringAsync(r1);
+
+                        GetPersonal[] posts1 = JsonConvert.DeserializeObject<GetPersonal[]>(x1);
+                        foreach (var s in posts1)
+                        {
+                            Main_Full_name.Text = s.Fname + " " + s.Lname + " " + s.Mname;
+                            Full_Name.Text = s.Fname + " " + s.Lname + " " + s.Mname;
+                            Dob.Text = s.DOB;
+                            Gender.Text = s.gender;
+                            Mother_Name.Text = s.Mother_Name;
+                            Email.Text = s.emailId;
+                            Mob.Text = s.MobNo;
+                            jmt.Text = s.Jamat;
+                            Addrs.Text = s.address;
+                        }
+
+                        Uri r2 = new Uri("http://203.0.113.10/velbeno_testing1/GetFamily/" + STUD_ID);
+                        using (var client2 = new HttpClient()) //Get Stud Family details
+                        {
+                            var x2 = await client2.GetStringAsync(r2);
+
+                            GetFamily[] posts2 = JsonConvert.DeserializeObject<GetFamily[]>(x2);
+                            foreach (var f in posts2)
+                            {
+                                Fthr_Name.Text = f.Mname;
+                                f_addrs.Text = f.Father_Add;
+                                f_email.Text = f.Father_Email;
+                                f_no.Text = f.Father_Mob;
+                                f_occ.Text = f.Father_Occ;
+
+                                Mthr_Name.Text = f.Mother_Name;
+                                m_Addrs.Text = f.Mother_Add;
+                                m_email.Text = f.Mother_Email;
+                                m_NO.Text = f.Mother_Mob;
+                                m_Occ.Text = f.Mother_occ;
+                            }
+
+
+                        }
+
+                        //Save the Profile data in Database
+                        _sqLiteConnection.Insert(new XamarinForms.SQLite.Stud_profile
+                        {
+                            Full_Name = Full_Name.Text,
+                            Mother_Name =Mother_Name.Text,
+                            Email_ID =Email.Text,
+                            Mobile_No =Mob.Text,
+                            D_O_B =Dob.Text,
+                            Gender =Gender.Text,
+                            Address =Addrs.Text,
+                            Jamat =jmt.Text,
+                            Father_name =Fthr_Name.Text,
+                            F_Addrs =f_addrs.Text,
+                            F_Email =f_email.Text,
+                            f_No =f_no.Text,
+                            F_occ =f_occ.Text,
+                            Mthr_name =Mthr_Name.Text,
+                            M_Addrs =m_Addrs.Text,
+                            M_Email =m_email.Text,
+                            M_No =m_NO.Text,
+                            M_occ =m_Occ.Text
+                        });
+
+                    }
+                   
+                    Mainstack.IsVisible = true;
+                    Act.IsRunning = false;
+                    Act.IsVisible = false;
+                    ActLbl.IsVisible = false;
+                }
+                else
+                {
+                    try
+                    {
+                        
+                        var profile = _sqLiteConnection.Get<XamarinForms.SQLite.Stud_profile>(1);
+                            Full_Name.Text = profile.Full_Name;
+                            Dob.Text = profile.D_O_B;
+                            Gender.Text = profile.Gender;
+                            Mother_Name.Text = profile.Mother_Name;
+                            Email.Text = profile.Email_ID;
+                            Mob.Text = profile.Mobile_No;
+                            jmt.Text = profile.Jamat;
+                            Addrs.Text = profile.Address;
+
+                            Fthr_Name.Text = profile.Father_name;
+                            f_addrs.Text = profile.F_Addrs;
+                            f_email.Text = profile.F_Email;
+                            f_no.Text = profile.f_No;
+                            f_occ.Text = profile.F_occ;
+
+                            Mthr_Name.Text = profile.Mthr_name;
+                            m_Addrs.Text = profile.M_Addrs;
+                            m_email.Text = profile.M_Email;
+                            m_NO.Text = profile.M_No;
+                            m_Occ.Text = profile.M_occ;
+
+
+                        Mainstack.IsVisible = true;
+                        Act.IsRunning = false;
+                        Act.IsVisible = false;
+                        ActLbl.IsVisible = false;
+                    }
+                    catch (Exception ex)
+                    {
+                        Act.IsRunning = false;
+                        Act.IsVisible = false;
+                        ActLbl.IsVisible = false;
+                        await DisplayAlert("Error", "No Internet", "Ok");
+                        this.Navigation.RemovePage(this);
+                    }
+
+                }
+            }
+            catch
+            {
+                Act.IsRunning = false;
+                Act.IsVisible = false;
+                ActLbl.IsVisible = false;
+                await DisplayAlert("Error", "Something went wrong", "Ok");
+                this.Navigation.RemovePage(this);
+            }
+
+        }
+
+        public async Task img_load()   //Load the profile pic from the local Database or the server
+        {
+            var ks = _sqLiteConnection.Get<XamarinForms.SQLite.TodoItem>(4);
+            if (ks.DBytes == null)
+            {
+                using (HttpClient client = new HttpClient())
+                {
+                    var getPhoto = _sqLiteConnection.Get<XamarinForms.SQLite.TrustProfile>(1);
+                    byte[] bytes = await client.GetByteArrayAsync("http://203.0.113.10/Trust_Student_Portal/Photo/" + getPhoto.Image); //Get Trust Student Image
+
+                    _sqLiteConnection.Update(new XamarinForms.SQLite.TodoItem
+                    {
+                        ID = 4,
+                        DBytes = bytes
+                    });
+
+                    ImageSource retSource = null;
+
+                    retSource = ImageSource.FromStream(() => new System.IO.MemoryStream(bytes));
+                    
+                    await Task.Delay(100);
+                    img.Source = retSource;
+                    bytes = null;
+                    retSource = null;
+
+                    ks = null;
+                }
+            }
+            else
+            {
+                byte[] img3 = ks.DBytes;
+                ImageSource newSource = null;
+
+                newSource = ImageSource.FromStream(() => new System.IO.MemoryStream(img3));
+
+                await Task.Delay(100);
+                img.Source = newSource;
+
+                newSource = null;
+                img3 = null;
+                ks = null;
+            }
+        }
+
+        private async void b(object sender, EventArgs e) ////This function is used to Update the Profile pic
+        {
+                var loadingPage = new LoadingPopupPage();
+
+                await this.Navigation.PushPopupAsync(loadingPage, true);
+            try
+            {
+                MediaFile file = null;
+                file =  await CrossMedia.Current.PickPhotoAsync(null);  //Select Pic file
+                if (file == null)
+                {
+                    await this.Navigation.RemovePopupPageAsync(loadingPage, true);
+                    return;
+                }
+                string fileName = file.Path.Substring(file.Path.LastIndexOf('/') + 1);
+                                                                        //Show the File Path in an alert
+                await DisplayAlert("File Location", file.Path, "OK");   
+                
+                Act.IsRunning = true;
+                
+                var getProfile = _sqLiteConnection.Get<XamarinForms.SQLite.TrustProfile>(1);  //Get the Trust Student Id,Image
+
+                var stream = file.GetStream();                          
+               
+                var binaryReader = new System.IO.BinaryReader(stream);
+                byte[] bytes = binaryReader.ReadBytes((int)stream.Length);
+
+                
+                _sqLiteConnection.Update(new XamarinForms.SQLite.TodoItem       //Update the Profile Image in Database
+                {
+                    ID = 4,
+                    DBytes = bytes
+                });
+
+                _sqLiteConnection.Update(new XamarinForms.SQLite.TrustProfile    //Update the Profile Image in Database
+                {
+                    ID = 1,
+                    userid = getProfile.userid,
+                    username = getProfile.username,
+                    password = getProfile.password,
+                    Image =getProfile.username+"_"+fileName,
+                    IsConfirm = getProfile.IsConfirm,
+                    Stud_Id =getProfile.Stud_Id,
+                    Fname = getProfile.Fname,
+                    Lname = getProfile.Lname,
+                });
+
+                UpdatePic obj = new UpdatePic();                //update the Pic in Server
+                obj.databyte = bytes;
+                obj.imageName = getProfile.username + "_" + fileName;
+                obj.Username = getProfile.username;
+
+                string json = "";
+                json = JsonConvert.SerializeObject(obj);
+                Uri r = new Uri("http://203.0.113.10/velbeno_testing1/api/UpdateprofilePic/");
+                var response = await new HttpClient().PutAsync(r, new StringContent(json, Encoding.UTF8, "text/json"));
+               
+                string data = await response.Content.ReadAsStringAsync();
+                if(data.Contains("Updated"))
+                {
+                    await DisplayAlert("Notification", "Profile Pic Is Updated", "OK");
+
+                    ImageSource retSource = null;
+                    retSource = ImageSource.FromStream(() => file.GetStream());
+                    img.Source = retSource;
+
+                    await this.Navigation.RemovePopupPageAsync(loadingPage, true);
+                }
+                else
+                {
+                    await this.Navigation.RemovePopupPageAsync(loadingPage, true);
+                    await DisplayAlert("Notification", "Error please Try Again", "OK");
+                }
+                
+
+                await this.Navigation.RemovePopupPageAsync(loadingPage, true);
+
+            }
+            catch(Exception ex)
+            {
+                await DisplayAlert("Notification", "Error  please Try Again", "OK");
+                await this.Navigation.RemovePopupPageAsync(loadingPage, true);
+
+            }
+
+            }
+    }
+
+   
+}

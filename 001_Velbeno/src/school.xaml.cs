@@ -1,0 +1,448 @@
+using SQLite;
+using System;
+using System.Linq;
+using Xamarin.Forms;
+using Rg.Plugins.Popup.Extensions;
+using XamarinForms.SQLite;
+using System.Net.Http;
+using System.Collections.ObjectModel;
+using System.Text;
+using Newtonsoft.Json;
+
+
+namespace Velbeno
+{
+    public partial class school : ContentPage
+    {
+        public string acdyrr;
+        public string sclType;
+        public string FeesPa;
+        public string Stan;
+        private readonly SQLiteConnection _sqLiteConnection;
+        public ObservableCollection<Std> ScStds { get; set; }
+        public school ()
+        {
+            InitializeComponent ();
+
+            ScStds = new ObservableCollection<Std>();
+            _sqLiteConnection = DependencyService.Get<XamarinForms.SQLite.SQLite.ISQLite>().GetConnection();
+            TrustProfile t = _sqLiteConnection.Get<TrustProfile>(1);
+            Label1.Text = t.Stud_Id;
+
+
+
+            btn.IsEnabled = true;
+            var TableInfo = "school25";
+            if (!_sqLiteConnection.GetTableInfo(TableInfo).Any())
+            {
+                _sqLiteConnection.CreateTable<school25>();
+            }
+            if (_sqLiteConnection.Get<ISCONFIRM>(1).value == 1)
+            {
+                btn.IsVisible = false;
+            }
+
+        }
+
+
+
+        private async void School_OnAppearing(object sender, EventArgs e)
+        {
+            LoadingPopupPage loadingPage = new LoadingPopupPage();
+            await this.Navigation.PushPopupAsync(loadingPage);
+
+            var loginData2 = _sqLiteConnection.Get<TrustProfile>(1);
+
+
+            try
+            {
+
+                var Up = _sqLiteConnection.Table<school25>().ToList();
+                for (int i = 0, j = Up.Count(); i <= j; i++)
+                {
+
+                    int CntKey = i;
+                    int Cnt1 = CntKey + 1;
+                    CntKey = Cnt1;
+                    int q = Cnt1;
+
+                    int Cnt2 = q;
+                    q = Cnt2;
+
+                    var u = _sqLiteConnection.Get<school25>(q);
+                    if (u.flag == 0)
+                    {
+                        var uri = new Uri(
+                            "http://203.0.113.10/velbeno_testing1/InsSchool/" + PathSegment(Label1.Text) + "/" + PathSegment(u.Select_Academic_Year) + "/" + PathSegment(u.GRNO) + "/" + PathSegment(u.School_Name) + "/" + PathSegment(u.School_Address) + "/" + PathSegment(u.School_Email_ID) + "/" + PathSegment(u.School_Fees_Payment_Type) + "/" + PathSegment(u.School_Fees) + "/" + PathSegment(u.School_Tel) + "/" + PathSegment(u.School_Type) + "/" + PathSegment(u.Percentage) + "/" + PathSegment(u.Standard_Id)+"/"+PathSegment(u.Other_Standard));
+                        dynamic rg = new System.Dynamic.ExpandoObject();
+                        string s = JsonConvert.SerializeObject(rg);
+
+
+                        var response = await new HttpClient().PostAsync(uri, new StringContent(s, Encoding.UTF8, "application/json"));
+                        var result = await response.Content.ReadAsStringAsync();
+                        _sqLiteConnection.Update(new school25
+                        {
+                            ID = q,
+                            flag = 1
+
+                        });
+
+                    }
+                }
+            }
+            catch (Exception)
+            {
+
+            }
+
+            //------------------------------APi------END
+
+            DependencyService.Get<INetworkConnection>().CheckNetworkConnection();
+
+            {
+                var isInternet = DependencyService.Get<INetworkConnection>().IsConnected ? "You are Connected" : "You are Not Connected";
+                if (isInternet == "You are Connected")
+                {
+                    var or = 0;
+                    try
+                    {
+
+
+                        var uri = new Uri("http://203.0.113.10/velbeno_testing1/GetSchool/" + PathSegment(Label1.Text));
+
+                        using (HttpClient client = new HttpClient())
+                        {
+                            string s = await client.GetStringAsync(uri);
+
+                            var courses = JsonConvert.DeserializeObject<Std[]>(s);
+
+                            foreach (Std course in courses)
+                                ScStds.Add(course);
+
+                            ListView1.ItemsSource = ScStds;
+
+                            var bb = 0;
+                            try
+                            {
+
+                                _sqLiteConnection.DropTable<school25>();
+                                _sqLiteConnection.CreateTable<school25>();
+
+                                for (int i = 0, j = ScStds.Count(); i < j; i++)
+                                {
+
+                                    var value = ScStds.ElementAt(i);
+
+                                    _sqLiteConnection.Insert(new school25
+                                    {
+                                        flag = 1,
+                                        Select_Academic_Year = value.Financial_Year,
+                                        School_Name = value.School_Name,
+                                        GRNO = value.GRNO,
+                                        School_Tel = value.School_Telno,
+                                        School_Email_ID = value.School_Email,
+                                        School_Address = value.School_Add,
+                                        School_Type = value.School_Type,
+                                        School_Fees = value.School_Fees,
+                                        School_Fees_Payment_Type = value.School_Fees_Pay_Type,
+                                        Standard_Id = value.Standard_Id,
+                                        Other_Standard = value.OtherStandard,
+                                        Percentage = value.Percentage,
+                                        SchoolID = value.SchoolID.ToString()
+                                    });
+
+                                }
+
+                                await this.Navigation.RemovePopupPageAsync(loadingPage);
+                            }
+                            catch (Exception)
+                            {
+                                bb = 1;
+                            }
+
+                            int b = bb;
+
+                            if (b == 1)
+                            {
+                                await this.Navigation.RemovePopupPageAsync(loadingPage);
+                            }
+                            await this.Navigation.RemovePopupPageAsync(loadingPage);
+                        }
+                    }
+                    catch (Exception)
+                    {
+                        or = 1;
+                    }
+
+                    var x = or;
+                    if (x == 1)
+                    {
+
+
+                        try
+                        {
+                            await this.Navigation.RemovePopupPageAsync(loadingPage);
+                            var school = _sqLiteConnection.Table<school25>();
+                            ListView1.ItemsSource = school;
+
+
+
+                        }
+                        catch (Exception)
+                        {
+                            await this.Navigation.RemovePopupPageAsync(loadingPage);
+                            DisplayAlert("Error", "Something went wrong", "Ok");
+                        }
+                    }
+
+                }
+                else
+                {
+
+                    await this.Navigation.RemovePopupPageAsync(loadingPage);
+                    await DisplayAlert("Notification", "No Internet", "OK");
+
+                }
+
+
+
+            }
+
+
+        }
+
+
+
+        private static string PathSegment(object value)
+        {
+            return Uri.EscapeDataString(Convert.ToString(value) ?? string.Empty);
+        }
+
+
+
+        private void ListView1_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+            btn.IsEnabled = false;
+            if (e == null) return; // has been set to null, do not 'process' tapped event
+            try
+            {
+                var row = (Std)e.SelectedItem;
+                AcademicYear.Title = row.Financial_Year;
+                School_Name.Text = row.School_Name;
+                GRNO.Text = row.GRNO;
+                School_tell_No.Text = row.School_Telno;
+                School_Email.Text = row.School_Email;
+                School_Address.Text = row.School_Add;
+                SchoolType.Title = row.School_Type;
+                School_Fees.Text = Convert.ToString(row.School_Fees);
+                FeesPay.Title = row.School_Fees_Pay_Type;
+                Standard.Title = row.Standard_Id;
+
+                If_Other_Standard.Text = row.OtherStandard;
+                Percentage.Text = row.Percentage;
+
+                schoolID.Text = Convert.ToString(row.SchoolID);
+
+
+            }
+            catch (Exception)
+            {
+                var row = (school25)e.SelectedItem;
+                AcademicYear.Title = row.Select_Academic_Year;
+                School_Name.Text = row.School_Name;
+                GRNO.Text = row.GRNO;
+                School_tell_No.Text = row.School_Tel;
+                School_Email.Text = row.School_Email_ID;
+                School_Address.Text = row.School_Address;
+                SchoolType.Title = row.School_Type;
+                School_Fees.Text = Convert.ToString(row.School_Fees);
+                FeesPay.Title = row.School_Fees_Payment_Type;
+                Standard.Title = row.Standard_Id;
+                If_Other_Standard.Text = row.Other_Standard;
+                Percentage.Text = row.Percentage;
+
+            }
+        }
+
+
+
+        private async void Button_OnClicked(object sender, EventArgs e)
+        {
+
+            LoadingPopupPage loadingPage = new LoadingPopupPage();
+            await this.Navigation.PushPopupAsync(loadingPage);
+
+            var loginData2 = _sqLiteConnection.Get<TrustProfile>(1);
+
+            if (AcademicYear.SelectedIndex == -1)
+            {
+                acdyrr = "select any";
+            }
+            else
+            {
+                acdyrr = AcademicYear.Items[AcademicYear.SelectedIndex];
+            }
+
+            if (FeesPay.SelectedIndex == -1)
+            {
+                FeesPa = "select any";
+            }
+            else
+            {
+                FeesPa = FeesPay.Items[FeesPay.SelectedIndex];
+            }
+
+            if (SchoolType.SelectedIndex == -1)
+            {
+                sclType = "select any";
+            }
+            else
+            {
+                sclType = SchoolType.Items[SchoolType.SelectedIndex];
+            }
+
+            if (Standard.SelectedIndex == -1)
+            {
+                Stan = "select any";
+            }
+            else
+            {
+                Stan = Standard.Items[Standard.SelectedIndex];
+            }
+
+
+
+
+
+            //----------------blank
+
+            var r = School_Name.Text;
+            if (r == "" || r == null)
+            {
+                School_Name.Text = "NULL";
+            }
+
+            var q = GRNO.Text;
+            if (q == "" || q == null)
+            {
+                GRNO.Text = Convert.ToString(0);
+            }
+
+            var w = School_tell_No.Text;
+            if (w == "" || w == null)
+            {
+                School_tell_No.Text = "NULL";
+            }
+
+            var b = School_Email.Text;
+            if (b == "" || b == null)
+            {
+                School_Email.Text = "NULL";
+            }
+
+            var t = School_Address.Text;
+            if (t == "" || t == null)
+            {
+                School_Address.Text = "NULL";
+            }
+
+            var l = School_Fees.Text;
+            if (l == "" || l == null)
+            {
+                School_Fees.Text = Convert.ToString(0);
+            }
+
+            var v = If_Other_Standard.Text;
+            if (v == "" || v == null)
+            {
+                If_Other_Standard.Text = "NULL";
+            }
+
+            var n = Percentage.Text;
+            if (n == "" || n == null)
+            {
+                Percentage.Text = Convert.ToString(0);
+            }
+
+
+
+            try
+            {
+                
+                var uri = new Uri(
+                    "http://203.0.113.10/velbeno_testing1/InsSchool/" + PathSegment(Label1.Text) + "/" + PathSegment(acdyrr) + "/" + PathSegment(GRNO.Text) + "/" + PathSegment(School_Name.Text) + "/" + PathSegment(School_Address.Text) + "/" + PathSegment(School_Email.Text) + "/" + PathSegment(FeesPa) + "/" + PathSegment(School_Fees.Text) + "/" + PathSegment(School_tell_No.Text) + "/" + PathSegment(sclType) + "/" + PathSegment(Percentage.Text) + "/" + PathSegment(Stan)+"/"+PathSegment(If_Other_Standard.Text));
+                dynamic rg = new System.Dynamic.ExpandoObject();
+                string test = JsonConvert.SerializeObject(rg);
+                var response = await new HttpClient().PostAsync(uri, new StringContent(test, Encoding.UTF8, "application/json"));
+                var result = await response.Content.ReadAsStringAsync();
+
+                if (result == "\"School Details Filled Successfully\"")
+                {
+                    await this.Navigation.RemovePopupPageAsync(loadingPage);
+                    _sqLiteConnection.Insert(new school25
+                    {
+
+                        flag = 1,
+                        Select_Academic_Year = acdyrr,
+                        School_Name = School_Name.Text,
+                        GRNO = GRNO.Text,
+                        School_Tel = School_tell_No.Text,
+                        School_Email_ID = School_Email.Text,
+                        School_Address = School_Address.Text,
+                        School_Type = sclType,
+                        School_Fees = Convert.ToDouble(School_Fees.Text),
+                        School_Fees_Payment_Type = FeesPa,
+                        Standard_Id = Stan,
+                        Other_Standard = If_Other_Standard.Text,
+                        Percentage = Percentage.Text
+                    });
+
+                    var response2 = await DisplayAlert("Notification", "School Details Filled Successfully", "OK", "CANCEL");
+                    var Response = Convert.ToString(response2);
+                    if (Response == "True")
+                    {
+                        await this.Navigation.RemovePopupPageAsync(loadingPage);
+                        this.Navigation.RemovePage(this);
+
+                    }
+                }
+                else
+                {
+                    await this.Navigation.RemovePopupPageAsync(loadingPage);
+                    await DisplayAlert("Notification", "Check The Internet Connection", "OK", "CANCEL");
+                }
+            }
+            catch (Exception)
+            {
+                _sqLiteConnection.Insert(new school25
+                {
+                    flag = 0,
+                    Select_Academic_Year = acdyrr,
+                    School_Name = School_Name.Text,
+                    GRNO = GRNO.Text,
+                    School_Tel = School_tell_No.Text,
+                    School_Email_ID = School_Email.Text,
+                    School_Address = School_Address.Text,
+                    School_Type = sclType,
+                    School_Fees = Convert.ToDouble(School_Fees.Text),
+                    School_Fees_Payment_Type = FeesPa,
+                    Standard_Id = Stan,
+                    Other_Standard = If_Other_Standard.Text,
+                    Percentage = Percentage.Text
+                });
+                await this.Navigation.RemovePopupPageAsync(loadingPage);
+                var response = await DisplayAlert("Notification", "School Details Filled Successfully", "OK", "CANCEL");
+                var Response = Convert.ToString(response);
+                if (Response == "True")
+                {
+                    await this.Navigation.RemovePopupPageAsync(loadingPage);
+                    this.Navigation.RemovePage(this);
+                }
+            }
+
+
+
+
+        }
+    }
+}
