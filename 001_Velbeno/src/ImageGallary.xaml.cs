@@ -21,7 +21,7 @@ namespace Velbeno
         /// </summary>
         public async void net()
         {
-            string networkStatus = DependencyService.Get<INetworkConnection>().CheckNetworkConnection();
+            DependencyService.Get<INetworkConnection>().CheckNetworkConnection();
             string value = DependencyService.Get<INetworkConnection>().IsConnected ? "You are Connected" : "You are Not Connected";
             // Loads the gallery only when connected; otherwise the web view stays blank and an
             // alert is shown.

@@ -15,7 +15,6 @@ using Plugin.Media;
 
 namespace Velbeno
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class Personal : TabbedPage
 	{
         private ContentPage Page1;
@@ -47,11 +46,6 @@ namespace Velbeno
         private Entry Entry11;
         private Button btn;
         private Label Label11;
-
-		public Personal ()
-		{
-			InitializeComponent();
-        }
 
         private void InitializeComponent()
         {
@@ -209,7 +203,7 @@ namespace Velbeno
             var layout = new RelativeLayout { HorizontalOptions = LayoutOptions.CenterAndExpand };
             foreach (var view in views)
             {
-                layout.Children.Add(view);
+                ((System.Collections.Generic.ICollection<View>)layout.Children).Add(view);
             }
             return layout;
         }
@@ -224,72 +218,6 @@ namespace Velbeno
                 Title = title,
                 Content = new ScrollView { Content = stack }
             };
-        }
-
-        private void Personal_OnAppearing(object sender, EventArgs e)
-        {
-        }
-        /// <summary>
-        /// Builds the record by hand, sends it to the server, reports the outcome, and on Android
-        /// closes the app after a pause. Any exception along the way ends up in the single alert at
-        /// the bottom.
-        /// </summary>
-        private async void ButtonUpdate_OnClicked(object sender, EventArgs e)
-        {
-            {
-                try
-                {
-                    // The result is never used, but the conversion still acts as a gate. Blank or
-                    // null text gives 0. Non-numeric text throws FormatException, and anything
-                    // outside -32768..32767 throws OverflowException. Both land in the catch
-                    // block, so nothing is sent.
-                    var jamath = Convert.ToInt16(Jamat.Text);
-                    // "Nil" is filled in only when both Landmark and Area are empty. If just one
-                    // of them is empty, it goes out as an empty string.
-                    if (string.IsNullOrEmpty(Entry7.Text) && string.IsNullOrEmpty(Entry8.Text))
-                    {
-                        Entry7.Text = "Nil";
-                        Entry8.Text = "Nil";
-                    }
-                    
-                    RestService service = new RestService();
-                    // Values are spliced into the JSON text exactly as typed. DatePicker1.Date is
-                    // written with DateTime's current-culture ToString, so the date format follows
-                    // the device locale. A picker with no selection contributes an empty value.
-                    var jsonpacket = "[" + "\n" +
-                                     "{\"Jamat\":\"" + Velbeno.Auth.jamat + "\"," + "\"Surname\":\"" + Entry1.Text + "\"," + "\"Name\":\"" + Entry2.Text + "\"," + "\"FatherName\":\"" + Entry3.Text + "\"," + "\"Mothername\":\"" + Entry4.Text + "\"," + "\"Email\":\"" + Entry5.Text + "\"," + "\"MobNo\":\"" + Entry6.Text + "\"," + "\"DOB\":\"" + DatePicker1.Date + "\"," + "\"Gender\":\"" + Picker4.SelectedItem + "\"," + "\"houseflatname\":\"" + Editor1.Text + "\"," + "\"landmark\":\"" + Entry7.Text + "\"," + "\"Area\":\"" + Entry8.Text + "\"," + "\"state\":\"" + Picker1.SelectedItem + "\"," + "\"district\":\"" + Picker2.SelectedItem + "\"," + "\"Pincode\":\"" + Entry9.Text + "\"," + "\"Cityname\":\"" + Picker3.SelectedItem + "\"," + "\"Rentstatus\":\"" + Picker5.SelectedItem + "\"," + "\"IfSingleParent\":\"" + Picker7.SelectedItem + "\"," + "\"IfSingleParentYes\":\"" + Jamat.Text + "\"," + "\"IfHandicapped\":\"" + Picker8.SelectedItem + "\"," + "\"IfHandicappedYes\":\"" + Picker9.SelectedItem + "\"," + "\"PreVelbenoJamat\":\"" + Entry12.Text + "\"," + "\"Aadharcard\":\"" + Entry10.Text + "\"," + "\"Resinotelephone\":\"" + Entry11.Text + "\"," + "\"Ward,Taluka\":\"" + Entry10.Text + "\"," + "\"District\":\"" + Entry11.Text + "\"," + "\"PermanentZipcode\":\"" + Picker7.SelectedItem + "\"}" + "]";
-                    // The record is keyed by Auth.jamat, not by the disabled Jamat entry on the
-                    // third tab.
-                    var wasSuccessful = await service.UpdatenewPersonalDataAsync(Velbeno.Auth.jamat,jsonpacket);
-                    if (wasSuccessful == true)
-                    {
-                        await Application.Current.MainPage.DisplayAlert("Success!", "Details Updated Successfully", "Ok");
-                    }
-                    else
-                    {
-                        // Any unsuccessful result from the service is reported as missing fields,
-                        // whatever the real cause.
-                        await Application.Current.MainPage.DisplayAlert("Error!", "Please Enter All the fields", "Ok");
-                    }
-                    // On Android the app closes after either alert, success or failure. The 5000
-                    // ms delay starts only after the alert has been dismissed, because the alert
-                    // is awaited.
-                    if (Device.OS == TargetPlatform.Android)
-                    {
-                        // This gives five seconds between dismissing the alert and the CloseApp
-                        // call.
-                        await Task.Delay(5000);
-                        DependencyService.Get<VersionNumberInterface>().CloseApp();
-                    }
-                }
-                catch (Exception ex)
-                {
-                    // Exceptions from the conversion above, from building the packet or from the
-                    // service call are all shown through their Message text.
-                    await Application.Current.MainPage.DisplayAlert("Error!", ex.Message, "Ok");
-                }
-            }
-            
         }
 
         /// <summary>
@@ -343,17 +271,6 @@ namespace Velbeno
         private void Entry5_OnTextChanged(object sender, TextChangedEventArgs e)
         {
             IsValidEmail(Entry5.Text);
-        }
-        /// <summary>
-        /// This reacts only once the address text is longer than 10 characters.
-        /// </summary>
-        private void Editor1_OnTextChanged(object sender, TextChangedEventArgs e)
-        {
-            if (Editor1.Text.Length > 10)
-            {
-                move.IsVisible = true;
-            }
-
         }
         public bool isemailchecked = false;
         /// <summary>

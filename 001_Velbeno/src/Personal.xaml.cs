@@ -84,76 +84,6 @@ namespace Velbeno
                 DisplayAlert("Notification", "Error while Fatching", "OK");
             }
         }
-        private async void Picker1_OnSelectedIndexChanged(object sender, EventArgs e)
-        {
-            Picker1.IsEnabled = false;
-           
-
-
-                var selectedIndex = Picker1.SelectedIndex;
-                selectedIndex++;
-                string responseString = null;
-                try
-                {
-
-                    var httpClient = new HttpClient { BaseAddress = new Uri("http://203.0.113.10") };
-
-                    string uri = $"/velbeno_testing1/district/{selectedIndex}";
-
-                    var response = await httpClient.GetAsync(uri);
-
-                    responseString = response.Content.ReadAsStringAsync().Result;
-
-                    Dist1 = JsonConvert.DeserializeObject<List<District>>(responseString);
-
-                foreach (var dist in Dist1)
-                {
-
-                    Picker2.Items.Add(dist.DistrictName + "- " + dist.DistrictId);
-
-                }
-            }
-            catch (Exception ex)
-            {
-                DisplayAlert("Notification", "Error while Fatching", "OK");
-            }
-
-
-
-        }
-        private async void Picker2_OnSelectedIndexChanged(object sender, EventArgs e)
-        {
-
-            var do12 = Picker2.Items[Picker2.SelectedIndex];
-            var nameAfter = do12.Substring((do12.LastIndexOf('-') + 1));
-            var selectedIndex = nameAfter;
-            string responseString = null;
-            try
-            {
-
-                var httpClient = new HttpClient { BaseAddress = new Uri("http://203.0.113.10") };
-
-                string uri = "/velbeno_testing1/city/"+selectedIndex;
-
-                var response = await httpClient.GetAsync(uri);
-
-                responseString = response.Content.ReadAsStringAsync().Result;
-
-                Cty = JsonConvert.DeserializeObject<List<City>>(responseString);
-
-                Picker3.Items.Clear();
-                foreach (var do1 in Cty)
-                {
-                    Picker3.Items.Add(do1.SubDistrictsName);
-
-                }
-            }
-            catch (Exception ex)
-            {
-                DisplayAlert("Notification", "Error while Fatching", "OK");
-            }
-
-        }
         private async void ButtonUpdate_OnClicked(object sender, EventArgs e)
         {
            
@@ -315,17 +245,6 @@ namespace Velbeno
         }
 
 
-
-        private void move2(object sender, EventArgs e)
-        {
-            this.CurrentPage = Page2;
-
-        }
-
-        private void move3(object sender, EventArgs e)
-        {
-            this.CurrentPage = Page3;
-        }
 
         private async void Personal_OnAppearing(object sender, EventArgs e)
         {

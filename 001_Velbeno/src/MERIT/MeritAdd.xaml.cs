@@ -5,7 +5,7 @@ using System.Dynamic;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
-using Velbeno.XamarinForms.SQLite;
+using XamarinForms.SQLite;
 using Newtonsoft.Json;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
@@ -51,6 +51,7 @@ namespace Velbeno.MERIT
 		public MeritAdd()
 		{
 			InitializeComponent();
+			LoadItemTemplates();
 			_sqLiteConnection = DependencyService.Get<XamarinForms.SQLite.SQLite.ISQLite>().GetConnection();
 			GetMerits = new ObservableCollection<GetMerit>();
 		    LoadState();

@@ -1,4 +1,3 @@
-using Velbeno.Views;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Extensions;
 using SQLite;

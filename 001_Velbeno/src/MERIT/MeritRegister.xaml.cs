@@ -5,7 +5,6 @@ using System.Dynamic;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
-using Velbeno.NetworkStateService;
 using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

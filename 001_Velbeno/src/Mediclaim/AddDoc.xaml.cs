@@ -42,7 +42,7 @@ namespace Velbeno.Mediclaim
                 var getFileName = file.DataArray;
                 var namefile = file.FileName;
 
-                fileDetail collection = new fileDetail();
+                MERIT.fileDetail collection = new MERIT.fileDetail();
                 collection.databyte = getFileName;
                 collection.docname = DocPicker.Items[DocPicker.SelectedIndex];
                 collection.FileID = data.userid;

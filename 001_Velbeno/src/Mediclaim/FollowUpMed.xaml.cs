@@ -91,7 +91,7 @@ namespace Velbeno.Mediclaim
 
                 try
                 {
-                    var uri = new Uri("http://203.0.113.10/Mediclaim_Api/GETfolloup/" + PathSegment(dataON.ID_Increment) + "");
+                    var uri = new Uri("http://203.0.113.10/Mediclaim_Api/GETfolloup/" + PathSegment(dataON.ID_Increment.ToString()) + "");
                     using (var client = new HttpClient())
                     {
                         var responJsonText = await client.GetStringAsync(uri);
@@ -175,7 +175,7 @@ namespace Velbeno.Mediclaim
                     {
                         var sta = AGQ.FromDate.Date.ToString("MM-dd-yyyy");
                         var end = AGQ.ToDate.Date.ToString("MM-dd-yyyy");
-                        var uri = new Uri("http://203.0.113.10/Mediclaim_Api/FollowUP/" + PathSegment(AGQ.FollowUpName) + "/" + PathSegment(AGQ.MothlyReqAmt.ToString()) + "/" + sta + "/" + end + "/" + PathSegment(dataON.ID_Increment) + "");
+                        var uri = new Uri("http://203.0.113.10/Mediclaim_Api/FollowUP/" + PathSegment(AGQ.FollowUpName) + "/" + PathSegment(AGQ.MothlyReqAmt.ToString()) + "/" + sta + "/" + end + "/" + PathSegment(dataON.ID_Increment.ToString()) + "");
 
                         dynamic element = new ExpandoObject();
                         string responJsonObject = JsonConvert.SerializeObject(element);
@@ -244,7 +244,7 @@ namespace Velbeno.Mediclaim
             p2 = ToDate.Date.ToString("MM-dd-yyyy");
             try
             {
-                var uri = new Uri("http://203.0.113.10/Mediclaim_Api/FollowUP/" + PathSegment(NameOfFollowUp.Text.Trim()) + "/" + PathSegment(MonthlyReqAmount.Text.Trim()) + "/" + p1 + "/" + p2 + "/" + PathSegment(dataON.ID_Increment) + "");
+                var uri = new Uri("http://203.0.113.10/Mediclaim_Api/FollowUP/" + PathSegment(NameOfFollowUp.Text.Trim()) + "/" + PathSegment(MonthlyReqAmount.Text.Trim()) + "/" + p1 + "/" + p2 + "/" + PathSegment(dataON.ID_Increment.ToString()) + "");
 
                 dynamic element = new ExpandoObject();
                 string responJsonText = "";

@@ -17,7 +17,7 @@ namespace Velbeno.Mediclaim
     public partial class LoginMed : ContentPage
     {
         private readonly SQLiteConnection _sqLiteConnection;
-        public ObservableCollection<Peoples1> Peopless { get; set; }
+        public ObservableCollection<SqlMediclaim> Peopless { get; set; }
 
         public LoginMed()
         {
@@ -63,7 +63,7 @@ namespace Velbeno.Mediclaim
             }
             InitializeComponent();
 
-            Peopless = new ObservableCollection<Peoples1>();
+            Peopless = new ObservableCollection<SqlMediclaim>();
 
         }
 
@@ -82,7 +82,7 @@ namespace Velbeno.Mediclaim
                 using (HttpClient client = new HttpClient())
                 {
                     var content = await client.GetStringAsync(uri);
-                    var names = JsonConvert.DeserializeObject<Peoples1[]>(content);
+                    var names = JsonConvert.DeserializeObject<SqlMediclaim[]>(content);
                     foreach (var lon in names)
                     {
                         _sqLiteConnection.Insert(new SqlMediclaim

@@ -1,4 +1,3 @@
-using Velbeno.Popup;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Extensions;
 using System;

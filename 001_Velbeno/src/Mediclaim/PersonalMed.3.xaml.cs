@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Xamarin.Forms;
 using XamarinForms.SQLite;
-using XamarinForms.Models;
 using SQLite;
 using System.Net.Http;
 using System.Dynamic;

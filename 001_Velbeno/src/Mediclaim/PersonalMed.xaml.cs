@@ -39,6 +39,25 @@ namespace Velbeno.Mediclaim
         public PersonalMed()
         {
             InitializeComponent();
+            BankNameee.ItemTemplate = new DataTemplate(() =>
+            {
+                TextCell textCell = new TextCell();
+                textCell.SetBinding(TextCell.TextProperty, new Binding("BankName"));
+                return textCell;
+            });
+
+            City11.ItemTemplate = new DataTemplate(() =>
+            {
+                TextCell textCell = new TextCell();
+                textCell.SetBinding(TextCell.TextProperty, new Binding("City"));
+                return textCell;
+            });
+            Bracnch.ItemTemplate = new DataTemplate(() =>
+            {
+                TextCell textCell = new TextCell();
+                textCell.SetBinding(TextCell.TextProperty, new Binding("Branch"));
+                return textCell;
+            });
             _sqLiteConnection = DependencyService.Get<XamarinForms.SQLite.SQLite.ISQLite>().GetConnection();
             GetPersonals = new ObservableCollection<GETpersonal>();
             // LoadState and LoadBank are async void and are not awaited, so the constructor

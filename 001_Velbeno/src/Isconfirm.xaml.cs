@@ -1,0 +1,96 @@
+using System;
+using System.Dynamic;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using Newtonsoft.Json;
+using Rg.Plugins.Popup.Extensions;
+using SQLite;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using XamarinForms.SQLite;
+using XamarinForms.SQLite.SQLite;
+
+namespace Velbeno
+{
+    /// <summary>
+    /// Lets the logged-in applicant view what they have filled and confirm it; once confirmed,
+    /// the Personal, school, Family and Bank pages hide their Save buttons.
+    /// </summary>
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class Isconfirm : ContentPage
+    {
+        SQLiteConnection _sqLiteConnection;
+        string stuid;
+
+        public Isconfirm()
+        {
+            InitializeComponent();
+            _sqLiteConnection = DependencyService.Get<ISQLite>().GetConnection();
+        }
+
+        async void Isconfirm_OnAppearing(object sender, EventArgs e)
+        {
+            try
+            {
+                stuid = _sqLiteConnection.Get<TrustProfile>(1).Stud_Id;
+            }
+            catch (Exception)
+            {
+                await DisplayAlert("Notification", "Something went wrong", "OK");
+                return;
+            }
+            Details.Text = string.Join("\n\n", new Func<string>[]
+            {
+                () => _sqLiteConnection.Get<personal25>(1).local(),
+                () => _sqLiteConnection.Get<famly11>(1).local(),
+                () => string.Join("\n", _sqLiteConnection.Table<school25>().ToList().Select(s => s.local())),
+                () => _sqLiteConnection.Get<bank>(1).local()
+            }.Select(Filled).Where(text => !string.IsNullOrEmpty(text)));
+            btn.IsVisible = true;
+        }
+
+        // A record that was never filled (its table or row is missing) shows nothing.
+        static string Filled(Func<string> record)
+        {
+            try
+            {
+                return record();
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        async void Confirm_OnClicked(object sender, EventArgs e)
+        {
+            if (!await DisplayAlert("Notification", "Confirm the details you have filled?", "OK", "CANCEL"))
+                return;
+            var loadingPage = new LoadingPopupPage();
+            await Navigation.PushPopupAsync(loadingPage);
+            try
+            {
+                var uri = new Uri("http://203.0.113.10/velbeno_testing1/IsConfirm/" + stuid);
+                var response = await new HttpClient().PutAsync(uri, new StringContent(JsonConvert.SerializeObject(new ExpandoObject()), Encoding.UTF8, "application/json"));
+                string responJsonText = await response.Content.ReadAsStringAsync();
+                await Navigation.RemovePopupPageAsync(loadingPage);
+                if (responJsonText == "\"Updated Successfully\"")
+                {
+                    _sqLiteConnection.Update(new ISCONFIRM { ID = 1, stuidd = stuid, value = 1 });
+                    btn.IsVisible = false;
+                    await DisplayAlert("Notification", "Your details are confirmed", "OK");
+                }
+                else
+                {
+                    await DisplayAlert("Notification", "Something went wrong", "OK");
+                }
+            }
+            catch (Exception)
+            {
+                await Navigation.RemovePopupPageAsync(loadingPage);
+                await DisplayAlert("Notification", "Check The Internet Connection", "OK");
+            }
+        }
+    }
+}
