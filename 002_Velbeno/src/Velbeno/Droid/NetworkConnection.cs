@@ -1,6 +1,9 @@
 using Velbeno.Droid;
 using Android.Net;
 using Android.App;
+using Xamarin.Forms;
+
+[assembly:Dependency(typeof(NetworkConnection))]
 
 namespace Velbeno.Droid
 {

@@ -1,8 +1,10 @@
 using System;
 using Android.OS;
-using Android.Widget;
 using System.IO;
 using Velbeno.Droid;
+using Xamarin.Forms;
+
+[assembly:Dependency(typeof(SaveAndLoad))]
 
 namespace Velbeno.Droid
 {

@@ -1,5 +1,4 @@
 using System;
-using Android.Media;
 
 using System.IO;
 using XamarinForms.SQLite.Droid.SQLite;

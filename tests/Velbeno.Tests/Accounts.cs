@@ -1,0 +1,61 @@
+using System;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Velbeno.MERIT;
+using Velbeno.Mediclaim;
+
+namespace Velbeno.Tests
+{
+    /// <summary>
+    /// A member of each portal for the tests that start logged in: registered with the backend
+    /// (as the portal's sign-up page does; the backend's password is the mobile number), then
+    /// logged in through the app from the home tile.
+    /// </summary>
+    static class Accounts
+    {
+        public const string Mobile = "9876543210";
+
+        /// <summary>Scholarship: the username is the bank account number.</summary>
+        public static profile LogInScholarship(this AppDriver app, string account = "50100200300")
+        {
+            Register($"velbeno_testing1/register/Asha/K/Patel/asha@example.org/{Mobile}/Kalol%20Jamat/{account}/123412341234");
+            return app.LogIn<profile>("scholarship.png", account);
+        }
+
+        /// <summary>Merit: the username is the document number.</summary>
+        public static MeritProfile LogInMerit(this AppDriver app, string document = "ABCDE1234F")
+        {
+            Register($"Merit_Api/Register/Ravi/M/Shah/{Mobile}/Kalol%20Jamat/{document}/PAN%20CARD");
+            return app.LogIn<MeritProfile>("Merit.png", document);
+        }
+
+        /// <summary>Mediclaim: the username is the document number.</summary>
+        public static ProfileMed LogInMediclaim(this AppDriver app, string document = "PQRST6789K")
+        {
+            Register($"Mediclaim_Api/Register/Meena/R/Desai/{Mobile}/Kalol%20Jamat/{document}/PAN%20CARD");
+            return app.LogIn<ProfileMed>("m5.png", document);
+        }
+
+        /// <summary>Logs in from the home tile with the backend's password rule.</summary>
+        public static T LogIn<T>(this AppDriver app, string tile, string username) where T : Xamarin.Forms.Page
+        {
+            app.TapTile(tile);
+            app.WaitFor(() => app.Page.FindByName("MainEntry") != null, "a login page");
+            app.Type("MainEntry", username);
+            app.Type("pwd", Mobile);
+            app.Press("Login");
+            var page = app.WaitForPage<T>();
+            app.WaitForNoPopup();
+            return page;
+        }
+
+        // Sent off the main thread, through the phone's route to the backend.
+        static void Register(string path)
+        {
+            var reply = Task.Run(() => new HttpClient().PostAsync("http://203.0.113.10/" + path, new StringContent("{}"))).Result;
+            var text = reply.Content.ReadAsStringAsync().Result;
+            if (text != "\"Registeration Done Successfully\"")
+                throw new InvalidOperationException(path + ": " + text);
+        }
+    }
+}
