@@ -22,8 +22,7 @@ namespace Velbeno
             
             InitializeComponent();
 
-            // The collection is created once per page instance. Later loads append to it rather
-            // than replace it.
+            // The collection is created once per page instance. Later loads refill it.
             Newsss = new ObservableCollection<Ns>();
            
         }
@@ -50,8 +49,8 @@ namespace Velbeno
 
 
         /// <summary>
-        /// This runs every time the page appears, not just once. Each run adds the fetched items to
-        /// the same collection.
+        /// This runs every time the page appears, not just once. Each run refills the same
+        /// collection with the fetched items.
         /// </summary>
         private async void ContentPage_Appearing(object sender, EventArgs e)
         {
@@ -65,6 +64,7 @@ namespace Velbeno
                     var data = await client.GetStringAsync(uri);
                     // The response must be a JSON array of Ns objects. A body of null or another
                     // shape throws, and the catch below shows the notice.
+                    Newsss.Clear();
                     foreach (var newsItem in JsonConvert.DeserializeObject<Ns[]>(data))
                     {
                         Newsss.Add(newsItem);
