@@ -198,7 +198,6 @@ namespace Velbeno
                     
                     await Task.Delay(100);
                     img.Source = retSource;
-                    bytes = null;
                     retSource = null;
 
                     ks = null;
@@ -215,7 +214,6 @@ namespace Velbeno
                 img.Source = newSource;
 
                 newSource = null;
-                img3 = null;
                 ks = null;
             }
         }

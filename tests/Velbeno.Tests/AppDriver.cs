@@ -97,9 +97,10 @@ namespace Velbeno.Tests
         public T Find<T>(string name) where T : Element =>
             Lookup<T>(name) ?? throw new InvalidOperationException($"No {typeof(T).Name} '{name}' on {Page}");
 
-        /// <summary>A tile: an element by name, or an image by its file name (e.g. "scholarship.png").</summary>
+        /// <summary>A tile: an element by name, an image by its file name (e.g. "scholarship.png"), or a label by its text.</summary>
         public View Tile(string name) =>
             Lookup<View>(name) ?? Page.Descendants().OfType<Image>().FirstOrDefault(image => (image.Source as FileImageSource)?.File == name)
+            ?? (View)Page.Descendants().OfType<Label>().FirstOrDefault(label => label.Text == name)
             ?? throw new InvalidOperationException($"No tile '{name}' on {Page}");
 
         /// <summary>Taps a tile: the tap gesture of the tile or of the nearest element holding it.</summary>
