@@ -174,7 +174,7 @@ namespace Velbeno
                 var response5 = await response.Content.ReadAsStringAsync();
                 if (response5 == "\"Updated Successfully\"")
                 {
-                
+                    await Navigation.RemovePopupPageAsync(loadingPage);
                     var a = await
                         DisplayAlert("Notification", "Updated Successfully", "OK", "CANCEL");
                     if (a.ToString() == "True")
@@ -191,6 +191,7 @@ namespace Velbeno
             }
             catch (Exception)
             {
+                await Navigation.RemovePopupPageAsync(loadingPage);
                 var a = await
                     DisplayAlert("Notification", "Updated Successfully", "OK", "CANCEL");
                 if (a.ToString() == "True")

@@ -58,7 +58,7 @@ namespace Velbeno
             {
 
                 var Up = _sqLiteConnection.Table<school25>().ToList();
-                for (int i = 0, j = Up.Count(); i <= j; i++)
+                for (int i = 0, j = Up.Count(); i < j; i++)
                 {
 
                     int CntKey = i;

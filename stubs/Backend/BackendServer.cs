@@ -291,7 +291,7 @@ namespace Backend
 
         object Download(string path) => files.TryGetValue(path, out var bytes) ? Results.Bytes(bytes) : Results.NotFound();
 
-        /// <summary>Sets the fields of spec from values in order; missing values give the type's default.</summary>
+        /// <summary>Sets the fields of spec from values in order; missing values give the type's default, an empty text null (as ASP.NET binds it).</summary>
         static Row Fill(Row row, string spec, params string?[] values)
         {
             var fields = spec.Split(' ');
@@ -299,7 +299,7 @@ namespace Backend
             {
                 var name = fields[i].Split(':');
                 var value = i < values.Length ? values[i] : null;
-                row[name[0]] = name.Length == 1 ? value : name[1] switch
+                row[name[0]] = name.Length == 1 ? (value == "" ? null : value) : name[1] switch
                 {
                     "i" => (int)Number(value),
                     "d" => Number(value),

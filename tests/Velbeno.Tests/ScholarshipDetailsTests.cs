@@ -1,0 +1,244 @@
+using System;
+using System.Linq;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Velbeno.Tests
+{
+    public class ScholarshipDetailsTests
+    {
+        // Opens a detail page from its dashboard tile and waits until it has loaded.
+        static Page Open(AppDriver app, string tile)
+        {
+            app.TapTile(tile);
+            app.WaitFor(() => app.Page is not profile, tile + "'s page");
+            app.WaitForNoPopup();
+            return app.Page;
+        }
+
+        // Saves with the page's button; the success alert's OK closes the page.
+        static void Save(AppDriver app, string message)
+        {
+            app.Press("btn");
+            Assert.Equal(message, app.WaitForAlert().Message);
+            app.WaitForPage<profile>();
+        }
+
+        // Job 10: personal details: state, district and city pickers, NEXT through the tabs, Save; reopening shows them.
+        [Fact]
+        public void PersonalDetailsAreSavedAndShownOnReopening()
+        {
+            using var app = new AppDriver();
+            app.LogInScholarship();
+            Open(app, "l5.png");
+            var state = app.Find<Picker>("Picker1");
+            app.WaitFor(() => state.Items.Count > 0, "the states");
+            Assert.Equal(new[] { "Gujarat", "Maharashtra", "Rajasthan" }, state.Items);
+            app.Type("Entry4", "Meera Patel");
+            app.Type("Entry5", "asha@example.org");
+            app.Type("Entry6", "9876543210");
+            app.Find<DatePicker>("DatePicker1").Date = new DateTime(2008, 5, 14);
+            app.Pick("Picker4", "Female");
+            app.Press("NEXT");
+            app.WaitFor(() => app.Page.Title == "Address", "the Address tab");
+            app.Type("Editor1", "12 Ring Road");
+            app.Pick("Picker1", "Gujarat");
+            app.Pick("Picker2", "Rajkot");
+            app.Pick("Picker3", "Gondal");
+            app.Type("Entry9", "360311");
+            app.Press("NEXT");
+            app.WaitFor(() => app.Page.Title == "Other's Details", "the last tab");
+            Assert.Equal("Kalol Jamat", app.Find<Entry>("Jamat").Text);
+            app.Type("Entry11", "0281123456");
+            Save(app, "Updated Successfully");
+
+            Open(app, "l5.png");
+            Assert.Equal(new[] { "Meera Patel", "asha@example.org", "12 Ring Road", "360311", "0281123456" },
+                new[] { "Entry4", "Entry5", "Editor1", "Entry9", "Entry11" }.Select(n => app.Find<Entry>(n).Text));
+            Assert.Equal(new[] { "Female", "Gujarat", "Rajkot", "Gondal", "No" },
+                new[] { "Picker4", "Picker1", "Picker2", "Picker3", "Picker5" }.Select(n => app.Find<Picker>(n).Title));
+            Assert.Equal(new DateTime(2008, 5, 14), app.Find<DatePicker>("DatePicker1").Date);
+        }
+
+        // Job 10: the email entry says whether the address is valid; a "/" in the address is refused.
+        [Fact]
+        public void PersonalChecksTheEmailAndRefusesASlashInTheAddress()
+        {
+            using var app = new AppDriver();
+            app.LogInScholarship();
+            Open(app, "l5.png");
+            var valid = app.Find<Label>("Emailisvalid");
+            app.Type("Entry5", "asha.example.org");
+            Assert.Equal("કૃપા કરીને માન્ય ઇમેઇલ દાખલ કરો", valid.Text);
+            app.Type("Entry5", "asha@example.org");
+            Assert.Equal("માન્ય", valid.Text);
+
+            app.SelectTab("Address");
+            app.Type("Editor1", "12/B Ring Road");
+            Assert.Equal("(/)is not allowed please enter(-)", app.WaitForAlert().Message);
+            Assert.Equal(Color.Red, app.Find<Entry>("Editor1").TextColor);
+            app.Press("btn");
+            Assert.Equal("Please Fill Proper Details", app.WaitForAlert().Message);
+            app.Type("Editor1", "12-B Ring Road");
+            Assert.Equal(Color.Default, app.Find<Entry>("Editor1").TextColor);
+            Save(app, "Updated Successfully");
+        }
+
+        // Jobs 10-13: CANCEL on the saved alert leaves the page on screen, not covered by the spinner.
+        [Fact]
+        public void CancelOnTheSavedAlertStaysOnThePage()
+        {
+            using var app = new AppDriver();
+            app.LogInScholarship();
+            foreach (var tile in new[] { "l5.png", "l6.png", "l8.png", "l9.png" })
+            {
+                var page = Open(app, tile);
+                app.AnswerNextAlert(false);
+                app.Press("btn");
+                Assert.Contains("Successfully", app.WaitForAlert().Message);
+                app.WaitForNoPopup();
+                Assert.Same(page, app.Page);
+                app.Back();
+                app.WaitForPage<profile>();
+            }
+        }
+
+        // Fills the school form with one record.
+        static void FillSchool(AppDriver app, string year, string name, string standard, string fees)
+        {
+            app.Pick("AcademicYear", year);
+            app.Type("School_Name", name);
+            app.Type("GRNO", "4512");
+            app.Type("School_tell_No", "0281245678");
+            app.Type("School_Email", "office@school.example.org");
+            app.Type("School_Address", "Kalawad Road, Rajkot");
+            app.Pick("SchoolType", "CBSE");
+            app.Type("School_Fees", fees);
+            app.Pick("FeesPay", "Yearly");
+            app.Pick("Standard", standard);
+            app.Type("Percentage", "81");
+        }
+
+        // Job 11: school records: two records added, the list shows both, tapping a row shows it.
+        [Fact]
+        public void SchoolRecordsAreListedAndShown()
+        {
+            using var app = new AppDriver();
+            app.LogInScholarship();
+            Open(app, "l6.png");
+            Assert.Empty(app.Rows("ListView1"));
+            FillSchool(app, "2018-2019", "Sunrise School", "IX STD", "12000");
+            Save(app, "School Details Filled Successfully");
+            Open(app, "l6.png");
+            FillSchool(app, "2019-2020", "Green Valley School", "X STD", "15000");
+            Save(app, "School Details Filled Successfully");
+
+            Open(app, "l6.png");
+            Assert.Equal(new[] { "IX STD", "X STD" }, app.Rows("ListView1"));
+            app.SelectRow("ListView1", "IX STD");
+            Assert.Equal("2018-2019", app.Find<Picker>("AcademicYear").Title);
+            Assert.Equal("Sunrise School", app.Find<Entry>("School_Name").Text);
+            Assert.Equal("12000", app.Find<Entry>("School_Fees").Text);
+            Assert.Equal("Yearly", app.Find<Picker>("FeesPay").Title);
+        }
+
+        // Job 11: a record saved with the network off is sent on the next visit, once, and listed once.
+        [Fact]
+        public void SchoolRecordSavedOfflineIsSentOnceOnTheNextVisit()
+        {
+            using var app = new AppDriver();
+            app.LogInScholarship();
+            Open(app, "l6.png");
+            app.Network = false;
+            FillSchool(app, "2019-2020", "Sunrise School", "XI STD", "12000");
+            Save(app, "School Details Filled Successfully");
+
+            app.Network = true;
+            Open(app, "l6.png");
+            Assert.Equal(new[] { "XI STD" }, app.Rows("ListView1"));
+            app.Back();
+            app.WaitForPage<profile>();
+            Open(app, "l6.png");
+            Assert.Equal(new[] { "XI STD" }, app.Rows("ListView1"));
+        }
+
+        // Job 12: family details over four tabs; Save; reopening shows them, the pickers as picked (one left unpicked
+        // after a first visit without saving stays unpicked).
+        [Fact]
+        public void FamilyDetailsAreSavedAndShownOnReopening()
+        {
+            using var app = new AppDriver();
+            app.LogInScholarship();
+            Open(app, "l8.png");
+            app.Back();
+            app.WaitForPage<profile>();
+            Open(app, "l8.png");
+            app.Type("Entry1", "Kiran Patel");
+            app.Type("Entry3", "9825012345");
+            app.Pick("Picker1", "Service");
+            app.Press("NEXT");
+            app.WaitFor(() => app.Page.Title == "Mother's Details", "the mother's tab");
+            app.Type("Entry5", "Meera Patel");
+            app.Press("NEXT");
+            app.WaitFor(() => app.Page.Title == "Other Details", "the third tab");
+            app.Type("Entry9", "2");
+            app.Type("Entry10", "3");
+            app.Type("Entry12", "4");
+            app.Press("NEXT");
+            app.WaitFor(() => app.Page.Title == "Other's Details", "the last tab");
+            app.Type("Entry14", "240000");
+            app.Pick("Picker3", "No");
+            app.Type("Entry15", "3500");
+            Save(app, "Updated Successfully");
+
+            Open(app, "l8.png");
+            Assert.Equal(new[] { "Kiran Patel", "9825012345", "Meera Patel", "2", "3", "5", "4", "240000", "3500" },
+                new[] { "Entry1", "Entry3", "Entry5", "Entry9", "Entry10", "Entry11", "Entry12", "Entry14", "Entry15" }.Select(n => app.Find<Entry>(n).Text));
+            Assert.Equal(new[] { "Service", null, "No" }, new[] { "Picker1", "Picker2", "Picker3" }.Select(n => (string)app.Find<Picker>(n).SelectedItem));
+            Assert.Equal("Select Any", app.Find<Picker>("Picker2").Title);
+        }
+
+        // Job 12: the total of members follows the two counts as they are typed.
+        [Fact]
+        public void FamilyTotalIsTheSumOfTheCountsAsTyped()
+        {
+            using var app = new AppDriver();
+            app.LogInScholarship();
+            Open(app, "l8.png");
+            var total = app.Find<Entry>("Entry11");
+            Assert.Equal("0", total.Text);
+            foreach (var (earning, other, sum) in new[] { ("1", "0", "1"), ("12", "0", "12"), ("12", "3", "15"), ("", "3", "3"), ("", "", "0") })
+            {
+                app.Type("Entry9", earning);
+                app.Type("Entry10", other);
+                Assert.Equal(sum, total.Text);
+            }
+        }
+
+        // Job 13: bank, then its city, then its branch give the IFSC code; the account number is the registered one; Save; reopening shows them.
+        [Fact]
+        public void BankDetailsAreSavedAndShownOnReopening()
+        {
+            using var app = new AppDriver();
+            app.LogInScholarship();
+            Open(app, "l9.png");
+            Assert.Equal("50100200300", app.Find<Entry>("Entry2").Text);
+            app.Type("sbSearch", "state");
+            Assert.Equal(new[] { "State Bank of India" }, app.Rows("BankNameee"));
+            app.SelectRow("BankNameee", "State Bank of India");
+            app.WaitFor(() => app.Rows("City11").Count > 0, "the bank's cities");
+            app.SelectRow("City11", "Ahmedabad");
+            app.WaitFor(() => app.Rows("Bracnch").Count > 0, "the branches");
+            Assert.Equal(new[] { "Navrangpura", "Maninagar" }, app.Rows("Bracnch"));
+            app.SelectRow("Bracnch", "Maninagar");
+            var ifsc = app.Find<Entry>("IFSCCODE");
+            app.WaitFor(() => ifsc.Text == "SBIN0001002", "the IFSC code");
+            app.Type("Entry1", "Asha K Patel");
+            Save(app, "\"Updated Successfully\"");
+
+            Open(app, "l9.png");
+            Assert.Equal(new[] { "State Bank of India", "Ahmedabad", "Maninagar", "SBIN0001002", "50100200300", "Asha K Patel" },
+                new[] { "sbSearch", "cityItem", "BracnchItem", "IFSCCODE", "Entry2", "Entry1" }.Select(n => app.Find<Entry>(n).Text));
+        }
+    }
+}
