@@ -1,0 +1,139 @@
+using System.IO;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Velbeno.Tests
+{
+    public class ScholarshipDocumentsTests
+    {
+        // Job 14: pick a document type, BROWSE a file; the app sends it and the list shows it (two documents).
+        [Fact]
+        public void UploadedDocumentsAreListed()
+        {
+            using var app = new AppDriver();
+            OpenDocuments(app, true);
+            Upload(app, "Aadhar Card", "aadhar.pdf", 1);
+            Upload(app, "Ration Card", "ration.jpg", 2);
+            var rows = app.Rows("ListView1");
+            Assert.Contains("aadhar_1.pdf | Aadhar Card", rows[0]);
+            Assert.Contains("ration_1.jpg | Ration Card", rows[1]);
+        }
+
+        // Job 15: tapping a listed document saves its bytes under the storage's Velbeno folder and says so.
+        [Fact]
+        public void TappedDocumentIsSavedByteForByte()
+        {
+            using var app = new AppDriver();
+            OpenDocuments(app, true);
+            var files = new[] { Upload(app, "Aadhar Card", "aadhar.pdf", 1), Upload(app, "Ration Card", "ration.jpg", 2) };
+            foreach (var (file, name) in new[] { (files[1], "2_ration_1.jpg"), (files[0], "1_aadhar_1.pdf") })
+            {
+                app.SelectRow("ListView1", name);
+                Assert.Equal("Your Document Is Downloaded And Saved on Your Internal Storage", app.WaitForAlert().Message);
+                Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(Path.Combine(app.Storage, "Velbeno", name)));
+            }
+        }
+
+        // Job 16: VIEW AND CONFIRM shows the filled records; CONFIRM hides the four Save buttons, also after the next login.
+        [Fact]
+        public void ConfirmingLocksTheDetailPages()
+        {
+            using var app = new AppDriver();
+            app.LogInScholarship();
+            app.TapTile("l9.png"); // the bank page keeps the account number in its record
+            app.WaitForPage<Bank>();
+            Assert.True(app.Find<Button>("btn").IsVisible);
+            app.WaitForNoPopup();
+            app.Back();
+            app.WaitForPage<profile>();
+            app.OpenMenu("VIEW AND CONFIRM");
+            app.WaitForPage<Isconfirm>();
+            app.WaitFor(() => app.Find<Button>("btn").IsVisible, "CONFIRM");
+            Assert.Contains("Bank_Account_No1 : 50100200300", app.Find<Label>("Details").Text);
+            app.Press("CONFIRM");
+            var ask = app.WaitForAlert();
+            Assert.Equal(("OK", "CANCEL"), (ask.Accept, ask.Cancel));
+            Assert.Equal("Your details are confirmed", app.WaitForAlert().Message);
+            app.Back();
+            app.WaitForPage<profile>();
+            AssertNoSaveButtons(app);
+            app.Press("LOGOUT");
+            app.WaitFor(() => app.Page is login, "the login page");
+            app.Type("MainEntry", "50100200300");
+            app.Type("pwd", Accounts.Mobile);
+            app.Press("Login");
+            app.WaitForPage<profile>();
+            app.WaitForNoPopup();
+            AssertNoSaveButtons(app);
+        }
+
+        // Jobs 16 and 14, error paths: VIEW AND CONFIRM before login only alerts; BROWSE without a type
+        // asks for one; a cancelled pick sends nothing.
+        [Fact]
+        public void ConfirmBeforeLoginAndBrowseWithoutTypeOrFileSendNothing()
+        {
+            using var app = new AppDriver();
+            app.OpenMenu("VIEW AND CONFIRM");
+            app.WaitForPage<Isconfirm>();
+            Assert.Equal("Something went wrong", app.WaitForAlert().Message);
+            Assert.True(string.IsNullOrEmpty(app.Find<Label>("Details").Text));
+            Assert.False(app.Find<Button>("btn").IsVisible);
+            app.Back();
+            app.WaitForPage<profile1>();
+            OpenDocuments(app, true);
+            app.PickFile = Write(app, "aadhar.pdf", 1);
+            app.Press("BROWSE");
+            Assert.Equal("Error Please select The Document Type", app.WaitForAlert().Message);
+            app.Pick("DocPicker", "Aadhar Card");
+            app.PickFile = null;
+            app.Press("BROWSE");
+            Assert.Equal("Please Select The File", app.WaitForAlert().Message);
+            app.Back();
+            app.WaitForPage<profile>();
+            OpenDocuments(app, false);
+            Assert.Empty(app.Rows("ListView1"));
+        }
+
+        // The documents tile of the dashboard (logging in first), once the list has loaded.
+        static void OpenDocuments(AppDriver app, bool logIn)
+        {
+            if (logIn)
+                app.LogInScholarship();
+            app.TapTile("d1.png");
+            app.WaitForPage<AddDoc>();
+            app.WaitForNoPopup();
+        }
+
+        // Picks the type and the file, BROWSE; waits for the upload's alert and the refreshed list.
+        static string Upload(AppDriver app, string type, string name, byte seed)
+        {
+            app.Pick("DocPicker", type);
+            app.PickFile = Write(app, name, seed);
+            app.Press("BROWSE");
+            Assert.Equal("Your Document is Uploaded", app.WaitForAlert().Message);
+            app.WaitFor(() => app.Rows("ListView1").Count == seed, "the document listed");
+            return app.PickFile;
+        }
+
+        // A file on this machine, in the run's folder (removed with it).
+        static string Write(AppDriver app, string name, byte seed)
+        {
+            var path = Path.Combine(Path.GetDirectoryName(app.Storage), name);
+            File.WriteAllBytes(path, new byte[] { seed, 0, 255, (byte)(seed * 7) });
+            return path;
+        }
+
+        static void AssertNoSaveButtons(AppDriver app)
+        {
+            foreach (var tile in new[] { "l5.png", "l6.png", "l8.png", "l9.png" })
+            {
+                app.TapTile(tile);
+                app.WaitFor(() => app.Page is not profile, tile);
+                Assert.False(app.Find<Button>("btn").IsVisible, tile);
+                app.WaitForNoPopup();
+                app.Back();
+                app.WaitForPage<profile>();
+            }
+        }
+    }
+}
