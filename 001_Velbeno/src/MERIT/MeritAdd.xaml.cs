@@ -430,7 +430,7 @@ namespace Velbeno.MERIT
 						_sqLiteConnection.DropTable<MeritAddsql>();
 						_sqLiteConnection.CreateTable<MeritAddsql>();
 
-						for (int count = GetMerits.Count(), i = 0; i <= count; i++)
+						for (int count = GetMerits.Count(), i = 0; i < count; i++)
 						{
 							var item10 = GetMerits.ElementAt(i);
 

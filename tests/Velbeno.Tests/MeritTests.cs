@@ -1,0 +1,271 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using Velbeno.MERIT;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Velbeno.Tests
+{
+    public class MeritTests
+    {
+        // Job 17: sign up from the merit tile (jamat search and pick, document type and number); the same number again is refused; an empty form is not sent.
+        [Fact]
+        public void SignsUpAndTheSameDocumentAgainIsAlreadyRegistered()
+        {
+            using var app = new AppDriver();
+            app.TapTile("Merit.png");
+            app.WaitForPage<MeritLogin>();
+            foreach (var answer in new[] { "\"Registeration Done Successfully\"", "You are already Registered please do Login !!!" })
+            {
+                app.Press("Sign UP");
+                app.WaitForPage<MeritRegister>();
+                app.WaitForNoPopup();
+                foreach (var (field, text) in new[] { ("LastName", "Joshi"), ("FirstName", "Nita"), ("MiddleName", "R"), ("MobileNo", "9123456789"), ("Label13", "raj") })
+                    app.Type(field, text);
+                Assert.Equal(new[] { "Rajkot Jamat" }, app.Rows("jamatList"));
+                app.SelectRow("jamatList", "Rajkot Jamat");
+                Assert.Equal("Rajkot Jamat", app.Find<Entry>("Label13").Text);
+                app.Pick("Document", "PAN CARD");
+                app.Type("DocumentNo", "AAAPJ1234K");
+                app.Press("Register Me");
+                Assert.Equal(answer, app.WaitForAlert().Message);
+                app.WaitForPage<MeritLogin>();
+            }
+            app.Press("Sign UP");
+            app.WaitForPage<MeritRegister>();
+            app.WaitForNoPopup();
+            app.Press("Register Me");
+            Assert.Equal("please fill all the fields", app.WaitForAlert().Message);
+            var user = JsonConvert.DeserializeObject<MERIT.People[]>(Call("Merit_Api/Login/AAAPJ1234K/9123456789")).Single();
+            Assert.Equal("Nita R Joshi Rajkot Jamat PAN CARD", $"{user.FirstName} {user.MiddleName} {user.LastName} {user.JamatName} {user.DocumentName}");
+        }
+
+        // Job 18: log in; the profile shows name and photo; the tile then opens the profile; LOGOUT; a wrong password is refused.
+        [Fact]
+        public void LogsInShowsTheProfileAndLogsOut()
+        {
+            using var app = new AppDriver();
+            LogIn(app);
+            Assert.Equal("Ravi Shah", app.Find<Label>("fullname").Text);
+            Assert.NotEmpty(Photo(app));
+            app.Back();
+            app.WaitForPage<profile1>();
+            app.TapTile("Merit.png");
+            app.WaitForPage<MeritProfile>();
+            app.WaitForNoPopup();
+            app.Press("LOGOUT");
+            app.WaitForPage<MeritLogin>();
+            app.Back();
+            app.WaitForPage<profile1>();
+            app.TapTile("Merit.png");
+            app.WaitForPage<MeritLogin>();
+            app.Type("MainEntry", "ABCDE1234F");
+            app.Type("pwd", "0000000000");
+            app.Press("Login");
+            Assert.Equal("Invalid 'Username' or 'password", app.WaitForAlert().Message);
+            app.WaitFor(() => app.Find<Entry>("pwd").Text == "", "the cleared form");
+            app.Type("MainEntry", "ABCDE1234F");
+            app.Type("pwd", Accounts.Mobile);
+            app.Press("Login");
+            app.WaitForPage<MeritProfile>();
+            app.WaitForNoPopup();
+            Assert.Equal("Ravi Shah", app.Find<Label>("fullname").Text);
+        }
+
+        // Job 19: Browse changes the profile photo: stored by the backend, shown, and loaded again after the next login.
+        [Fact]
+        public void ChangesTheProfilePhoto()
+        {
+            using var app = new AppDriver();
+            LogIn(app);
+            app.PickFile = Path.Combine(app.Storage, "me.png");
+            File.WriteAllBytes(app.PickFile, new byte[] { 0x89, 0x50, 0x4E, 0x47, 0, 19, 255 });
+            app.Press("Browse");
+            Assert.Equal(app.PickFile, app.WaitForAlert().Message);
+            Assert.Equal("Profile Pic Is Updated", app.WaitForAlert().Message);
+            Assert.Equal(File.ReadAllBytes(app.PickFile), Photo(app));
+            app.Press("LOGOUT");
+            app.WaitForPage<MeritLogin>();
+            app.Back();
+            app.WaitForPage<profile1>();
+            app.LogIn<MeritProfile>("Merit.png", "ABCDE1234F");
+            Assert.Equal(File.ReadAllBytes(app.PickFile), Photo(app));
+        }
+
+        // Job 20: a merit entry with address, bank and school fields, then one with only the school fields; SAVE AND UPDATE sends each.
+        [Fact]
+        public void AddsMeritEntries()
+        {
+            using var app = new AppDriver();
+            LogIn(app);
+            OpenEntries(app);
+            Assert.Equal("Shah Ravi M Kalol Jamat", string.Join(" ", new[] { "Entry1", "Entry2", "Entry3", "Entry7" }.Select(e => app.Find<Entry>(e).Text)));
+            foreach (var (picker, item) in new[] { ("Picker2", "Gujarat"), ("Picker3", "Rajkot- 102"), ("Picker4", "Gondal") })
+            {
+                app.WaitFor(() => app.Find<Picker>(picker).Items.Contains(item), item);
+                app.Pick(picker, item);
+            }
+            app.Type("sbSearch", "B");
+            app.Type("sbSearch", "Bar");
+            Assert.Equal(new[] { "Bank of Baroda" }, app.Rows("BankNameee"));
+            foreach (var (list, row) in new[] { ("BankNameee", "Bank of Baroda"), ("City11", "Ahmedabad"), ("Bracnch", "Ashram Road") })
+            {
+                app.WaitFor(() => app.Rows(list).Contains(row), row);
+                app.SelectRow(list, row);
+            }
+            app.WaitFor(() => app.Find<Entry>("IFSCCODE").Text == "BARB0ASHAHM", "the IFSC code");
+            foreach (var (entry, text) in new[] { ("Entry4", "Gita"), ("Entry5", "ravi@example.org"), ("Entry6", "9876543210"), ("Editor1", "12 Station Road"), ("Entry8", "360001"), ("Entry9", "123412341234"),
+                ("Entry10", "0281222333"), ("Entry11", "00112233"), ("Entry12", "Ravi Shah"), ("Entry13", "Model School"), ("Entry14", "Rajkot"), ("Entry15", "10th"), ("Entry16", "91.5") })
+                app.Type(entry, text);
+            app.Find<DatePicker>("DatePicker1").Date = new DateTime(2008, 5, 17);
+            app.Pick("Picker1", "Male");
+            Save(app);
+            OpenEntries(app);
+            app.Type("Entry13", "City College");
+            app.Type("Entry15", "12th");
+            Save(app);
+
+            var saved = JsonConvert.DeserializeObject<GetMerit[]>(Call("Merit_Api/GetMerit/1"));
+            Assert.Equal(new[]
+            {
+                "Shah Ravi M Gita ravi@example.org 9876543210 2008-05-17 12 Station Road Gujarat Rajkot- 102 Gondal 360001 Kalol Jamat 123412341234 0281222333 " +
+                "Bank of Baroda Ahmedabad Ashram Road 00112233 BARB0ASHAHM Ravi Shah Model School Rajkot 91.5 10th Male 1",
+                "Shah Ravi M NULL NULL NULL " + DateTime.Today.ToString("yyyy-MM-dd") + " NULL select any select any select any NULL Kalol Jamat NULL NULL NULL NULL NULL NULL NULL NULL City College NULL 0 12th select any 1"
+            }, saved.Select(m => string.Join(" ", m.LastName, m.FirstName, m.MiddleName, m.MotherName, m.EmailId, m.MobileNo, m.DOB.ToString("yyyy-MM-dd"), m.Address, m.State, m.District, m.City,
+                m.Pincode, m.JamatName, m.AdharCardNo, m.TelNo, m.BankName, m.BankCity, m.BranchName, m.AccountNo, m.IFSC, m.BankAccountName, m.SchoolName, m.SchoolAddress, m.Percentage, m.Standard, m.Gender, m.UserID)));
+        }
+
+        // Job 21: the entries are listed from the backend by standard; tapping one fills the form read-only.
+        [Fact]
+        public void ListsMeritEntriesAndShowsOne()
+        {
+            using var app = new AppDriver();
+            LogIn(app);
+            foreach (var (school, standard) in new[] { ("Model School", "10th"), ("City College", "12th") })
+                Call($"Merit_Api/api/Merit1?LastName=Shah&State=Gujarat&DOB=05-17-2008&SchoolName={school}&Percentage=88.5&Standard={standard}&UserID=1", new StringContent("{}"));
+            OpenEntries(app);
+            Assert.Equal(new[] { "10th", "12th" }, app.Rows("ListView1"));
+            app.SelectRow("ListView1", "12th");
+            Assert.Equal("City College 12th 88.5 Gujarat 2008-05-17", string.Join(" ", app.Find<Entry>("Entry13").Text, app.Find<Entry>("Entry15").Text,
+                app.Find<Entry>("Entry16").Text, app.Find<Picker>("Picker2").Title, app.Find<DatePicker>("DatePicker1").Date.ToString("yyyy-MM-dd")));
+            Assert.False(app.Find<Button>("btn").IsVisible);
+        }
+
+        // Job 21: an entry saved with the network off is listed from the phone, sent on the next visit with the network on, and then listed once.
+        [Fact]
+        public void SendsAnOfflineEntryOnceOnTheNextVisit()
+        {
+            using var app = new AppDriver();
+            LogIn(app);
+            app.Network = false;
+            OpenEntries(app);
+            Assert.Equal("Error while Fatching", app.WaitForAlert().Message);
+            Assert.Equal("Error while Fatching", app.WaitForAlert().Message);
+            app.Type("Entry13", "Model School");
+            app.Type("Entry15", "9th");
+            Save(app);
+            OpenEntries(app);
+            Assert.Equal(new[] { "9th" }, app.Rows("ListView1"));
+            app.Back();
+            app.WaitForPage<MeritProfile>();
+            app.Network = true;
+            Assert.Equal("[]", Call("Merit_Api/GetMerit/1"));
+            for (var visit = 0; visit < 2; visit++)
+            {
+                OpenEntries(app);
+                Assert.Equal(new[] { "9th" }, app.Rows("ListView1"));
+                app.Back();
+                app.WaitForPage<MeritProfile>();
+            }
+            Assert.Equal("Model School", JsonConvert.DeserializeObject<GetMerit[]>(Call("Merit_Api/GetMerit/1")).Single().SchoolName);
+        }
+
+        // Job 22: two documents uploaded (type and file) are listed.
+        [Fact]
+        public void UploadsDocuments()
+        {
+            using var app = new AppDriver();
+            LogIn(app);
+            app.TapTile("d1.png");
+            app.WaitForPage<MERIT.AddDoc>();
+            app.WaitForNoPopup();
+            Assert.Empty(app.Rows("ListView1"));
+            foreach (var (type, name) in new[] { ("Mark Sheet", "marks.2024.txt"), ("Id Proof Copy", "id.card.pdf") })
+            {
+                app.Pick("DocPicker", type);
+                app.PickFile = Path.Combine(app.Storage, name);
+                File.WriteAllText(app.PickFile, name);
+                app.Press("BROWSE");
+                Assert.Equal("Your Document is Uploaded", app.WaitForAlert().Message);
+            }
+            app.WaitFor(() => app.Rows("ListView1").Count == 2, "two documents");
+            Assert.Equal(new[] { "Mark Sheet | 1_marks.2024.txt", "Id Proof Copy | 2_id.card.pdf" }, app.Rows("ListView1").Select(r => r.Substring(0, r.LastIndexOf(" | "))));
+        }
+
+        // Job 23: tapping a listed document saves it under the phone storage's Velbeno/, byte for byte.
+        [Fact]
+        public void DownloadsDocuments()
+        {
+            using var app = new AppDriver();
+            LogIn(app);
+            var files = new[] { ("marks.2024.bin", new byte[] { 0, 255, 13, 10, 128 }), ("id.card.pdf", new byte[] { 37, 80, 68, 70, 0, 1 }) };
+            foreach (var (name, bytes) in files)
+                Call("Merit_Api/api/File/", new StringContent(JsonConvert.SerializeObject(new MERIT.fileDetail { FileID = 1, FileName = name, databyte = bytes, docname = "Mark Sheet" })));
+            app.TapTile("d1.png");
+            app.WaitForPage<MERIT.AddDoc>();
+            app.WaitForNoPopup();
+            for (var i = 0; i < 2; i++)
+            {
+                var (name, bytes) = files[i];
+                app.SelectRow("ListView1", name);
+                Assert.Equal("Your Document Is Downloaded And Saved on Your Internal Storage", app.WaitForAlert().Message);
+                Assert.Equal(bytes, File.ReadAllBytes(Path.Combine(app.Storage, "Velbeno", $"{i + 1}_{name}")));
+            }
+        }
+
+        // Logged in, once the profile has its photo.
+        static void LogIn(AppDriver app)
+        {
+            app.LogInMerit();
+            Photo(app);
+        }
+
+        static void OpenEntries(AppDriver app)
+        {
+            app.WaitForNoPopup();
+            app.TapTile("a1.png");
+            app.WaitForPage<MeritAdd>();
+            app.WaitForNoPopup();
+        }
+
+        static void Save(AppDriver app)
+        {
+            app.Press("SAVE AND UPDATE");
+            Assert.Equal("Merit Details Filled Successfully", app.WaitForAlert().Message);
+            app.WaitForPage<MeritProfile>();
+        }
+
+        // The photo the profile shows.
+        static byte[] Photo(AppDriver app)
+        {
+            var image = app.Find<Image>("Image1");
+            app.WaitFor(() => image.IsVisible, "the photo");
+            using var copy = new MemoryStream();
+            ((StreamImageSource)image.Source).Stream(CancellationToken.None).Result.CopyTo(copy);
+            return copy.ToArray();
+        }
+
+        // Another client of the backend (not the app), off the main thread, through the phone's route.
+        static string Call(string path, HttpContent body = null) => Task.Run(async () =>
+        {
+            using var client = new HttpClient();
+            var url = "http://203.0.113.10/" + path;
+            return await (await (body == null ? client.GetAsync(url) : client.PostAsync(url, body))).Content.ReadAsStringAsync();
+        }).Result;
+    }
+}
