@@ -17,6 +17,8 @@ namespace  Velbeno.Mediclaim
             await Navigation.PushPopupAsync(loadingPage);
             SqlMediclaim dataON = _sqLiteConnection.Get<SqlMediclaim>(1);
             MEDpersonal details = _sqLiteConnection.Get<MEDpersonal>(1);
+            // The first visit's placeholder row holds no data to re-sync.
+            if (details.Fname != "hello") {
             try
             {
                 var uri = new Uri("http://203.0.113.10/Mediclaim_Api/Personal/" + details.Fname + "/" + details.Mname + "/" + details.Lname + "/" + details.Mother_Name + "/" + details.MobNo + "/" + details.Jamat + "/" + details.DocumentName + "/" + details.DocumentNo + "/" + details.Gender + "/" + details.telno + "/" + details.Address + "/" + details.State + "/" + details.City + "/" + details.Pincode + "/" + details.DistrictName + "/" + details.Occptn_Head_Family + "/" + details.No_of_Eaerning_Person + "/" + details.Total_Family_Member + "/" + details.Total_Family_Income + "/" + dataON.ID_Increment);
@@ -38,6 +40,7 @@ namespace  Velbeno.Mediclaim
 
             }
             catch { }
+            }
             try
             {
                 SqlMediclaim increment = _sqLiteConnection.Get<SqlMediclaim>(1);

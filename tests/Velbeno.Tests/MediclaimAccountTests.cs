@@ -1,0 +1,190 @@
+using System;
+using System.IO;
+using System.Threading;
+using Velbeno.Mediclaim;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Velbeno.Tests
+{
+    public class MediclaimAccountTests
+    {
+        // Job 24: sign up from the mediclaim tile (blank fields refused); the same document number again is refused.
+        [Fact]
+        public void SignsUpOnceThenLogsIn()
+        {
+            using var app = new AppDriver();
+            app.TapTile("m5.png");
+            app.WaitForPage<LoginMed>();
+            foreach (var alreadyRegistered in new[] { false, true })
+            {
+                app.Press("Sign UP");
+                app.WaitForPage<RegisterMed>();
+                app.WaitForNoPopup();
+                app.Press("Register Me");
+                Assert.Equal("please fill all the fields", app.WaitForAlert().Message);
+                app.Type("LastName", "Shah");
+                app.Type("FirstName", "Nita");
+                app.Type("MiddleName", "P");
+                app.Type("MobileNo", "9123456780");
+                app.Type("Label13", "rajkot");
+                Assert.Equal(new[] { "Rajkot Jamat" }, app.Rows("jamatList"));
+                app.SelectRow("jamatList", "Rajkot Jamat");
+                app.Pick("Document", "ADHAR CARD");
+                app.Type("DocumentNo", "111122223333");
+                app.Press("Register Me");
+                var alert = app.WaitForAlert();
+                Assert.Equal(alreadyRegistered ? "You are already Registered please do Login !!!" : "\"Registeration Done Successfully\"", alert.Message);
+                app.WaitForPage<LoginMed>();
+            }
+            app.Type("MainEntry", "111122223333");
+            app.Type("pwd", "9123456780");
+            app.Press("Login");
+            app.WaitForPage<ProfileMed>();
+            app.WaitForNoPopup();
+            Assert.Equal("Nita Shah", app.Find<Label>("fullname").Text);
+        }
+
+        // Job 25: a wrong password is refused; log in shows name and photo; the tile then opens the profile; LOGOUT returns to login.
+        [Fact]
+        public void LogsInAndOut()
+        {
+            using var app = new AppDriver();
+            app.LogInMediclaim();
+            app.Press("LOGOUT");
+            app.WaitForPage<LoginMed>();
+            app.Type("MainEntry", "PQRST6789K");
+            app.Type("pwd", "0000000000");
+            app.Press("Login");
+            Assert.Equal("Invalid 'Username' or 'password", app.WaitForAlert().Message);
+            app.WaitForNoPopup();
+            app.Type("MainEntry", "PQRST6789K");
+            app.Type("pwd", Accounts.Mobile);
+            app.Press("Login");
+            app.WaitForPage<ProfileMed>();
+            app.WaitForNoPopup();
+            Assert.Equal("Meena Desai", app.Find<Label>("fullname").Text);
+            app.WaitFor(() => app.Find<Image>("Image1").IsVisible, "the photo");
+            app.Back();
+            app.WaitForPage<profile1>();
+            app.TapTile("m5.png");
+            app.WaitForPage<ProfileMed>();
+            app.WaitForNoPopup();
+            app.Press("LOGOUT");
+            app.WaitForPage<LoginMed>();
+            app.Back();
+            app.WaitForPage<profile1>();
+            app.TapTile("m5.png");
+            app.WaitForPage<LoginMed>();
+        }
+
+        // Job 26: Browse stores the picked photo with the backend; it shows, and shows again after the next login.
+        [Fact]
+        public void ChangesThePhoto()
+        {
+            using var app = new AppDriver();
+            app.LogInMediclaim();
+            app.WaitFor(() => app.Find<Image>("Image1").IsVisible, "the photo");
+            var photo = Path.Combine(app.Storage, "me.png");
+            File.WriteAllBytes(photo, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAIAAAABCAAAAADRSSBWAAAAC0lEQVR4nGNg+A8AAQIBAEK+vGgAAAAASUVORK5CYII="));
+            app.PickFile = photo;
+            app.Press("Browse");
+            Assert.Equal("File Location", app.WaitForAlert().Title);
+            Assert.Equal("Profile Pic Is Updated", app.WaitForAlert().Message);
+            app.WaitFor(() => app.Find<Image>("Image1").IsVisible, "the photo");
+            Assert.Equal(File.ReadAllBytes(photo), Shown(app));
+            LogInAgain(app);
+            app.WaitFor(() => app.Find<Image>("Image1").IsVisible, "the photo");
+            Assert.Equal(File.ReadAllBytes(photo), Shown(app));
+        }
+
+        // Job 27: personal details from the backend's lists and typed; SAVE AND UPDATE; after the next login reopening shows them.
+        [Fact]
+        public void SavesPersonalDetails()
+        {
+            using var app = new AppDriver();
+            app.LogInMediclaim();
+            OpenDetails(app);
+            var registered = new[] { "Desai", "Meena", "R", "Kalol Jamat", "PQRST6789K" };
+            // the first visit shows the registration, not the page's placeholder row
+            Assert.Equal(registered, Texts(app, "Entry1", "Entry2", "Entry3", "Entry8", "Entry14"));
+            app.Pick("Picker1", "Female");
+            app.Pick("Picker2", "Gujarat");
+            app.WaitFor(() => app.Find<Picker>("Picker3").Items.Count > 0, "the districts");
+            app.Pick("Picker3", "Rajkot- 102");
+            app.WaitFor(() => app.Find<Picker>("Picker4").Items.Count > 0, "the cities");
+            app.Pick("Picker4", "Gondal");
+            var typed = new[] { ("Entry4", "Kamla"), ("Entry6", "9000000001"), ("Editor1", "12 Station Road"), ("Entry7", "360311"), ("Entry9", "4"), ("Entry10", "Tailor"), ("Entry11", "2"), ("Entry12", "180000") };
+            foreach (var (entry, text) in typed)
+                app.Type(entry, text);
+            app.Press("SAVE AND UPDATE");
+            Assert.Equal("Updated Successfully", app.WaitForAlert().Message);
+            app.WaitForPage<ProfileMed>();
+            LogInAgain(app);
+            OpenDetails(app);
+            Assert.Equal(registered, Texts(app, "Entry1", "Entry2", "Entry3", "Entry8", "Entry14"));
+            foreach (var (entry, text) in typed)
+                Assert.Equal(text, app.Find<Entry>(entry).Text);
+            foreach (var (picker, title) in new[] { ("Picker1", "Female"), ("Picker2", "Gujarat"), ("Picker3", "Rajkot- 102"), ("Picker4", "Gondal"), ("Picker5", "PAN CARD") })
+                Assert.Equal(title, app.Find<Picker>(picker).Title);
+        }
+
+        // Job 28: bank, city and branch from the lists, the IFSC code following; SAVE AND UPDATE; after the next login reopening shows them.
+        [Fact]
+        public void SavesBankDetails()
+        {
+            using var app = new AppDriver();
+            app.LogInMediclaim();
+            OpenDetails(app);
+            app.SelectTab("BANK DETAILS");
+            foreach (var typed in new[] { "b", "ba", "bar" })
+                app.Type("sbSearch", typed);
+            Assert.True(app.Find<StackLayout>("scroll").IsVisible);
+            Assert.Equal(new[] { "Bank of Baroda" }, app.Rows("BankNameee"));
+            app.SelectRow("BankNameee", "Bank of Baroda");
+            app.WaitFor(() => app.Rows("City11").Count == 2, "the bank's cities");
+            Assert.True(app.Find<StackLayout>("CityScroll").IsVisible);
+            app.SelectRow("City11", "Ahmedabad");
+            app.WaitFor(() => app.Rows("Bracnch").Count == 1, "the branches");
+            app.SelectRow("Bracnch", "Ashram Road");
+            app.WaitFor(() => app.Find<Entry>("IFSCCODE").Text == "BARB0ASHAHM", "the IFSC code");
+            app.Type("BankAccountNO", "30405060708");
+            app.Type("BankAccountName", "Meena R Desai");
+            app.Press("SAVE AND UPDATE");
+            Assert.Equal("\"Updated Successfully\"", app.WaitForAlert().Message);
+            app.WaitForPage<ProfileMed>();
+            LogInAgain(app);
+            OpenDetails(app);
+            app.SelectTab("BANK DETAILS");
+            Assert.Equal(new[] { "Bank of Baroda", "Ahmedabad", "Ashram Road", "BARB0ASHAHM", "30405060708", "Meena R Desai" },
+                Texts(app, "sbSearch", "cityItem", "BracnchItem", "IFSCCODE", "BankAccountNO", "BankAccountName"));
+        }
+
+        static void LogInAgain(AppDriver app)
+        {
+            app.Press("LOGOUT");
+            app.WaitForPage<LoginMed>();
+            app.Back();
+            app.WaitForPage<profile1>();
+            app.LogIn<ProfileMed>("m5.png", "PQRST6789K");
+        }
+
+        // From the profile's l5.png tile, once the page has its lists and the backend's record.
+        static void OpenDetails(AppDriver app)
+        {
+            app.TapTile("l5.png");
+            app.WaitFor(() => app.Page.Parent is PersonalMed, "PersonalMed");
+            app.WaitForNoPopup();
+            app.WaitFor(() => app.Find<Picker>("Picker2").Items.Count > 0, "the states");
+        }
+
+        static string[] Texts(AppDriver app, params string[] entries) => Array.ConvertAll(entries, name => app.Find<Entry>(name).Text);
+
+        static byte[] Shown(AppDriver app)
+        {
+            using var stream = new MemoryStream();
+            ((StreamImageSource)app.Find<Image>("Image1").Source).Stream(CancellationToken.None).Result.CopyTo(stream);
+            return stream.ToArray();
+        }
+    }
+}
