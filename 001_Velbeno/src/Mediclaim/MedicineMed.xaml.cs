@@ -104,7 +104,7 @@ namespace Velbeno.Mediclaim
                     {
                         _sqLiteConnection.DropTable<MEDmedicine>();
                         _sqLiteConnection.CreateTable<MEDmedicine>();
-                        for (var flag = 0; flag <= ScStds.Count(); flag++)
+                        for (var flag = 0; flag < ScStds.Count(); flag++)
                         {
                             var id = ScStds.ElementAt(flag);
 

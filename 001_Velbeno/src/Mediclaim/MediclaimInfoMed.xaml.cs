@@ -315,7 +315,7 @@ namespace Velbeno.Mediclaim
                         _sqLiteConnection.DropTable<MEDmediclaim>();
                         _sqLiteConnection.CreateTable<MEDmediclaim>();
                         var count1 = ScStds.Count();
-                        for (var i = 0; i <= count1; i++)
+                        for (var i = 0; i < count1; i++)
                         {
 
                             var sc = ScStds.ElementAt(i);
@@ -424,6 +424,7 @@ namespace Velbeno.Mediclaim
                 Age_of_patient.Text = getSc.PatientAge;
                 Name_Of_Patient.Text = getSc.PatientName;
                 Mobile_No.Text = getSc.MobileNo;
+                Telephone_No.Text = getSc.TelephoneNo;
                 return;
             }
             catch (Exception)
@@ -443,6 +444,7 @@ namespace Velbeno.Mediclaim
                 Age_of_patient.Text = getSc.PatientAge;
                 Name_Of_Patient.Text = getSc.PatientName;
                 Mobile_No.Text = getSc.MobileNo;
+                Telephone_No.Text = getSc.TelephoneNo;
             }
 
         }
