@@ -7,15 +7,20 @@ namespace Velbeno
     /// </summary>
     public class MyPeopleTemplate : ContentView
     {
-        public MyPeopleTemplate()
+        public MyPeopleTemplate() : this("ImageName", "DocumentType", "Created_date")
         {
-            var name = new Label { FontAttributes = FontAttributes.Bold };
-            name.SetBinding(Label.TextProperty, "ImageName");
-            var type = new Label();
-            type.SetBinding(Label.TextProperty, "DocumentType");
-            var date = new Label { FontSize = 10 };
-            date.SetBinding(Label.TextProperty, "Created_date");
-            Content = new StackLayout { Padding = 5, Children = { name, type, date } };
+        }
+
+        /// <summary>A row showing a document's name, its type and its date, bound by these paths.</summary>
+        protected MyPeopleTemplate(string name, string type, string date)
+        {
+            var nameLabel = new Label { FontAttributes = FontAttributes.Bold };
+            nameLabel.SetBinding(Label.TextProperty, name);
+            var typeLabel = new Label();
+            typeLabel.SetBinding(Label.TextProperty, type);
+            var dateLabel = new Label { FontSize = 10 };
+            dateLabel.SetBinding(Label.TextProperty, date);
+            Content = new StackLayout { Padding = 5, Children = { nameLabel, typeLabel, dateLabel } };
         }
     }
 }

@@ -49,13 +49,21 @@ namespace Velbeno.Tests
             return page;
         }
 
-        // Sent off the main thread, through the phone's route to the backend.
         static void Register(string path)
         {
-            var reply = Task.Run(() => new HttpClient().PostAsync("http://203.0.113.10/" + path, new StringContent("{}"))).Result;
-            var text = reply.Content.ReadAsStringAsync().Result;
+            var text = Call("POST", path, new StringContent("{}"));
             if (text != "\"Registeration Done Successfully\"")
                 throw new InvalidOperationException(path + ": " + text);
         }
+
+        /// <summary>
+        /// A call to the backend by another of its clients (not the app), sent off the main thread
+        /// through the phone's route; returns the reply's text.
+        /// </summary>
+        public static string Call(string method, string path, HttpContent body = null) => Task.Run(async () =>
+        {
+            var request = new HttpRequestMessage(new HttpMethod(method), "http://203.0.113.10/" + path) { Content = body };
+            return await (await new HttpClient().SendAsync(request)).Content.ReadAsStringAsync();
+        }).Result;
     }
 }

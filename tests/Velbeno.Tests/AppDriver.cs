@@ -156,6 +156,14 @@ namespace Velbeno.Tests
         /// <summary>Taps the first row of a list view by name whose texts contain this text.</summary>
         public void SelectRow(string listName, string text) => SelectRow(Find<ListView>(listName), text);
 
+        /// <summary>The bytes of the picture that an image by name shows (a picture from a stream).</summary>
+        public byte[] Shown(string imageName)
+        {
+            using var bytes = new MemoryStream();
+            ((StreamImageSource)Find<Image>(imageName).Source).Stream(CancellationToken.None).Result.CopyTo(bytes);
+            return bytes.ToArray();
+        }
+
         /// <summary>The hardware back button.</summary>
         public void Back() => Application.Current.MainPage.SendBackButtonPressed();
 

@@ -92,10 +92,10 @@ namespace Velbeno.Tests
             Assert.Equal("File Location", app.WaitForAlert().Title);
             Assert.Equal("Profile Pic Is Updated", app.WaitForAlert().Message);
             app.WaitFor(() => app.Find<Image>("Image1").IsVisible, "the photo");
-            Assert.Equal(File.ReadAllBytes(photo), Shown(app));
+            Assert.Equal(File.ReadAllBytes(photo), app.Shown("Image1"));
             LogInAgain(app);
             app.WaitFor(() => app.Find<Image>("Image1").IsVisible, "the photo");
-            Assert.Equal(File.ReadAllBytes(photo), Shown(app));
+            Assert.Equal(File.ReadAllBytes(photo), app.Shown("Image1"));
         }
 
         // Job 27: personal details from the backend's lists and typed; SAVE AND UPDATE; after the next login reopening shows them.
@@ -179,12 +179,5 @@ namespace Velbeno.Tests
         }
 
         static string[] Texts(AppDriver app, params string[] entries) => Array.ConvertAll(entries, name => app.Find<Entry>(name).Text);
-
-        static byte[] Shown(AppDriver app)
-        {
-            using var stream = new MemoryStream();
-            ((StreamImageSource)app.Find<Image>("Image1").Source).Stream(CancellationToken.None).Result.CopyTo(stream);
-            return stream.ToArray();
-        }
     }
 }

@@ -41,7 +41,7 @@ namespace Velbeno.Tests
             app.WaitForNoPopup();
             app.Press("Register Me");
             Assert.Equal("please fill all the fields", app.WaitForAlert().Message);
-            var user = JsonConvert.DeserializeObject<MERIT.People[]>(Call("Merit_Api/Login/AAAPJ1234K/9123456789")).Single();
+            var user = JsonConvert.DeserializeObject<MERIT.People[]>(Accounts.Call("GET", "Merit_Api/Login/AAAPJ1234K/9123456789")).Single();
             Assert.Equal("Nita R Joshi Rajkot Jamat PAN CARD", $"{user.FirstName} {user.MiddleName} {user.LastName} {user.JamatName} {user.DocumentName}");
         }
 
@@ -130,7 +130,7 @@ namespace Velbeno.Tests
             app.Type("Entry15", "12th");
             Save(app);
 
-            var saved = JsonConvert.DeserializeObject<GetMerit[]>(Call("Merit_Api/GetMerit/1"));
+            var saved = JsonConvert.DeserializeObject<GetMerit[]>(Accounts.Call("GET", "Merit_Api/GetMerit/1"));
             Assert.Equal(new[]
             {
                 "Shah Ravi M Gita ravi@example.org 9876543210 2008-05-17 12 Station Road Gujarat Rajkot- 102 Gondal 360001 Kalol Jamat 123412341234 0281222333 " +
@@ -147,7 +147,7 @@ namespace Velbeno.Tests
             using var app = new AppDriver();
             LogIn(app);
             foreach (var (school, standard) in new[] { ("Model School", "10th"), ("City College", "12th") })
-                Call($"Merit_Api/api/Merit1?LastName=Shah&State=Gujarat&DOB=05-17-2008&SchoolName={school}&Percentage=88.5&Standard={standard}&UserID=1", new StringContent("{}"));
+                Accounts.Call("POST", $"Merit_Api/api/Merit1?LastName=Shah&State=Gujarat&DOB=05-17-2008&SchoolName={school}&Percentage=88.5&Standard={standard}&UserID=1", new StringContent("{}"));
             OpenEntries(app);
             Assert.Equal(new[] { "10th", "12th" }, app.Rows("ListView1"));
             app.SelectRow("ListView1", "12th");
@@ -174,7 +174,7 @@ namespace Velbeno.Tests
             app.Back();
             app.WaitForPage<MeritProfile>();
             app.Network = true;
-            Assert.Equal("[]", Call("Merit_Api/GetMerit/1"));
+            Assert.Equal("[]", Accounts.Call("GET", "Merit_Api/GetMerit/1"));
             for (var visit = 0; visit < 2; visit++)
             {
                 OpenEntries(app);
@@ -182,7 +182,7 @@ namespace Velbeno.Tests
                 app.Back();
                 app.WaitForPage<MeritProfile>();
             }
-            Assert.Equal("Model School", JsonConvert.DeserializeObject<GetMerit[]>(Call("Merit_Api/GetMerit/1")).Single().SchoolName);
+            Assert.Equal("Model School", JsonConvert.DeserializeObject<GetMerit[]>(Accounts.Call("GET", "Merit_Api/GetMerit/1")).Single().SchoolName);
         }
 
         // Job 22: two documents uploaded (type and file) are listed.
@@ -215,7 +215,7 @@ namespace Velbeno.Tests
             LogIn(app);
             var files = new[] { ("marks.2024.bin", new byte[] { 0, 255, 13, 10, 128 }), ("id.card.pdf", new byte[] { 37, 80, 68, 70, 0, 1 }) };
             foreach (var (name, bytes) in files)
-                Call("Merit_Api/api/File/", new StringContent(JsonConvert.SerializeObject(new MERIT.fileDetail { FileID = 1, FileName = name, databyte = bytes, docname = "Mark Sheet" })));
+                Accounts.Call("POST", "Merit_Api/api/File/", new StringContent(JsonConvert.SerializeObject(new MERIT.fileDetail { FileID = 1, FileName = name, databyte = bytes, docname = "Mark Sheet" })));
             app.TapTile("d1.png");
             app.WaitForPage<MERIT.AddDoc>();
             app.WaitForNoPopup();
@@ -253,19 +253,9 @@ namespace Velbeno.Tests
         // The photo the profile shows.
         static byte[] Photo(AppDriver app)
         {
-            var image = app.Find<Image>("Image1");
-            app.WaitFor(() => image.IsVisible, "the photo");
-            using var copy = new MemoryStream();
-            ((StreamImageSource)image.Source).Stream(CancellationToken.None).Result.CopyTo(copy);
-            return copy.ToArray();
+            app.WaitFor(() => app.Find<Image>("Image1").IsVisible, "the photo");
+            return app.Shown("Image1");
         }
 
-        // Another client of the backend (not the app), off the main thread, through the phone's route.
-        static string Call(string path, HttpContent body = null) => Task.Run(async () =>
-        {
-            using var client = new HttpClient();
-            var url = "http://203.0.113.10/" + path;
-            return await (await (body == null ? client.GetAsync(url) : client.PostAsync(url, body))).Content.ReadAsStringAsync();
-        }).Result;
     }
 }

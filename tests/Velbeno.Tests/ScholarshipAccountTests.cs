@@ -101,7 +101,7 @@ namespace Velbeno.Tests
                 Texts(app, "Full_Name Dob Gender Mother_Name Email Mob jmt Addrs"));
             Assert.Equal(new[] { "Kiran", "12 Lake Road", "9000000001", "kiran@example.org", "1", "Kamla", "Home", "9000000002", "kamla@example.org", "4" },
                 Texts(app, "Fthr_Name f_addrs f_no f_email f_occ Mthr_Name m_Addrs m_NO m_email m_Occ"));
-            Assert.NotEmpty(Photo(app));
+            Assert.NotEmpty(app.Shown("img"));
         }
 
         // Job 9: Edit Your Profile picture with a picked photo; the backend keeps it for the next login.
@@ -118,17 +118,17 @@ namespace Velbeno.Tests
             Assert.Equal(photo, app.WaitForAlert().Message);
             Assert.Equal("Profile Pic Is Updated", app.WaitForAlert().Message);
             app.WaitForNoPopup();
-            Assert.Equal(File.ReadAllBytes(photo), Photo(app));
+            Assert.Equal(File.ReadAllBytes(photo), app.Shown("img"));
             app.Back();
             OpenProfile(app); // from the phone's copy
-            Assert.Equal(File.ReadAllBytes(photo), Photo(app));
+            Assert.Equal(File.ReadAllBytes(photo), app.Shown("img"));
             app.Back();
             app.WaitForPage<profile>();
             app.Press("LOGOUT");
             app.WaitForPage<login>();
             LogIn(app, "50100200300", Accounts.Mobile);
             OpenProfile(app);
-            Assert.Equal(File.ReadAllBytes(photo), Photo(app));
+            Assert.Equal(File.ReadAllBytes(photo), app.Shown("img"));
         }
 
         static void OpenProfile(AppDriver app)
@@ -156,20 +156,7 @@ namespace Velbeno.Tests
 
         static string[] Texts(AppDriver app, string names) => System.Array.ConvertAll(names.Split(' '), name => app.Find<Label>(name).Text);
 
-        static byte[] Photo(AppDriver app)
-        {
-            using var stream = ((StreamImageSource)app.Find<Image>("img").Source).Stream(CancellationToken.None).Result;
-            using var bytes = new MemoryStream();
-            stream.CopyTo(bytes);
-            return bytes.ToArray();
-        }
-
-        // Sent off the main thread, through the phone's route to the backend.
-        static void Send(string method, string path, string answer = "Updated Successfully")
-        {
-            var request = new HttpRequestMessage(new HttpMethod(method), "http://203.0.113.10/velbeno_testing1/" + path) { Content = new StringContent("{}") };
-            var reply = Task.Run(() => new HttpClient().SendAsync(request)).Result;
-            Assert.Equal($"\"{answer}\"", reply.Content.ReadAsStringAsync().Result);
-        }
+        static void Send(string method, string path, string answer = "Updated Successfully") =>
+            Assert.Equal($"\"{answer}\"", Accounts.Call(method, "velbeno_testing1/" + path, new StringContent("{}")));
     }
 }
