@@ -41,12 +41,18 @@ namespace Velbeno.Tests
         {
             app.TapTile(tile);
             app.WaitFor(() => app.Page.FindByName("MainEntry") != null, "a login page");
-            app.Type("MainEntry", username);
-            app.Type("pwd", Mobile);
-            app.Press("Login");
+            app.SubmitLogin(username);
             var page = app.WaitForPage<T>();
             app.WaitForNoPopup();
             return page;
+        }
+
+        /// <summary>Types the username and password on the login page on screen and presses Login.</summary>
+        public static void SubmitLogin(this AppDriver app, string username, string password = Mobile)
+        {
+            app.Type("MainEntry", username);
+            app.Type("pwd", password);
+            app.Press("Login");
         }
 
         static void Register(string path)

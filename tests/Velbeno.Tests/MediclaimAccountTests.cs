@@ -37,9 +37,7 @@ namespace Velbeno.Tests
                 Assert.Equal(alreadyRegistered ? "You are already Registered please do Login !!!" : "\"Registeration Done Successfully\"", alert.Message);
                 app.WaitForPage<LoginMed>();
             }
-            app.Type("MainEntry", "111122223333");
-            app.Type("pwd", "9123456780");
-            app.Press("Login");
+            app.SubmitLogin("111122223333", "9123456780");
             app.WaitForPage<ProfileMed>();
             app.WaitForNoPopup();
             Assert.Equal("Nita Shah", app.Find<Label>("fullname").Text);
@@ -53,14 +51,10 @@ namespace Velbeno.Tests
             app.LogInMediclaim();
             app.Press("LOGOUT");
             app.WaitForPage<LoginMed>();
-            app.Type("MainEntry", "PQRST6789K");
-            app.Type("pwd", "0000000000");
-            app.Press("Login");
+            app.SubmitLogin("PQRST6789K", "0000000000");
             Assert.Equal("Invalid 'Username' or 'password", app.WaitForAlert().Message);
             app.WaitForNoPopup();
-            app.Type("MainEntry", "PQRST6789K");
-            app.Type("pwd", Accounts.Mobile);
-            app.Press("Login");
+            app.SubmitLogin("PQRST6789K");
             app.WaitForPage<ProfileMed>();
             app.WaitForNoPopup();
             Assert.Equal("Meena Desai", app.Find<Label>("fullname").Text);

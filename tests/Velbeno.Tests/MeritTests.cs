@@ -64,14 +64,10 @@ namespace Velbeno.Tests
             app.WaitForPage<profile1>();
             app.TapTile("Merit.png");
             app.WaitForPage<MeritLogin>();
-            app.Type("MainEntry", "ABCDE1234F");
-            app.Type("pwd", "0000000000");
-            app.Press("Login");
+            app.SubmitLogin("ABCDE1234F", "0000000000");
             Assert.Equal("Invalid 'Username' or 'password", app.WaitForAlert().Message);
             app.WaitFor(() => app.Find<Entry>("pwd").Text == "", "the cleared form");
-            app.Type("MainEntry", "ABCDE1234F");
-            app.Type("pwd", Accounts.Mobile);
-            app.Press("Login");
+            app.SubmitLogin("ABCDE1234F");
             app.WaitForPage<MeritProfile>();
             app.WaitForNoPopup();
             Assert.Equal("Ravi Shah", app.Find<Label>("fullname").Text);

@@ -74,15 +74,13 @@ namespace Velbeno.Tests
             app.WaitForPage<login>();
             app.WaitForNoPopup();
 
-            Fill(app, "MainEntry 50100200300", "pwd 9000000000");
-            app.Press("Login");
+            app.SubmitLogin("50100200300", "9000000000");
             Assert.Equal("Invalid 'Username' or 'password", app.WaitForAlert().Message);
             app.WaitForNoPopup();
             Assert.Equal("", app.Find<Entry>("MainEntry").Text + app.Find<Entry>("pwd").Text);
 
             app.Network = false;
-            Fill(app, "MainEntry 50100200300", "pwd " + Accounts.Mobile);
-            app.Press("Login");
+            app.SubmitLogin("50100200300");
             Assert.Equal("No Internet", app.WaitForAlert().Message);
             app.WaitForNoPopup();
             Assert.IsType<login>(app.Page);
@@ -141,8 +139,7 @@ namespace Velbeno.Tests
 
         static void LogIn(AppDriver app, string user, string password)
         {
-            Fill(app, "MainEntry " + user, "pwd " + password);
-            app.Press("Login");
+            app.SubmitLogin(user, password);
             app.WaitForPage<profile>();
             app.WaitForNoPopup();
         }

@@ -59,9 +59,7 @@ namespace Velbeno.Tests
             AssertNoSaveButtons(app);
             app.Press("LOGOUT");
             app.WaitFor(() => app.Page is login, "the login page");
-            app.Type("MainEntry", "50100200300");
-            app.Type("pwd", Accounts.Mobile);
-            app.Press("Login");
+            app.SubmitLogin("50100200300");
             app.WaitForPage<profile>();
             app.WaitForNoPopup();
             AssertNoSaveButtons(app);
