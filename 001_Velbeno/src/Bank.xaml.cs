@@ -376,7 +376,7 @@ namespace Velbeno
             CName = cityItem.Text;
             bName = BracnchItem.Text;
 
-            _sqLiteConnection.Update(new bank { ID = 1, BankNameee1 = BName, City111 = CName, Bracnch1 = bName, IFSCCODE1 = IFSCCODE.Text, Bank_Account_Name1 = Entry1.Text });
+            _sqLiteConnection.Update(new bank { ID = 1, BankNameee1 = BName, City111 = CName, Bracnch1 = bName, IFSCCODE1 = IFSCCODE.Text, Bank_Account_No1 = Entry2.Text, Bank_Account_Name1 = Entry1.Text });
 
             try
             {

@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Rg.Plugins.Popup.Extensions;
 using SQLite;
 using Xamarin.Forms;
@@ -40,14 +42,36 @@ namespace Velbeno
                 await DisplayAlert("Notification", "Something went wrong", "OK");
                 return;
             }
-            Details.Text = string.Join("\n\n", new Func<string>[]
+            IEnumerable<string> records;
+            try
             {
-                () => _sqLiteConnection.Get<personal25>(1).local(),
-                () => _sqLiteConnection.Get<famly11>(1).local(),
-                () => string.Join("\n", _sqLiteConnection.Table<school25>().ToList().Select(s => s.local())),
-                () => _sqLiteConnection.Get<bank>(1).local()
-            }.Select(Filled).Where(text => !string.IsNullOrEmpty(text)));
+                // What the trust holds, from the calls that the four detail pages make.
+                var held = new List<string>();
+                using (var client = new HttpClient())
+                    foreach (var call in new[] { "GetPersonal", "GetFamily", "GetSchool", "GetBank" })
+                        held.Add(Listed(await client.GetStringAsync(new Uri("http://203.0.113.10/velbeno_testing1/" + call + "/" + stuid))));
+                records = held;
+            }
+            catch (Exception)
+            {
+                // The backend can't be reached: the phone's copies.
+                records = new Func<string>[]
+                {
+                    () => _sqLiteConnection.Get<personal25>(1).local(),
+                    () => _sqLiteConnection.Get<famly11>(1).local(),
+                    () => string.Join("\n", _sqLiteConnection.Table<school25>().ToList().Select(s => s.local())),
+                    () => _sqLiteConnection.Get<bank>(1).local()
+                }.Select(Filled);
+            }
+            Details.Text = string.Join("\n\n", records.Where(text => !string.IsNullOrEmpty(text)));
             btn.IsVisible = true;
+        }
+
+        // A reply's records, one line each, every field as "name : value".
+        static string Listed(string reply)
+        {
+            return string.Join("\n", JArray.Parse(reply).Select(record =>
+                string.Join(", ", ((JObject)record).Properties().Select(field => field.Name + " : " + field.Value))));
         }
 
         // A record that was never filled (its table or row is missing) shows nothing.

@@ -8,7 +8,7 @@ namespace Velbeno.Tests
     public class ScholarshipDetailsTests
     {
         // Opens a detail page from its dashboard tile and waits until it has loaded.
-        static Page Open(AppDriver app, string tile)
+        internal static Page Open(AppDriver app, string tile)
         {
             app.TapTile(tile);
             app.WaitFor(() => app.Page is not profile, tile + "'s page");
@@ -17,7 +17,7 @@ namespace Velbeno.Tests
         }
 
         // Saves with the page's button; the success alert's OK closes the page.
-        static void Save(AppDriver app, string message)
+        internal static void Save(AppDriver app, string message)
         {
             app.Press("btn");
             Assert.Equal(message, app.WaitForAlert().Message);
@@ -104,7 +104,7 @@ namespace Velbeno.Tests
         }
 
         // Fills the school form with one record.
-        static void FillSchool(AppDriver app, string year, string name, string standard, string fees)
+        internal static void FillSchool(AppDriver app, string year, string name, string standard, string fees)
         {
             app.Pick("AcademicYear", year);
             app.Type("School_Name", name);

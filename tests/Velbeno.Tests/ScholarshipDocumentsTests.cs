@@ -34,22 +34,34 @@ namespace Velbeno.Tests
             }
         }
 
-        // Job 16: VIEW AND CONFIRM shows the filled records; CONFIRM hides the four Save buttons, also after the next login.
+        // Job 16: VIEW AND CONFIRM shows the records that were filled: after the next login, those the backend holds;
+        // offline, after a bank Save, the phone's copies. CONFIRM hides the four Save buttons, also after the next login.
         [Fact]
         public void ConfirmingLocksTheDetailPages()
         {
             using var app = new AppDriver();
             app.LogInScholarship();
-            app.TapTile("l9.png"); // the bank page keeps the account number in its record
-            app.WaitForPage<Bank>();
-            Assert.True(app.Find<Button>("btn").IsVisible);
-            app.WaitForNoPopup();
+            ScholarshipDetailsTests.Open(app, "l5.png");
+            app.Type("Entry4", "Meera Patel");
+            ScholarshipDetailsTests.Save(app, "Updated Successfully");
+            ScholarshipDetailsTests.Open(app, "l8.png");
+            app.Type("Entry1", "Kiran Patel");
+            ScholarshipDetailsTests.Save(app, "Updated Successfully");
+            ScholarshipDetailsTests.Open(app, "l6.png");
+            ScholarshipDetailsTests.FillSchool(app, "2019-2020", "Sunrise School", "X STD", "15000");
+            ScholarshipDetailsTests.Save(app, "School Details Filled Successfully");
+            ScholarshipDetailsTests.Open(app, "l9.png");
+            app.Type("Entry1", "Asha K Patel");
+            ScholarshipDetailsTests.Save(app, "\"Updated Successfully\"");
+            app.Network = false;
+            Assert.Contains("Bank_Account_No1 : 50100200300,Bank_Account_Name1 : Asha K Patel", ViewDetails(app));
+            app.Network = true;
             app.Back();
             app.WaitForPage<profile>();
-            app.OpenMenu("VIEW AND CONFIRM");
-            app.WaitForPage<Isconfirm>();
-            app.WaitFor(() => app.Find<Button>("btn").IsVisible, "CONFIRM");
-            Assert.Contains("Bank_Account_No1 : 50100200300", app.Find<Label>("Details").Text);
+            LogOutAndIn(app);
+            var details = ViewDetails(app);
+            foreach (var value in new[] { "Mother_Name : Meera Patel", "Mname : Kiran Patel", "School_Name : Sunrise School", "BankAccNo : 50100200300" })
+                Assert.Contains(value, details);
             app.Press("CONFIRM");
             var ask = app.WaitForAlert();
             Assert.Equal(("OK", "CANCEL"), (ask.Accept, ask.Cancel));
@@ -57,11 +69,7 @@ namespace Velbeno.Tests
             app.Back();
             app.WaitForPage<profile>();
             AssertNoSaveButtons(app);
-            app.Press("LOGOUT");
-            app.WaitFor(() => app.Page is login, "the login page");
-            app.SubmitLogin("50100200300");
-            app.WaitForPage<profile>();
-            app.WaitForNoPopup();
+            LogOutAndIn(app);
             AssertNoSaveButtons(app);
         }
 
@@ -119,6 +127,24 @@ namespace Velbeno.Tests
             var path = Path.Combine(Path.GetDirectoryName(app.Storage), name);
             File.WriteAllBytes(path, new byte[] { seed, 0, 255, (byte)(seed * 7) });
             return path;
+        }
+
+        // Opens VIEW AND CONFIRM from the side menu; the details shown once CONFIRM is offered.
+        static string ViewDetails(AppDriver app)
+        {
+            app.OpenMenu("VIEW AND CONFIRM");
+            app.WaitForPage<Isconfirm>();
+            app.WaitFor(() => app.Find<Button>("btn").IsVisible, "CONFIRM");
+            return app.Find<Label>("Details").Text;
+        }
+
+        static void LogOutAndIn(AppDriver app)
+        {
+            app.Press("LOGOUT");
+            app.WaitFor(() => app.Page is login, "the login page");
+            app.SubmitLogin("50100200300");
+            app.WaitForPage<profile>();
+            app.WaitForNoPopup();
         }
 
         static void AssertNoSaveButtons(AppDriver app)
