@@ -151,10 +151,8 @@ namespace Velbeno.Tests
         {
             foreach (var tile in new[] { "l5.png", "l6.png", "l8.png", "l9.png" })
             {
-                app.TapTile(tile);
-                app.WaitFor(() => app.Page is not profile, tile);
+                ScholarshipDetailsTests.Open(app, tile);
                 Assert.False(app.Find<Button>("btn").IsVisible, tile);
-                app.WaitForNoPopup();
                 app.Back();
                 app.WaitForPage<profile>();
             }
