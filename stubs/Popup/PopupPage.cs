@@ -51,11 +51,12 @@ namespace Rg.Plugins.Popup.Extensions
             return Task.CompletedTask;
         }
 
-        /// <summary>Removing a popup that is no longer shown does nothing.</summary>
+        /// <summary>Removing a popup that is not shown (never pushed, or removed already) throws.</summary>
         public static Task RemovePopupPageAsync(this INavigation sender, PopupPage page, bool animate = true)
         {
-            if (Shown.Remove(page))
-                page.SendDisappearing();
+            if (!Shown.Remove(page))
+                throw new System.InvalidOperationException("The page has not been pushed yet or has been removed already");
+            page.SendDisappearing();
             return Task.CompletedTask;
         }
 
