@@ -43,12 +43,11 @@ namespace Velbeno.Droid
         }
 
         /// <summary>
-        /// DirectoryDocuments is only a folder name, so this path is relative and differs from
-        /// where SaveText writes.
+        /// Reads a file that SaveText wrote, from the same Velbeno folder.
         /// </summary>
         public string LoadText(string filename)
         {
-            var documentsPath = Android.OS.Environment.DirectoryDocuments; // Documents folder 
+            var documentsPath = Android.OS.Environment.ExternalStorageDirectory.AbsolutePath + "/Velbeno/";
             var filePath = Path.Combine(documentsPath, filename);
             return File.ReadAllText(filePath);
         }
