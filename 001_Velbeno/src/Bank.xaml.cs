@@ -107,7 +107,7 @@ namespace Velbeno
                 var bankB = _sqLiteConnection.Get<bank>(1);
                 
                 HttpClient client1 = new HttpClient();
-                var uri1 = new Uri("http://203.0.113.10/velbeno_testing1/Bank/" + LabelStdid.Text + "/" + bankB.BankNameee1 + "/" + bankB.City111 + "/" + bankB.Bracnch1 + "/" + bankB.IFSCCODE1 + "/" + bankB.Bank_Account_Name1);
+                var uri1 = new Uri("http://203.0.113.10/velbeno_testing1/Bank/" + PathSegment(LabelStdid.Text) + "/" + PathSegment(bankB.BankNameee1) + "/" + PathSegment(bankB.City111) + "/" + PathSegment(bankB.Bracnch1) + "/" + PathSegment(bankB.IFSCCODE1) + "/" + PathSegment(bankB.Bank_Account_Name1));
 
                 dynamic bankstu = new ExpandoObject();
 
@@ -381,7 +381,7 @@ namespace Velbeno
             try
             {
                 HttpClient hcc = new HttpClient();
-                var uri11 = new Uri("http://203.0.113.10/velbeno_testing1/Bank/" + LabelStdid.Text + "/" + BName + "/" + CName + "/" + bName + "/" + IFSCCODE.Text + "/" + Entry1.Text);
+                var uri11 = new Uri("http://203.0.113.10/velbeno_testing1/Bank/" + PathSegment(LabelStdid.Text) + "/" + PathSegment(BName) + "/" + PathSegment(CName) + "/" + PathSegment(bName) + "/" + PathSegment(IFSCCODE.Text) + "/" + PathSegment(Entry1.Text));
 
                 dynamic ax = new ExpandoObject();
 
@@ -404,7 +404,6 @@ namespace Velbeno
                 }
                 else
                 {
-                    await Navigation.RemovePopupPageAsync(loadingPage);
                     this.DisplayAlert("Notification", "Please Fill Proper Details", "OK", "CANCEL");
                 }
             }
@@ -418,6 +417,11 @@ namespace Velbeno
                     this.Navigation.RemovePage(this);
                 }
             }
+        }
+
+        private static string PathSegment(object value)
+        {
+            return Uri.EscapeDataString(Convert.ToString(value) ?? string.Empty);
         }
 
         private void cityNAme(string filter)
