@@ -163,10 +163,10 @@ namespace Velbeno
             try
             {
                 var uri =
-                    new Uri("http://203.0.113.10/velbeno_testing1/family/" + Label11.Text + "/" + Entry1.Text + "/" +
-                            p5 + "/" + Entry2.Text + "/" + Entry3.Text + "/" + Entry4.Text + "/" + Entry5.Text + "/" +
-                            p6 + "/" + Entry6.Text + "/" + Entry7.Text + "/" + Entry8.Text + "/" + Entry9.Text + "/" + Entry10.Text + "/" + Entry11.Text + "/" + Entry12.Text + "/" + Entry13.Text + "/" + Entry14.Text + "/" + p7 + 
-                            "/" + Entry15.Text + "/" + Entry16.Text);
+                    new Uri("http://203.0.113.10/velbeno_testing1/family/" + PathSegment(Label11.Text) + "/" + PathSegment(Entry1.Text) + "/" +
+                            PathSegment(p5) + "/" + PathSegment(Entry2.Text) + "/" + PathSegment(Entry3.Text) + "/" + PathSegment(Entry4.Text) + "/" + PathSegment(Entry5.Text) + "/" +
+                            PathSegment(p6) + "/" + PathSegment(Entry6.Text) + "/" + PathSegment(Entry7.Text) + "/" + PathSegment(Entry8.Text) + "/" + PathSegment(Entry9.Text) + "/" + PathSegment(Entry10.Text) + "/" + PathSegment(Entry11.Text) + "/" + PathSegment(Entry12.Text) + "/" + PathSegment(Entry13.Text) + "/" + PathSegment(Entry14.Text) + "/" + PathSegment(p7) + 
+                            "/" + PathSegment(Entry15.Text) + "/" + PathSegment(Entry16.Text));
                 dynamic expando = new System.Dynamic.ExpandoObject();
                 var abc = "";
                 abc = JsonConvert.SerializeObject(expando);
@@ -179,7 +179,6 @@ namespace Velbeno
                         DisplayAlert("Notification", "Updated Successfully", "OK", "CANCEL");
                     if (a.ToString() == "True")
                     {
-                        await Navigation.RemovePopupPageAsync(loadingPage);
                         Navigation.RemovePage(this);
                     }
                 }
@@ -196,7 +195,6 @@ namespace Velbeno
                     DisplayAlert("Notification", "Updated Successfully", "OK", "CANCEL");
                 if (a.ToString() == "True")
                 {
-                    await Navigation.RemovePopupPageAsync(loadingPage);
                     Navigation.RemovePage(this);
                 }
             }
@@ -211,9 +209,9 @@ namespace Velbeno
             }
             else
             {
-                B = Convert.ToInt32(Entry10.Text);
+                int.TryParse(Entry10.Text, out B);
             }
-            A = Entry9.Text == "" ? 0 : Convert.ToInt32(Entry9.Text);
+            int.TryParse(Entry9.Text, out A);
             C = (A + B);
             Entry11.Text = C.ToString();
         }
@@ -226,9 +224,9 @@ namespace Velbeno
             }
             else
             {
-                A = Convert.ToInt32(Entry9.Text);
+                int.TryParse(Entry9.Text, out A);
             }
-            B = Entry10.Text == "" ? 0 : Convert.ToInt32(Entry10.Text);
+            int.TryParse(Entry10.Text, out B);
             C = (A + B);
             Entry11.Text = C.ToString();
         }
@@ -241,15 +239,15 @@ namespace Velbeno
             {
                 var userDetails = _sqLiteConnection.Get<famly11>(1);
                 var uri =
-                    new Uri("http://203.0.113.10/velbeno_testing1/family/" + Label11.Text + "/" + userDetails.Father_Name + "/" +
-                            userDetails.F_Occupation + "/" + userDetails.F_Address + "/" + userDetails.F_Mobile + "/" +
-                            userDetails.F_EmailId + "/" + userDetails.Mother_Name + "/" + userDetails.M_Occupation + "/" +
-                            userDetails.M_Address + "/" + userDetails.M_Mobile + "/" + userDetails.M_EmailId + "/" + userDetails.No_Of_Dependencies + "/" + userDetails.No_of_Non_Dependencies + "/"
-                            + userDetails.Total + "/" + userDetails.Members_Educated_till_10th + "/" +
-                            userDetails.Member_Currently_Persuing_Education + "/" +
-                            userDetails.Annual_Family_Income + "/" + userDetails.House_Own + "/" +
-                            userDetails.If_House_Rented_per_Month + "/" +
-                            userDetails.Electricity_Bill_Amt_Month);
+                    new Uri("http://203.0.113.10/velbeno_testing1/family/" + PathSegment(Label11.Text) + "/" + PathSegment(userDetails.Father_Name) + "/" +
+                            PathSegment(userDetails.F_Occupation) + "/" + PathSegment(userDetails.F_Address) + "/" + PathSegment(userDetails.F_Mobile) + "/" +
+                            PathSegment(userDetails.F_EmailId) + "/" + PathSegment(userDetails.Mother_Name) + "/" + PathSegment(userDetails.M_Occupation) + "/" +
+                            PathSegment(userDetails.M_Address) + "/" + PathSegment(userDetails.M_Mobile) + "/" + PathSegment(userDetails.M_EmailId) + "/" + PathSegment(userDetails.No_Of_Dependencies) + "/" + PathSegment(userDetails.No_of_Non_Dependencies) + "/"
+                            + PathSegment(userDetails.Total) + "/" + PathSegment(userDetails.Members_Educated_till_10th) + "/" +
+                            PathSegment(userDetails.Member_Currently_Persuing_Education) + "/" +
+                            PathSegment(userDetails.Annual_Family_Income) + "/" + PathSegment(userDetails.House_Own) + "/" +
+                            PathSegment(userDetails.If_House_Rented_per_Month) + "/" +
+                            PathSegment(userDetails.Electricity_Bill_Amt_Month));
                 dynamic expando = new System.Dynamic.ExpandoObject();
                 var abc = "";
                 abc = JsonConvert.SerializeObject(expando);
@@ -311,7 +309,6 @@ namespace Velbeno
                         Entry15.Text = GetFamily.Rent_Per_Month.ToString();
                         Entry16.Text = GetFamily.Elect_BillAmt.ToString();
                         
-                        await Navigation.RemovePopupPageAsync(loadingPage);
                         if (GetFamily.Father_Occ == null ^ GetFamily.Father_Occ == "Select Any")
                         {
                             f_occ = -1;
@@ -360,6 +357,7 @@ namespace Velbeno
                     If_House_Rented_per_Month = Entry15.Text,
                     Electricity_Bill_Amt_Month = Entry16.Text,
                 });
+                await Navigation.RemovePopupPageAsync(loadingPage);
             }
             catch (Exception)
             {
@@ -371,21 +369,22 @@ namespace Velbeno
                     Entry2.Text = userDetails.F_Address;
                     Entry3.Text = userDetails.F_Mobile;
                     Entry4.Text = userDetails.F_EmailId;
-                    Picker1.SelectedIndex = Convert.ToInt32(userDetails.F_Occupation);
+                    Picker1.SelectedIndex = int.TryParse(userDetails.F_Occupation, out var f) ? f : -1;
                     Entry5.Text = userDetails.Mother_Name;
                     Entry6.Text = userDetails.M_Address;
                     Entry7.Text = userDetails.M_Mobile;
                     Entry8.Text = userDetails.M_EmailId;
-                    Picker2.SelectedIndex = Convert.ToInt32(userDetails.M_Occupation);
+                    Picker2.SelectedIndex = int.TryParse(userDetails.M_Occupation, out var m) ? m : -1;
                     Entry9.Text = userDetails.No_Of_Dependencies;
                     Entry10.Text = userDetails.No_of_Non_Dependencies;
                     Entry11.Text = userDetails.Total;
                     Entry12.Text = userDetails.Members_Educated_till_10th;
                     Entry13.Text = userDetails.Member_Currently_Persuing_Education;
                     Entry14.Text = userDetails.Annual_Family_Income;
-                    Picker3.SelectedIndex = Convert.ToInt32(userDetails.House_Own);
+                    Picker3.SelectedIndex = int.TryParse(userDetails.House_Own, out var h) ? h : -1;
                     Entry15.Text = userDetails.If_House_Rented_per_Month;
                     Entry16.Text = userDetails.Electricity_Bill_Amt_Month;
+                    await Navigation.RemovePopupPageAsync(loadingPage);
                 }
                 catch (Exception)
                 {
@@ -393,6 +392,11 @@ namespace Velbeno
                     await this.DisplayAlert("Error", "Something went wrong", "Ok");
                }
             }
+        }
+
+        private static string PathSegment(object value)
+        {
+            return Uri.EscapeDataString(Convert.ToString(value) ?? string.Empty);
         }
     }
 }
