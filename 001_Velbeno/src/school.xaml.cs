@@ -80,12 +80,8 @@ namespace Velbeno
 
                         var response = await new HttpClient().PostAsync(uri, new StringContent(s, Encoding.UTF8, "application/json"));
                         var result = await response.Content.ReadAsStringAsync();
-                        _sqLiteConnection.Update(new school25
-                        {
-                            ID = q,
-                            flag = 1
-
-                        });
+                        u.flag = 1;
+                        _sqLiteConnection.Update(u);
 
                     }
                 }
@@ -116,6 +112,7 @@ namespace Velbeno
 
                             var courses = JsonConvert.DeserializeObject<Std[]>(s);
 
+                            ScStds.Clear();
                             foreach (Std course in courses)
                                 ScStds.Add(course);
 
@@ -166,7 +163,6 @@ namespace Velbeno
                             {
                                 await this.Navigation.RemovePopupPageAsync(loadingPage);
                             }
-                            await this.Navigation.RemovePopupPageAsync(loadingPage);
                         }
                     }
                     catch (Exception)
@@ -190,7 +186,6 @@ namespace Velbeno
                         }
                         catch (Exception)
                         {
-                            await this.Navigation.RemovePopupPageAsync(loadingPage);
                             DisplayAlert("Error", "Something went wrong", "Ok");
                         }
                     }
@@ -390,7 +385,7 @@ namespace Velbeno
                         School_Email_ID = School_Email.Text,
                         School_Address = School_Address.Text,
                         School_Type = sclType,
-                        School_Fees = Convert.ToDouble(School_Fees.Text),
+                        School_Fees = double.TryParse(School_Fees.Text, out var fees) ? fees : 0,
                         School_Fees_Payment_Type = FeesPa,
                         Standard_Id = Stan,
                         Other_Standard = If_Other_Standard.Text,
@@ -401,7 +396,6 @@ namespace Velbeno
                     var Response = Convert.ToString(response2);
                     if (Response == "True")
                     {
-                        await this.Navigation.RemovePopupPageAsync(loadingPage);
                         this.Navigation.RemovePage(this);
 
                     }
@@ -424,7 +418,7 @@ namespace Velbeno
                     School_Email_ID = School_Email.Text,
                     School_Address = School_Address.Text,
                     School_Type = sclType,
-                    School_Fees = Convert.ToDouble(School_Fees.Text),
+                    School_Fees = double.TryParse(School_Fees.Text, out var fees) ? fees : 0,
                     School_Fees_Payment_Type = FeesPa,
                     Standard_Id = Stan,
                     Other_Standard = If_Other_Standard.Text,
@@ -435,7 +429,6 @@ namespace Velbeno
                 var Response = Convert.ToString(response);
                 if (Response == "True")
                 {
-                    await this.Navigation.RemovePopupPageAsync(loadingPage);
                     this.Navigation.RemovePage(this);
                 }
             }
