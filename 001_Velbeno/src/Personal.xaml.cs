@@ -86,7 +86,13 @@ namespace Velbeno
         }
         private async void ButtonUpdate_OnClicked(object sender, EventArgs e)
         {
-           
+                // A "/" in the address is not allowed (Validate); the escaped path would carry it, so refuse it here.
+                if (Editor1.Text != null && Editor1.Text.Contains("/"))
+                {
+                    DisplayAlert("Notification", "Please Fill Proper Details", "OK", "CANCEL");
+                    return;
+                }
+
                 LoadingPopupPage loadingPage = new LoadingPopupPage();
                 await Navigation.PushPopupAsync(loadingPage);
 
@@ -201,7 +207,7 @@ namespace Velbeno
 
                 try
                 {
-                    var uri = new Uri("http://203.0.113.10/velbeno_testing1/test/" + Label11.Text + "/" + Entry4.Text + "/" + Entry10.Text + "/" + Entry6.Text + "/" + Entry5.Text + "/" + gender + "/" + Entry11.Text + "/" + Editor1.Text + "/" + state + "/" + city + "/" + Entry8.Text + "/" + Entry9.Text + "/" + singleparent + "/" + singleparentYes + "/" + handi + "/" + Entry12.Text + "/" + rent + "/" + Entry7.Text + "/" + dateTime + "/" + dist);
+                    var uri = new Uri("http://203.0.113.10/velbeno_testing1/test/" + PathSegment(Label11.Text) + "/" + PathSegment(Entry4.Text) + "/" + PathSegment(Entry10.Text) + "/" + PathSegment(Entry6.Text) + "/" + PathSegment(Entry5.Text) + "/" + PathSegment(gender) + "/" + PathSegment(Entry11.Text) + "/" + PathSegment(Editor1.Text) + "/" + PathSegment(state) + "/" + PathSegment(city) + "/" + PathSegment(Entry8.Text) + "/" + PathSegment(Entry9.Text) + "/" + PathSegment(singleparent) + "/" + PathSegment(singleparentYes) + "/" + PathSegment(handi) + "/" + PathSegment(Entry12.Text) + "/" + PathSegment(rent) + "/" + PathSegment(Entry7.Text) + "/" + PathSegment(dateTime) + "/" + PathSegment(dist));
 
                     dynamic PostData = new ExpandoObject();
 
@@ -259,7 +265,7 @@ namespace Velbeno
                 var datetime = Convert.ToDateTime(studIdUpdate.D_O_B);
                 var dateTimeStringss = datetime.ToString("MM-dd-yyyy");
 
-                var uri = new Uri("http://203.0.113.10/velbeno_testing1/test/" + Label11.Text + "/" + studIdUpdate.Mother_Name + "/" + studIdUpdate.Aadhar_Card + "/" + studIdUpdate.Mobile_No + "/" + studIdUpdate.Email_ID + "/" + studIdUpdate.Gender + "/" + studIdUpdate.Telephone + "/" + studIdUpdate.Address + "/" + studIdUpdate.State + "/" + studIdUpdate.City + "/" + studIdUpdate.Area + "/" + studIdUpdate.Pincode + "/" + studIdUpdate.If_Single_Parent + "/" + studIdUpdate.If_Single_Parent_Yes + "/" + studIdUpdate.Handicapped + "/" + studIdUpdate.Handicapped_Yes + "/" + studIdUpdate.Rented + "/" + studIdUpdate.Landmark + "/" + dateTimeStringss + "/" + studIdUpdate.District);
+                var uri = new Uri("http://203.0.113.10/velbeno_testing1/test/" + PathSegment(Label11.Text) + "/" + PathSegment(studIdUpdate.Mother_Name) + "/" + PathSegment(studIdUpdate.Aadhar_Card) + "/" + PathSegment(studIdUpdate.Mobile_No) + "/" + PathSegment(studIdUpdate.Email_ID) + "/" + PathSegment(studIdUpdate.Gender) + "/" + PathSegment(studIdUpdate.Telephone) + "/" + PathSegment(studIdUpdate.Address) + "/" + PathSegment(studIdUpdate.State) + "/" + PathSegment(studIdUpdate.City) + "/" + PathSegment(studIdUpdate.Area) + "/" + PathSegment(studIdUpdate.Pincode) + "/" + PathSegment(studIdUpdate.If_Single_Parent) + "/" + PathSegment(studIdUpdate.If_Single_Parent_Yes) + "/" + PathSegment(studIdUpdate.Handicapped) + "/" + PathSegment(studIdUpdate.Handicapped_Yes) + "/" + PathSegment(studIdUpdate.Rented) + "/" + PathSegment(studIdUpdate.Landmark) + "/" + PathSegment(dateTimeStringss) + "/" + PathSegment(studIdUpdate.District));
 
 
                 dynamic PostData = new ExpandoObject();
@@ -436,6 +442,11 @@ namespace Velbeno
             }
         }
 
+
+        private static string PathSegment(object value)
+        {
+            return Uri.EscapeDataString(Convert.ToString(value) ?? string.Empty);
+        }
 
         private bool Validate()
         {
