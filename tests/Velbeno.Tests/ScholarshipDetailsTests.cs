@@ -42,6 +42,7 @@ namespace Velbeno.Tests
             app.Press("NEXT");
             app.WaitFor(() => app.Page.Title == "Address", "the Address tab");
             app.Type("Editor1", "12 Ring Road");
+            app.Type("Entry7", "Opp. S/T Depot");
             app.Pick("Picker1", "Gujarat");
             app.Pick("Picker2", "Rajkot");
             app.Pick("Picker3", "Gondal");
@@ -53,8 +54,8 @@ namespace Velbeno.Tests
             Save(app, "Updated Successfully");
 
             Open(app, "l5.png");
-            Assert.Equal(new[] { "Meera Patel", "asha@example.org", "12 Ring Road", "360311", "0281123456" },
-                new[] { "Entry4", "Entry5", "Editor1", "Entry9", "Entry11" }.Select(n => app.Find<Entry>(n).Text));
+            Assert.Equal(new[] { "Meera Patel", "asha@example.org", "12 Ring Road", "Opp. S/T Depot", "360311", "0281123456" },
+                new[] { "Entry4", "Entry5", "Editor1", "Entry7", "Entry9", "Entry11" }.Select(n => app.Find<Entry>(n).Text));
             Assert.Equal(new[] { "Female", "Gujarat", "Rajkot", "Gondal", "No" },
                 new[] { "Picker4", "Picker1", "Picker2", "Picker3", "Picker5" }.Select(n => app.Find<Picker>(n).Title));
             Assert.Equal(new DateTime(2008, 5, 14), app.Find<DatePicker>("DatePicker1").Date);
@@ -119,7 +120,8 @@ namespace Velbeno.Tests
             app.Type("Percentage", "81");
         }
 
-        // Job 11: school records: two records added, the list shows both, tapping a row shows it.
+        // Job 11: school records: two records added (fees typed as "15000/-"), the list shows both, also after
+        // the page is covered by another and shown again; tapping a row shows it.
         [Fact]
         public void SchoolRecordsAreListedAndShown()
         {
@@ -130,10 +132,16 @@ namespace Velbeno.Tests
             FillSchool(app, "2018-2019", "Sunrise School", "IX STD", "12000");
             Save(app, "School Details Filled Successfully");
             Open(app, "l6.png");
-            FillSchool(app, "2019-2020", "Green Valley School", "X STD", "15000");
+            FillSchool(app, "2019-2020", "Green Valley School", "X STD", "15000/-");
             Save(app, "School Details Filled Successfully");
 
             Open(app, "l6.png");
+            Assert.Equal(new[] { "IX STD", "X STD" }, app.Rows("ListView1"));
+            app.OpenMenu("ABOUT US");
+            app.WaitForPage<XamlExample>();
+            app.Back();
+            app.WaitForPage<school>();
+            app.WaitForNoPopup();
             Assert.Equal(new[] { "IX STD", "X STD" }, app.Rows("ListView1"));
             app.SelectRow("ListView1", "IX STD");
             Assert.Equal("2018-2019", app.Find<Picker>("AcademicYear").Title);
@@ -162,8 +170,8 @@ namespace Velbeno.Tests
             Assert.Equal(new[] { "XI STD" }, app.Rows("ListView1"));
         }
 
-        // Job 12: family details over four tabs; Save; reopening shows them, the pickers as picked (one left unpicked
-        // after a first visit without saving stays unpicked).
+        // Job 12: family details over four tabs (an address with a "/"); Save; reopening shows them, the pickers as
+        // picked (one left unpicked after a first visit without saving stays unpicked); offline, the phone's copy.
         [Fact]
         public void FamilyDetailsAreSavedAndShownOnReopening()
         {
@@ -174,6 +182,7 @@ namespace Velbeno.Tests
             app.WaitForPage<profile>();
             Open(app, "l8.png");
             app.Type("Entry1", "Kiran Patel");
+            app.Type("Entry2", "12/B Ring Road");
             app.Type("Entry3", "9825012345");
             app.Pick("Picker1", "Service");
             app.Press("NEXT");
@@ -191,14 +200,21 @@ namespace Velbeno.Tests
             app.Type("Entry15", "3500");
             Save(app, "Updated Successfully");
 
-            Open(app, "l8.png");
-            Assert.Equal(new[] { "Kiran Patel", "9825012345", "Meera Patel", "2", "3", "5", "4", "240000", "3500" },
-                new[] { "Entry1", "Entry3", "Entry5", "Entry9", "Entry10", "Entry11", "Entry12", "Entry14", "Entry15" }.Select(n => app.Find<Entry>(n).Text));
-            Assert.Equal(new[] { "Service", null, "No" }, new[] { "Picker1", "Picker2", "Picker3" }.Select(n => (string)app.Find<Picker>(n).SelectedItem));
-            Assert.Equal("Select Any", app.Find<Picker>("Picker2").Title);
+            foreach (var online in new[] { true, false })
+            {
+                app.Network = online;
+                Open(app, "l8.png");
+                Assert.Equal(new[] { "Kiran Patel", "12/B Ring Road", "9825012345", "Meera Patel", "2", "3", "5", "4", "240000", "3500" },
+                    new[] { "Entry1", "Entry2", "Entry3", "Entry5", "Entry9", "Entry10", "Entry11", "Entry12", "Entry14", "Entry15" }.Select(n => app.Find<Entry>(n).Text));
+                Assert.Equal(new[] { "Service", null, "No" }, new[] { "Picker1", "Picker2", "Picker3" }.Select(n => (string)app.Find<Picker>(n).SelectedItem));
+                if (online)
+                    Assert.Equal("Select Any", app.Find<Picker>("Picker2").Title);
+                app.Back();
+                app.WaitForPage<profile>();
+            }
         }
 
-        // Job 12: the total of members follows the two counts as they are typed.
+        // Job 12: the total of members follows the two counts as they are typed; a count that is not a number counts 0.
         [Fact]
         public void FamilyTotalIsTheSumOfTheCountsAsTyped()
         {
@@ -207,7 +223,7 @@ namespace Velbeno.Tests
             Open(app, "l8.png");
             var total = app.Find<Entry>("Entry11");
             Assert.Equal("0", total.Text);
-            foreach (var (earning, other, sum) in new[] { ("1", "0", "1"), ("12", "0", "12"), ("12", "3", "15"), ("", "3", "3"), ("", "", "0") })
+            foreach (var (earning, other, sum) in new[] { ("1", "0", "1"), ("12", "0", "12"), ("12", "3", "15"), ("", "3", "3"), ("", "", "0"), ("-", "3", "3") })
             {
                 app.Type("Entry9", earning);
                 app.Type("Entry10", other);
@@ -215,7 +231,8 @@ namespace Velbeno.Tests
             }
         }
 
-        // Job 13: bank, then its city, then its branch give the IFSC code; the account number is the registered one; Save; reopening shows them.
+        // Job 13: bank, then its city, then its branch give the IFSC code; the account number is the registered one; Save; reopening shows them;
+        // an account name with a "/" is saved as typed.
         [Fact]
         public void BankDetailsAreSavedAndShownOnReopening()
         {
@@ -239,6 +256,10 @@ namespace Velbeno.Tests
             Open(app, "l9.png");
             Assert.Equal(new[] { "State Bank of India", "Ahmedabad", "Maninagar", "SBIN0001002", "50100200300", "Asha K Patel" },
                 new[] { "sbSearch", "cityItem", "BracnchItem", "IFSCCODE", "Entry2", "Entry1" }.Select(n => app.Find<Entry>(n).Text));
+            app.Type("Entry1", "Asha Patel w/o Kiran");
+            Save(app, "\"Updated Successfully\"");
+            Open(app, "l9.png");
+            Assert.Equal("Asha Patel w/o Kiran", app.Find<Entry>("Entry1").Text);
         }
     }
 }
