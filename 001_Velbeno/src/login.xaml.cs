@@ -106,7 +106,6 @@ namespace Velbeno
                                 Stud_Id = i.Stud_Id,
                                 Image = i.Image,
                                 Lname = i.Lname,
-                                password = i.password,
                                 userid = i.userid,
                                 username = i.username,
                                 IsConfirm = i.IsConfirm
