@@ -92,8 +92,9 @@ namespace Velbeno
                         }
 
                         //Save the Profile data in Database
-                        _sqLiteConnection.Insert(new XamarinForms.SQLite.Stud_profile
+                        _sqLiteConnection.InsertOrReplace(new XamarinForms.SQLite.Stud_profile
                         {
+                            ID = 1,
                             Full_Name = Full_Name.Text,
                             Mother_Name =Mother_Name.Text,
                             Email_ID =Email.Text,
@@ -184,7 +185,7 @@ namespace Velbeno
                 using (HttpClient client = new HttpClient())
                 {
                     var getPhoto = _sqLiteConnection.Get<XamarinForms.SQLite.TrustProfile>(1);
-                    byte[] bytes = await client.GetByteArrayAsync("http://203.0.113.10/Trust_Student_Portal/Photo/" + getPhoto.Image); //Get Trust Student Image
+                    byte[] bytes = await client.GetByteArrayAsync("http://203.0.113.10/Trust_Student_Portal/Photo/" + Uri.EscapeDataString(getPhoto.Image ?? "")); //Get Trust Student Image
 
                     _sqLiteConnection.Update(new XamarinForms.SQLite.TodoItem
                     {
@@ -292,8 +293,6 @@ namespace Velbeno
                     await DisplayAlert("Notification", "Error please Try Again", "OK");
                 }
                 
-
-                await this.Navigation.RemovePopupPageAsync(loadingPage, true);
 
             }
             catch(Exception ex)

@@ -16,7 +16,7 @@ namespace Velbeno
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Register : ContentPage
     {
-        List<jamat> Jamats;
+        List<jamat> Jamats = new List<jamat>();
         List<jamat> Jamats1;
         readonly SQLiteConnection _sqLiteConnection;
         public string b;
@@ -85,65 +85,73 @@ namespace Velbeno
                 }
                 else
                 {
-                    var request = new Uri("http://203.0.113.10/velbeno_testing1/api/GetTrustLognChck?userId=" + EscapeUrlPart(Label14.Text));
-
-                    using (HttpClient client = new HttpClient())
+                    try
                     {
-                        string result = await client.GetStringAsync(request);
+                        var request = new Uri("http://203.0.113.10/velbeno_testing1/api/GetTrustLognChck?userId=" + EscapeUrlPart(Label14.Text));
 
-                        if (result == "\"New\"")
+                        using (HttpClient client = new HttpClient())
                         {
-                            var jmtName = Label13.Text;
+                            string result = await client.GetStringAsync(request);
 
-                            var request1 = new Uri("http://203.0.113.10/velbeno_testing1/register/" + EscapeUrlPart(Label8.Text) + "/" + EscapeUrlPart(Label9.Text) + "/" + EscapeUrlPart(Label10.Text) + "/" + EscapeUrlPart(Label11.Text) + "/" + EscapeUrlPart(Label12.Text) + "/" + EscapeUrlPart(jmtName) + "/" + EscapeUrlPart(Label14.Text) + "/" + EscapeUrlPart(Label15.Text));
-
-                            dynamic a2 = new ExpandoObject();
-
-
-                            string data = "";
-                            data = JsonConvert.SerializeObject(a2);
-
-                            var response = await new HttpClient().PostAsync(request1, new StringContent(data, Encoding.UTF8,
-          "application/json"));
-                            var result1 = await response.Content.ReadAsStringAsync();
-
-                            if (result1 == "\"Registeration Done Successfully\"")
+                            if (result == "\"New\"")
                             {
-                                var res = await this.DisplayAlert("Notification", result1, "OK", "CANCEL");
+                                var jmtName = Label13.Text;
+
+                                var request1 = new Uri("http://203.0.113.10/velbeno_testing1/register/" + EscapeUrlPart(Label8.Text) + "/" + EscapeUrlPart(Label9.Text) + "/" + EscapeUrlPart(Label10.Text) + "/" + EscapeUrlPart(Label11.Text) + "/" + EscapeUrlPart(Label12.Text) + "/" + EscapeUrlPart(jmtName) + "/" + EscapeUrlPart(Label14.Text) + "/" + EscapeUrlPart(Label15.Text));
+
+                                dynamic a2 = new ExpandoObject();
 
 
-                                if (res + "" == "True")
+                                string data = "";
+                                data = JsonConvert.SerializeObject(a2);
+
+                                var response = await new HttpClient().PostAsync(request1, new StringContent(data, Encoding.UTF8,
+              "application/json"));
+                                var result1 = await response.Content.ReadAsStringAsync();
+
+                                if (result1 == "\"Registeration Done Successfully\"")
                                 {
-                                    await Navigation.RemovePopupPageAsync(loadingPage);
-                                    Navigation.RemovePage(this);
+                                    var res = await this.DisplayAlert("Notification", result1, "OK", "CANCEL");
+
+
+                                    if (res + "" == "True")
+                                    {
+                                        await Navigation.RemovePopupPageAsync(loadingPage);
+                                        Navigation.RemovePage(this);
+                                    }
+                                    else
+                                    {
+                                        await Navigation.RemovePopupPageAsync(loadingPage);
+                                    }
+
                                 }
                                 else
                                 {
                                     await Navigation.RemovePopupPageAsync(loadingPage);
+
+                                    await DisplayAlert("Notification", "please fill all the fields", "ok");
+                                    return;
+
                                 }
 
+
+
+
                             }
+
                             else
                             {
                                 await Navigation.RemovePopupPageAsync(loadingPage);
-
-                                await DisplayAlert("Notification", "please fill all the fields", "ok");
-                                return;
-
+                                await DisplayAlert("Notification", "You are already Registered please do Login !!!", "ok");
+                                Navigation.RemovePage(this);
                             }
 
-
-
-
                         }
-
-                        else
-                        {
-                            await Navigation.RemovePopupPageAsync(loadingPage);
-                            await DisplayAlert("Notification", "You are already Registered please do Login !!!", "ok");
-                            Navigation.RemovePage(this);
-                        }
-
+                    }
+                    catch (Exception)
+                    {
+                        await Navigation.RemovePopupPageAsync(loadingPage);
+                        await DisplayAlert("Notification", "Something went wrong", "OK");
                     }
                 }
             }

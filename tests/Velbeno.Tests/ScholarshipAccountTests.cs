@@ -86,6 +86,28 @@ namespace Velbeno.Tests
             Assert.IsType<login>(app.Page);
         }
 
+        // Job 6 with the backend unreachable: the jamat list fails to load, the jamat entry still takes text,
+        // and Register Me says so and takes down its spinner.
+        [Fact]
+        public void SignUpWithTheBackendUnreachableSaysSo()
+        {
+            using var app = new AppDriver();
+            app.TapTile("scholarship.png");
+            app.WaitForPage<login>();
+            Handset.Phone.Proxy = "http://127.0.0.1:9/"; // nothing answers there
+            app.Press("Sign UP");
+            app.WaitForPage<Register>();
+            Assert.Equal("Error while Fatching", app.WaitForAlert().Message);
+            app.WaitForNoPopup();
+            app.Type("Label13", "Pune");
+            Assert.Empty(app.Rows("jamatList"));
+            Fill(app, "Label8 Asha", "Label12 9000000000", "Label14 50100200300");
+            app.Press("Register Me");
+            Assert.Equal("Something went wrong", app.WaitForAlert().Message);
+            app.WaitForNoPopup();
+            Assert.IsType<Register>(app.Page);
+        }
+
         // Job 8: the Profile tile shows the applicant's personal and family details and photo from the backend.
         [Fact]
         public void MyProfileShowsTheBackendsDetails()
@@ -100,6 +122,14 @@ namespace Velbeno.Tests
             Assert.Equal(new[] { "Kiran", "12 Lake Road", "9000000001", "kiran@example.org", "1", "Kamla", "Home", "9000000002", "kamla@example.org", "4" },
                 Texts(app, "Fthr_Name f_addrs f_no f_email f_occ Mthr_Name m_Addrs m_NO m_email m_Occ"));
             Assert.NotEmpty(app.Shown("img"));
+            app.Back();
+            Send("PUT", "test/1/Meera/123412341234/9876543210/asha@example.org/Female/0/12 Lake Road/Gujarat/Kalol/Area/382721/No/NULL/No/NULL/No/Temple/03-15-2004/Gandhinagar");
+            OpenProfile(app);
+            Assert.Equal("Meera", app.Find<Label>("Mother_Name").Text);
+            app.Back();
+            app.Network = false;
+            OpenProfile(app); // the phone's copy of the last load
+            Assert.Equal("Meera", app.Find<Label>("Mother_Name").Text);
         }
 
         // Job 9: Edit Your Profile picture with a picked photo; the backend keeps it for the next login.
@@ -108,7 +138,7 @@ namespace Velbeno.Tests
         {
             using var app = new AppDriver();
             app.LogInScholarship();
-            var photo = Path.Combine(app.Storage, "me.png");
+            var photo = Path.Combine(app.Storage, "me #1.png");
             File.WriteAllBytes(photo, new byte[] { 0x89, 0x50, 0x4E, 0x47, 1, 2, 3 });
             app.PickFile = photo;
             OpenProfile(app);
