@@ -55,8 +55,8 @@ namespace Velbeno
 
                         var tempFlName = file.FileName;
                         var flType = tempFlName.Substring(tempFlName.LastIndexOf('.') + 1);
-                        var flName = tempFlName.Substring(0, tempFlName.IndexOf('.')) + "_" + data.userid +
-                                     tempFlName.Substring(tempFlName.LastIndexOf('.'));
+                        var flName = System.IO.Path.GetFileNameWithoutExtension(tempFlName) + "_" + data.userid +
+                                     System.IO.Path.GetExtension(tempFlName);
 
                         fileDetail fl = new fileDetail
                         {
@@ -120,7 +120,13 @@ namespace Velbeno
                     }
                     catch (Exception exception)
                     {
-                        await DisplayAlert("Notification", "Please Select The File", "OK");
+                        // The controls are disabled only once a file was picked and is being sent.
+                        var uploading = !browse.IsEnabled;
+                        ListView1.IsRefreshing = false;
+                        ListView1.IsEnabled = true;
+                        DocPicker.IsEnabled = true;
+                        browse.IsEnabled = true;
+                        await DisplayAlert("Notification", uploading ? "Error while Uploading Please Try Again" : "Please Select The File", "OK");
                     }
                 }
                 else
@@ -186,10 +192,10 @@ namespace Velbeno
 
         private async void ListView1_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
+            if (e?.SelectedItem == null)
+                return;
             ListView1.IsRefreshing = true;
             ListView1.IsEnabled = false;
-            if( e == null)
-                return;
 
             try
             {
@@ -221,11 +227,18 @@ namespace Velbeno
                 }
                 else
                 {
+                    ListView1.IsRefreshing = false;
+                    ListView1.IsEnabled = true;
                     await DisplayAlert("Notification", "No Internet", "OK");
                 }
             }
             catch (Exception exception)
             {
+                DocPicker.IsEnabled = true;
+                browse.IsEnabled = true;
+                ListView1.IsRefreshing = false;
+                ListView1.IsEnabled = true;
+                await DisplayAlert("Notification", "Error While Downloading", "OK");
             }
         }
 

@@ -1,4 +1,5 @@
 using System.IO;
+using Handset;
 using Xamarin.Forms;
 using Xunit;
 
@@ -6,7 +7,8 @@ namespace Velbeno.Tests
 {
     public class ScholarshipDocumentsTests
     {
-        // Job 14: pick a document type, BROWSE a file; the app sends it and the list shows it (two documents).
+        // Job 14: pick a document type, BROWSE a file; the app sends it and the list shows it (four documents,
+        // one with two dots in its name and one with no extension).
         [Fact]
         public void UploadedDocumentsAreListed()
         {
@@ -14,9 +16,13 @@ namespace Velbeno.Tests
             OpenDocuments(app, true);
             Upload(app, "Aadhar Card", "aadhar.pdf", 1);
             Upload(app, "Ration Card", "ration.jpg", 2);
+            Upload(app, "Bank PassBook scan", "pass.book.pdf", 3);
+            Upload(app, "Electricity Bill", "bill", 4);
             var rows = app.Rows("ListView1");
             Assert.Contains("aadhar_1.pdf | Aadhar Card", rows[0]);
             Assert.Contains("ration_1.jpg | Ration Card", rows[1]);
+            Assert.Contains("pass.book_1.pdf | Bank PassBook scan", rows[2]);
+            Assert.Contains("bill_1 | Electricity Bill", rows[3]);
         }
 
         // Job 15: tapping a listed document saves its bytes under the storage's Velbeno folder and says so.
@@ -32,6 +38,38 @@ namespace Velbeno.Tests
                 Assert.Equal("Your Document Is Downloaded And Saved on Your Internal Storage", app.WaitForAlert().Message);
                 Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(Path.Combine(app.Storage, "Velbeno", name)));
             }
+        }
+
+        // Jobs 14 and 15 when they fail: an upload or download with the backend unreachable, a download
+        // offline, and an upload after a download each leave the list, type picker and BROWSE usable.
+        [Fact]
+        public void FailedUploadOrDownloadLeavesThePageUsable()
+        {
+            using var app = new AppDriver();
+            OpenDocuments(app, true);
+            Upload(app, "Aadhar Card", "aadhar.pdf", 1);
+            Upload(app, "Ration Card", "ration.jpg", 2);
+            var route = Phone.Proxy;
+            Phone.Proxy = "http://127.0.0.1:9/"; // nothing answers there
+            app.Pick("DocPicker", "Electricity Bill");
+            app.PickFile = Write(app, "bill.pdf", 3);
+            app.Press("BROWSE");
+            Assert.Equal("Error while Uploading Please Try Again", app.WaitForAlert().Message);
+            WaitUsable(app);
+            app.SelectRow("ListView1", "1_aadhar_1.pdf");
+            Assert.Equal("Error While Downloading", app.WaitForAlert().Message);
+            WaitUsable(app);
+            Phone.Proxy = route;
+            app.Network = false;
+            app.SelectRow("ListView1", "2_ration_1.jpg");
+            Assert.Equal("No Internet", app.WaitForAlert().Message);
+            WaitUsable(app);
+            app.Network = true;
+            app.SelectRow("ListView1", "1_aadhar_1.pdf");
+            Assert.Equal("Your Document Is Downloaded And Saved on Your Internal Storage", app.WaitForAlert().Message);
+            WaitUsable(app);
+            Upload(app, "Electricity Bill", "bill.pdf", 3);
+            WaitUsable(app);
         }
 
         // Job 16: VIEW AND CONFIRM shows the records that were filled: after the next login, those the backend holds;
@@ -108,6 +146,13 @@ namespace Velbeno.Tests
             app.TapTile("d1.png");
             app.WaitForPage<AddDoc>();
             app.WaitForNoPopup();
+        }
+
+        // Waits until the list, the type picker and BROWSE can be used.
+        static void WaitUsable(AppDriver app)
+        {
+            var list = app.Find<ListView>("ListView1");
+            app.WaitFor(() => list.IsEnabled && !list.IsRefreshing && app.Find<Picker>("DocPicker").IsEnabled && app.Find<Button>("browse").IsEnabled, "the page usable");
         }
 
         // Picks the type and the file, BROWSE; waits for the upload's alert and the refreshed list.
