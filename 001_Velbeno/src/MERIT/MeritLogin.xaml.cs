@@ -71,7 +71,6 @@ namespace Velbeno.MERIT
                         _sqLiteConnection.Insert(new XamarinForms.SQLite.MeritProfileSql
                         {
                             username = n.username,
-                            password = n.password,
                             userid = n.userid,
                             LastName = n.LastName,
                             FirstName = n.FirstName,
@@ -113,9 +112,9 @@ namespace Velbeno.MERIT
                         MeritLogin = MainEntry.Text
                     });
               
+                await Navigation.PopAllPopupAsync();
                 Navigation.RemovePage(this);
                     await Navigation.PushAsync(new MeritProfile());
-                    await Navigation.PopAllPopupAsync();
 
             }
 
