@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Text;
 using Rg.Plugins.Popup.Extensions;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -76,11 +77,11 @@ namespace Velbeno.MERIT
 
         private async void Button_OnClicked(object sender, EventArgs e)
         {
+            var loadingPage = new LoadingPopupPage();
             try
             {
 
 
-                var loadingPage = new LoadingPopupPage();
                 await Navigation.PushPopupAsync(loadingPage);
                 DependencyService.Get<INetworkConnection>().CheckNetworkConnection();
                 var message = DependencyService.Get<INetworkConnection>().IsConnected ? "You are Connected" : "You are Not Connected";
@@ -136,13 +137,11 @@ namespace Velbeno.MERIT
                                 if ((await DisplayAlert("Notification", a, "OK", "CANCEL")).ToString() == "True")
                                 {
 
-                                    await Navigation.RemovePopupPageAsync(loadingPage);
                                     Navigation.RemovePage(this);
                                 }
                             }
                             else
                             {
-                                await Navigation.RemovePopupPageAsync(loadingPage);
                                 await DisplayAlert("Notification", "please fill all the fields ", "ok");
                                 return;
                             }
@@ -166,7 +165,8 @@ namespace Velbeno.MERIT
 
             catch (Exception)
             {
-
+                if (PopupNavigation.Instance.PopupStack.Contains(loadingPage))
+                    await Navigation.RemovePopupPageAsync(loadingPage);
                 await DisplayAlert("Notification", "Something went wrong", "OK");
             }
 
@@ -190,8 +190,8 @@ namespace Velbeno.MERIT
             }
             else
             {
-                Jamats1 = (from x in Jamats
-                           where x.jamat_Name.ToLower().Contains(mesg.ToLower())
+                Jamats1 = (from x in Jamats ?? new List<jamat>()
+                           where x.jamat_Name != null && x.jamat_Name.ToLower().Contains(mesg.ToLower())
                            select x).ToList();
                 jamatList.ItemsSource = Jamats1;
             }
