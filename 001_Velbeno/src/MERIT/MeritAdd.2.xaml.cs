@@ -16,7 +16,7 @@ namespace Velbeno.MERIT
         void ListView1_OnItemSelected(object sender, System.EventArgs e)
         {
             btn.IsVisible = false;
-            if (e == null) return; // has been set to null, do not 'process' tapped event
+            if ((e as SelectedItemChangedEventArgs)?.SelectedItem == null) return; // has been set to null, do not 'process' tapped event
             try
             {
                 var s = (GetMerit)(e as SelectedItemChangedEventArgs).SelectedItem;
@@ -197,7 +197,6 @@ namespace Velbeno.MERIT
                 await Navigation.RemovePopupPageAsync(loadingPage);
                 if (responJsonText == "\"Inserted Successfully\"")
                 {
-                    await Navigation.RemovePopupPageAsync(loadingPage);
                     _sqLiteConnection.Insert(new MeritAddsql()
                     {
                         flag=1,
@@ -225,7 +224,7 @@ namespace Velbeno.MERIT
                         SchoolName = Entry13.Text,
                         SchoolAddress = Entry14.Text,
                         Standard = Entry15.Text,
-                        Percentage =Convert.ToDecimal(Entry16.Text),
+                        Percentage =decimal.TryParse(Entry16.Text, out var percentage) ? percentage : 0,
                         Gender = Gender,
                         UserID = dataON.userid
                     });
@@ -239,7 +238,6 @@ namespace Velbeno.MERIT
                 }
                 else
                 {
-                    await Navigation.RemovePopupPageAsync(loadingPage);
                     DisplayAlert("Notification", "Check The Internet Connection", "OK", "CANCEL");
                 }
 
@@ -276,7 +274,7 @@ namespace Velbeno.MERIT
                     SchoolName = Entry13.Text,
                     SchoolAddress = Entry14.Text,
                     Standard = Entry15.Text,
-                    Percentage = Convert.ToDecimal(Entry16.Text),
+                    Percentage = decimal.TryParse(Entry16.Text, out var percentage) ? percentage : 0,
                     Gender = Gender,
                     UserID = dataON.userid
                 });

@@ -346,7 +346,7 @@ namespace Velbeno.MERIT
 			try
 			{
 				var item10001 = _sqLiteConnection.Table<MeritAddsql>().ToList();
-				for (int count = item10001.Count(), i = 0; i <= count; i++)
+				for (int count = item10001.Count(), i = 0; i < count; i++)
 				{
 					var id = i;
 
@@ -396,16 +396,16 @@ namespace Velbeno.MERIT
 
 						var request = await new HttpClient().PostAsync(uri, new StringContent(jsonData, Encoding.UTF8, "application/json"));
 						var value = await request.Content.ReadAsStringAsync();
-						_sqLiteConnection.Update(new MeritAddsql()
-						{
-							ID = id,
-							flag = 1
-						});
+						Profilesql.flag = 1;
+						_sqLiteConnection.Update(Profilesql);
 					}
 				}
 			}
 			catch (Exception exception)
 			{
+				await Navigation.RemovePopupPageAsync(loadingPage);
+				ListView1.ItemsSource = _sqLiteConnection.Table<MeritAddsql>();
+				return;
 			}
 
 			int fetchFailed = 0;
@@ -416,6 +416,7 @@ namespace Velbeno.MERIT
 				{
 					var value = await client.GetStringAsync(Uri);
 					var results = JsonConvert.DeserializeObject<GetMerit[]>(value);
+					GetMerits.Clear();
 					for (int i = 0; i < results.Length; i++)
 					{
 						var item = results[i];
@@ -479,7 +480,6 @@ namespace Velbeno.MERIT
 					{
 						await Navigation.RemovePopupPageAsync(loadingPage);
 					}
-					await Navigation.RemovePopupPageAsync(loadingPage);
 				}
 			}
 
@@ -499,8 +499,6 @@ namespace Velbeno.MERIT
 
 					TableQuery<MeritAddsql> datatable = _sqLiteConnection.Table<MeritAddsql>();
 					ListView1.ItemsSource = datatable;
-
-					await Navigation.RemovePopupPageAsync(loadingPage);
 				}
 				catch (Exception exception)
 				{
