@@ -17,6 +17,8 @@ using Plugin.FilePicker.Abstractions;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Rg.Plugins.Popup.Extensions;
+using Rg.Plugins.Popup.Services;
+using System.Linq;
 
 namespace Velbeno.MERIT
 {
@@ -36,6 +38,7 @@ namespace Velbeno.MERIT
 
         private async void btnClick(object sender, EventArgs e)
         {
+            LoadingPopupPage loadingPage = new LoadingPopupPage();
             try
             {
                 string responJsonText = null;
@@ -70,7 +73,6 @@ namespace Velbeno.MERIT
                     browse.IsEnabled = true;
                 }
 
-                LoadingPopupPage loadingPage = new LoadingPopupPage();
                 await Navigation.PushPopupAsync(loadingPage);
 
                 ExpandoObject responCloudit = new ExpandoObject();
@@ -109,20 +111,30 @@ namespace Velbeno.MERIT
 
                 if (responJsonText == "\"Success\"")
                 {
-                    await Navigation.RemovePopupPageAsync(loadingPage);
                     await DisplayAlert("Notification", "Your Document is Uploaded", "OK");
                     await RefreshItems(true);
                 }
                 else
                 {
-                    await Navigation.RemovePopupPageAsync(loadingPage);
                     await DisplayAlert("Notification", "Error while Uploading Please Try Again", "OK");
                 }
 
             }
             catch (Exception ex)
             {
-                await DisplayAlert("Notification", "Please Select The File", "OK");
+                if (PopupNavigation.Instance.PopupStack.Contains(loadingPage))
+                {
+                    await Navigation.RemovePopupPageAsync(loadingPage);
+                    ListView1.IsRefreshing = false;
+                    ListView1.IsEnabled = true;
+                    DocPicker.IsEnabled = true;
+                    browse.IsEnabled = true;
+                    await DisplayAlert("Notification", "Error while Uploading Please Try Again", "OK");
+                }
+                else
+                {
+                    await DisplayAlert("Notification", "Please Select The File", "OK");
+                }
             }
         }
 
@@ -147,12 +159,14 @@ namespace Velbeno.MERIT
                     using (var client = new HttpClient())
                     {
                         var content = await client.GetStringAsync(myuri);
+                        ScStds.Clear();
                         foreach (var datas in JsonConvert.DeserializeObject<GetDownloadMed_Merit[]>(content))
                         {
                             ScStds.Add(datas);
                         }
                         ListView1.ItemsSource = ScStds;
                     }
+                    await Navigation.RemovePopupPageAsync(loadingPage);
 
                 }
                 else
@@ -161,7 +175,6 @@ namespace Velbeno.MERIT
                     await DisplayAlert("Notification", "No Internet", "OK");
 
                 }
-                await Navigation.RemovePopupPageAsync(loadingPage);
             }
             catch (Exception ex)
             {
@@ -172,9 +185,9 @@ namespace Velbeno.MERIT
 
         private async void ListView1_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
+            if (e.SelectedItem == null) return;
             ListView1.IsRefreshing = true;
             ListView1.IsEnabled = false;
-            if (e == null) return;
             try
             {
                 DependencyService.Get<INetworkConnection>().CheckNetworkConnection();
@@ -208,11 +221,18 @@ namespace Velbeno.MERIT
                 }
                 else
                 {
+                    ListView1.IsRefreshing = false;
+                    ListView1.IsEnabled = true;
                     await DisplayAlert("Notification", "No Internet", "OK");
                 }
             }
             catch (Exception ex)
             {
+                DocPicker.IsEnabled = true;
+                browse.IsEnabled = true;
+                ListView1.IsRefreshing = false;
+                ListView1.IsEnabled = true;
+                await DisplayAlert("Notification", "Error while Downloading Please Try Again", "OK");
             }
         }
 
