@@ -5,6 +5,8 @@ using ImageCircle.Forms.Plugin.Abstractions;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Rg.Plugins.Popup.Extensions;
+using Rg.Plugins.Popup.Services;
+using System.Linq;
 using SQLite;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -42,7 +44,7 @@ namespace Velbeno.MERIT
 					using (var client = new HttpClient())
 					{
 						byte[] bb;
-						var vv = await client.GetByteArrayAsync("http://203.0.113.10/MeritList/Photo/" + prof.Image);
+						var vv = await client.GetByteArrayAsync("http://203.0.113.10/MeritList/Photo/" + Uri.EscapeDataString(prof.Image ?? ""));
 					
 						bb = vv;
 						_sqLiteConnection.Update(new MeritProfileSql()
@@ -74,6 +76,7 @@ namespace Velbeno.MERIT
 			}
 			catch (Exception exception)
 			{
+				await Navigation.RemovePopupPageAsync(loadingPage);
 				await DisplayAlert("Notification", "Check You Internet Connection", "OK");
 
 			}
@@ -83,6 +86,7 @@ namespace Velbeno.MERIT
 		
 		private async void Browse_OnClicked(object sender, EventArgs e)
 		{
+			LoadingPopupPage loadingPage = new LoadingPopupPage();
 			try
 			{
 				MediaFile file = await CrossMedia.Current.PickPhotoAsync(null);
@@ -93,20 +97,13 @@ namespace Velbeno.MERIT
 
 				await DisplayAlert("File Location", file.Path, "OK");
 
-				LoadingPopupPage loadingPage = new LoadingPopupPage();
 				await Navigation.PushPopupAsync(loadingPage);
 				Act.IsRunning = true;
 				Image1.IsVisible = false;
 
 				var streamNew = file.GetStream();
 				Byte[] bytesNew = new System.IO.BinaryReader(streamNew).ReadBytes((Int32)streamNew.Length);
-				_sqLiteConnection.Update(new MeritProfileSql()
-				{
-					ID = 2,
-					imagesss = bytesNew
-				});
 				var prof = _sqLiteConnection.Get<MeritProfileSql>(1);
-				_sqLiteConnection.Update(new MeritProfileSql() {ID = 1 ,username = prof.username, password = prof.password, userid = prof.userid, LastName = prof.LastName, FirstName = prof.FirstName, Image = prof.userid + "_" + PicName, MiddleName = prof.MiddleName, MobileNo = prof.MobileNo, JamatName = prof.JamatName, DocumentName = prof.DocumentName});
 				
 				UpdatePic updatepic = new UpdatePic();
 				updatepic.databyte = bytesNew;
@@ -129,24 +126,33 @@ namespace Velbeno.MERIT
 
 				if (results.Contains("Updated"))
 				{
+					_sqLiteConnection.Update(new MeritProfileSql()
+					{
+						ID = 2,
+						imagesss = bytesNew
+					});
+					_sqLiteConnection.Update(new MeritProfileSql() {ID = 1 ,username = prof.username, password = prof.password, userid = prof.userid, LastName = prof.LastName, FirstName = prof.FirstName, Image = prof.userid + "_" + PicName, MiddleName = prof.MiddleName, MobileNo = prof.MobileNo, JamatName = prof.JamatName, DocumentName = prof.DocumentName});
 					await DisplayAlert("Notification", "Profile Pic Is Updated", "OK");
 					var ImageS = ImageSource.FromStream(() => file.GetStream());
 					Image1.Source = ImageS;
 				}
 				else
 				{
-					await Navigation.RemovePopupPageAsync(loadingPage);
 					await DisplayAlert("Notification", "Error", "OK");
 				}
 
 				Act.IsRunning = false;
 				Image1.IsVisible = true;
-				await Navigation.RemovePopupPageAsync(loadingPage);
 			}
 			catch (Exception exception)
 			{
 				Act.IsRunning = false;
 				Image1.IsVisible = true;
+				if (PopupNavigation.Instance.PopupStack.Contains(loadingPage))
+				{
+					await Navigation.RemovePopupPageAsync(loadingPage);
+					await DisplayAlert("Notification", "Error", "OK");
+				}
 			}
 		}
 
