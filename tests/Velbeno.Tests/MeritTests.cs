@@ -13,7 +13,7 @@ namespace Velbeno.Tests
 {
     public class MeritTests
     {
-        // Job 17: sign up from the merit tile (jamat search and pick, document type and number); the same number again is refused; an empty form is not sent.
+        // Job 17: sign up from the merit tile (jamat search and pick, document type and number); the same number again is refused; an empty form is not sent; a failed send says so.
         [Fact]
         public void SignsUpAndTheSameDocumentAgainIsAlreadyRegistered()
         {
@@ -43,9 +43,16 @@ namespace Velbeno.Tests
             Assert.Equal("please fill all the fields", app.WaitForAlert().Message);
             var user = JsonConvert.DeserializeObject<MERIT.People[]>(Accounts.Call("GET", "Merit_Api/Login/AAAPJ1234K/9123456789")).Single();
             Assert.Equal("Nita R Joshi Rajkot Jamat PAN CARD", $"{user.FirstName} {user.MiddleName} {user.LastName} {user.JamatName} {user.DocumentName}");
+            app.Type("Label13", "Rajkot Jamat");
+            app.Pick("Document", "PAN CARD");
+            app.Type("DocumentNo", "AAAPJ5678K");
+            app.Press("Register Me");
+            app.Network = false; // the check has gone out; the registration cannot
+            Assert.Equal("Something went wrong", app.WaitForAlert().Message);
+            app.WaitForNoPopup();
         }
 
-        // Job 18: log in; the profile shows name and photo; the tile then opens the profile; LOGOUT; a wrong password is refused.
+        // Job 18: log in (the password is not kept on the phone); the profile shows name and photo; the tile then opens the profile; LOGOUT; a wrong password is refused.
         [Fact]
         public void LogsInShowsTheProfileAndLogsOut()
         {
@@ -53,6 +60,7 @@ namespace Velbeno.Tests
             LogIn(app);
             Assert.Equal("Ravi Shah", app.Find<Label>("fullname").Text);
             Assert.NotEmpty(Photo(app));
+            Assert.Null(DependencyService.Get<XamarinForms.SQLite.SQLite.ISQLite>().GetConnection().Get<XamarinForms.SQLite.MeritProfileSql>(1).password);
             app.Back();
             app.WaitForPage<profile1>();
             app.TapTile("Merit.png");
@@ -73,14 +81,27 @@ namespace Velbeno.Tests
             Assert.Equal("Ravi Shah", app.Find<Label>("fullname").Text);
         }
 
-        // Job 19: Browse changes the profile photo: stored by the backend, shown, and loaded again after the next login.
+        // Job 19: Browse changes the profile photo: stored by the backend, shown, and loaded again after the next login; offline it says so and keeps the old one.
         [Fact]
         public void ChangesTheProfilePhoto()
         {
             using var app = new AppDriver();
             LogIn(app);
-            app.PickFile = Path.Combine(app.Storage, "me.png");
+            app.PickFile = Path.Combine(app.Storage, "me #1.png");
             File.WriteAllBytes(app.PickFile, new byte[] { 0x89, 0x50, 0x4E, 0x47, 0, 19, 255 });
+            var before = Photo(app);
+            app.Network = false;
+            app.Press("Browse");
+            Assert.Equal(app.PickFile, app.WaitForAlert().Message);
+            Assert.Equal("Error", app.WaitForAlert().Message);
+            app.WaitForNoPopup();
+            app.Network = true;
+            app.OpenMenu("ABOUT US");
+            app.WaitForPage<XamlExample>();
+            app.Back();
+            app.WaitForPage<MeritProfile>();
+            app.WaitForNoPopup();
+            Assert.Equal(before, Photo(app));
             app.Press("Browse");
             Assert.Equal(app.PickFile, app.WaitForAlert().Message);
             Assert.Equal("Profile Pic Is Updated", app.WaitForAlert().Message);
@@ -121,22 +142,27 @@ namespace Velbeno.Tests
             app.Find<DatePicker>("DatePicker1").Date = new DateTime(2008, 5, 17);
             app.Pick("Picker1", "Male");
             Save(app);
-            OpenEntries(app);
-            app.Type("Entry13", "City College");
-            app.Type("Entry15", "12th");
-            Save(app);
+            foreach (var percentage in new[] { "", "8.5." }) // none, and one with a stray dot: both no number
+            {
+                OpenEntries(app);
+                app.Type("Entry13", "City College");
+                app.Type("Entry15", "12th");
+                app.Type("Entry16", percentage);
+                Save(app);
+            }
 
             var saved = JsonConvert.DeserializeObject<GetMerit[]>(Accounts.Call("GET", "Merit_Api/GetMerit/1"));
+            var schoolOnly = "Shah Ravi M NULL NULL NULL " + DateTime.Today.ToString("yyyy-MM-dd") + " NULL select any select any select any NULL Kalol Jamat NULL NULL NULL NULL NULL NULL NULL NULL City College NULL 0 12th select any 1";
             Assert.Equal(new[]
             {
                 "Shah Ravi M Gita ravi@example.org 9876543210 2008-05-17 12 Station Road Gujarat Rajkot- 102 Gondal 360001 Kalol Jamat 123412341234 0281222333 " +
                 "Bank of Baroda Ahmedabad Ashram Road 00112233 BARB0ASHAHM Ravi Shah Model School Rajkot 91.5 10th Male 1",
-                "Shah Ravi M NULL NULL NULL " + DateTime.Today.ToString("yyyy-MM-dd") + " NULL select any select any select any NULL Kalol Jamat NULL NULL NULL NULL NULL NULL NULL NULL City College NULL 0 12th select any 1"
+                schoolOnly, schoolOnly
             }, saved.Select(m => string.Join(" ", m.LastName, m.FirstName, m.MiddleName, m.MotherName, m.EmailId, m.MobileNo, m.DOB.ToString("yyyy-MM-dd"), m.Address, m.State, m.District, m.City,
                 m.Pincode, m.JamatName, m.AdharCardNo, m.TelNo, m.BankName, m.BankCity, m.BranchName, m.AccountNo, m.IFSC, m.BankAccountName, m.SchoolName, m.SchoolAddress, m.Percentage, m.Standard, m.Gender, m.UserID)));
         }
 
-        // Job 21: the entries are listed from the backend by standard; tapping one fills the form read-only.
+        // Job 21: the entries are listed from the backend by standard, once each when the page shows again; tapping one fills the form read-only.
         [Fact]
         public void ListsMeritEntriesAndShowsOne()
         {
@@ -145,6 +171,12 @@ namespace Velbeno.Tests
             foreach (var (school, standard) in new[] { ("Model School", "10th"), ("City College", "12th") })
                 Accounts.Call("POST", $"Merit_Api/api/Merit1?LastName=Shah&State=Gujarat&DOB=05-17-2008&SchoolName={school}&Percentage=88.5&Standard={standard}&UserID=1", new StringContent("{}"));
             OpenEntries(app);
+            Assert.Equal(new[] { "10th", "12th" }, app.Rows("ListView1"));
+            app.OpenMenu("ABOUT US");
+            app.WaitForPage<XamlExample>();
+            app.Back();
+            app.WaitForPage<MeritAdd>();
+            app.WaitForNoPopup();
             Assert.Equal(new[] { "10th", "12th" }, app.Rows("ListView1"));
             app.SelectRow("ListView1", "12th");
             Assert.Equal("City College 12th 88.5 Gujarat 2008-05-17", string.Join(" ", app.Find<Entry>("Entry13").Text, app.Find<Entry>("Entry15").Text,
@@ -164,6 +196,7 @@ namespace Velbeno.Tests
             Assert.Equal("Error while Fatching", app.WaitForAlert().Message);
             app.Type("Entry13", "Model School");
             app.Type("Entry15", "9th");
+            app.Type("Entry16", "8.5.");
             Save(app);
             OpenEntries(app);
             Assert.Equal(new[] { "9th" }, app.Rows("ListView1"));
@@ -181,15 +214,25 @@ namespace Velbeno.Tests
             Assert.Equal("Model School", JsonConvert.DeserializeObject<GetMerit[]>(Accounts.Call("GET", "Merit_Api/GetMerit/1")).Single().SchoolName);
         }
 
-        // Job 22: two documents uploaded (type and file) are listed.
+        // Job 22: two documents uploaded (type and file) are listed, once each when the page shows again; offline the page and an upload say so.
         [Fact]
         public void UploadsDocuments()
         {
             using var app = new AppDriver();
             LogIn(app);
+            app.Network = false;
             app.TapTile("d1.png");
             app.WaitForPage<MERIT.AddDoc>();
+            Assert.Equal("No Internet", app.WaitForAlert().Message);
             app.WaitForNoPopup();
+            app.Pick("DocPicker", "Mark Sheet");
+            app.PickFile = Path.Combine(app.Storage, "marks.2024.txt");
+            File.WriteAllText(app.PickFile, "marks");
+            app.Press("BROWSE");
+            Assert.Equal("Error while Uploading Please Try Again", app.WaitForAlert().Message);
+            app.WaitForNoPopup();
+            Assert.True(app.Find<Button>("browse").IsEnabled);
+            app.Network = true;
             Assert.Empty(app.Rows("ListView1"));
             foreach (var (type, name) in new[] { ("Mark Sheet", "marks.2024.txt"), ("Id Proof Copy", "id.card.pdf") })
             {
@@ -200,10 +243,15 @@ namespace Velbeno.Tests
                 Assert.Equal("Your Document is Uploaded", app.WaitForAlert().Message);
             }
             app.WaitFor(() => app.Rows("ListView1").Count == 2, "two documents");
+            app.OpenMenu("ABOUT US");
+            app.WaitForPage<XamlExample>();
+            app.Back();
+            app.WaitForPage<MERIT.AddDoc>();
+            app.WaitForNoPopup();
             Assert.Equal(new[] { "Mark Sheet | 1_marks.2024.txt", "Id Proof Copy | 2_id.card.pdf" }, app.Rows("ListView1").Select(r => r.Substring(0, r.LastIndexOf(" | "))));
         }
 
-        // Job 23: tapping a listed document saves it under the phone storage's Velbeno/, byte for byte.
+        // Job 23: tapping a listed document saves it under the phone storage's Velbeno/, byte for byte; offline it says so and the list stays usable.
         [Fact]
         public void DownloadsDocuments()
         {
@@ -215,6 +263,11 @@ namespace Velbeno.Tests
             app.TapTile("d1.png");
             app.WaitForPage<MERIT.AddDoc>();
             app.WaitForNoPopup();
+            app.Network = false;
+            app.SelectRow("ListView1", files[1].Item1);
+            Assert.Equal("No Internet", app.WaitForAlert().Message);
+            app.WaitFor(() => app.Find<ListView>("ListView1").IsEnabled, "the list enabled");
+            app.Network = true;
             for (var i = 0; i < 2; i++)
             {
                 var (name, bytes) = files[i];
