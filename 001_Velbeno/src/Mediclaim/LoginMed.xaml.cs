@@ -92,7 +92,6 @@ namespace Velbeno.Mediclaim
                             ID_Increment = lon.ID_Increment,
                             Image = lon.Image,
                             Lname = lon.Lname,
-                            password = lon.password,
                             userid = lon.userid,
                             username = lon.username,
 
@@ -138,7 +137,7 @@ namespace Velbeno.Mediclaim
                 Navigation.RemovePage(this);
                 await Navigation.PushAsync(new ProfileMed());
 
-                await Navigation.PopAllPopupAsync();
+                await Navigation.RemovePopupPageAsync(loadingPage);
             }
             catch (Exception ex)
             {
