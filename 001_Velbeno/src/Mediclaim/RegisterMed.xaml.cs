@@ -59,9 +59,9 @@ namespace Velbeno.Mediclaim
         }
         private async void Button_OnClicked(object sender, EventArgs e)
         {
+            LoadingPopupPage loadingPage = new LoadingPopupPage();
             try
             {
-                LoadingPopupPage loadingPage = new LoadingPopupPage();
                 await Navigation.PushPopupAsync(loadingPage, true);
 
                 DependencyService.Get<INetworkConnection>().CheckNetworkConnection();
@@ -111,7 +111,6 @@ namespace Velbeno.Mediclaim
                             }
                             else
                             {
-                                await Navigation.RemovePopupPageAsync(loadingPage, true);
                                 await DisplayAlert("Notification", "please fill all the fields", "ok");
                                 return;
                             }
@@ -133,6 +132,7 @@ namespace Velbeno.Mediclaim
             }
             catch (Exception)
             {
+                await Navigation.RemovePopupPageAsync(loadingPage, true);
                 await DisplayAlert("Notification", "Something went wrong", "OK");
             }
         }
@@ -150,7 +150,7 @@ namespace Velbeno.Mediclaim
             }
             else
             {
-                Jamats1 = Jamats.Where(x => x.jamat_Name.ToLower().Contains(jmtName.ToLower())).ToList();
+                Jamats1 = Jamats?.Where(x => x.jamat_Name.ToLower().Contains(jmtName.ToLower())).ToList();
                 jamatList.ItemsSource = Jamats1;
             }
             jamatList.EndRefresh();
