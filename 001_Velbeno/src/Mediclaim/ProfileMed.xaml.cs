@@ -1,11 +1,13 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Plugin.Media;
 using Rg.Plugins.Popup.Extensions;
+using Rg.Plugins.Popup.Services;
 using SQLite;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -60,7 +62,7 @@ namespace Velbeno.Mediclaim
 	            {
 	                using (var client = new HttpClient())
 	                {
-	                    var bytes = await client.GetByteArrayAsync("http://203.0.113.10/Trust_Mediclaim/Photo/" + data.Image);
+	                    var bytes = await client.GetByteArrayAsync("http://203.0.113.10/Trust_Mediclaim/Photo/" + Uri.EscapeDataString(data.Image ?? ""));
 	                    byte[] data1 = bytes;
 
 	                    _sqLiteConnection.Update(new SqlMediclaim()
@@ -94,12 +96,14 @@ namespace Velbeno.Mediclaim
 	        }
 	        catch (Exception)
 	        {
+	            await Navigation.RemovePopupPageAsync(loadingPage);
 	            await DisplayAlert ("Notification", "Check You Internet Connection",  "OK" );
             }
         }
 
         private async void Browse_OnClicked(object sender, EventArgs e)
         {
+            var loadingPage = new LoadingPopupPage();
             try
             {
                 var file = await CrossMedia.Current.PickPhotoAsync();
@@ -109,7 +113,6 @@ namespace Velbeno.Mediclaim
                 string filename = filepath.Substring(filepath.LastIndexOf('/') + 1);
 
                 await DisplayAlert("File Location", file.Path, "OK");
-                var loadingPage = new LoadingPopupPage();
                 await Navigation.PushPopupAsync(loadingPage);
 
                 Act.IsRunning = true;
@@ -167,6 +170,9 @@ namespace Velbeno.Mediclaim
             {
                 Act.IsRunning = false;
                 Image1.IsVisible = true;
+                if (PopupNavigation.Instance.PopupStack.Contains(loadingPage))
+                    await Navigation.RemovePopupPageAsync(loadingPage);
+                await DisplayAlert("Notification", "Error", "OK");
             }
         }
 
