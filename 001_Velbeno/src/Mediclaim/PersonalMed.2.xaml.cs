@@ -21,7 +21,7 @@ namespace  Velbeno.Mediclaim
             if (details.Fname != "hello") {
             try
             {
-                var uri = new Uri("http://203.0.113.10/Mediclaim_Api/Personal/" + details.Fname + "/" + details.Mname + "/" + details.Lname + "/" + details.Mother_Name + "/" + details.MobNo + "/" + details.Jamat + "/" + details.DocumentName + "/" + details.DocumentNo + "/" + details.Gender + "/" + details.telno + "/" + details.Address + "/" + details.State + "/" + details.City + "/" + details.Pincode + "/" + details.DistrictName + "/" + details.Occptn_Head_Family + "/" + details.No_of_Eaerning_Person + "/" + details.Total_Family_Member + "/" + details.Total_Family_Income + "/" + dataON.ID_Increment);
+                var uri = new Uri("http://203.0.113.10/Mediclaim_Api/Personal/" + PathSegment(details.Fname) + "/" + PathSegment(details.Mname) + "/" + PathSegment(details.Lname) + "/" + PathSegment(details.Mother_Name) + "/" + PathSegment(details.MobNo) + "/" + PathSegment(details.Jamat) + "/" + PathSegment(details.DocumentName) + "/" + PathSegment(details.DocumentNo) + "/" + PathSegment(details.Gender) + "/" + PathSegment(details.telno) + "/" + PathSegment(details.Address) + "/" + PathSegment(details.State) + "/" + PathSegment(details.City) + "/" + PathSegment(details.Pincode) + "/" + PathSegment(details.DistrictName) + "/" + PathSegment(details.Occptn_Head_Family) + "/" + details.No_of_Eaerning_Person + "/" + details.Total_Family_Member + "/" + details.Total_Family_Income + "/" + dataON.ID_Increment);
                 var data = new object();
                 var json = "";
                 json = JsonConvert.SerializeObject(data);
@@ -31,7 +31,7 @@ namespace  Velbeno.Mediclaim
             catch (Exception Q) { }
             try
             {
-                var uri2 = new Uri("http://203.0.113.10/Mediclaim_Api/Bank/" + details.Bank_Name + "/" + details.BankCity + "/" + details.Branch_Name + "/" + details.Bank_IFSC_Code + "/" + details.BankAccountName +"/" + details.BankAccNo + "/" + dataON.ID_Increment);
+                var uri2 = new Uri("http://203.0.113.10/Mediclaim_Api/Bank/" + PathSegment(details.Bank_Name) + "/" + PathSegment(details.BankCity) + "/" + PathSegment(details.Branch_Name) + "/" + PathSegment(details.Bank_IFSC_Code) + "/" + PathSegment(details.BankAccountName) +"/" + PathSegment(details.BankAccNo) + "/" + dataON.ID_Increment);
                 var data = new object();
                 var json = "";
                 json = JsonConvert.SerializeObject(data);
@@ -102,7 +102,6 @@ namespace  Velbeno.Mediclaim
                         IFSCCODE.Text = det.Bank_IFSC_Code;
                         BankAccountNO.Text = det.BankAccNo;
                         BankAccountName.Text = det.BankAccountName;
-                        await Navigation.RemovePopupPageAsync(loadingPage);
                     }
                 }
 
@@ -289,9 +288,9 @@ namespace  Velbeno.Mediclaim
                 _sqLiteConnection.Update(new MEDpersonal
                 {
                     ID = 1,
-                    Lname = Entry1.Text.Trim(),
-                    Fname = Entry2.Text.Trim(),
-                    Mname = Entry3.Text.Trim(),
+                    Lname = Entry1.Text?.Trim(),
+                    Fname = Entry2.Text?.Trim(),
+                    Mname = Entry3.Text?.Trim(),
                     Mother_Name = Entry4.Text.Trim(),
                     MobNo = Entry5.Text.Trim(),
                     telno = Entry6.Text.Trim(),
@@ -320,13 +319,14 @@ namespace  Velbeno.Mediclaim
             catch (Exception Q)
             {
                 await Navigation.RemovePopupPageAsync(loadingPage);
-                Q.ToString();
+                DisplayAlert("Notification", "Please Fill Proper Details", "OK", "CANCEL");
+                return;
             }
             try
             {
                
                
-                var uri = new Uri("http://203.0.113.10/Mediclaim_Api/Personal/" + Entry2.Text + "/" + Entry3.Text + "/" + Entry1.Text + "/" + Entry4.Text + "/" + Entry5.Text + "/" + Entry8.Text + "/" + doc + "/" + Entry14.Text + "/" + gender + "/" + Entry6.Text + "/" + Editor1.Text + "/" + state +  "/" + city + "/" + Entry7.Text + "/" + dist + "/" + Entry10.Text + "/" + Entry11.Text + "/" + Entry9.Text + "/" + Entry12.Text + "/" + dataON.ID_Increment);
+                var uri = new Uri("http://203.0.113.10/Mediclaim_Api/Personal/" + PathSegment(Entry2.Text) + "/" + PathSegment(Entry3.Text) + "/" + PathSegment(Entry1.Text) + "/" + PathSegment(Entry4.Text) + "/" + PathSegment(Entry5.Text) + "/" + PathSegment(Entry8.Text) + "/" + PathSegment(doc) + "/" + PathSegment(Entry14.Text) + "/" + PathSegment(gender) + "/" + PathSegment(Entry6.Text) + "/" + PathSegment(Editor1.Text) + "/" + PathSegment(state) +  "/" + PathSegment(city) + "/" + PathSegment(Entry7.Text) + "/" + PathSegment(dist) + "/" + PathSegment(Entry10.Text) + "/" + PathSegment(Entry11.Text) + "/" + PathSegment(Entry9.Text) + "/" + PathSegment(Entry12.Text) + "/" + dataON.ID_Increment);
                 var data = new object();
                 var json = "";
                 json = JsonConvert.SerializeObject(data);
@@ -340,13 +340,11 @@ namespace  Velbeno.Mediclaim
                     var displayAlert = await DisplayAlert("Notification", "Updated Successfully", "OK", "CANCEL");
                     if (displayAlert.ToString() == "True")
                     {
-                        await Navigation.RemovePopupPageAsync(loadingPage);
                         Navigation.RemovePage(this);
                     }
                 }
                 else
                 {
-                    await Navigation.RemovePopupPageAsync(loadingPage);
                     DisplayAlert("Notification", "Please Fill Proper Details", "OK", "CANCEL");
                 }
             }
@@ -362,6 +360,10 @@ namespace  Velbeno.Mediclaim
 
             }
             
+        }
+        private static string PathSegment(string value)
+        {
+            return Uri.EscapeDataString(value ?? "");
         }
     }
 }

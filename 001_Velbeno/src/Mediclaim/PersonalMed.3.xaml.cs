@@ -38,7 +38,8 @@ namespace Velbeno.Mediclaim
             CName = cityItem.Text;
             bName = BracnchItem.Text;
             SqlMediclaim sql = _sqLiteConnection.Get<SqlMediclaim>(1);
-            _sqLiteConnection.Update(new MEDpersonal { ID = 1, Lname = Entry1.Text.Trim(), Fname = Entry2.Text.Trim(), Mname = Entry3.Text.Trim(), Mother_Name = Entry4.Text.Trim(), MobNo = Entry5.Text.Trim(), telno = Entry6.Text.Trim(), Gender = Picker1.Title, Address = Editor1.Text.Trim(), State = Picker2.Title, DistrictName = Picker3.Title, City = Picker4.Title, Pincode = Entry7.Text.Trim(), Jamat = Entry8.Text.Trim(), Total_Family_Member = Convert.ToInt32(Entry9.Text.Trim()), Occptn_Head_Family = Entry10.Text.Trim(), No_of_Eaerning_Person = Convert.ToInt32(Entry11.Text.Trim()), Total_Family_Income = Convert.ToDecimal(Entry12.Text.Trim()), DocumentName = Picker5.Title, DocumentNo = Entry14.Text.Trim(), Bank_Name = BName, BankCity = CName, Branch_Name = bName, Bank_IFSC_Code = IFSCCODE.Text.Trim(), BankAccNo = BankAccountNO.Text.Trim(), BankAccountName =BankAccountName.Text.Trim()});
+            try { _sqLiteConnection.Update(new MEDpersonal { ID = 1, Lname = Entry1.Text?.Trim(), Fname = Entry2.Text?.Trim(), Mname = Entry3.Text?.Trim(), Mother_Name = Entry4.Text.Trim(), MobNo = Entry5.Text.Trim(), telno = Entry6.Text.Trim(), Gender = Picker1.Title, Address = Editor1.Text.Trim(), State = Picker2.Title, DistrictName = Picker3.Title, City = Picker4.Title, Pincode = Entry7.Text.Trim(), Jamat = Entry8.Text.Trim(), Total_Family_Member = Convert.ToInt32(Entry9.Text.Trim()), Occptn_Head_Family = Entry10.Text.Trim(), No_of_Eaerning_Person = Convert.ToInt32(Entry11.Text.Trim()), Total_Family_Income = Convert.ToDecimal(Entry12.Text.Trim()), DocumentName = Picker5.Title, DocumentNo = Entry14.Text.Trim(), Bank_Name = BName, BankCity = CName, Branch_Name = bName, Bank_IFSC_Code = IFSCCODE.Text.Trim(), BankAccNo = BankAccountNO.Text.Trim(), BankAccountName =BankAccountName.Text.Trim()}); }
+            catch (Exception) { await Navigation.RemovePopupPageAsync(PopUpPageLYFCStore, true); DisplayAlert("Notification", "Please Fill Proper Details", "OK", "CANCEL"); return; }
             try
             {
                 var address = new Uri("http://203.0.113.10/Mediclaim_Api/Bank/" + Uri.EscapeDataString(BName) + "/" + Uri.EscapeDataString(CName) + "/" + Uri.EscapeDataString(bName) + "/" + Uri.EscapeDataString(IFSCCODE.Text) + "/" + Uri.EscapeDataString(BankAccountName.Text) + "/" + Uri.EscapeDataString(BankAccountNO.Text) + "/" + sql.ID_Increment);
@@ -50,15 +51,15 @@ namespace Velbeno.Mediclaim
                 if (responJsonText == "\"Updated Successfully\"")
                 {
                     var ans = await DisplayAlert("Notification", responJsonText, "OK", "CANCEL");
-                    if (ans.ToString() == "True") { await Navigation.RemovePopupPageAsync(PopUpPageLYFCStore, true); Navigation.RemovePage(this); }
+                    if (ans.ToString() == "True") { Navigation.RemovePage(this); }
                 }
-                else { await Navigation.RemovePopupPageAsync(PopUpPageLYFCStore, true); DisplayAlert("Notification", "Please Fill Proper Details", "OK", "CANCEL"); }
+                else { DisplayAlert("Notification", "Please Fill Proper Details", "OK", "CANCEL"); }
             }
             catch (Exception)
             {
                 await Navigation.RemovePopupPageAsync(PopUpPageLYFCStore, true);
                 var ans = await DisplayAlert("Notification", "Updated Successfully", "OK", "CANCEL");
-                if (ans.ToString() == "True") { await Navigation.RemovePopupPageAsync(PopUpPageLYFCStore, true); Navigation.RemovePage(this); }
+                if (ans.ToString() == "True") { Navigation.RemovePage(this); }
             }
         }
         private void cityNAme(String filter)
