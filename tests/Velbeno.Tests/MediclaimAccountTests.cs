@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Net.Http;
 using System.Threading;
 using Velbeno.Mediclaim;
 using Xamarin.Forms;
@@ -43,6 +44,26 @@ namespace Velbeno.Tests
             Assert.Equal("Nita Shah", app.Find<Label>("fullname").Text);
         }
 
+        // Job 24 with the trust's server down (the phone has a network): the jamat search and Register Me report it, the spinner goes.
+        [Fact]
+        public void SignUpWithTheServerDown()
+        {
+            using var app = new AppDriver();
+            app.TapTile("m5.png");
+            app.WaitForPage<LoginMed>();
+            Handset.Phone.Proxy = "http://127.0.0.1:9";
+            app.Press("Sign UP");
+            app.WaitForPage<RegisterMed>();
+            Assert.Equal("Error while Fatching", app.WaitForAlert().Message);
+            app.Type("Label13", "Rajkot Jamat");
+            app.Type("FirstName", "Nita");
+            app.Pick("Document", "ADHAR CARD");
+            app.Type("DocumentNo", "111122223333");
+            app.Press("Register Me");
+            Assert.Equal("Something went wrong", app.WaitForAlert().Message);
+            app.WaitForNoPopup();
+        }
+
         // Job 25: a wrong password is refused; log in shows name and photo; the tile then opens the profile; LOGOUT returns to login.
         [Fact]
         public void LogsInAndOut()
@@ -58,6 +79,8 @@ namespace Velbeno.Tests
             app.WaitForPage<ProfileMed>();
             app.WaitForNoPopup();
             Assert.Equal("Meena Desai", app.Find<Label>("fullname").Text);
+            // the phone keeps no copy of the password
+            Assert.Null(DependencyService.Get<XamarinForms.SQLite.SQLite.ISQLite>().GetConnection().Get<XamarinForms.SQLite.SqlMediclaim>(1).password);
             app.WaitFor(() => app.Find<Image>("Image1").IsVisible, "the photo");
             app.Back();
             app.WaitForPage<profile1>();
@@ -79,7 +102,7 @@ namespace Velbeno.Tests
             using var app = new AppDriver();
             app.LogInMediclaim();
             app.WaitFor(() => app.Find<Image>("Image1").IsVisible, "the photo");
-            var photo = Path.Combine(app.Storage, "me.png");
+            var photo = Path.Combine(app.Storage, "me #2.png");
             File.WriteAllBytes(photo, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAIAAAABCAAAAADRSSBWAAAAC0lEQVR4nGNg+A8AAQIBAEK+vGgAAAAASUVORK5CYII="));
             app.PickFile = photo;
             app.Press("Browse");
@@ -90,6 +113,12 @@ namespace Velbeno.Tests
             LogInAgain(app);
             app.WaitFor(() => app.Find<Image>("Image1").IsVisible, "the photo");
             Assert.Equal(File.ReadAllBytes(photo), app.Shown("Image1"));
+            // no network: the upload fails, the user is told and the spinner goes
+            app.Network = false;
+            app.Press("Browse");
+            Assert.Equal("File Location", app.WaitForAlert().Title);
+            Assert.Equal("Error", app.WaitForAlert().Message);
+            app.WaitForNoPopup();
         }
 
         // Job 27: personal details from the backend's lists and typed; SAVE AND UPDATE; after the next login reopening shows them.
@@ -108,7 +137,7 @@ namespace Velbeno.Tests
             app.Pick("Picker3", "Rajkot- 102");
             app.WaitFor(() => app.Find<Picker>("Picker4").Items.Count > 0, "the cities");
             app.Pick("Picker4", "Gondal");
-            var typed = new[] { ("Entry4", "Kamla"), ("Entry6", "9000000001"), ("Editor1", "12 Station Road"), ("Entry7", "360311"), ("Entry9", "4"), ("Entry10", "Tailor"), ("Entry11", "2"), ("Entry12", "180000") };
+            var typed = new[] { ("Entry4", "Kamla"), ("Entry6", "9000000001"), ("Editor1", "12/B Station Road"), ("Entry7", "360311"), ("Entry9", "4"), ("Entry10", "Tailor"), ("Entry11", "2"), ("Entry12", "180000") };
             foreach (var (entry, text) in typed)
                 app.Type(entry, text);
             app.Press("SAVE AND UPDATE");
@@ -121,6 +150,42 @@ namespace Velbeno.Tests
                 Assert.Equal(text, app.Find<Entry>(entry).Text);
             foreach (var (picker, title) in new[] { ("Picker1", "Female"), ("Picker2", "Gujarat"), ("Picker3", "Rajkot- 102"), ("Picker4", "Gondal"), ("Picker5", "PAN CARD") })
                 Assert.Equal(title, app.Find<Picker>(picker).Title);
+            // saved with no network, the details reach the backend on the next visit
+            app.Network = false;
+            app.Type("Editor1", "14/C Station Road");
+            app.Press("SAVE AND UPDATE");
+            Assert.Equal("Updated Successfully", app.WaitForAlert().Message);
+            app.WaitForPage<ProfileMed>();
+            app.Network = true;
+            OpenDetails(app);
+            Assert.Equal("14/C Station Road", app.Find<Entry>("Editor1").Text);
+        }
+
+        // Jobs 27 and 28 for a member signed up with no middle name: a family count that is not a whole number is refused on either tab; then both tabs save.
+        [Fact]
+        public void SavesDetailsWithoutMiddleName()
+        {
+            using var app = new AppDriver();
+            Assert.Equal("\"Registeration Done Successfully\"", Accounts.Call("POST", $"Mediclaim_Api/Register/Nita//Shah/{Accounts.Mobile}/Rajkot%20Jamat/111122223333/ADHAR%20CARD", new StringContent("{}")));
+            app.LogIn<ProfileMed>("m5.png", "111122223333");
+            OpenDetails(app);
+            app.Type("Entry9", "4.5");
+            app.Press("SAVE AND UPDATE");
+            Assert.Equal("Please Fill Proper Details", app.WaitForAlert().Message);
+            app.SelectTab("BANK DETAILS");
+            app.WaitFor(() => app.Page.Title == "BANK DETAILS", "the bank tab");
+            app.Press("SAVE AND UPDATE");
+            Assert.Equal("Please Fill Proper Details", app.WaitForAlert().Message);
+            app.WaitForNoPopup();
+            app.Type("Entry9", "4");
+            app.Type("BankAccountNO", "30405060708");
+            app.Press("SAVE AND UPDATE");
+            Assert.Equal("\"Updated Successfully\"", app.WaitForAlert().Message);
+            app.WaitForPage<ProfileMed>();
+            OpenDetails(app);
+            app.Press("SAVE AND UPDATE");
+            Assert.Equal("Updated Successfully", app.WaitForAlert().Message);
+            app.WaitForPage<ProfileMed>();
         }
 
         // Job 28: bank, city and branch from the lists, the IFSC code following; SAVE AND UPDATE; after the next login reopening shows them.
