@@ -37,6 +37,11 @@ namespace Velbeno.Mediclaim
             }
         }
 
+        private static string PathSegment(string value)
+        {
+            return Uri.EscapeDataString(value ?? "");
+        }
+
         private async void Btn_OnClicked(object sender, EventArgs e)
         {
 
@@ -140,12 +145,12 @@ namespace Velbeno.Mediclaim
             {
                 var uri =
                     new Uri("http://203.0.113.10/Mediclaim_Api/Mediclaim/" +
-                            Doctor_Name.Text.Trim() + "/" + Hospital_Name.Text.Trim() + "/" + Telephone_No.Text.Trim()
-                            + "/" + Mobile_No.Text.Trim()
-                            + "/" + Fax_No.Text.Trim() + "/" + Email_ID.Text.Trim() + "/" + Address.Text.Trim() + "/" +
-                            Disease.Text.Trim() + "/" + dataON.ID_Increment + "/" + Name_Of_Patient.Text.Trim() + "/" +
-                            Age_of_patient.Text.Trim() + "/" + IF_YES_org.Text.Trim() + "/" + yes_Recv.Text.Trim() +
-                            "/" + p1 + "/" + p2);
+                            PathSegment(Doctor_Name.Text.Trim()) + "/" + PathSegment(Hospital_Name.Text.Trim()) + "/" + PathSegment(Telephone_No.Text.Trim())
+                            + "/" + PathSegment(Mobile_No.Text.Trim())
+                            + "/" + PathSegment(Fax_No.Text.Trim()) + "/" + PathSegment(Email_ID.Text.Trim()) + "/" + PathSegment(Address.Text.Trim()) + "/" +
+                            PathSegment(Disease.Text.Trim()) + "/" + dataON.ID_Increment + "/" + PathSegment(Name_Of_Patient.Text.Trim()) + "/" +
+                            PathSegment(Age_of_patient.Text.Trim()) + "/" + PathSegment(IF_YES_org.Text.Trim()) + "/" + PathSegment(yes_Recv.Text.Trim()) +
+                            "/" + PathSegment(p1) + "/" + PathSegment(p2));
                 dynamic placeObject = new ExpandoObject();
 
                 string json = JsonConvert.SerializeObject(placeObject);
@@ -183,7 +188,6 @@ namespace Velbeno.Mediclaim
 
                     if (result.ToString() == "True")
                     {
-                        await Navigation.RemovePopupPageAsync(loadingPage);
                         Navigation.RemovePage(this);
                         return;
                     }
@@ -191,7 +195,6 @@ namespace Velbeno.Mediclaim
                 }
                 else
                 {
-                    await Navigation.RemovePopupPageAsync(loadingPage);
                     await DisplayAlert("Notification", "please fill all the fields AND check your Internet", "ok");
                 }
             }
@@ -223,7 +226,6 @@ namespace Velbeno.Mediclaim
 
                 if (result.ToString() == "True")
                 {
-                    await Navigation.RemovePopupPageAsync(loadingPage);
                     Navigation.RemovePage(this);
                 }
             }
@@ -265,12 +267,12 @@ namespace Velbeno.Mediclaim
                     {
 
                         var uri = new Uri(
-                            "http://203.0.113.10/Mediclaim_Api/Mediclaim/" + dataOFF.DoctorName +
-                            "/" + dataOFF.HospitalName + "/" +
-                            dataOFF.TelephoneNo + "/" + dataOFF.MobileNo + "/" + dataOFF.FaxNo + "/" + dataOFF.EmailID +
-                            "/" + dataOFF.Address + "/" + dataOFF.Disease_Name + "/" + dataON.ID_Increment + "/" +
-                            dataOFF.PatientName + "/" + dataOFF.PatientAge + "/" + dataOFF.IsHelp + "/" +
-                            dataOFF.HelpYes + "/" + dataOFF.helpORG + "/" + dataOFF.helpRECV);
+                            "http://203.0.113.10/Mediclaim_Api/Mediclaim/" + PathSegment(dataOFF.DoctorName) +
+                            "/" + PathSegment(dataOFF.HospitalName) + "/" +
+                            PathSegment(dataOFF.TelephoneNo) + "/" + PathSegment(dataOFF.MobileNo) + "/" + PathSegment(dataOFF.FaxNo) + "/" + PathSegment(dataOFF.EmailID) +
+                            "/" + PathSegment(dataOFF.Address) + "/" + PathSegment(dataOFF.Disease_Name) + "/" + dataON.ID_Increment + "/" +
+                            PathSegment(dataOFF.PatientName) + "/" + PathSegment(dataOFF.PatientAge) + "/" + PathSegment(dataOFF.IsHelp) + "/" +
+                            PathSegment(dataOFF.HelpYes) + "/" + PathSegment(dataOFF.helpORG) + "/" + PathSegment(dataOFF.helpRECV));
                         dynamic placeObject = new ExpandoObject();
 
                         string json = JsonConvert.SerializeObject(placeObject);
@@ -281,8 +283,11 @@ namespace Velbeno.Mediclaim
 
                         var responJsonText = await response.Content.ReadAsStringAsync();
 
-                        dataOFF.flag = 1;
-                        _sqLiteConnection.Update(dataOFF);
+                        if (responJsonText == "\"Updated Successfully\"")
+                        {
+                            dataOFF.flag = 1;
+                            _sqLiteConnection.Update(dataOFF);
+                        }
 
 
                     }
@@ -302,6 +307,7 @@ namespace Velbeno.Mediclaim
                     var responJsonText = await client.GetStringAsync(uri);
                     var response = JsonConvert.DeserializeObject<medcliam[]>(responJsonText);
 
+                    ScStds.Clear();
                     foreach (var std in response)
                     {
                         ScStds.Add(std);
@@ -312,6 +318,7 @@ namespace Velbeno.Mediclaim
                     var count = 0;
                     try
                     {
+                        var unsynced = _sqLiteConnection.Table<MEDmediclaim>().Where(x => x.flag == 0).ToList();
                         _sqLiteConnection.DropTable<MEDmediclaim>();
                         _sqLiteConnection.CreateTable<MEDmediclaim>();
                         var count1 = ScStds.Count();
@@ -345,6 +352,7 @@ namespace Velbeno.Mediclaim
 
 
                         }
+                        _sqLiteConnection.InsertAll(unsynced);
 
                         await Navigation.RemovePopupPageAsync(loadingPage);
                     }
@@ -357,8 +365,6 @@ namespace Velbeno.Mediclaim
                     {
                         await Navigation.RemovePopupPageAsync(loadingPage);
                     }
-
-                    await Navigation.RemovePopupPageAsync(loadingPage);
                 }
             }
             catch (Exception)
