@@ -107,7 +107,7 @@ namespace Velbeno.Mediclaim
 
                         try
                         {
-
+                            var unsynced = _sqLiteConnection.Table<MEDfollowup>().Where(x => x.flag == 0).ToList();
                             _sqLiteConnection.DropTable<MEDfollowup>();
                             _sqLiteConnection.CreateTable<MEDfollowup>();
                             for (int i = 0; i < ScStds.Count(); i++)
@@ -127,6 +127,7 @@ namespace Velbeno.Mediclaim
                                 });
 
                             }
+                            _sqLiteConnection.InsertAll(unsynced);
                         }
                         catch (Exception ex)
                         {
@@ -186,8 +187,11 @@ namespace Velbeno.Mediclaim
 
                         var res = await response.Content.ReadAsStringAsync();
 
-                        AGQ.flag = 1;
-                        _sqLiteConnection.Update(AGQ);
+                        if (res == "\"Updated Successfully\"")
+                        {
+                            AGQ.flag = 1;
+                            _sqLiteConnection.Update(AGQ);
+                        }
                     
                 }
                 }
@@ -264,21 +268,18 @@ namespace Velbeno.Mediclaim
                         flag = 1,
                         StudID = dataON.ID_Increment,
                         FollowUpName = NameOfFollowUp.Text,
-                        MothlyReqAmt = Convert.ToDouble(MonthlyReqAmount.Text),
+                        MothlyReqAmt = double.TryParse(MonthlyReqAmount.Text, out var amount) ? amount : 0,
                         FromDate = FromDate.Date,
                         ToDate = ToDate.Date,
                     });
-                    await Navigation.RemovePopupPageAsync(loadingPage, true);
                     var answer = await DisplayAlert("Notification", "" + responJsonText + "", "OK", "CANCEL");
                     if (answer.ToString() == "True")
                     {
-                        await Navigation.RemovePopupPageAsync(loadingPage, true);
                         Navigation.RemovePage(this);
                     }
                 }
                 else
                 {
-                    await Navigation.RemovePopupPageAsync(loadingPage, true);
                     DisplayAlert("Notification", "please fill all the fields AND check your Internet", "ok");
                  
                 }
@@ -291,7 +292,7 @@ namespace Velbeno.Mediclaim
                     flag = 0,
                     StudID = dataON.ID_Increment,
                     FollowUpName = NameOfFollowUp.Text,
-                    MothlyReqAmt = Convert.ToDouble(MonthlyReqAmount.Text),
+                    MothlyReqAmt = double.TryParse(MonthlyReqAmount.Text, out var amount) ? amount : 0,
                     FromDate = FromDate.Date,
                     ToDate = ToDate.Date,
                 });
