@@ -67,8 +67,11 @@ namespace Velbeno.Mediclaim
                         var response = await httpClient.PostAsync(dtclclaim, new StringContent(conn, Encoding.UTF8, "application/json"));
                         var responseString = await response.Content.ReadAsStringAsync();
 
-                        medicine.flag = 1;
-                        _sqLiteConnection.Update(medicine);
+                        if (responseString == "\"Updated Successfully\"")
+                        {
+                            medicine.flag = 1;
+                            _sqLiteConnection.Update(medicine);
+                        }
 
                     }
 
@@ -94,6 +97,7 @@ namespace Velbeno.Mediclaim
 
                     var result = JsonConvert.DeserializeObject<GETmedicine[]>(responseJsonText);
 
+                    ScStds.Clear();
                     foreach (var item in result)
                     {
                         ScStds.Add(item);
@@ -102,6 +106,7 @@ namespace Velbeno.Mediclaim
 
                     try
                     {
+                        var unsynced = _sqLiteConnection.Table<MEDmedicine>().Where(x => x.flag == 0).ToList();
                         _sqLiteConnection.DropTable<MEDmedicine>();
                         _sqLiteConnection.CreateTable<MEDmedicine>();
                         for (var flag = 0; flag < ScStds.Count(); flag++)
@@ -119,6 +124,7 @@ namespace Velbeno.Mediclaim
                                 Quantity = id.Quantity,
                             });
                         }
+                        _sqLiteConnection.InsertAll(unsynced);
 
                         await Navigation.RemovePopupPageAsync(loadingPage);
                     }
@@ -126,8 +132,6 @@ namespace Velbeno.Mediclaim
                     {
                         await Navigation.RemovePopupPageAsync(loadingPage);
                     }
-
-                    await Navigation.RemovePopupPageAsync(loadingPage);
                 }
 
             }
@@ -141,7 +145,6 @@ namespace Velbeno.Mediclaim
                 }
                 catch (Exception e2)
                 {
-                    await Navigation.RemovePopupPageAsync(loadingPage);
                     DisplayAlert("Error","Something went wrong","Ok");
 
                 }
@@ -254,7 +257,7 @@ namespace Velbeno.Mediclaim
                     {
                         flag = 1,
                         StudID = dataON.ID_Increment,
-                        Amount = Convert.ToDouble(Amount.Text),
+                        Amount = double.TryParse(Amount.Text, out var amount) ? amount : 0,
                         Dieseas = Disease.Text,
                         MedicineName = Medicinename.Text,
                         Quantity = Quantity.Text,
@@ -262,11 +265,9 @@ namespace Velbeno.Mediclaim
                     });
 
 
-                    await Navigation.RemovePopupPageAsync(loadingPage);
                     bool answer = await DisplayAlert("Notification", responJsonText, "OK", "CANCEL");
                     if (answer.ToString() == "True")
                     {
-                        await Navigation.RemovePopupPageAsync(loadingPage);
                         this.Navigation.RemovePage(this);
                     }
 
@@ -274,7 +275,6 @@ namespace Velbeno.Mediclaim
                 else
                 {
 
-                    await Navigation.RemovePopupPageAsync(loadingPage);
                     this.DisplayAlert("Notification", "please fill all the fields AND check your Internet", "ok");
                 }
 
@@ -287,7 +287,7 @@ namespace Velbeno.Mediclaim
                 {
                     flag = 0,
                     StudID = dataON.ID_Increment,
-                    Amount = Convert.ToDouble(Amount.Text),
+                    Amount = double.TryParse(Amount.Text, out var amount) ? amount : 0,
                     Dieseas = Disease.Text,
                     MedicineName = Medicinename.Text,
                     Quantity = Quantity.Text,
