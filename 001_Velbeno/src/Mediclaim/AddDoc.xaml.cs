@@ -108,7 +108,13 @@ namespace Velbeno.Mediclaim
             catch (Exception exc)
             {
                 await Navigation.RemovePopupPageAsync(loadingPage);
-                await this.DisplayAlert("Notification", "Please Select The File", "OK");
+                // the controls are disabled only once a file is picked, so then the upload itself failed
+                var uploadFailed = !browse.IsEnabled;
+                ListView1.IsRefreshing = false;
+                ListView1.IsEnabled = true;
+                DocPicker.IsEnabled = true;
+                browse.IsEnabled = true;
+                await this.DisplayAlert("Notification", uploadFailed ? "Error while Uploading Please Try Again" : "Please Select The File", "OK");
             }
         }
       
@@ -137,6 +143,7 @@ namespace Velbeno.Mediclaim
                     using (var client = new HttpClient())
                     {
                         var content = await client.GetStringAsync(uri);
+                        ScStds.Clear();
                         foreach (var entry in JsonConvert.DeserializeObject<GetDownloadMed_Merit[]>(content))
                         {
                             ScStds.Add(entry);
