@@ -25,7 +25,7 @@ namespace Velbeno.Tests
                 app.Type("Telephone_No", phone);
                 app.Type("Mobile_No", "9898989898");
                 app.Type("Email_ID", "kiran.desai@example.org");
-                app.Type("Address", "12 Station Road, Kalol");
+                app.Type("Address", "12/4 Station Road, Kalol");
                 app.Type("Disease", "Kidney stone");
                 app.Pick("IF_Help_org_picker", help);
                 app.Type("IF_YES_org", "Kalol Jamat");
@@ -41,7 +41,28 @@ namespace Velbeno.Tests
             Assert.Equal("02764 444555", app.Find<Entry>("Telephone_No").Text);
             Assert.Equal("NO", app.Find<Picker>("IF_Help_org_picker").Title);
             Assert.Equal("5000", app.Find<Entry>("yes_Recv").Text);
+            Assert.Equal("12/4 Station Road, Kalol", app.Find<Entry>("Address").Text);
             Assert.False(app.Find<Entry>("Disease").IsEnabled || app.Find<Button>("btn").IsEnabled);
+            Reappear(app);
+            Assert.Equal(new[] { "Dr Mehta | Kiran Desai", "Dr Shah | Nila Desai" }, app.Rows("ListView1"));
+        }
+
+        // Job 29 offline: a claim saved offline is sent on the next visit online, then listed.
+        [Fact]
+        public void SendsAClaimSavedOfflineOnTheNextVisit()
+        {
+            using var app = new AppDriver();
+            app.LogInMediclaim();
+            app.Network = false;
+            Open(app, "m2.png");
+            app.Type("Name_Of_Patient", "Kiran Desai");
+            app.Type("Doctor_Name", "Dr Mehta");
+            app.Type("Hospital_Name", "Civil Hospital, Sector 7/B");
+            Save(app, "Updated Successfully");
+
+            app.Network = true;
+            Open(app, "m2.png");
+            Assert.Equal(new[] { "Dr Mehta | Kiran Desai" }, app.Rows("ListView1"));
         }
 
         // Job 30: two follow-ups added (name, monthly amount, dates); VIEW lists them; a tapped one shows in the form.
@@ -50,7 +71,7 @@ namespace Velbeno.Tests
         {
             using var app = new AppDriver();
             app.LogInMediclaim();
-            foreach (var (name, amount, month) in new[] { ("Dialysis", "1200", 1), ("Physiotherapy", "800", 3) })
+            foreach (var (name, amount, month) in new[] { ("Dialysis", "1200", 1), ("Physiotherapy", "800", 3), ("Blood tests", "500/-", 2) })
             {
                 Open(app, "follup.png");
                 app.Type("NameOfFollowUp", name);
@@ -62,12 +83,42 @@ namespace Velbeno.Tests
 
             Open(app, "follup.png");
             app.Press("VIEW");
-            app.WaitFor(() => app.Rows("ListView1").Count == 2, "two follow-ups");
-            Assert.Equal(new[] { "Dialysis", "Physiotherapy" }, app.Rows("ListView1"));
+            app.WaitFor(() => app.Rows("ListView1").Count == 3, "three follow-ups");
+            Assert.Equal(new[] { "Dialysis", "Physiotherapy", "Blood tests" }, app.Rows("ListView1"));
             app.SelectRow("ListView1", "Physiotherapy");
             Assert.Equal("800", app.Find<Entry>("MonthlyReqAmount").Text);
             Assert.Equal(new DateTime(2024, 3, 1), app.Find<DatePicker>("FromDate").Date);
             Assert.Equal(new DateTime(2024, 8, 30), app.Find<DatePicker>("ToDate").Date);
+        }
+
+        // Job 30 offline: a follow-up saved offline (the user stays on the page) outlives VIEW online and is sent on the next visit.
+        [Fact]
+        public void KeepsAFollowUpSavedOfflineUntilItIsSent()
+        {
+            using var app = new AppDriver();
+            app.LogInMediclaim();
+            Open(app, "follup.png");
+            app.Type("NameOfFollowUp", "Dialysis");
+            app.Type("MonthlyReqAmount", "1200");
+            Save(app, "\"Updated Successfully\"");
+
+            Open(app, "follup.png");
+            app.Type("NameOfFollowUp", "Physiotherapy");
+            app.Type("MonthlyReqAmount", "800/-");
+            app.Network = false;
+            app.AnswerNextAlert(false);
+            app.Press("SAVE");
+            Assert.Equal("Updated Successfully", app.WaitForAlert().Message);
+            app.Network = true;
+            app.Press("VIEW");
+            app.WaitFor(() => app.Rows("ListView1").Count == 1, "the listed follow-up");
+            app.Back();
+            app.WaitForPage<ProfileMed>();
+
+            Open(app, "follup.png");
+            app.Press("VIEW");
+            app.WaitFor(() => app.Rows("ListView1").Count == 2, "both follow-ups");
+            Assert.Equal(new[] { "Dialysis", "Physiotherapy" }, app.Rows("ListView1"));
         }
 
         // Job 31: two medicines saved from the m3 tile; reopened, both are listed; a tapped one shows read-only.
@@ -85,6 +136,8 @@ namespace Velbeno.Tests
             Assert.Equal("Salbutamol inhaler", app.Find<Entry>("Medicinename").Text);
             Assert.Equal("450", app.Find<Entry>("Amount").Text);
             Assert.False(app.Find<Button>("btn").IsEnabled);
+            Reappear(app);
+            Assert.Equal(new[] { "Diabetes", "Asthma" }, app.Rows("ListView1"));
         }
 
         // Jobs 29-31 offline (shown on medicines): a record saved offline is sent on the next visit online, then listed once.
@@ -94,14 +147,16 @@ namespace Velbeno.Tests
             using var app = new AppDriver();
             app.LogInMediclaim();
             SaveMedicine(app, "Diabetes", "Metformin 500", "\"Updated Successfully\"");
+            SaveMedicine(app, "Cough", "Cough syrup", "\"Updated Successfully\"", "120/-");
             app.Network = false;
             SaveMedicine(app, "Asthma", "Salbutamol inhaler", "Updated Successfully");
+            SaveMedicine(app, "Fever", "Paracetamol 650", "Updated Successfully", "60/-");
 
             app.Network = true;
             for (var visit = 0; visit < 2; visit++)
             {
                 Open(app, "m3.png");
-                Assert.Equal(new[] { "Diabetes", "Asthma" }, app.Rows("ListView1"));
+                Assert.Equal(new[] { "Diabetes", "Cough", "Asthma", "Fever" }, app.Rows("ListView1"));
                 app.Back();
                 app.WaitForPage<ProfileMed>();
             }
@@ -117,7 +172,13 @@ namespace Velbeno.Tests
             app.WaitForPage<Mediclaim.AddDoc>();
             app.WaitForNoPopup();
             Upload(app, "Doctor Recommendation", "advice.pdf", 1);
+            app.Network = false;
+            app.Press("BROWSE");
+            Assert.Equal("Error while Uploading Please Try Again", app.WaitForAlert().Message);
+            Assert.True(app.Find<Button>("browse").IsEnabled && app.Find<Picker>("DocPicker").IsEnabled && app.Find<ListView>("ListView1").IsEnabled);
+            app.Network = true;
             Upload(app, "Id Proof Copy", "id.card.png", 2);
+            Reappear(app);
             var rows = app.Rows("ListView1");
             Assert.Equal(2, rows.Count);
             Assert.StartsWith("Doctor Recommendation | ", rows[0]);
@@ -152,6 +213,16 @@ namespace Velbeno.Tests
             app.WaitForNoPopup();
         }
 
+        // ABOUT US from the side menu, then back: the page appears again.
+        static void Reappear(AppDriver app)
+        {
+            app.OpenMenu("ABOUT US");
+            app.WaitForPage<XamlExample>();
+            app.Back();
+            app.WaitFor(() => app.Page is not XamlExample, "the page again");
+            app.WaitForNoPopup();
+        }
+
         // SAVE, the alert (answered OK), and back on the profile.
         static void Save(AppDriver app, string message)
         {
@@ -161,13 +232,13 @@ namespace Velbeno.Tests
             app.WaitForNoPopup();
         }
 
-        static void SaveMedicine(AppDriver app, string disease, string medicine, string message)
+        static void SaveMedicine(AppDriver app, string disease, string medicine, string message, string amount = "450")
         {
             Open(app, "m3.png");
             app.Type("Disease", disease);
             app.Type("Medicinename", medicine);
             app.Type("Quantity", "30 tablets");
-            app.Type("Amount", "450");
+            app.Type("Amount", amount);
             Save(app, message);
         }
 
