@@ -221,6 +221,7 @@ namespace Velbeno.Tests
 
         static void LogInAgain(AppDriver app)
         {
+            app.WaitForNoPopup();
             app.Press("LOGOUT");
             app.WaitForPage<LoginMed>();
             app.Back();

@@ -25,7 +25,7 @@ namespace Velbeno.Tests
             Assert.Contains("bill_1 | Electricity Bill", rows[3]);
         }
 
-        // Job 15: tapping a listed document saves its bytes under the storage's Velbeno folder and says so.
+        // Job 15: tapping a listed document saves its bytes under the storage's Velbeno folder and says so; the app reads it back from there.
         [Fact]
         public void TappedDocumentIsSavedByteForByte()
         {
@@ -37,6 +37,7 @@ namespace Velbeno.Tests
                 app.SelectRow("ListView1", name);
                 Assert.Equal("Your Document Is Downloaded And Saved on Your Internal Storage", app.WaitForAlert().Message);
                 Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(Path.Combine(app.Storage, "Velbeno", name)));
+                Assert.Equal(File.ReadAllText(file), DependencyService.Get<ISaveAndLoad>().LoadText(name));
             }
         }
 

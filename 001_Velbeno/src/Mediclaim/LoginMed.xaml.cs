@@ -134,10 +134,10 @@ namespace Velbeno.Mediclaim
                     MedLogin = MainEntry.Text,
                 });
 
+                await Navigation.PopAllPopupAsync();
                 Navigation.RemovePage(this);
                 await Navigation.PushAsync(new ProfileMed());
 
-                await Navigation.RemovePopupPageAsync(loadingPage);
             }
             catch (Exception ex)
             {
