@@ -15,7 +15,7 @@ namespace Velbeno.MERIT
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MeritRegister : ContentPage
     {
-        private List<jamat> Jamats, Jamats1;
+        private List<jamat> Jamats = new List<jamat>(), Jamats1;
         public string b;
         public MeritRegister()
         {
@@ -190,8 +190,8 @@ namespace Velbeno.MERIT
             }
             else
             {
-                Jamats1 = (from x in Jamats ?? new List<jamat>()
-                           where x.jamat_Name != null && x.jamat_Name.ToLower().Contains(mesg.ToLower())
+                Jamats1 = (from x in Jamats
+                           where x.jamat_Name.ToLower().Contains(mesg.ToLower())
                            select x).ToList();
                 jamatList.ItemsSource = Jamats1;
             }

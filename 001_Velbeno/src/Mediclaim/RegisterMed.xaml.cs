@@ -13,7 +13,7 @@ namespace Velbeno.Mediclaim
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RegisterMed : ContentPage
     {
-        List<jamat> Jamats;
+        List<jamat> Jamats = new List<jamat>();
         List<jamat> Jamats1;
         public string b;
         public RegisterMed()
@@ -150,7 +150,7 @@ namespace Velbeno.Mediclaim
             }
             else
             {
-                Jamats1 = Jamats?.Where(x => x.jamat_Name.ToLower().Contains(jmtName.ToLower())).ToList();
+                Jamats1 = Jamats.Where(x => x.jamat_Name.ToLower().Contains(jmtName.ToLower())).ToList();
                 jamatList.ItemsSource = Jamats1;
             }
             jamatList.EndRefresh();
