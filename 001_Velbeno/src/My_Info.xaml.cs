@@ -247,25 +247,6 @@ namespace Velbeno
                 byte[] bytes = binaryReader.ReadBytes((int)stream.Length);
 
                 
-                _sqLiteConnection.Update(new XamarinForms.SQLite.TodoItem       //Update the Profile Image in Database
-                {
-                    ID = 4,
-                    DBytes = bytes
-                });
-
-                _sqLiteConnection.Update(new XamarinForms.SQLite.TrustProfile    //Update the Profile Image in Database
-                {
-                    ID = 1,
-                    userid = getProfile.userid,
-                    username = getProfile.username,
-                    password = getProfile.password,
-                    Image =getProfile.username+"_"+fileName,
-                    IsConfirm = getProfile.IsConfirm,
-                    Stud_Id =getProfile.Stud_Id,
-                    Fname = getProfile.Fname,
-                    Lname = getProfile.Lname,
-                });
-
                 UpdatePic obj = new UpdatePic();                //update the Pic in Server
                 obj.databyte = bytes;
                 obj.imageName = getProfile.username + "_" + fileName;
@@ -279,6 +260,23 @@ namespace Velbeno
                 string data = await response.Content.ReadAsStringAsync();
                 if(data.Contains("Updated"))
                 {
+                    _sqLiteConnection.Update(new XamarinForms.SQLite.TodoItem       //Update the Profile Image in Database
+                    {
+                        ID = 4,
+                        DBytes = bytes
+                    });
+                    _sqLiteConnection.Update(new XamarinForms.SQLite.TrustProfile    //Update the Profile Image in Database
+                    {
+                        ID = 1,
+                        userid = getProfile.userid,
+                        username = getProfile.username,
+                        password = getProfile.password,
+                        Image =getProfile.username+"_"+fileName,
+                        IsConfirm = getProfile.IsConfirm,
+                        Stud_Id =getProfile.Stud_Id,
+                        Fname = getProfile.Fname,
+                        Lname = getProfile.Lname,
+                    });
                     await DisplayAlert("Notification", "Profile Pic Is Updated", "OK");
 
                     ImageSource retSource = null;

@@ -113,12 +113,21 @@ namespace Velbeno.Tests
             LogInAgain(app);
             app.WaitFor(() => app.Find<Image>("Image1").IsVisible, "the photo");
             Assert.Equal(File.ReadAllBytes(photo), app.Shown("Image1"));
-            // no network: the upload fails, the user is told and the spinner goes
+            // no network: the upload fails, the user is told, the spinner goes and the phone keeps the backend's photo
             app.Network = false;
+            app.PickFile = Path.Combine(app.Storage, "other.png");
+            File.WriteAllBytes(app.PickFile, new byte[] { 0x89, 0x50, 0x4E, 0x47, 4, 5, 6 });
             app.Press("Browse");
             Assert.Equal("File Location", app.WaitForAlert().Title);
             Assert.Equal("Error", app.WaitForAlert().Message);
             app.WaitForNoPopup();
+            app.Network = true;
+            app.OpenMenu("ABOUT US");
+            app.WaitForPage<XamlExample>();
+            app.Back();
+            app.WaitForPage<ProfileMed>();
+            app.WaitForNoPopup();
+            Assert.Equal(File.ReadAllBytes(photo), app.Shown("Image1"));
         }
 
         // Job 27: personal details from the backend's lists and typed; SAVE AND UPDATE; after the next login reopening shows them.

@@ -150,6 +150,18 @@ namespace Velbeno.Tests
             app.Back();
             OpenProfile(app); // from the phone's copy
             Assert.Equal(File.ReadAllBytes(photo), app.Shown("img"));
+            // no network: the upload fails and the phone's copy stays the photo the backend has
+            app.Network = false;
+            app.PickFile = Path.Combine(app.Storage, "other.png");
+            File.WriteAllBytes(app.PickFile, new byte[] { 0x89, 0x50, 0x4E, 0x47, 4, 5, 6 });
+            app.TapTile("Edit Your Profile picture");
+            Assert.Equal(app.PickFile, app.WaitForAlert().Message);
+            Assert.Equal("Error  please Try Again", app.WaitForAlert().Message);
+            app.WaitForNoPopup();
+            app.Network = true;
+            app.Back();
+            OpenProfile(app);
+            Assert.Equal(File.ReadAllBytes(photo), app.Shown("img"));
             app.Back();
             app.WaitForPage<profile>();
             app.Press("LOGOUT");

@@ -120,24 +120,7 @@ namespace Velbeno.Mediclaim
                 var stream = file.GetStream();
                 var classStream = new BinaryReader(stream);
                 var data1 = classStream.ReadBytes((int)stream.Length);
-                _sqLiteConnection.Update(new SqlMediclaim()
-                {
-                    ID = 2,
-                    imagesss = data1
-                });
-
                 var oldd = _sqLiteConnection.Get<SqlMediclaim>(1);
-                _sqLiteConnection.Update(new SqlMediclaim()
-                {
-                    ID = 1,
-                    Fname = oldd.Fname,
-                    ID_Increment = oldd.ID_Increment,
-                    Image = oldd.userid + "_" + filename,
-                    Lname = oldd.Lname,
-                    password = oldd.password,
-                    userid = oldd.userid,
-                    username = oldd.username
-                });
 
                 UpdatePic p = new UpdatePic();
                 p.databyte = data1;
@@ -152,6 +135,22 @@ namespace Velbeno.Mediclaim
                 string responseString = await response.Content.ReadAsStringAsync();
                 if (responseString.Contains("Updated"))
                 {
+                    _sqLiteConnection.Update(new SqlMediclaim()
+                    {
+                        ID = 2,
+                        imagesss = data1
+                    });
+                    _sqLiteConnection.Update(new SqlMediclaim()
+                    {
+                        ID = 1,
+                        Fname = oldd.Fname,
+                        ID_Increment = oldd.ID_Increment,
+                        Image = oldd.userid + "_" + filename,
+                        Lname = oldd.Lname,
+                        password = oldd.password,
+                        userid = oldd.userid,
+                        username = oldd.username
+                    });
                     await DisplayAlert("Notification", "Profile Pic Is Updated", "OK");
                     Stream StreamMethod() { return file.GetStream(); }
                     var imgg1 = ImageSource.FromStream(StreamMethod);
