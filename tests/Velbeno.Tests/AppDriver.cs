@@ -164,6 +164,17 @@ namespace Velbeno.Tests
             return bytes.ToArray();
         }
 
+        /// <summary>Covers the page on screen with ABOUT US from the side menu, then goes back: the page appears again.</summary>
+        public void Reappear()
+        {
+            var page = Page;
+            OpenMenu("ABOUT US");
+            WaitForPage<XamlExample>();
+            Back();
+            WaitFor(() => Page == page, "the page again");
+            WaitForNoPopup();
+        }
+
         /// <summary>The hardware back button.</summary>
         public void Back() => Application.Current.MainPage.SendBackButtonPressed();
 

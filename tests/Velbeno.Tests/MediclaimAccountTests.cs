@@ -122,11 +122,7 @@ namespace Velbeno.Tests
             Assert.Equal("Error", app.WaitForAlert().Message);
             app.WaitForNoPopup();
             app.Network = true;
-            app.OpenMenu("ABOUT US");
-            app.WaitForPage<XamlExample>();
-            app.Back();
-            app.WaitForPage<ProfileMed>();
-            app.WaitForNoPopup();
+            app.Reappear();
             Assert.Equal(File.ReadAllBytes(photo), app.Shown("Image1"));
         }
 

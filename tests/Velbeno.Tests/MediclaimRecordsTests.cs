@@ -43,7 +43,7 @@ namespace Velbeno.Tests
             Assert.Equal("5000", app.Find<Entry>("yes_Recv").Text);
             Assert.Equal("12/4 Station Road, Kalol", app.Find<Entry>("Address").Text);
             Assert.False(app.Find<Entry>("Disease").IsEnabled || app.Find<Button>("btn").IsEnabled);
-            Reappear(app);
+            app.Reappear();
             Assert.Equal(new[] { "Dr Mehta | Kiran Desai", "Dr Shah | Nila Desai" }, app.Rows("ListView1"));
         }
 
@@ -136,7 +136,7 @@ namespace Velbeno.Tests
             Assert.Equal("Salbutamol inhaler", app.Find<Entry>("Medicinename").Text);
             Assert.Equal("450", app.Find<Entry>("Amount").Text);
             Assert.False(app.Find<Button>("btn").IsEnabled);
-            Reappear(app);
+            app.Reappear();
             Assert.Equal(new[] { "Diabetes", "Asthma" }, app.Rows("ListView1"));
         }
 
@@ -178,7 +178,7 @@ namespace Velbeno.Tests
             Assert.True(app.Find<Button>("browse").IsEnabled && app.Find<Picker>("DocPicker").IsEnabled && app.Find<ListView>("ListView1").IsEnabled);
             app.Network = true;
             Upload(app, "Id Proof Copy", "id.card.png", 2);
-            Reappear(app);
+            app.Reappear();
             var rows = app.Rows("ListView1");
             Assert.Equal(2, rows.Count);
             Assert.StartsWith("Doctor Recommendation | ", rows[0]);
@@ -210,16 +210,6 @@ namespace Velbeno.Tests
         {
             app.TapTile(tile);
             app.WaitFor(() => app.Page is not ProfileMed, tile);
-            app.WaitForNoPopup();
-        }
-
-        // ABOUT US from the side menu, then back: the page appears again.
-        static void Reappear(AppDriver app)
-        {
-            app.OpenMenu("ABOUT US");
-            app.WaitForPage<XamlExample>();
-            app.Back();
-            app.WaitFor(() => app.Page is not XamlExample, "the page again");
             app.WaitForNoPopup();
         }
 

@@ -96,11 +96,7 @@ namespace Velbeno.Tests
             Assert.Equal("Error", app.WaitForAlert().Message);
             app.WaitForNoPopup();
             app.Network = true;
-            app.OpenMenu("ABOUT US");
-            app.WaitForPage<XamlExample>();
-            app.Back();
-            app.WaitForPage<MeritProfile>();
-            app.WaitForNoPopup();
+            app.Reappear();
             Assert.Equal(before, Photo(app));
             app.Press("Browse");
             Assert.Equal(app.PickFile, app.WaitForAlert().Message);
@@ -172,11 +168,7 @@ namespace Velbeno.Tests
                 Accounts.Call("POST", $"Merit_Api/api/Merit1?LastName=Shah&State=Gujarat&DOB=05-17-2008&SchoolName={school}&Percentage=88.5&Standard={standard}&UserID=1", new StringContent("{}"));
             OpenEntries(app);
             Assert.Equal(new[] { "10th", "12th" }, app.Rows("ListView1"));
-            app.OpenMenu("ABOUT US");
-            app.WaitForPage<XamlExample>();
-            app.Back();
-            app.WaitForPage<MeritAdd>();
-            app.WaitForNoPopup();
+            app.Reappear();
             Assert.Equal(new[] { "10th", "12th" }, app.Rows("ListView1"));
             app.SelectRow("ListView1", "12th");
             Assert.Equal("City College 12th 88.5 Gujarat 2008-05-17", string.Join(" ", app.Find<Entry>("Entry13").Text, app.Find<Entry>("Entry15").Text,
@@ -243,11 +235,7 @@ namespace Velbeno.Tests
                 Assert.Equal("Your Document is Uploaded", app.WaitForAlert().Message);
             }
             app.WaitFor(() => app.Rows("ListView1").Count == 2, "two documents");
-            app.OpenMenu("ABOUT US");
-            app.WaitForPage<XamlExample>();
-            app.Back();
-            app.WaitForPage<MERIT.AddDoc>();
-            app.WaitForNoPopup();
+            app.Reappear();
             Assert.Equal(new[] { "Mark Sheet | 1_marks.2024.txt", "Id Proof Copy | 2_id.card.pdf" }, app.Rows("ListView1").Select(r => r.Substring(0, r.LastIndexOf(" | "))));
         }
 

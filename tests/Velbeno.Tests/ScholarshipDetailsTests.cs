@@ -137,11 +137,7 @@ namespace Velbeno.Tests
 
             Open(app, "l6.png");
             Assert.Equal(new[] { "IX STD", "X STD" }, app.Rows("ListView1"));
-            app.OpenMenu("ABOUT US");
-            app.WaitForPage<XamlExample>();
-            app.Back();
-            app.WaitForPage<school>();
-            app.WaitForNoPopup();
+            app.Reappear();
             Assert.Equal(new[] { "IX STD", "X STD" }, app.Rows("ListView1"));
             app.SelectRow("ListView1", "IX STD");
             Assert.Equal("2018-2019", app.Find<Picker>("AcademicYear").Title);
