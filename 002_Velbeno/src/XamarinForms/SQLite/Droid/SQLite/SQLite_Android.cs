@@ -26,10 +26,7 @@ namespace XamarinForms.SQLite.Droid.SQLite
 
             // The true flag stores DateTime values as ticks; changing it breaks reading existing
             // rows.
-            var conn = new global::SQLite.SQLiteConnection(path, true);
-
-            // Return the database connection 
-            return conn;
+            return new global::SQLite.SQLiteConnection(path, true);
 
 
         }
