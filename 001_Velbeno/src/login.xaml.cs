@@ -27,47 +27,47 @@ namespace Velbeno
             {
                 _sqLiteConnection.DropTable<school25>();
             }
-            var tab1 = "bank";
-            var t1 = _sqLiteConnection.GetTableInfo(tab1);
-            if (t1.Any())
+            var bankTableName = "bank";
+            var bankColumns = _sqLiteConnection.GetTableInfo(bankTableName);
+            if (bankColumns.Any())
             {
                 _sqLiteConnection.DropTable<bank>();
             }
-            var tab11 = "famly11";
-            var t11 = _sqLiteConnection.GetTableInfo(tab11);
-            if (t11.Any())
+            var familyTableName = "famly11";
+            var familyColumns = _sqLiteConnection.GetTableInfo(familyTableName);
+            if (familyColumns.Any())
             {
                 _sqLiteConnection.DropTable<famly11>();
             }
-            var tab2 = "personal25";
-            var t2 = _sqLiteConnection.GetTableInfo(tab2);
-            if (t2.Any())
+            var personalTableName = "personal25";
+            var personalColumns = _sqLiteConnection.GetTableInfo(personalTableName);
+            if (personalColumns.Any())
             {
                 _sqLiteConnection.DropTable<personal25>();
             }
-            var tab5 = "ISCONFIRM";
-            var t5 = _sqLiteConnection.GetTableInfo(tab5);
-            if (t5.Any())
+            var confirmTableName = "ISCONFIRM";
+            var confirmColumns = _sqLiteConnection.GetTableInfo(confirmTableName);
+            if (confirmColumns.Any())
             {
                 _sqLiteConnection.DropTable<ISCONFIRM>();
             }
-            var tab6 = "TrustProfile";
-            var t6 = _sqLiteConnection.GetTableInfo(tab6);
-            if (t6.Any())
+            var oldTrustProfileTableName = "TrustProfile";
+            var oldTrustProfileColumns = _sqLiteConnection.GetTableInfo(oldTrustProfileTableName);
+            if (oldTrustProfileColumns.Any())
             {
                 _sqLiteConnection.DropTable<TrustProfile>();
             }
-            var tab4 = "Stud_profile";
-            var t4 = _sqLiteConnection.GetTableInfo(tab4);
-            if (t4.Any())
+            var studentProfileTableName = "Stud_profile";
+            var studentProfileColumns = _sqLiteConnection.GetTableInfo(studentProfileTableName);
+            if (studentProfileColumns.Any())
             {
                 _sqLiteConnection.DropTable<Stud_profile>();
             }
 
 
-                var tab0 = "TrustProfile";
-                var t0 = _sqLiteConnection.GetTableInfo(tab0);
-                if (!t0.Any())
+                var trustProfileTableName = "TrustProfile";
+                var trustProfileColumns = _sqLiteConnection.GetTableInfo(trustProfileTableName);
+                if (!trustProfileColumns.Any())
                 {
                     _sqLiteConnection.CreateTable<TrustProfile>();
                 }
@@ -77,14 +77,14 @@ namespace Velbeno
             Peoples = new ObservableCollection<People>();
         }
 
-        private async void Button_OnClicked(object sender, EventArgs e)
+        private async void LoginButton_OnClicked(object sender, EventArgs e)
         {
 
             var loadingPage = new LoadingPopupPage();
             await Navigation.PushPopupAsync(loadingPage);
-            var Username = MainEntry.Text;
-            var password = pwd.Text;
-            var temppp = 0;
+            var Username = UsernameEntry.Text;
+            var password = PasswordEntry.Text;
+            var loginFailed = 0;
             try
             {
 
@@ -112,7 +112,7 @@ namespace Velbeno
                             });
                         }
                     }
-                    _sqLiteConnection.Update(new TodoItem() { ID = 1, Text = MainEntry.Text });
+                    _sqLiteConnection.Update(new TodoItem() { ID = 1, Text = UsernameEntry.Text });
                     _sqLiteConnection.Update(new TodoItem() { ID = 4, DBytes = null });
                     Navigation.RemovePage(this);
                     await Navigation.PushAsync(new profile());
@@ -126,27 +126,27 @@ namespace Velbeno
             }
             catch (Exception)
             {
-                temppp = 1;
+                loginFailed = 1;
             }
-            if (temppp == 1)
+            if (loginFailed == 1)
             {
-                var clearFields = await DisplayAlert("Notification", "Invalid 'Username' or 'password", "OK", "CANCEL");
-                if (clearFields.ToString() == "True")
+                var accepted = await DisplayAlert("Notification", "Invalid 'Username' or 'password", "OK", "CANCEL");
+                if (accepted.ToString() == "True")
                 {
-                    MainEntry.Text = "";
-                    pwd.Text = "";
+                    UsernameEntry.Text = "";
+                    PasswordEntry.Text = "";
                 }
                 await Navigation.RemovePopupPageAsync(loadingPage);
             }
 
         }
 
-        private async void Button_OnClicked1(object sender, EventArgs e)
+        private async void SignUpButton_OnClicked(object sender, EventArgs e)
         {
             await Navigation.PushAsync(new Register());
         }
 
-        private void Login_OnAppearing(object sender, EventArgs e)
+        private void LoginPage_OnAppearing(object sender, EventArgs e)
         {
             try
             {

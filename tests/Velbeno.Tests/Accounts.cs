@@ -40,7 +40,7 @@ namespace Velbeno.Tests
         public static T LogIn<T>(this AppDriver app, string tile, string username) where T : Xamarin.Forms.Page
         {
             app.TapTile(tile);
-            app.WaitFor(() => app.Page.FindByName("MainEntry") != null, "a login page");
+            app.WaitFor(() => app.Page.FindByName("UsernameEntry") != null, "a login page");
             app.SubmitLogin(username);
             var page = app.WaitForPage<T>();
             app.WaitForNoPopup();
@@ -50,8 +50,8 @@ namespace Velbeno.Tests
         /// <summary>Types the username and password on the login page on screen and presses Login.</summary>
         public static void SubmitLogin(this AppDriver app, string username, string password = Mobile)
         {
-            app.Type("MainEntry", username);
-            app.Type("pwd", password);
+            app.Type("UsernameEntry", username);
+            app.Type("PasswordEntry", password);
             app.Press("Login");
         }
 

@@ -74,7 +74,7 @@ namespace Velbeno.Tests
             app.WaitForPage<MeritLogin>();
             app.SubmitLogin("ABCDE1234F", "0000000000");
             Assert.Equal("Invalid 'Username' or 'password", app.WaitForAlert().Message);
-            app.WaitFor(() => app.Find<Entry>("pwd").Text == "", "the cleared form");
+            app.WaitFor(() => app.Find<Entry>("PasswordEntry").Text == "", "the cleared form");
             app.SubmitLogin("ABCDE1234F");
             app.WaitForPage<MeritProfile>();
             app.WaitForNoPopup();

@@ -77,7 +77,7 @@ namespace Velbeno.Tests
             app.SubmitLogin("50100200300", "9000000000");
             Assert.Equal("Invalid 'Username' or 'password", app.WaitForAlert().Message);
             app.WaitForNoPopup();
-            Assert.Equal("", app.Find<Entry>("MainEntry").Text + app.Find<Entry>("pwd").Text);
+            Assert.Equal("", app.Find<Entry>("UsernameEntry").Text + app.Find<Entry>("PasswordEntry").Text);
 
             app.Network = false;
             app.SubmitLogin("50100200300");

@@ -47,23 +47,23 @@ namespace Velbeno.MERIT
 
         }
 
-        async void Login_OnClicked(object sender, EventArgs e)
+        async void LoginButton_OnClicked(object sender, EventArgs e)
         {
             var loadingPage = new LoadingPopupPage();
             await Navigation.PushPopupAsync(loadingPage);
 
-            var User = MainEntry.Text;
-            var password = pwd.Text;
-            int checkstatus = 0;
+            var User = UsernameEntry.Text;
+            var password = PasswordEntry.Text;
+            int loginFailed = 0;
             try
             {
               
-                Uri fileDay = new Uri("http://203.0.113.10/Merit_Api/Login/" + Uri.EscapeDataString(User ?? "") + "/" + Uri.EscapeDataString(password ?? ""));
+                Uri loginUri = new Uri("http://203.0.113.10/Merit_Api/Login/" + Uri.EscapeDataString(User ?? "") + "/" + Uri.EscapeDataString(password ?? ""));
                
                 using (HttpClient client = new HttpClient())
                 {
-                    var dayy = await client.GetStringAsync(fileDay);
-                    People[] people = JsonConvert.DeserializeObject<People[]>(dayy);
+                    var loginReply = await client.GetStringAsync(loginUri);
+                    People[] people = JsonConvert.DeserializeObject<People[]>(loginReply);
 
                     foreach (var n in people)
                     {
@@ -109,7 +109,7 @@ namespace Velbeno.MERIT
                     _sqLiteConnection.Update(new XamarinForms.SQLite.TodoItem
                     {
                         ID = 3,
-                        MeritLogin = MainEntry.Text
+                        MeritLogin = UsernameEntry.Text
                     });
               
                 await Navigation.PopAllPopupAsync();
@@ -121,20 +121,20 @@ namespace Velbeno.MERIT
             catch(Exception)
             {
 
-                checkstatus = 1;
+                loginFailed = 1;
 
             }
 
-            if(checkstatus == 1)
+            if(loginFailed == 1)
             {
                 await Navigation.RemovePopupPageAsync(loadingPage);
-                var ruspon2 = await DisplayAlert("Notification", "Invalid 'Username' or 'password", "OK", "CANCEL");
-                var Respons = ruspon2;
+                var accepted = await DisplayAlert("Notification", "Invalid 'Username' or 'password", "OK", "CANCEL");
+                var Respons = accepted;
 
                 if (Respons.ToString() == "True")
                 {
-                    MainEntry.Text = "";
-                    pwd.Text = "";
+                    UsernameEntry.Text = "";
+                    PasswordEntry.Text = "";
 
                 }
 
@@ -142,12 +142,12 @@ namespace Velbeno.MERIT
 
         }
 
-        void signup_OnClicked(object sender, EventArgs e)
+        void SignUpButton_OnClicked(object sender, EventArgs e)
         {
             Navigation.PushAsync(new MeritRegister());
         }
 
-        void LoginMed_OnAppearing(object sender, EventArgs e)
+        void LoginPage_OnAppearing(object sender, EventArgs e)
 
         {
             try

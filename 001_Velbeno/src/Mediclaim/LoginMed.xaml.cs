@@ -26,38 +26,38 @@ namespace Velbeno.Mediclaim
 
             // create tables  
             string tablename = "SqlMediclaim";
-            bool RowStatus = _sqLiteConnection.GetTableInfo(tablename).Any();
-            if (RowStatus)
+            bool hadUserTable = _sqLiteConnection.GetTableInfo(tablename).Any();
+            if (hadUserTable)
             {
                 _sqLiteConnection.DropTable<SqlMediclaim>();
             }
             string tablename1 = "SqlMediclaim";
-            bool RowStatus1 = _sqLiteConnection.GetTableInfo(tablename1).Any();
-            if (RowStatus1 == false)
+            bool hasUserTable = _sqLiteConnection.GetTableInfo(tablename1).Any();
+            if (hasUserTable == false)
             {
                 _sqLiteConnection.CreateTable<SqlMediclaim>();
             }
             string tableeMEDpersonal = "MEDpersonal";
-            bool RowReis = _sqLiteConnection.GetTableInfo(tableeMEDpersonal).Any();
-            if (RowReis)
+            bool hasPersonalTable = _sqLiteConnection.GetTableInfo(tableeMEDpersonal).Any();
+            if (hasPersonalTable)
             {
                 _sqLiteConnection.DropTable<MEDpersonal>();
             }
             string tableeMEDmediclaim = "MEDmediclaim";
-            bool RowReis1 = _sqLiteConnection.GetTableInfo(tableeMEDmediclaim).Any();
-            if (RowReis1)
+            bool hasMediclaimTable = _sqLiteConnection.GetTableInfo(tableeMEDmediclaim).Any();
+            if (hasMediclaimTable)
             {
                 _sqLiteConnection.DropTable<MEDmediclaim>();
             }
             string tableeMEDfollowup = "MEDfollowup";
-            bool RowReis2 = _sqLiteConnection.GetTableInfo(tableeMEDfollowup).Any();
-            if (RowReis2)
+            bool hasFollowUpTable = _sqLiteConnection.GetTableInfo(tableeMEDfollowup).Any();
+            if (hasFollowUpTable)
             {
                 _sqLiteConnection.DropTable<MEDfollowup>();
             }
             string tableeMEDmedicine = "MEDmedicine";
-            bool RowReis3 = _sqLiteConnection.GetTableInfo(tableeMEDmedicine).Any();
-            if (RowReis3)
+            bool hasMedicineTable = _sqLiteConnection.GetTableInfo(tableeMEDmedicine).Any();
+            if (hasMedicineTable)
             {
                 _sqLiteConnection.DropTable<MEDmedicine>();
             }
@@ -67,40 +67,40 @@ namespace Velbeno.Mediclaim
 
         }
 
-        private async void Button_OnClicked(object sender, EventArgs e)
+        private async void LoginButton_OnClicked(object sender, EventArgs e)
         {
             LoadingPopupPage loadingPage = new LoadingPopupPage();
             await Navigation.PushPopupAsync(loadingPage);
-            var MainEntry1 = MainEntry.Text;
-            var pwd1 = pwd.Text;
+            var typedUsername = UsernameEntry.Text;
+            var typedPassword = PasswordEntry.Text;
 
             var error = 0;
 
             try
             {
-                var uri = new Uri("http://203.0.113.10/Mediclaim_Api/Login/" + Uri.EscapeDataString(MainEntry1 ?? "") + "/" + Uri.EscapeDataString(pwd1 ?? ""));
+                var uri = new Uri("http://203.0.113.10/Mediclaim_Api/Login/" + Uri.EscapeDataString(typedUsername ?? "") + "/" + Uri.EscapeDataString(typedPassword ?? ""));
                 using (HttpClient client = new HttpClient())
                 {
                     var content = await client.GetStringAsync(uri);
                     var names = JsonConvert.DeserializeObject<SqlMediclaim[]>(content);
-                    foreach (var lon in names)
+                    foreach (var account in names)
                     {
                         _sqLiteConnection.Insert(new SqlMediclaim
                         {
 
-                            Fname = lon.Fname,
-                            ID_Increment = lon.ID_Increment,
-                            Image = lon.Image,
-                            Lname = lon.Lname,
-                            userid = lon.userid,
-                            username = lon.username,
+                            Fname = account.Fname,
+                            ID_Increment = account.ID_Increment,
+                            Image = account.Image,
+                            Lname = account.Lname,
+                            userid = account.userid,
+                            username = account.username,
 
 
                         });
                     }
 
 
-                    var error1 = 0;
+                    var photoRowFailed = 0;
 
                     try
                     {
@@ -116,10 +116,10 @@ namespace Velbeno.Mediclaim
                     }
                     catch (Exception ex)
                     {
-                        error1 = 1;
+                        photoRowFailed = 1;
                     }
 
-                    if (error1 == 1)
+                    if (photoRowFailed == 1)
                     {
                         await Navigation.RemovePopupPageAsync(loadingPage);
 
@@ -131,7 +131,7 @@ namespace Velbeno.Mediclaim
                 _sqLiteConnection.Update(new TodoItem
                 {
                     ID = 2,
-                    MedLogin = MainEntry.Text,
+                    MedLogin = UsernameEntry.Text,
                 });
 
                 await Navigation.PopAllPopupAsync();
@@ -153,8 +153,8 @@ namespace Velbeno.Mediclaim
 
                 if (ans.ToString() == "True")
                 {
-                    MainEntry.Text = "";
-                    pwd.Text = "";
+                    UsernameEntry.Text = "";
+                    PasswordEntry.Text = "";
 
                 }
             }
@@ -162,12 +162,12 @@ namespace Velbeno.Mediclaim
 
 
         }
-        private void Button_OnClicked1(object sender, EventArgs e)
+        private void SignUpButton_OnClicked(object sender, EventArgs e)
         {
             Navigation.PushAsync(new RegisterMed());
         }
 
-        private void LoginMed_OnAppearing(object sender, EventArgs e)
+        private void LoginPage_OnAppearing(object sender, EventArgs e)
         {
             try
             {
