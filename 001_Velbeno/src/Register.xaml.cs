@@ -17,7 +17,7 @@ namespace Velbeno
     public partial class Register : ContentPage
     {
         List<jamat> Jamats = new List<jamat>();
-        List<jamat> Jamats1;
+        List<jamat> matchingJamats;
         readonly SQLiteConnection _sqLiteConnection;
         public string b;
 
@@ -42,11 +42,11 @@ namespace Velbeno
                 {
                     HttpClient c = new HttpClient();
                     c.BaseAddress = new Uri("http://203.0.113.10");
-                    var rr = string.Format("/velbeno_testing1/GetJamat");
-                    var result = await c.GetAsync(rr);
-                    var json1 = result.Content.ReadAsStringAsync().Result;
-                    Jamats = JsonConvert.DeserializeObject<List<jamat>>(json1);
-                    jamatList.ItemsSource = Jamats;
+                    var jamatPath = string.Format("/velbeno_testing1/GetJamat");
+                    var result = await c.GetAsync(jamatPath);
+                    var replyText = result.Content.ReadAsStringAsync().Result;
+                    Jamats = JsonConvert.DeserializeObject<List<jamat>>(replyText);
+                    JamatList.ItemsSource = Jamats;
                     await Navigation.RemovePopupPageAsync(loadingPage);
                 }
                 else
@@ -64,7 +64,7 @@ namespace Velbeno
             }
         }
 
-        private async void Register_ME(object sender, EventArgs e)
+        private async void RegisterButton_OnClicked(object sender, EventArgs e)
         {
 
             LoadingPopupPage loadingPage = new LoadingPopupPage();
@@ -77,7 +77,7 @@ namespace Velbeno
             if (isConnected == "You are Connected")
             {
 
-                if (Label13.Text == null || Label13.Text == "")
+                if (JamatEntry.Text == null || JamatEntry.Text == "")
                 {
                     await Navigation.RemovePopupPageAsync(loadingPage);
                     await DisplayAlert("Notification", "please fill all the fields", "ok");
@@ -87,7 +87,7 @@ namespace Velbeno
                 {
                     try
                     {
-                        var request = new Uri("http://203.0.113.10/velbeno_testing1/api/GetTrustLognChck?userId=" + EscapeUrlPart(Label14.Text));
+                        var request = new Uri("http://203.0.113.10/velbeno_testing1/api/GetTrustLognChck?userId=" + EscapeUrlPart(BankAccountEntry.Text));
 
                         using (HttpClient client = new HttpClient())
                         {
@@ -95,23 +95,23 @@ namespace Velbeno
 
                             if (result == "\"New\"")
                             {
-                                var jmtName = Label13.Text;
+                                var jamatName = JamatEntry.Text;
 
-                                var request1 = new Uri("http://203.0.113.10/velbeno_testing1/register/" + EscapeUrlPart(Label8.Text) + "/" + EscapeUrlPart(Label9.Text) + "/" + EscapeUrlPart(Label10.Text) + "/" + EscapeUrlPart(Label11.Text) + "/" + EscapeUrlPart(Label12.Text) + "/" + EscapeUrlPart(jmtName) + "/" + EscapeUrlPart(Label14.Text) + "/" + EscapeUrlPart(Label15.Text));
+                                var registerUri = new Uri("http://203.0.113.10/velbeno_testing1/register/" + EscapeUrlPart(FirstNameEntry.Text) + "/" + EscapeUrlPart(MiddleNameEntry.Text) + "/" + EscapeUrlPart(LastNameEntry.Text) + "/" + EscapeUrlPart(EmailEntry.Text) + "/" + EscapeUrlPart(MobileNoEntry.Text) + "/" + EscapeUrlPart(jamatName) + "/" + EscapeUrlPart(BankAccountEntry.Text) + "/" + EscapeUrlPart(AadharEntry.Text));
 
-                                dynamic a2 = new ExpandoObject();
+                                dynamic emptyBody = new ExpandoObject();
 
 
                                 string data = "";
-                                data = JsonConvert.SerializeObject(a2);
+                                data = JsonConvert.SerializeObject(emptyBody);
 
-                                var response = await new HttpClient().PostAsync(request1, new StringContent(data, Encoding.UTF8,
+                                var response = await new HttpClient().PostAsync(registerUri, new StringContent(data, Encoding.UTF8,
               "application/json"));
-                                var result1 = await response.Content.ReadAsStringAsync();
+                                var replyText = await response.Content.ReadAsStringAsync();
 
-                                if (result1 == "\"Registeration Done Successfully\"")
+                                if (replyText == "\"Registeration Done Successfully\"")
                                 {
-                                    var res = await this.DisplayAlert("Notification", result1, "OK", "CANCEL");
+                                    var res = await this.DisplayAlert("Notification", replyText, "OK", "CANCEL");
 
 
                                     if (res + "" == "True")
@@ -167,30 +167,30 @@ namespace Velbeno
             return Uri.EscapeDataString(value ?? "");
         }
 
-        void Label13_TextChanged(object sender, TextChangedEventArgs e)
+        void JamatEntry_OnTextChanged(object sender, TextChangedEventArgs e)
         {
-            var myEntry = (Entry)sender;
-            var jmtName = myEntry.Text;
+            var searchEntry = (Entry)sender;
+            var jamatName = searchEntry.Text;
 
-            scroll.IsVisible = true;
+            JamatScroll.IsVisible = true;
 
-            jamatList.BeginRefresh();
+            JamatList.BeginRefresh();
 
-            if (string.IsNullOrWhiteSpace(myEntry.Text))
+            if (string.IsNullOrWhiteSpace(searchEntry.Text))
             {
-                scroll.IsVisible = false;
-                jamatList.ItemsSource = Jamats;
+                JamatScroll.IsVisible = false;
+                JamatList.ItemsSource = Jamats;
             }
             else
             {
-                Jamats1 = Jamats.Where(x => x.jamat_Name.ToLower().Contains(jmtName.ToLower())).ToList();
-                jamatList.ItemsSource = Jamats1;
+                matchingJamats = Jamats.Where(x => x.jamat_Name.ToLower().Contains(jamatName.ToLower())).ToList();
+                JamatList.ItemsSource = matchingJamats;
             }
-            jamatList.EndRefresh();
+            JamatList.EndRefresh();
 
         }
 
-        private void jamatList_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        private void JamatList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             try
             {
@@ -202,8 +202,8 @@ namespace Velbeno
                 }
 
 
-                var pp = (jamat)e.SelectedItem;
-                b = pp.jamat_Name;
+                var selectedJamat = (jamat)e.SelectedItem;
+                b = selectedJamat.jamat_Name;
 
                 if (b == null)
                 {
@@ -211,11 +211,11 @@ namespace Velbeno
                 }
                 else
                 {
-                    Label13.Text = b;
+                    JamatEntry.Text = b;
 
                 }
 
-                scroll.IsVisible = false;
+                JamatScroll.IsVisible = false;
             }
             catch (Exception c)
             {

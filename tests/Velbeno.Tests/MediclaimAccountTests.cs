@@ -28,9 +28,9 @@ namespace Velbeno.Tests
                 app.Type("FirstName", "Nita");
                 app.Type("MiddleName", "P");
                 app.Type("MobileNo", "9123456780");
-                app.Type("Label13", "rajkot");
-                Assert.Equal(new[] { "Rajkot Jamat" }, app.Rows("jamatList"));
-                app.SelectRow("jamatList", "Rajkot Jamat");
+                app.Type("JamatEntry", "rajkot");
+                Assert.Equal(new[] { "Rajkot Jamat" }, app.Rows("JamatList"));
+                app.SelectRow("JamatList", "Rajkot Jamat");
                 app.Pick("Document", "ADHAR CARD");
                 app.Type("DocumentNo", "111122223333");
                 app.Press("Register Me");
@@ -55,7 +55,7 @@ namespace Velbeno.Tests
             app.Press("Sign UP");
             app.WaitForPage<RegisterMed>();
             Assert.Equal("Error while Fatching", app.WaitForAlert().Message);
-            app.Type("Label13", "Rajkot Jamat");
+            app.Type("JamatEntry", "Rajkot Jamat");
             app.Type("FirstName", "Nita");
             app.Pick("Document", "ADHAR CARD");
             app.Type("DocumentNo", "111122223333");

@@ -25,11 +25,11 @@ namespace Velbeno.Tests
                 app.Press("Sign UP");
                 app.WaitForPage<MeritRegister>();
                 app.WaitForNoPopup();
-                foreach (var (field, text) in new[] { ("LastName", "Joshi"), ("FirstName", "Nita"), ("MiddleName", "R"), ("MobileNo", "9123456789"), ("Label13", "raj") })
+                foreach (var (field, text) in new[] { ("LastName", "Joshi"), ("FirstName", "Nita"), ("MiddleName", "R"), ("MobileNo", "9123456789"), ("JamatEntry", "raj") })
                     app.Type(field, text);
-                Assert.Equal(new[] { "Rajkot Jamat" }, app.Rows("jamatList"));
-                app.SelectRow("jamatList", "Rajkot Jamat");
-                Assert.Equal("Rajkot Jamat", app.Find<Entry>("Label13").Text);
+                Assert.Equal(new[] { "Rajkot Jamat" }, app.Rows("JamatList"));
+                app.SelectRow("JamatList", "Rajkot Jamat");
+                Assert.Equal("Rajkot Jamat", app.Find<Entry>("JamatEntry").Text);
                 app.Pick("Document", "PAN CARD");
                 app.Type("DocumentNo", "AAAPJ1234K");
                 app.Press("Register Me");
@@ -43,7 +43,7 @@ namespace Velbeno.Tests
             Assert.Equal("please fill all the fields", app.WaitForAlert().Message);
             var user = JsonConvert.DeserializeObject<MERIT.People[]>(Accounts.Call("GET", "Merit_Api/Login/AAAPJ1234K/9123456789")).Single();
             Assert.Equal("Nita R Joshi Rajkot Jamat PAN CARD", $"{user.FirstName} {user.MiddleName} {user.LastName} {user.JamatName} {user.DocumentName}");
-            app.Type("Label13", "Rajkot Jamat");
+            app.Type("JamatEntry", "Rajkot Jamat");
             app.Pick("Document", "PAN CARD");
             app.Type("DocumentNo", "AAAPJ5678K");
             app.Press("Register Me");

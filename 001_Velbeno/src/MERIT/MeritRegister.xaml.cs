@@ -15,7 +15,7 @@ namespace Velbeno.MERIT
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MeritRegister : ContentPage
     {
-        private List<jamat> Jamats = new List<jamat>(), Jamats1;
+        private List<jamat> Jamats = new List<jamat>(), matchingJamats;
         public string b;
         public MeritRegister()
         {
@@ -51,7 +51,7 @@ namespace Velbeno.MERIT
 
 
                     Jamats = JsonConvert.DeserializeObject<List<jamat>>(data);
-                    jamatList.ItemsSource = Jamats;
+                    JamatList.ItemsSource = Jamats;
 
 
                     await Navigation.RemovePopupPageAsync(loadingPage);
@@ -75,7 +75,7 @@ namespace Velbeno.MERIT
 
 
 
-        private async void Button_OnClicked(object sender, EventArgs e)
+        private async void RegisterButton_OnClicked(object sender, EventArgs e)
         {
             var loadingPage = new LoadingPopupPage();
             try
@@ -88,7 +88,7 @@ namespace Velbeno.MERIT
                 if (message == "You are Connected")
                 {
 
-                    if (Label13.Text == null || Label13.Text == "")
+                    if (JamatEntry.Text == null || JamatEntry.Text == "")
                     {
                         await Navigation.RemovePopupPageAsync(loadingPage);
                         await DisplayAlert("Notification", "please fill all the fields", "ok");
@@ -107,30 +107,30 @@ namespace Velbeno.MERIT
                     }
 
 
-                    var req = new Uri("http://203.0.113.10/Merit_Api/api/GetRegisterCheck?userId=" + EscapeUrlPart(DocumentNo.Text));
+                    var checkUri = new Uri("http://203.0.113.10/Merit_Api/api/GetRegisterCheck?userId=" + EscapeUrlPart(DocumentNo.Text));
                     using (HttpClient client = new HttpClient())
                     {
 
                         // make a web request now...
-                        var userListJSON = await client.GetStringAsync(req);
-                        if (userListJSON == "\"New\"")
+                        var checkReply = await client.GetStringAsync(checkUri);
+                        if (checkReply == "\"New\"")
                         {
 
-                            var district = Label13.Text;
+                            var district = JamatEntry.Text;
 
                             var name = Document.Items[Document.SelectedIndex];
-                            Uri baseAddress = new Uri("http://203.0.113.10/Merit_Api/Register/" + EscapeUrlPart(FirstName.Text) + "/" + EscapeUrlPart(MiddleName.Text) + "/" + EscapeUrlPart(LastName.Text) + "/" + EscapeUrlPart(MobileNo.Text) + "/" + EscapeUrlPart(district) + "/" + EscapeUrlPart(DocumentNo.Text) + "/" + EscapeUrlPart(name));
+                            Uri registerUri = new Uri("http://203.0.113.10/Merit_Api/Register/" + EscapeUrlPart(FirstName.Text) + "/" + EscapeUrlPart(MiddleName.Text) + "/" + EscapeUrlPart(LastName.Text) + "/" + EscapeUrlPart(MobileNo.Text) + "/" + EscapeUrlPart(district) + "/" + EscapeUrlPart(DocumentNo.Text) + "/" + EscapeUrlPart(name));
 
-                            object data1 = new System.Dynamic.ExpandoObject();
+                            object emptyBody = new System.Dynamic.ExpandoObject();
 
 
-                            var responJsonText = "";
-                            var authorizedcode = JsonConvert.SerializeObject(data1);
+                            var replyText = "";
+                            var payloadJson = JsonConvert.SerializeObject(emptyBody);
 
-                            var response = await new HttpClient().PostAsync(baseAddress, new StringContent(authorizedcode, Encoding.UTF8, "application/json"));
+                            var response = await new HttpClient().PostAsync(registerUri, new StringContent(payloadJson, Encoding.UTF8, "application/json"));
 
-                            responJsonText = await response.Content.ReadAsStringAsync();
-                            var a = responJsonText;
+                            replyText = await response.Content.ReadAsStringAsync();
+                            var a = replyText;
                             await Navigation.RemovePopupPageAsync(loadingPage);
                             if (a == "\"Registeration Done Successfully\"")
                             {
@@ -177,30 +177,30 @@ namespace Velbeno.MERIT
             return Uri.EscapeDataString(value ?? "");
         }
 
-        private void Label13_TextChanged(object sender, TextChangedEventArgs e)
+        private void JamatEntry_OnTextChanged(object sender, TextChangedEventArgs e)
         {
-            var keyword = (Entry)sender;
-            var mesg = keyword.Text;
-            scroll.IsVisible = true;
-            jamatList.BeginRefresh();
-            if (string.IsNullOrWhiteSpace(keyword.Text))
+            var searchEntry = (Entry)sender;
+            var jamatName = searchEntry.Text;
+            JamatScroll.IsVisible = true;
+            JamatList.BeginRefresh();
+            if (string.IsNullOrWhiteSpace(searchEntry.Text))
             {
-                scroll.IsVisible = false;
-                jamatList.ItemsSource = Jamats;
+                JamatScroll.IsVisible = false;
+                JamatList.ItemsSource = Jamats;
             }
             else
             {
-                Jamats1 = (from x in Jamats
-                           where x.jamat_Name.ToLower().Contains(mesg.ToLower())
+                matchingJamats = (from x in Jamats
+                           where x.jamat_Name.ToLower().Contains(jamatName.ToLower())
                            select x).ToList();
-                jamatList.ItemsSource = Jamats1;
+                JamatList.ItemsSource = matchingJamats;
             }
-            jamatList.EndRefresh();
+            JamatList.EndRefresh();
         }
 
 
 
-        private void jamatList_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        private void JamatList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             try
             {
@@ -209,9 +209,9 @@ namespace Velbeno.MERIT
                     return;
                 }
 
-                jamat yourjama = (jamat)e.SelectedItem;
+                jamat selectedJamat = (jamat)e.SelectedItem;
 
-                b = yourjama.jamat_Name;
+                b = selectedJamat.jamat_Name;
                 if (b == null)
                 {
                     b = "XYZ";
@@ -219,11 +219,11 @@ namespace Velbeno.MERIT
                 }
                 else
                 {
-                    Label13.Text = b;
+                    JamatEntry.Text = b;
                 }
 
 
-                scroll.IsVisible = false;
+                JamatScroll.IsVisible = false;
 
 
             }

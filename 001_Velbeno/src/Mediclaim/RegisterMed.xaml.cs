@@ -14,7 +14,7 @@ namespace Velbeno.Mediclaim
     public partial class RegisterMed : ContentPage
     {
         List<jamat> Jamats = new List<jamat>();
-        List<jamat> Jamats1;
+        List<jamat> matchingJamats;
         public string b;
         public RegisterMed()
         {
@@ -35,9 +35,9 @@ namespace Velbeno.Mediclaim
                     client.BaseAddress = new Uri("http://203.0.113.10");
                     var uri = string.Format("/velbeno_testing1/GetJamat");
                     var response = await client.GetAsync(uri);
-                    var responJsonText = response.Content.ReadAsStringAsync().Result;
-                    Jamats = JsonConvert.DeserializeObject<List<jamat>>(responJsonText);
-                    jamatList.ItemsSource = Jamats;
+                    var replyText = response.Content.ReadAsStringAsync().Result;
+                    Jamats = JsonConvert.DeserializeObject<List<jamat>>(replyText);
+                    JamatList.ItemsSource = Jamats;
                     await Navigation.RemovePopupPageAsync(loadingPage, true);
                 }
                 else
@@ -57,7 +57,7 @@ namespace Velbeno.Mediclaim
         {
             return value == null ? "" : Uri.EscapeDataString(value);
         }
-        private async void Button_OnClicked(object sender, EventArgs e)
+        private async void RegisterButton_OnClicked(object sender, EventArgs e)
         {
             LoadingPopupPage loadingPage = new LoadingPopupPage();
             try
@@ -69,7 +69,7 @@ namespace Velbeno.Mediclaim
 
                 if (IsConnect == "You are Connected")
                 {
-                    if (Label13.Text == null || Label13.Text == "")
+                    if (JamatEntry.Text == null || JamatEntry.Text == "")
                     {
                         await Navigation.RemovePopupPageAsync(loadingPage, true);
                         await DisplayAlert("Notification", "please fill all the fields", "ok");
@@ -83,27 +83,27 @@ namespace Velbeno.Mediclaim
                         return;
                     }
 
-                    var cl = new Uri("http://203.0.113.10/Mediclaim_Api/api/GetRegisterCheck?userId=" + EscapeSegment(DocumentNo.Text));
+                    var checkUri = new Uri("http://203.0.113.10/Mediclaim_Api/api/GetRegisterCheck?userId=" + EscapeSegment(DocumentNo.Text));
 
                     using (HttpClient client = new HttpClient())
                     {
-                        string check = await client.GetStringAsync(cl);
+                        string check = await client.GetStringAsync(checkUri);
                         if (check == "\"New\"")
                         {
 
-                            string jamat = Label13.Text;
-                            string ddl = Document.Items[Document.SelectedIndex];
-                            var uri = new Uri("http://203.0.113.10/Mediclaim_Api/Register/" + EscapeSegment(FirstName.Text) + "/" + EscapeSegment(MiddleName.Text) + "/" + EscapeSegment(LastName.Text) + "/" + EscapeSegment(MobileNo.Text) + "/" + EscapeSegment(jamat) + "/" + EscapeSegment(DocumentNo.Text) +"/"+ EscapeSegment(ddl));
+                            string jamat = JamatEntry.Text;
+                            string documentName = Document.Items[Document.SelectedIndex];
+                            var uri = new Uri("http://203.0.113.10/Mediclaim_Api/Register/" + EscapeSegment(FirstName.Text) + "/" + EscapeSegment(MiddleName.Text) + "/" + EscapeSegment(LastName.Text) + "/" + EscapeSegment(MobileNo.Text) + "/" + EscapeSegment(jamat) + "/" + EscapeSegment(DocumentNo.Text) +"/"+ EscapeSegment(documentName));
                             dynamic Json = new System.Dynamic.ExpandoObject();
-                            string stringPayload = JsonConvert.SerializeObject(Json);
+                            string payloadJson = JsonConvert.SerializeObject(Json);
                             var httpClient = new HttpClient();
-                            var responsee = await httpClient.PostAsync(uri, new StringContent(stringPayload, Encoding.UTF8, "application/json"));
-                            var response = await responsee.Content.ReadAsStringAsync();
-                            string responJsonText = response;
+                            var postResponse = await httpClient.PostAsync(uri, new StringContent(payloadJson, Encoding.UTF8, "application/json"));
+                            var response = await postResponse.Content.ReadAsStringAsync();
+                            string replyText = response;
                             await Navigation.RemovePopupPageAsync(loadingPage, true);
-                            if (responJsonText == "\"Registeration Done Successfully\"")
+                            if (replyText == "\"Registeration Done Successfully\"")
                             {
-                                var answer = await DisplayAlert("Notification", responJsonText, "OK", "CANCEL");
+                                var answer = await DisplayAlert("Notification", replyText, "OK", "CANCEL");
                                 if (answer.ToString() == "True")
                                 {
                                     Navigation.RemovePage(this);
@@ -137,26 +137,26 @@ namespace Velbeno.Mediclaim
             }
         }
 
-        private void Label13_TextChanged(object sender, TextChangedEventArgs e)
+        private void JamatEntry_OnTextChanged(object sender, TextChangedEventArgs e)
         {
             Entry s = (Entry)sender;
-            string jmtName = s.Text;
-            scroll.IsVisible = true;
-            jamatList.BeginRefresh();
+            string jamatName = s.Text;
+            JamatScroll.IsVisible = true;
+            JamatList.BeginRefresh();
             if (string.IsNullOrWhiteSpace(s.Text))
             {
-                scroll.IsVisible = false;
-                jamatList.ItemsSource = Jamats;
+                JamatScroll.IsVisible = false;
+                JamatList.ItemsSource = Jamats;
             }
             else
             {
-                Jamats1 = Jamats.Where(x => x.jamat_Name.ToLower().Contains(jmtName.ToLower())).ToList();
-                jamatList.ItemsSource = Jamats1;
+                matchingJamats = Jamats.Where(x => x.jamat_Name.ToLower().Contains(jamatName.ToLower())).ToList();
+                JamatList.ItemsSource = matchingJamats;
             }
-            jamatList.EndRefresh();
+            JamatList.EndRefresh();
         }
 
-        private void jamatList_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        private void JamatList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             try
             {
@@ -172,9 +172,9 @@ namespace Velbeno.Mediclaim
                 }
                 else
                 {
-                    Label13.Text = b;
+                    JamatEntry.Text = b;
                 }
-                scroll.IsVisible = false;
+                JamatScroll.IsVisible = false;
             }
             catch (Exception ex)
             {
