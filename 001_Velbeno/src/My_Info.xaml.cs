@@ -47,16 +47,16 @@ namespace Velbeno
                 var status = networkConnection.IsConnected ? "You are Connected" : "You are Not Connected";
                 if (status == "You are Connected")
                 {
-                    Uri r1 = new Uri("http://203.0.113.10/velbeno_testing1/GetPersonal/" +STUD_ID);
+                    Uri personalUri = new Uri("http://203.0.113.10/velbeno_testing1/GetPersonal/" +STUD_ID);
 
                     using (var client1 = new HttpClient()) //Get Stud Personal details
                     {
-                        var x1 = await client1.GetStringAsync(r1);
+                        var x1 = await client1.GetStringAsync(personalUri);
 
-                        GetPersonal[] posts1 = JsonConvert.DeserializeObject<GetPersonal[]>(x1);
-                        foreach (var s in posts1)
+                        GetPersonal[] personalRows = JsonConvert.DeserializeObject<GetPersonal[]>(x1);
+                        foreach (var s in personalRows)
                         {
-                            Main_Full_name.Text = s.Fname + " " + s.Lname + " " + s.Mname;
+                            FullNameLabel.Text = s.Fname + " " + s.Lname + " " + s.Mname;
                             Full_Name.Text = s.Fname + " " + s.Lname + " " + s.Mname;
                             Dob.Text = s.DOB;
                             Gender.Text = s.gender;
@@ -67,13 +67,13 @@ namespace Velbeno
                             Addrs.Text = s.address;
                         }
 
-                        Uri r2 = new Uri("http://203.0.113.10/velbeno_testing1/GetFamily/" + STUD_ID);
+                        Uri familyUri = new Uri("http://203.0.113.10/velbeno_testing1/GetFamily/" + STUD_ID);
                         using (var client2 = new HttpClient()) //Get Stud Family details
                         {
-                            var x2 = await client2.GetStringAsync(r2);
+                            var x2 = await client2.GetStringAsync(familyUri);
 
-                            GetFamily[] posts2 = JsonConvert.DeserializeObject<GetFamily[]>(x2);
-                            foreach (var f in posts2)
+                            GetFamily[] familyRows = JsonConvert.DeserializeObject<GetFamily[]>(x2);
+                            foreach (var f in familyRows)
                             {
                                 Fthr_Name.Text = f.Mname;
                                 f_addrs.Text = f.Father_Add;
@@ -117,10 +117,10 @@ namespace Velbeno
 
                     }
                    
-                    Mainstack.IsVisible = true;
-                    Act.IsRunning = false;
-                    Act.IsVisible = false;
-                    ActLbl.IsVisible = false;
+                    DetailsScroll.IsVisible = true;
+                    LoadingIndicator.IsRunning = false;
+                    LoadingIndicator.IsVisible = false;
+                    LoadingLabel.IsVisible = false;
                 }
                 else
                 {
@@ -150,16 +150,16 @@ namespace Velbeno
                             m_Occ.Text = profile.M_occ;
 
 
-                        Mainstack.IsVisible = true;
-                        Act.IsRunning = false;
-                        Act.IsVisible = false;
-                        ActLbl.IsVisible = false;
+                        DetailsScroll.IsVisible = true;
+                        LoadingIndicator.IsRunning = false;
+                        LoadingIndicator.IsVisible = false;
+                        LoadingLabel.IsVisible = false;
                     }
                     catch (Exception ex)
                     {
-                        Act.IsRunning = false;
-                        Act.IsVisible = false;
-                        ActLbl.IsVisible = false;
+                        LoadingIndicator.IsRunning = false;
+                        LoadingIndicator.IsVisible = false;
+                        LoadingLabel.IsVisible = false;
                         await DisplayAlert("Error", "No Internet", "Ok");
                         this.Navigation.RemovePage(this);
                     }
@@ -168,9 +168,9 @@ namespace Velbeno
             }
             catch
             {
-                Act.IsRunning = false;
-                Act.IsVisible = false;
-                ActLbl.IsVisible = false;
+                LoadingIndicator.IsRunning = false;
+                LoadingIndicator.IsVisible = false;
+                LoadingLabel.IsVisible = false;
                 await DisplayAlert("Error", "Something went wrong", "Ok");
                 this.Navigation.RemovePage(this);
             }
@@ -179,13 +179,13 @@ namespace Velbeno
 
         public async Task img_load()   //Load the profile pic from the local Database or the server
         {
-            var ks = _sqLiteConnection.Get<XamarinForms.SQLite.TodoItem>(4);
-            if (ks.DBytes == null)
+            var photoRow = _sqLiteConnection.Get<XamarinForms.SQLite.TodoItem>(4);
+            if (photoRow.DBytes == null)
             {
                 using (HttpClient client = new HttpClient())
                 {
-                    var getPhoto = _sqLiteConnection.Get<XamarinForms.SQLite.TrustProfile>(1);
-                    byte[] bytes = await client.GetByteArrayAsync("http://203.0.113.10/Trust_Student_Portal/Photo/" + Uri.EscapeDataString(getPhoto.Image ?? "")); //Get Trust Student Image
+                    var signedInUser = _sqLiteConnection.Get<XamarinForms.SQLite.TrustProfile>(1);
+                    byte[] bytes = await client.GetByteArrayAsync("http://203.0.113.10/Trust_Student_Portal/Photo/" + Uri.EscapeDataString(signedInUser.Image ?? "")); //Get Trust Student Image
 
                     _sqLiteConnection.Update(new XamarinForms.SQLite.TodoItem
                     {
@@ -193,29 +193,29 @@ namespace Velbeno
                         DBytes = bytes
                     });
 
-                    ImageSource retSource = null;
+                    ImageSource photoSource = null;
 
-                    retSource = ImageSource.FromStream(() => new System.IO.MemoryStream(bytes));
+                    photoSource = ImageSource.FromStream(() => new System.IO.MemoryStream(bytes));
                     
                     await Task.Delay(100);
-                    img.Source = retSource;
-                    retSource = null;
+                    img.Source = photoSource;
+                    photoSource = null;
 
-                    ks = null;
+                    photoRow = null;
                 }
             }
             else
             {
-                byte[] img3 = ks.DBytes;
-                ImageSource newSource = null;
+                byte[] photoBytes = photoRow.DBytes;
+                ImageSource photoSource = null;
 
-                newSource = ImageSource.FromStream(() => new System.IO.MemoryStream(img3));
+                photoSource = ImageSource.FromStream(() => new System.IO.MemoryStream(photoBytes));
 
                 await Task.Delay(100);
-                img.Source = newSource;
+                img.Source = photoSource;
 
-                newSource = null;
-                ks = null;
+                photoSource = null;
+                photoRow = null;
             }
         }
 
@@ -237,9 +237,9 @@ namespace Velbeno
                                                                         //Show the File Path in an alert
                 await DisplayAlert("File Location", file.Path, "OK");   
                 
-                Act.IsRunning = true;
+                LoadingIndicator.IsRunning = true;
                 
-                var getProfile = _sqLiteConnection.Get<XamarinForms.SQLite.TrustProfile>(1);  //Get the Trust Student Id,Image
+                var signedInUser = _sqLiteConnection.Get<XamarinForms.SQLite.TrustProfile>(1);  //Get the Trust Student Id,Image
 
                 var stream = file.GetStream();                          
                
@@ -249,8 +249,8 @@ namespace Velbeno
                 
                 UpdatePic obj = new UpdatePic();                //update the Pic in Server
                 obj.databyte = bytes;
-                obj.imageName = getProfile.username + "_" + fileName;
-                obj.Username = getProfile.username;
+                obj.imageName = signedInUser.username + "_" + fileName;
+                obj.Username = signedInUser.username;
 
                 string json = "";
                 json = JsonConvert.SerializeObject(obj);
@@ -268,20 +268,20 @@ namespace Velbeno
                     _sqLiteConnection.Update(new XamarinForms.SQLite.TrustProfile    //Update the Profile Image in Database
                     {
                         ID = 1,
-                        userid = getProfile.userid,
-                        username = getProfile.username,
-                        password = getProfile.password,
-                        Image =getProfile.username+"_"+fileName,
-                        IsConfirm = getProfile.IsConfirm,
-                        Stud_Id =getProfile.Stud_Id,
-                        Fname = getProfile.Fname,
-                        Lname = getProfile.Lname,
+                        userid = signedInUser.userid,
+                        username = signedInUser.username,
+                        password = signedInUser.password,
+                        Image =signedInUser.username+"_"+fileName,
+                        IsConfirm = signedInUser.IsConfirm,
+                        Stud_Id =signedInUser.Stud_Id,
+                        Fname = signedInUser.Fname,
+                        Lname = signedInUser.Lname,
                     });
                     await DisplayAlert("Notification", "Profile Pic Is Updated", "OK");
 
-                    ImageSource retSource = null;
-                    retSource = ImageSource.FromStream(() => file.GetStream());
-                    img.Source = retSource;
+                    ImageSource photoSource = null;
+                    photoSource = ImageSource.FromStream(() => file.GetStream());
+                    img.Source = photoSource;
 
                     await this.Navigation.RemovePopupPageAsync(loadingPage, true);
                 }

@@ -41,7 +41,7 @@ namespace Velbeno.Tests
             app.SubmitLogin("111122223333", "9123456780");
             app.WaitForPage<ProfileMed>();
             app.WaitForNoPopup();
-            Assert.Equal("Nita Shah", app.Find<Label>("fullname").Text);
+            Assert.Equal("Nita Shah", app.Find<Label>("FullNameLabel").Text);
         }
 
         // Job 24 with the trust's server down (the phone has a network): the jamat search and Register Me report it, the spinner goes.
@@ -78,10 +78,10 @@ namespace Velbeno.Tests
             app.SubmitLogin("PQRST6789K");
             app.WaitForPage<ProfileMed>();
             app.WaitForNoPopup();
-            Assert.Equal("Meena Desai", app.Find<Label>("fullname").Text);
+            Assert.Equal("Meena Desai", app.Find<Label>("FullNameLabel").Text);
             // the phone keeps no copy of the password
             Assert.Null(DependencyService.Get<XamarinForms.SQLite.SQLite.ISQLite>().GetConnection().Get<XamarinForms.SQLite.SqlMediclaim>(1).password);
-            app.WaitFor(() => app.Find<Image>("Image1").IsVisible, "the photo");
+            app.WaitFor(() => app.Find<Image>("ProfilePhoto").IsVisible, "the photo");
             app.Back();
             app.WaitForPage<profile1>();
             app.TapTile("m5.png");
@@ -101,18 +101,18 @@ namespace Velbeno.Tests
         {
             using var app = new AppDriver();
             app.LogInMediclaim();
-            app.WaitFor(() => app.Find<Image>("Image1").IsVisible, "the photo");
+            app.WaitFor(() => app.Find<Image>("ProfilePhoto").IsVisible, "the photo");
             var photo = Path.Combine(app.Storage, "me #2.png");
             File.WriteAllBytes(photo, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAIAAAABCAAAAADRSSBWAAAAC0lEQVR4nGNg+A8AAQIBAEK+vGgAAAAASUVORK5CYII="));
             app.PickFile = photo;
             app.Press("Browse");
             Assert.Equal("File Location", app.WaitForAlert().Title);
             Assert.Equal("Profile Pic Is Updated", app.WaitForAlert().Message);
-            app.WaitFor(() => app.Find<Image>("Image1").IsVisible, "the photo");
-            Assert.Equal(File.ReadAllBytes(photo), app.Shown("Image1"));
+            app.WaitFor(() => app.Find<Image>("ProfilePhoto").IsVisible, "the photo");
+            Assert.Equal(File.ReadAllBytes(photo), app.Shown("ProfilePhoto"));
             LogInAgain(app);
-            app.WaitFor(() => app.Find<Image>("Image1").IsVisible, "the photo");
-            Assert.Equal(File.ReadAllBytes(photo), app.Shown("Image1"));
+            app.WaitFor(() => app.Find<Image>("ProfilePhoto").IsVisible, "the photo");
+            Assert.Equal(File.ReadAllBytes(photo), app.Shown("ProfilePhoto"));
             // no network: the upload fails, the user is told, the spinner goes and the phone keeps the backend's photo
             app.Network = false;
             app.PickFile = Path.Combine(app.Storage, "other.png");
@@ -123,7 +123,7 @@ namespace Velbeno.Tests
             app.WaitForNoPopup();
             app.Network = true;
             app.Reappear();
-            Assert.Equal(File.ReadAllBytes(photo), app.Shown("Image1"));
+            Assert.Equal(File.ReadAllBytes(photo), app.Shown("ProfilePhoto"));
         }
 
         // Job 27: personal details from the backend's lists and typed; SAVE AND UPDATE; after the next login reopening shows them.

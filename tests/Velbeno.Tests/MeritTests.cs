@@ -58,7 +58,7 @@ namespace Velbeno.Tests
         {
             using var app = new AppDriver();
             LogIn(app);
-            Assert.Equal("Ravi Shah", app.Find<Label>("fullname").Text);
+            Assert.Equal("Ravi Shah", app.Find<Label>("FullNameLabel").Text);
             Assert.NotEmpty(Photo(app));
             Assert.Null(DependencyService.Get<XamarinForms.SQLite.SQLite.ISQLite>().GetConnection().Get<XamarinForms.SQLite.MeritProfileSql>(1).password);
             app.Back();
@@ -78,7 +78,7 @@ namespace Velbeno.Tests
             app.SubmitLogin("ABCDE1234F");
             app.WaitForPage<MeritProfile>();
             app.WaitForNoPopup();
-            Assert.Equal("Ravi Shah", app.Find<Label>("fullname").Text);
+            Assert.Equal("Ravi Shah", app.Find<Label>("FullNameLabel").Text);
         }
 
         // Job 19: Browse changes the profile photo: stored by the backend, shown, and loaded again after the next login; offline it says so and keeps the old one.
@@ -290,8 +290,8 @@ namespace Velbeno.Tests
         // The photo the profile shows.
         static byte[] Photo(AppDriver app)
         {
-            app.WaitFor(() => app.Find<Image>("Image1").IsVisible, "the photo");
-            return app.Shown("Image1");
+            app.WaitFor(() => app.Find<Image>("ProfilePhoto").IsVisible, "the photo");
+            return app.Shown("ProfilePhoto");
         }
 
     }

@@ -176,7 +176,7 @@ namespace Velbeno.Tests
             app.WaitForPage<profile>();
             app.TapTile("Profile.png");
             app.WaitForPage<My_Info>();
-            app.WaitFor(() => app.Find<ScrollView>("Mainstack").IsVisible, "the profile");
+            app.WaitFor(() => app.Find<ScrollView>("DetailsScroll").IsVisible, "the profile");
         }
 
         static void LogIn(AppDriver app, string user, string password)

@@ -26,50 +26,50 @@ namespace Velbeno.MERIT
 			_sqLiteConnection = DependencyService.Get<XamarinForms.SQLite.SQLite.ISQLite>().GetConnection();
 		}
 
-		private async void ProfileMed_OnAppearing(object sender, EventArgs e)
+		private async void ProfilePage_OnAppearing(object sender, EventArgs e)
 		{
 			LoadingPopupPage loadingPage = new LoadingPopupPage();
 			await Navigation.PushPopupAsync(loadingPage);
 
 			try
 			{
-				Act.IsRunning = true;
-				Image1.IsVisible = false;
-				var prof = _sqLiteConnection.Get<MeritProfileSql>(1);
-				fullname.Text = prof.FirstName + " " + prof.LastName;
+				LoadingIndicator.IsRunning = true;
+				ProfilePhoto.IsVisible = false;
+				var signedInUser = _sqLiteConnection.Get<MeritProfileSql>(1);
+				FullNameLabel.Text = signedInUser.FirstName + " " + signedInUser.LastName;
 
-				var stock = _sqLiteConnection.Get<MeritProfileSql>(2);
-				if (stock.imagesss == null)
+				var photoRow = _sqLiteConnection.Get<MeritProfileSql>(2);
+				if (photoRow.imagesss == null)
 				{
 					using (var client = new HttpClient())
 					{
 						byte[] bb;
-						var vv = await client.GetByteArrayAsync("http://203.0.113.10/MeritList/Photo/" + Uri.EscapeDataString(prof.Image ?? ""));
+						var downloadedBytes = await client.GetByteArrayAsync("http://203.0.113.10/MeritList/Photo/" + Uri.EscapeDataString(signedInUser.Image ?? ""));
 					
-						bb = vv;
+						bb = downloadedBytes;
 						_sqLiteConnection.Update(new MeritProfileSql()
 						{
 							ID = 2,
 							imagesss = bb
 						});
-						var retSource = ImageSource.FromStream(() => new System.IO.MemoryStream(bb));
+						var photoSource = ImageSource.FromStream(() => new System.IO.MemoryStream(bb));
 						await Task.Delay(100);
-						Image1.Source = retSource;
-						Act.IsRunning = false;
-						Image1.IsVisible = true;
+						ProfilePhoto.Source = photoSource;
+						LoadingIndicator.IsRunning = false;
+						ProfilePhoto.IsVisible = true;
 					}
 					await Navigation.RemovePopupPageAsync(loadingPage);
 				}
 				else
 				{
-					Act.IsRunning = true;
-					Image1.IsVisible = false;
-					var imageS = stock.imagesss;
-					var retSource = ImageSource.FromStream(() => new System.IO.MemoryStream(imageS));
+					LoadingIndicator.IsRunning = true;
+					ProfilePhoto.IsVisible = false;
+					var photoBytes = photoRow.imagesss;
+					var photoSource = ImageSource.FromStream(() => new System.IO.MemoryStream(photoBytes));
 					await Task.Delay(100);
-					Image1.Source = retSource;
-					Act.IsRunning = false;
-					Image1.IsVisible = true;
+					ProfilePhoto.Source = photoSource;
+					LoadingIndicator.IsRunning = false;
+					ProfilePhoto.IsVisible = true;
 					await Navigation.RemovePopupPageAsync(loadingPage);
 				}
 				
@@ -98,18 +98,18 @@ namespace Velbeno.MERIT
 				await DisplayAlert("File Location", file.Path, "OK");
 
 				await Navigation.PushPopupAsync(loadingPage);
-				Act.IsRunning = true;
-				Image1.IsVisible = false;
+				LoadingIndicator.IsRunning = true;
+				ProfilePhoto.IsVisible = false;
 
 				var streamNew = file.GetStream();
-				Byte[] bytesNew = new System.IO.BinaryReader(streamNew).ReadBytes((Int32)streamNew.Length);
-				var prof = _sqLiteConnection.Get<MeritProfileSql>(1);
+				Byte[] photoBytes = new System.IO.BinaryReader(streamNew).ReadBytes((Int32)streamNew.Length);
+				var signedInUser = _sqLiteConnection.Get<MeritProfileSql>(1);
 				
 				UpdatePic updatepic = new UpdatePic();
-				updatepic.databyte = bytesNew;
+				updatepic.databyte = photoBytes;
 			
-				updatepic.imageName = prof.userid + "_" + PicName;
-				updatepic.Username = prof.username;
+				updatepic.imageName = signedInUser.userid + "_" + PicName;
+				updatepic.Username = signedInUser.username;
 
 			
 
@@ -129,25 +129,25 @@ namespace Velbeno.MERIT
 					_sqLiteConnection.Update(new MeritProfileSql()
 					{
 						ID = 2,
-						imagesss = bytesNew
+						imagesss = photoBytes
 					});
-					_sqLiteConnection.Update(new MeritProfileSql() {ID = 1 ,username = prof.username, password = prof.password, userid = prof.userid, LastName = prof.LastName, FirstName = prof.FirstName, Image = prof.userid + "_" + PicName, MiddleName = prof.MiddleName, MobileNo = prof.MobileNo, JamatName = prof.JamatName, DocumentName = prof.DocumentName});
+					_sqLiteConnection.Update(new MeritProfileSql() {ID = 1 ,username = signedInUser.username, password = signedInUser.password, userid = signedInUser.userid, LastName = signedInUser.LastName, FirstName = signedInUser.FirstName, Image = signedInUser.userid + "_" + PicName, MiddleName = signedInUser.MiddleName, MobileNo = signedInUser.MobileNo, JamatName = signedInUser.JamatName, DocumentName = signedInUser.DocumentName});
 					await DisplayAlert("Notification", "Profile Pic Is Updated", "OK");
-					var ImageS = ImageSource.FromStream(() => file.GetStream());
-					Image1.Source = ImageS;
+					var photoSource = ImageSource.FromStream(() => file.GetStream());
+					ProfilePhoto.Source = photoSource;
 				}
 				else
 				{
 					await DisplayAlert("Notification", "Error", "OK");
 				}
 
-				Act.IsRunning = false;
-				Image1.IsVisible = true;
+				LoadingIndicator.IsRunning = false;
+				ProfilePhoto.IsVisible = true;
 			}
 			catch (Exception exception)
 			{
-				Act.IsRunning = false;
-				Image1.IsVisible = true;
+				LoadingIndicator.IsRunning = false;
+				ProfilePhoto.IsVisible = true;
 				if (PopupNavigation.Instance.PopupStack.Contains(loadingPage))
 				{
 					await Navigation.RemovePopupPageAsync(loadingPage);
@@ -156,12 +156,12 @@ namespace Velbeno.MERIT
 			}
 		}
 
-		private void Tabb1(object sender, EventArgs e)
+		private void MeritAddTile_OnTapped(object sender, EventArgs e)
 		{
 			Navigation.PushAsync(new MeritAdd());
 		}
 
-		private void tab2(object sender, EventArgs e)
+		private void AddDocTile_OnTapped(object sender, EventArgs e)
 		{
 			Navigation.PushAsync(new AddDoc());
 		}

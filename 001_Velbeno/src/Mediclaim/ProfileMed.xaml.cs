@@ -25,71 +25,71 @@ namespace Velbeno.Mediclaim
 		    _sqLiteConnection = DependencyService.Get<XamarinForms.SQLite.SQLite.ISQLite>().GetConnection();
         }
 
-	    private void Tabb1(object sender, EventArgs e)
+	    private void PersonalTile_OnTapped(object sender, EventArgs e)
 	    {
 	        Navigation.PushAsync(new PersonalMed());
 	    }
 
-	    private void Tab2(object sender, EventArgs e)
+	    private void MediclaimInfoTile_OnTapped(object sender, EventArgs e)
 	    {
 	        Navigation.PushAsync(new MediclaimInfoMed());
 	    }
 
-	    private void Tab3(object sender, EventArgs e)
+	    private void FollowUpTile_OnTapped(object sender, EventArgs e)
 	    {
 	        Navigation.PushAsync(new FollowUpMed());
 	    }
 
-	    private void TAb4(object sender, EventArgs e)
+	    private void MedicineTile_OnTapped(object sender, EventArgs e)
 	    {
 	        Navigation.PushAsync(new MedicineMed());
 	    }
 
-	    private async void ProfileMed_OnAppearing(object sender, EventArgs e)
+	    private async void ProfilePage_OnAppearing(object sender, EventArgs e)
 	    {
 	        var loadingPage = new LoadingPopupPage ();
 	        await Navigation.PushPopupAsync (loadingPage);
 
             try
 	        {
-	            Act.IsRunning = true;
-	            Image1.IsVisible = false;
+	            LoadingIndicator.IsRunning = true;
+	            ProfilePhoto.IsVisible = false;
                 var data= _sqLiteConnection.Get<SqlMediclaim>(1);
-	            fullname.Text = data.Fname + " " + data.Lname;
-                var stock = _sqLiteConnection.Get<SqlMediclaim>(2);
+	            FullNameLabel.Text = data.Fname + " " + data.Lname;
+                var photoRow = _sqLiteConnection.Get<SqlMediclaim>(2);
 
-	            if (stock.imagesss == null)
+	            if (photoRow.imagesss == null)
 	            {
 	                using (var client = new HttpClient())
 	                {
 	                    var bytes = await client.GetByteArrayAsync("http://203.0.113.10/Trust_Mediclaim/Photo/" + Uri.EscapeDataString(data.Image ?? ""));
-	                    byte[] data1 = bytes;
+	                    byte[] photoBytes = bytes;
 
 	                    _sqLiteConnection.Update(new SqlMediclaim()
 	                    {
-	                        ID = 2, imagesss =data1
+	                        ID = 2, imagesss =photoBytes
 	                    });
                         
-                            Stream StreamMethod() { return new MemoryStream(data1); }
-                            ImageSource retSource = ImageSource.FromStream(StreamMethod);
+                            Stream StreamMethod() { return new MemoryStream(photoBytes); }
+                            ImageSource photoSource = ImageSource.FromStream(StreamMethod);
 	                    await Task.Delay(100);
-                        Image1.Source = retSource;
-                        Act.IsRunning = false;
-                        Image1.IsVisible = true;
+                        ProfilePhoto.Source = photoSource;
+                        LoadingIndicator.IsRunning = false;
+                        ProfilePhoto.IsVisible = true;
                         await Navigation.RemovePopupPageAsync(loadingPage);
 	                }
                 }
 	            else
 	            {
-	                Act.IsRunning = true;
-	                Image1.IsVisible = false;
-	                byte[] imgByte= stock.imagesss;
+	                LoadingIndicator.IsRunning = true;
+	                ProfilePhoto.IsVisible = false;
+	                byte[] imgByte= photoRow.imagesss;
                         Stream StreamMethod() { return new MemoryStream(imgByte); }
-                        var imgg = ImageSource.FromStream(StreamMethod);
+                        var photoSource = ImageSource.FromStream(StreamMethod);
 	                await Task.Delay(100);
-                    Image1.Source = imgg;
-	                Act.IsRunning = false;
-	                Image1.IsVisible = true;
+                    ProfilePhoto.Source = photoSource;
+	                LoadingIndicator.IsRunning = false;
+	                ProfilePhoto.IsVisible = true;
                     await Navigation.RemovePopupPageAsync(loadingPage);
                 }
 
@@ -115,17 +115,17 @@ namespace Velbeno.Mediclaim
                 await DisplayAlert("File Location", file.Path, "OK");
                 await Navigation.PushPopupAsync(loadingPage);
 
-                Act.IsRunning = true;
-                Image1.IsVisible = false;
+                LoadingIndicator.IsRunning = true;
+                ProfilePhoto.IsVisible = false;
                 var stream = file.GetStream();
-                var classStream = new BinaryReader(stream);
-                var data1 = classStream.ReadBytes((int)stream.Length);
-                var oldd = _sqLiteConnection.Get<SqlMediclaim>(1);
+                var photoReader = new BinaryReader(stream);
+                var photoBytes = photoReader.ReadBytes((int)stream.Length);
+                var signedInUser = _sqLiteConnection.Get<SqlMediclaim>(1);
 
                 UpdatePic p = new UpdatePic();
-                p.databyte = data1;
-                p.imageName = oldd.userid + "_" + filename;
-                p.Username = oldd.username;
+                p.databyte = photoBytes;
+                p.imageName = signedInUser.userid + "_" + filename;
+                p.Username = signedInUser.username;
                 var json = "";
                 // Serialize request to json  
                 json = JsonConvert.SerializeObject(p);
@@ -138,37 +138,37 @@ namespace Velbeno.Mediclaim
                     _sqLiteConnection.Update(new SqlMediclaim()
                     {
                         ID = 2,
-                        imagesss = data1
+                        imagesss = photoBytes
                     });
                     _sqLiteConnection.Update(new SqlMediclaim()
                     {
                         ID = 1,
-                        Fname = oldd.Fname,
-                        ID_Increment = oldd.ID_Increment,
-                        Image = oldd.userid + "_" + filename,
-                        Lname = oldd.Lname,
-                        password = oldd.password,
-                        userid = oldd.userid,
-                        username = oldd.username
+                        Fname = signedInUser.Fname,
+                        ID_Increment = signedInUser.ID_Increment,
+                        Image = signedInUser.userid + "_" + filename,
+                        Lname = signedInUser.Lname,
+                        password = signedInUser.password,
+                        userid = signedInUser.userid,
+                        username = signedInUser.username
                     });
                     await DisplayAlert("Notification", "Profile Pic Is Updated", "OK");
                     Stream StreamMethod() { return file.GetStream(); }
-                    var imgg1 = ImageSource.FromStream(StreamMethod);
-                    Image1.Source = imgg1;
+                    var photoSource = ImageSource.FromStream(StreamMethod);
+                    ProfilePhoto.Source = photoSource;
                 }
                 else
                 {
                     await DisplayAlert("Notification", "Error", "OK");
                 }
 
-                Act.IsRunning = false;
-                Image1.IsVisible = true;
+                LoadingIndicator.IsRunning = false;
+                ProfilePhoto.IsVisible = true;
                 await Navigation.RemovePopupPageAsync(loadingPage);
             }
             catch (Exception)
             {
-                Act.IsRunning = false;
-                Image1.IsVisible = true;
+                LoadingIndicator.IsRunning = false;
+                ProfilePhoto.IsVisible = true;
                 if (PopupNavigation.Instance.PopupStack.Contains(loadingPage))
                     await Navigation.RemovePopupPageAsync(loadingPage);
                 await DisplayAlert("Notification", "Error", "OK");
