@@ -114,7 +114,7 @@ namespace Velbeno
                                     var res = await this.DisplayAlert("Notification", replyText, "OK", "CANCEL");
 
 
-                                    if (res + "" == "True")
+                                    if (res)
                                     {
                                         await Navigation.RemovePopupPageAsync(loadingPage);
                                         Navigation.RemovePage(this);

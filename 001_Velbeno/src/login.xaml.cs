@@ -131,7 +131,7 @@ namespace Velbeno
             if (loginFailed == 1)
             {
                 var accepted = await DisplayAlert("Notification", "Invalid 'Username' or 'password", "OK", "CANCEL");
-                if (accepted.ToString() == "True")
+                if (accepted)
                 {
                     UsernameEntry.Text = "";
                     PasswordEntry.Text = "";

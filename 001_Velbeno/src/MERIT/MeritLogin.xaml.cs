@@ -129,9 +129,8 @@ namespace Velbeno.MERIT
             {
                 await Navigation.RemovePopupPageAsync(loadingPage);
                 var accepted = await DisplayAlert("Notification", "Invalid 'Username' or 'password", "OK", "CANCEL");
-                var Respons = accepted;
 
-                if (Respons.ToString() == "True")
+                if (accepted)
                 {
                     UsernameEntry.Text = "";
                     PasswordEntry.Text = "";

@@ -43,10 +43,8 @@ namespace Velbeno.MERIT
 				{
 					using (var client = new HttpClient())
 					{
-						byte[] bb;
-						var downloadedBytes = await client.GetByteArrayAsync("http://203.0.113.10/MeritList/Photo/" + Uri.EscapeDataString(signedInUser.Image ?? ""));
+						var bb = await client.GetByteArrayAsync("http://203.0.113.10/MeritList/Photo/" + Uri.EscapeDataString(signedInUser.Image ?? ""));
 					
-						bb = downloadedBytes;
 						_sqLiteConnection.Update(new MeritProfileSql()
 						{
 							ID = 2,
@@ -113,14 +111,12 @@ namespace Velbeno.MERIT
 
 			
 
-				dynamic myObject = new System.Dynamic.ExpandoObject();
 				var strSend = "";
 
 				strSend = JsonConvert.SerializeObject(updatepic);
 				var uri = new Uri(string.Format("http://203.0.113.10/Merit_Api/api/UpdateprofilePic/"));
 				var httpClient = new HttpClient();
 				var response =  await httpClient.PutAsync(uri, new StringContent(strSend, System.Text.Encoding.UTF8, "text/json"));
-				var respon = response;
 				await Navigation.RemovePopupPageAsync(loadingPage);
 				var results = await response.Content.ReadAsStringAsync();
 

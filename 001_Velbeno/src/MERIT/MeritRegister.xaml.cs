@@ -130,11 +130,10 @@ namespace Velbeno.MERIT
                             var response = await new HttpClient().PostAsync(registerUri, new StringContent(payloadJson, Encoding.UTF8, "application/json"));
 
                             replyText = await response.Content.ReadAsStringAsync();
-                            var a = replyText;
                             await Navigation.RemovePopupPageAsync(loadingPage);
-                            if (a == "\"Registeration Done Successfully\"")
+                            if (replyText == "\"Registeration Done Successfully\"")
                             {
-                                if ((await DisplayAlert("Notification", a, "OK", "CANCEL")).ToString() == "True")
+                                if (await DisplayAlert("Notification", replyText, "OK", "CANCEL"))
                                 {
 
                                     Navigation.RemovePage(this);

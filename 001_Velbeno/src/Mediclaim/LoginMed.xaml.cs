@@ -151,7 +151,7 @@ namespace Velbeno.Mediclaim
 
                 var ans = await DisplayAlert("Notification", "Invalid 'Username' or 'password", "OK", "CANCEL");
 
-                if (ans.ToString() == "True")
+                if (ans)
                 {
                     UsernameEntry.Text = "";
                     PasswordEntry.Text = "";

@@ -62,8 +62,7 @@ namespace Velbeno.Mediclaim
 	            {
 	                using (var client = new HttpClient())
 	                {
-	                    var bytes = await client.GetByteArrayAsync("http://203.0.113.10/Trust_Mediclaim/Photo/" + Uri.EscapeDataString(data.Image ?? ""));
-	                    byte[] photoBytes = bytes;
+	                    var photoBytes = await client.GetByteArrayAsync("http://203.0.113.10/Trust_Mediclaim/Photo/" + Uri.EscapeDataString(data.Image ?? ""));
 
 	                    _sqLiteConnection.Update(new SqlMediclaim()
 	                    {

@@ -98,13 +98,12 @@ namespace Velbeno.Mediclaim
                             string payloadJson = JsonConvert.SerializeObject(Json);
                             var httpClient = new HttpClient();
                             var postResponse = await httpClient.PostAsync(uri, new StringContent(payloadJson, Encoding.UTF8, "application/json"));
-                            var response = await postResponse.Content.ReadAsStringAsync();
-                            string replyText = response;
+                            var replyText = await postResponse.Content.ReadAsStringAsync();
                             await Navigation.RemovePopupPageAsync(loadingPage, true);
                             if (replyText == "\"Registeration Done Successfully\"")
                             {
                                 var answer = await DisplayAlert("Notification", replyText, "OK", "CANCEL");
-                                if (answer.ToString() == "True")
+                                if (answer)
                                 {
                                     Navigation.RemovePage(this);
                                 }
