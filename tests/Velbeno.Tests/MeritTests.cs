@@ -25,11 +25,11 @@ namespace Velbeno.Tests
                 app.Press("Sign UP");
                 app.WaitForPage<MeritRegister>();
                 app.WaitForNoPopup();
-                foreach (var (field, text) in new[] { ("LastName", "Joshi"), ("FirstName", "Nita"), ("MiddleName", "R"), ("MobileNo", "9123456789"), ("Label13", "raj") })
+                foreach (var (field, text) in new[] { ("LastName", "Joshi"), ("FirstName", "Nita"), ("MiddleName", "R"), ("MobileNo", "9123456789"), ("JamatEntry", "raj") })
                     app.Type(field, text);
-                Assert.Equal(new[] { "Rajkot Jamat" }, app.Rows("jamatList"));
-                app.SelectRow("jamatList", "Rajkot Jamat");
-                Assert.Equal("Rajkot Jamat", app.Find<Entry>("Label13").Text);
+                Assert.Equal(new[] { "Rajkot Jamat" }, app.Rows("JamatList"));
+                app.SelectRow("JamatList", "Rajkot Jamat");
+                Assert.Equal("Rajkot Jamat", app.Find<Entry>("JamatEntry").Text);
                 app.Pick("Document", "PAN CARD");
                 app.Type("DocumentNo", "AAAPJ1234K");
                 app.Press("Register Me");
@@ -43,7 +43,7 @@ namespace Velbeno.Tests
             Assert.Equal("please fill all the fields", app.WaitForAlert().Message);
             var user = JsonConvert.DeserializeObject<MERIT.People[]>(Accounts.Call("GET", "Merit_Api/Login/AAAPJ1234K/9123456789")).Single();
             Assert.Equal("Nita R Joshi Rajkot Jamat PAN CARD", $"{user.FirstName} {user.MiddleName} {user.LastName} {user.JamatName} {user.DocumentName}");
-            app.Type("Label13", "Rajkot Jamat");
+            app.Type("JamatEntry", "Rajkot Jamat");
             app.Pick("Document", "PAN CARD");
             app.Type("DocumentNo", "AAAPJ5678K");
             app.Press("Register Me");
@@ -58,7 +58,7 @@ namespace Velbeno.Tests
         {
             using var app = new AppDriver();
             LogIn(app);
-            Assert.Equal("Ravi Shah", app.Find<Label>("fullname").Text);
+            Assert.Equal("Ravi Shah", app.Find<Label>("FullNameLabel").Text);
             Assert.NotEmpty(Photo(app));
             Assert.Null(DependencyService.Get<XamarinForms.SQLite.SQLite.ISQLite>().GetConnection().Get<XamarinForms.SQLite.MeritProfileSql>(1).password);
             app.Back();
@@ -74,11 +74,11 @@ namespace Velbeno.Tests
             app.WaitForPage<MeritLogin>();
             app.SubmitLogin("ABCDE1234F", "0000000000");
             Assert.Equal("Invalid 'Username' or 'password", app.WaitForAlert().Message);
-            app.WaitFor(() => app.Find<Entry>("pwd").Text == "", "the cleared form");
+            app.WaitFor(() => app.Find<Entry>("PasswordEntry").Text == "", "the cleared form");
             app.SubmitLogin("ABCDE1234F");
             app.WaitForPage<MeritProfile>();
             app.WaitForNoPopup();
-            Assert.Equal("Ravi Shah", app.Find<Label>("fullname").Text);
+            Assert.Equal("Ravi Shah", app.Find<Label>("FullNameLabel").Text);
         }
 
         // Job 19: Browse changes the profile photo: stored by the backend, shown, and loaded again after the next login; offline it says so and keeps the old one.
@@ -290,8 +290,8 @@ namespace Velbeno.Tests
         // The photo the profile shows.
         static byte[] Photo(AppDriver app)
         {
-            app.WaitFor(() => app.Find<Image>("Image1").IsVisible, "the photo");
-            return app.Shown("Image1");
+            app.WaitFor(() => app.Find<Image>("ProfilePhoto").IsVisible, "the photo");
+            return app.Shown("ProfilePhoto");
         }
 
     }

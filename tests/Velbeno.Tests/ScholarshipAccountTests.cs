@@ -19,11 +19,11 @@ namespace Velbeno.Tests
             app.Press("Sign UP");
             app.WaitForPage<Register>();
             app.WaitForNoPopup();
-            app.Type("Label13", "RA");
-            Assert.Equal(new[] { "Rajkot Jamat", "Vadodara Jamat" }, app.Rows("jamatList"));
-            app.SelectRow("jamatList", "Vadodara");
-            Assert.Equal("Vadodara Jamat", app.Find<Entry>("Label13").Text);
-            Fill(app, "Label8 Nita", "Label9 R", "Label10 Shah", "Label11 nita@example.org", "Label12 9123456780", "Label14 60100", "Label15 432143214321");
+            app.Type("JamatEntry", "RA");
+            Assert.Equal(new[] { "Rajkot Jamat", "Vadodara Jamat" }, app.Rows("JamatList"));
+            app.SelectRow("JamatList", "Vadodara");
+            Assert.Equal("Vadodara Jamat", app.Find<Entry>("JamatEntry").Text);
+            Fill(app, "FirstNameEntry Nita", "MiddleNameEntry R", "LastNameEntry Shah", "EmailEntry nita@example.org", "MobileNoEntry 9123456780", "BankAccountEntry 60100", "AadharEntry 432143214321");
             app.Press("Register Me");
             Assert.Equal("\"Registeration Done Successfully\"", app.WaitForAlert().Message);
             app.WaitForPage<login>();
@@ -64,11 +64,11 @@ namespace Velbeno.Tests
             app.Press("Sign UP");
             app.WaitForPage<Register>();
             app.WaitForNoPopup();
-            Fill(app, "Label8 Asha", "Label12 9000000000", "Label14 50100200300");
+            Fill(app, "FirstNameEntry Asha", "MobileNoEntry 9000000000", "BankAccountEntry 50100200300");
             app.Press("Register Me");
             Assert.Equal("please fill all the fields", app.WaitForAlert().Message);
-            app.Type("Label13", "Pune");
-            app.SelectRow("jamatList", "Pune");
+            app.Type("JamatEntry", "Pune");
+            app.SelectRow("JamatList", "Pune");
             app.Press("Register Me");
             Assert.Equal("You are already Registered please do Login !!!", app.WaitForAlert().Message);
             app.WaitForPage<login>();
@@ -77,7 +77,7 @@ namespace Velbeno.Tests
             app.SubmitLogin("50100200300", "9000000000");
             Assert.Equal("Invalid 'Username' or 'password", app.WaitForAlert().Message);
             app.WaitForNoPopup();
-            Assert.Equal("", app.Find<Entry>("MainEntry").Text + app.Find<Entry>("pwd").Text);
+            Assert.Equal("", app.Find<Entry>("UsernameEntry").Text + app.Find<Entry>("PasswordEntry").Text);
 
             app.Network = false;
             app.SubmitLogin("50100200300");
@@ -99,9 +99,9 @@ namespace Velbeno.Tests
             app.WaitForPage<Register>();
             Assert.Equal("Error while Fatching", app.WaitForAlert().Message);
             app.WaitForNoPopup();
-            app.Type("Label13", "Pune");
-            Assert.Empty(app.Rows("jamatList"));
-            Fill(app, "Label8 Asha", "Label12 9000000000", "Label14 50100200300");
+            app.Type("JamatEntry", "Pune");
+            Assert.Empty(app.Rows("JamatList"));
+            Fill(app, "FirstNameEntry Asha", "MobileNoEntry 9000000000", "BankAccountEntry 50100200300");
             app.Press("Register Me");
             Assert.Equal("Something went wrong", app.WaitForAlert().Message);
             app.WaitForNoPopup();
@@ -176,7 +176,7 @@ namespace Velbeno.Tests
             app.WaitForPage<profile>();
             app.TapTile("Profile.png");
             app.WaitForPage<My_Info>();
-            app.WaitFor(() => app.Find<ScrollView>("Mainstack").IsVisible, "the profile");
+            app.WaitFor(() => app.Find<ScrollView>("DetailsScroll").IsVisible, "the profile");
         }
 
         static void LogIn(AppDriver app, string user, string password)
