@@ -11,7 +11,7 @@ namespace Velbeno
         {
             InitializeComponent();
 
-            MasterPage2.ListView.ItemSelected += OnItemSelected;
+            SideMenuPage.ListView.ItemSelected += OnItemSelected;
 
         }
 
@@ -26,14 +26,14 @@ namespace Velbeno
                 if (item.Title == "HOME")
                 {
                     Detail = new NavigationPage((Page)Activator.CreateInstance(item.TargetType));
-                    MasterPage2.ListView.SelectedItem = null;
+                    SideMenuPage.ListView.SelectedItem = null;
                     IsPresented = false;
                 }
                 else
                 {
                     Page page = (Page)Activator.CreateInstance(item.TargetType);
                     Detail.Navigation.PushAsync(page);
-                    MasterPage2.ListView.SelectedItem = null;
+                    SideMenuPage.ListView.SelectedItem = null;
                     IsPresented = false;
                 }
             }
