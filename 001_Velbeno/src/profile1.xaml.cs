@@ -18,20 +18,20 @@ namespace Velbeno
             // Each handler below reads its flag through this connection, which comes from the
             // platform's ISQLite implementation.
             _sqLiteConnection = DependencyService.Get<XamarinForms.SQLite.SQLite.ISQLite>().GetConnection();
-            var tradd = "TrustProfile";
+            var trustProfileTable = "TrustProfile";
             // GetTableInfo returns no columns for a missing table, so CreateTable runs only when
             // the table does not exist yet.
-            if (!_sqLiteConnection.GetTableInfo(tradd).Any())
+            if (!_sqLiteConnection.GetTableInfo(trustProfileTable).Any())
             {
                 _sqLiteConnection.CreateTable<TrustProfile>();
             }
-            var todo = "TodoItem";
-            if (!_sqLiteConnection.GetTableInfo(todo).Any())
+            var todoItemTable = "TodoItem";
+            if (!_sqLiteConnection.GetTableInfo(todoItemTable).Any())
             {
                 _sqLiteConnection.CreateTable<TodoItem>();
             }
-            // Rows 1, 2 and 3 hold the scholarship, medical and merit flags read by tap, Tab3 and
-            // Tab1. A value of "Hello" sends that tile to its login page.
+            // Rows 1, 2 and 3 hold the scholarship, medical and merit flags read by ScholarshipTile_OnTapped, MediclaimTile_OnTapped and
+            // MeritTile_OnTapped. A value of "Hello" sends that tile to its login page.
             _sqLiteConnection.Insert(new TodoItem { ID=1, Text="Hello", Done=false });
             _sqLiteConnection.Insert(new TodoItem { ID=2, MedLogin="Hello",Done=false});
             _sqLiteConnection.Insert(new TodoItem { ID=3, MeritLogin="Hello", Done=false});
@@ -49,7 +49,7 @@ namespace Velbeno
         }
 
 
-        async void tap(object sender, EventArgs e)
+        async void ScholarshipTile_OnTapped(object sender, EventArgs e)
         {
             // SQLite-net's Get throws when the row is absent, so this relies on row 1 existing.
             if (_sqLiteConnection.Get<TodoItem>(1).Text == "Hello")
@@ -64,7 +64,7 @@ namespace Velbeno
 
        
 
-        void Tab1(object sender, EventArgs e)
+        void MeritTile_OnTapped(object sender, EventArgs e)
         {
             // The merit tile checks only row 3's MeritLogin.
             if (_sqLiteConnection.Get<TodoItem>(3).MeritLogin=="Hello")
@@ -79,12 +79,12 @@ namespace Velbeno
            
         }
 
-        void Tab2(object sender, EventArgs e)
+        void GalleryTile_OnTapped(object sender, EventArgs e)
         {
             // The gallery tile has no flag and always opens the gallery.
             Navigation.PushAsync(new ImageGallary());
         }
-        void Tab3(object sender, EventArgs e)
+        void MediclaimTile_OnTapped(object sender, EventArgs e)
         {
             // The medical tile checks only row 2's MedLogin.
             if (_sqLiteConnection.Get<TodoItem>(2).MedLogin=="Hello")
