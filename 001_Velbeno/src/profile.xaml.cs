@@ -16,7 +16,7 @@ namespace Velbeno
 	{
         public ObservableCollection<People> Peoples { get; set; }
         SQLiteConnection _sqLiteConnection;
-        public string stuid;
+        public string studentId;
         int Isconfirm;
 
 		public profile ()
@@ -34,7 +34,7 @@ namespace Velbeno
             }
         }
 
-		 void Tab2(Object sender, EventArgs e)
+		 void SchoolTile_OnTapped(Object sender, EventArgs e)
          {
              try
              {
@@ -46,31 +46,31 @@ namespace Velbeno
              }
          }
 		
-		void Tab3(Object sender, EventArgs e)
+		void FamilyTile_OnTapped(Object sender, EventArgs e)
          {
              
              Navigation.PushAsync(new Family());
 		}
 
 	    
-        void Tabb1(Object sender, EventArgs e)
+        void PersonalTile_OnTapped(Object sender, EventArgs e)
         {
             
             Navigation.PushAsync(new Personal());
         }
         
-		void Tab4(Object sender, EventArgs e)
+		void BankTile_OnTapped(Object sender, EventArgs e)
         {
             Navigation.PushAsync(new Bank());
         }
 
-        void Tabb5(Object sender, EventArgs e)
+        void ProfileTile_OnTapped(Object sender, EventArgs e)
         {
-            // stuid is only filled in by Profile_OnAppearing; a tap before that passes null.
-            Navigation.PushAsync(new My_Info(stuid));
+            // studentId is only filled in by Profile_OnAppearing; a tap before that passes null.
+            Navigation.PushAsync(new My_Info(studentId));
         }
 
-        void Tabb6(Object sender, EventArgs e)
+        void DocumentsTile_OnTapped(Object sender, EventArgs e)
         {
             Navigation.PushAsync(new AddDoc());
         }
@@ -82,10 +82,10 @@ namespace Velbeno
             try
             {                
                 // Get with key 1 throws when no row has that key; the catch below then shows the
-                // generic alert and stuid stays unset.
+                // generic alert and studentId stays unset.
                 var userinfo = _sqLiteConnection.Get<TrustProfile>(1);
-                Label2.Text = userinfo.password;
-                stuid = userinfo.Stud_Id;                
+                PasswordLabel.Text = userinfo.password;
+                studentId = userinfo.Stud_Id;                
                 var info = new ISCONFIRM
                 {
                     stuidd = userinfo.Stud_Id,

@@ -40,7 +40,7 @@ namespace Velbeno.Tests
             app.TapTile("scholarship.png");
             app.WaitForPage<login>();
             LogIn(app, "50100200300", Accounts.Mobile);
-            Assert.Null(app.Find<Label>("Label2").Text); // the password is not kept on the phone
+            Assert.Null(app.Find<Label>("PasswordLabel").Text); // the password is not kept on the phone
             app.Back();
             app.WaitForPage<profile1>();
             app.TapTile("scholarship.png");
