@@ -23,7 +23,7 @@ namespace Velbeno
     public partial class Isconfirm : ContentPage
     {
         SQLiteConnection _sqLiteConnection;
-        string stuid;
+        string studentId;
 
         public Isconfirm()
         {
@@ -35,7 +35,7 @@ namespace Velbeno
         {
             try
             {
-                stuid = _sqLiteConnection.Get<TrustProfile>(1).Stud_Id;
+                studentId = _sqLiteConnection.Get<TrustProfile>(1).Stud_Id;
             }
             catch (Exception)
             {
@@ -49,7 +49,7 @@ namespace Velbeno
                 var held = new List<string>();
                 using (var client = new HttpClient())
                     foreach (var call in new[] { "GetPersonal", "GetFamily", "GetSchool", "GetBank" })
-                        held.Add(Listed(await client.GetStringAsync(new Uri("http://203.0.113.10/velbeno_testing1/" + call + "/" + stuid))));
+                        held.Add(Listed(await client.GetStringAsync(new Uri("http://203.0.113.10/velbeno_testing1/" + call + "/" + studentId))));
                 records = held;
             }
             catch (Exception)
@@ -64,7 +64,7 @@ namespace Velbeno
                 }.Select(Filled);
             }
             Details.Text = string.Join("\n\n", records.Where(text => !string.IsNullOrEmpty(text)));
-            btn.IsVisible = true;
+            ConfirmButton.IsVisible = true;
         }
 
         // A reply's records, one line each, every field as "name : value".
@@ -95,14 +95,14 @@ namespace Velbeno
             await Navigation.PushPopupAsync(loadingPage);
             try
             {
-                var uri = new Uri("http://203.0.113.10/velbeno_testing1/IsConfirm/" + stuid);
+                var uri = new Uri("http://203.0.113.10/velbeno_testing1/IsConfirm/" + studentId);
                 var response = await new HttpClient().PutAsync(uri, new StringContent(JsonConvert.SerializeObject(new ExpandoObject()), Encoding.UTF8, "application/json"));
-                string responJsonText = await response.Content.ReadAsStringAsync();
+                string replyText = await response.Content.ReadAsStringAsync();
                 await Navigation.RemovePopupPageAsync(loadingPage);
-                if (responJsonText == "\"Updated Successfully\"")
+                if (replyText == "\"Updated Successfully\"")
                 {
-                    _sqLiteConnection.Update(new ISCONFIRM { ID = 1, stuidd = stuid, value = 1 });
-                    btn.IsVisible = false;
+                    _sqLiteConnection.Update(new ISCONFIRM { ID = 1, stuidd = studentId, value = 1 });
+                    ConfirmButton.IsVisible = false;
                     await DisplayAlert("Notification", "Your details are confirmed", "OK");
                 }
                 else

@@ -122,7 +122,7 @@ namespace Velbeno.Tests
             app.WaitForPage<Isconfirm>();
             Assert.Equal("Something went wrong", app.WaitForAlert().Message);
             Assert.True(string.IsNullOrEmpty(app.Find<Label>("Details").Text));
-            Assert.False(app.Find<Button>("btn").IsVisible);
+            Assert.False(app.Find<Button>("ConfirmButton").IsVisible);
             app.Back();
             app.WaitForPage<profile1>();
             OpenDocuments(app, true);
@@ -180,7 +180,7 @@ namespace Velbeno.Tests
         {
             app.OpenMenu("VIEW AND CONFIRM");
             app.WaitForPage<Isconfirm>();
-            app.WaitFor(() => app.Find<Button>("btn").IsVisible, "CONFIRM");
+            app.WaitFor(() => app.Find<Button>("ConfirmButton").IsVisible, "CONFIRM");
             return app.Find<Label>("Details").Text;
         }
 
