@@ -40,7 +40,7 @@ namespace Velbeno
                     {
                         msg11.Add(obj);
                     }
-                    ListView1.ItemsSource = msg11;
+                    MessageList.ItemsSource = msg11;
                 }
                 // The popup is removed on both the success and failure paths so the page is never
                 // left covered by the loading screen.
@@ -54,7 +54,7 @@ namespace Velbeno
             }
         }
 
-        void ListView1_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        void MessageList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             // SelectedItem is null when a selection is cleared; the cast yields null,
             // item.description throws, and the catch swallows it.

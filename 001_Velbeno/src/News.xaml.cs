@@ -26,7 +26,7 @@ namespace Velbeno
             Newsss = new ObservableCollection<Ns>();
            
         }
-        private void ListView1_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        private void NewsList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             if (e == null)
             {
@@ -69,7 +69,7 @@ namespace Velbeno
                     {
                         Newsss.Add(newsItem);
                     }
-                    ListView1.ItemsSource = Newsss;
+                    NewsList.ItemsSource = Newsss;
                     // The popup is removed on the success path and again in the catch, so it is
                     // dismissed either way.
                     await Navigation.RemovePopupPageAsync(loadingPage);

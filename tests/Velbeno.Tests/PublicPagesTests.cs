@@ -66,8 +66,8 @@ namespace Velbeno.Tests
             app.Back();
             app.WaitForPage<News>();
             app.WaitForNoPopup();
-            Assert.Equal(new[] { "Scholarship forms open", "Merit awards ceremony", "Mediclaim help desk" }, app.Rows("ListView1"));
-            app.SelectRow("ListView1", "Merit awards ceremony");
+            Assert.Equal(new[] { "Scholarship forms open", "Merit awards ceremony", "Mediclaim help desk" }, app.Rows("NewsList"));
+            app.SelectRow("NewsList", "Merit awards ceremony");
             var alert = app.WaitForAlert();
             Assert.Equal(("NEWS", "The merit awards ceremony will be held at the community hall on 15 August."), (alert.Title, alert.Message));
         }
@@ -80,8 +80,8 @@ namespace Velbeno.Tests
             app.OpenMenu("MESSAGE");
             app.WaitForPage<Message>();
             app.WaitForNoPopup();
-            Assert.Equal(new[] { "Upload your documents", "Office closed" }, app.Rows("ListView1"));
-            app.SelectRow("ListView1", "Office closed");
+            Assert.Equal(new[] { "Upload your documents", "Office closed" }, app.Rows("MessageList"));
+            app.SelectRow("MessageList", "Office closed");
             var alert = app.WaitForAlert();
             Assert.Equal(("MESSAGE", "The trust office is closed on public holidays."), (alert.Title, alert.Message));
         }
@@ -97,7 +97,7 @@ namespace Velbeno.Tests
                 app.OpenMenu(row);
                 Assert.Equal("Something Went wrong", app.WaitForAlert().Message);
                 app.WaitForNoPopup();
-                Assert.Empty(app.Rows("ListView1"));
+                Assert.Empty(app.Rows(row == "NEWS" ? "NewsList" : "MessageList"));
             }
         }
     }
