@@ -10,13 +10,13 @@ namespace Velbeno
 	{
 		public XamlExample ()
 		{
-			// Must run first: it creates MainOne from the XAML, and the next lines would fail on a
+			// Must run first: it creates HistoryAccordion from the XAML, and the next lines would fail on a
 			// null field without it.
 			InitializeComponent();
 			// The source has to be assigned before DataBind, which builds the accordion from
 			// whatever DataSource holds at that moment.
-			MainOne.DataSource = GetSampleData ();
-			MainOne.DataBind();
+			HistoryAccordion.DataSource = GetSampleData ();
+			HistoryAccordion.DataBind();
 		}
         /// <summary>
         /// A row model for the list cells: TextValue is shown and DataValue is carried alongside
@@ -54,7 +54,7 @@ namespace Velbeno
                 // DataValue goes into ClassId rather than onto the screen, so the value travels
                 // with the label without being displayed.
                 labelText.SetBinding(Label.ClassIdProperty, new Binding("DataValue"));
-                StackLayout Boardercell = new StackLayout
+                StackLayout cellLayout = new StackLayout
                 {
                     Orientation = StackOrientation.Horizontal,
                     VerticalOptions = LayoutOptions.StartAndExpand,
@@ -64,7 +64,7 @@ namespace Velbeno
                         labelText
                     }
                 };
-                View = Boardercell;
+                View = cellLayout;
             }
         }
         /// <summary>
@@ -87,53 +87,53 @@ namespace Velbeno
                 };
                 objects.Add(item);
             }
-            ListView VListViewOne = new ListView();
-            VListViewOne.ItemsSource = objects;
-            VListViewOne.ItemTemplate = new DataTemplate(typeof(ListDataViewCell));
-            VListViewOne.ItemTapped += VListViewOne_ItemTapped;
+            ListView sampleList = new ListView();
+            sampleList.ItemsSource = objects;
+            sampleList.ItemTemplate = new DataTemplate(typeof(ListDataViewCell));
+            sampleList.ItemTapped += SampleList_OnItemTapped;
 
-            List<SimpleObject> objectfs = new List<SimpleObject>();
+            List<SimpleObject> personRows = new List<SimpleObject>();
             // Several rows share the DataValue 2, so the value does not tell those rows apart.
             SimpleObject sravikumar = new SimpleObject
             {
                 TextValue = "K Arun Mehta",
                 DataValue = "1",
             };
-            objectfs.Add(sravikumar);
+            personRows.Add(sravikumar);
             SimpleObject Father = new SimpleObject
             {
                 TextValue = "Father",
                 DataValue = "2",
             };
-            objectfs.Add(Father);
+            personRows.Add(Father);
             SimpleObject Trainer = new SimpleObject
             {
                 TextValue = "Trainer",
                 DataValue = "2",
             };
-            objectfs.Add(Trainer);
+            personRows.Add(Trainer);
             SimpleObject Consultant = new SimpleObject
             {
                 TextValue = "Consultant",
                 DataValue = "2",
             };
-            objectfs.Add(Consultant);
+            personRows.Add(Consultant);
             SimpleObject Architect = new SimpleObject
             {
                 TextValue = "Architect",
                 DataValue = "2",
             };
-            objectfs.Add(Architect);
-            ListView VListViewTwo = new ListView();
-            VListViewTwo.ItemsSource = objectfs;
-            VListViewTwo.ItemTemplate = new DataTemplate(typeof(ListDataViewCell));
-            VListViewTwo.ItemTapped += VListViewTwo_ItemTapped; ;
+            personRows.Add(Architect);
+            ListView personList = new ListView();
+            personList.ItemsSource = personRows;
+            personList.ItemTemplate = new DataTemplate(typeof(ListDataViewCell));
+            personList.ItemTapped += PersonList_OnItemTapped; ;
 
 
 
 
 
-            StackLayout layoutitem = new StackLayout
+            StackLayout history1993 = new StackLayout
             { 
                 Children =
                 {
@@ -151,7 +151,7 @@ namespace Velbeno
                 Content = Content,
                 Orientation = ScrollOrientation.Vertical
             };
-            StackLayout layoutitem1 = new StackLayout
+            StackLayout history1953 = new StackLayout
             {
                 Children =
                 {
@@ -162,7 +162,7 @@ namespace Velbeno
                     },
                 }
             };
-            StackLayout layoutitem2 = new StackLayout
+            StackLayout history1965 = new StackLayout
             {
                 Children =
                 {
@@ -173,7 +173,7 @@ namespace Velbeno
                     },
                 }
             };
-            StackLayout layoutitem3 = new StackLayout
+            StackLayout history1968 = new StackLayout
             {
                 Children =
                 {
@@ -184,7 +184,7 @@ namespace Velbeno
                     },
                 }
             };
-            StackLayout layoutitem4 = new StackLayout
+            StackLayout history1986 = new StackLayout
             {
                 Children =
                 {
@@ -195,7 +195,7 @@ namespace Velbeno
                     },
                 }
             };
-            StackLayout layoutitem5 = new StackLayout
+            StackLayout history1999 = new StackLayout
             {
                 Children =
                 {
@@ -206,7 +206,7 @@ namespace Velbeno
                     },
                 }
             };
-            StackLayout layoutitem6 = new StackLayout
+            StackLayout history2002 = new StackLayout
             {
                 Children =
                 {
@@ -217,7 +217,7 @@ namespace Velbeno
                     },
                 }
             };
-            StackLayout layoutitem7 = new StackLayout
+            StackLayout history2005 = new StackLayout
             {
                 Children =
                 {
@@ -230,70 +230,70 @@ namespace Velbeno
             };
             // The accordion shows entries in the order they are added to the list. Only the header
             // text carries the year, and nothing here sorts by it.
-            AccordionSource accordion = new AccordionSource
+            AccordionSource section1993 = new AccordionSource
             {
                 HeaderText = "1993",
                 HeaderTextColor = Color.Black,
                 HeaderBackGroundColor = Color.FromHex("#62AC46"),
-                ContentItems = layoutitem,
+                ContentItems = history1993,
             };
-            accordionsources.Add(accordion);
-            AccordionSource accordion1 = new AccordionSource
+            accordionsources.Add(section1993);
+            AccordionSource section1953 = new AccordionSource
             {
                 HeaderText = "1953",
                 HeaderTextColor = Color.Black,
                 HeaderBackGroundColor = Color.FromHex("#62AC46"),
-                ContentItems = layoutitem1,
+                ContentItems = history1953,
             };
-            accordionsources.Add(accordion1);
-            AccordionSource accordion2 = new AccordionSource
+            accordionsources.Add(section1953);
+            AccordionSource section1965 = new AccordionSource
             {
                 HeaderText = "1965",
                 HeaderTextColor = Color.Black,
                 HeaderBackGroundColor = Color.FromHex("#62AC46"),
-                ContentItems = layoutitem2,
+                ContentItems = history1965,
             };
-            accordionsources.Add(accordion2);
-            AccordionSource accordion3 = new AccordionSource
+            accordionsources.Add(section1965);
+            AccordionSource section1968 = new AccordionSource
             {
                 HeaderText = "1968",
                 HeaderTextColor = Color.Black,
                 HeaderBackGroundColor = Color.FromHex("#62AC46"),
-                ContentItems = layoutitem3,
+                ContentItems = history1968,
             };
-            accordionsources.Add(accordion3);
-            AccordionSource accordion4 = new AccordionSource
+            accordionsources.Add(section1968);
+            AccordionSource section1986 = new AccordionSource
             {
                 HeaderText = "1986",
                 HeaderTextColor = Color.Black,
                 HeaderBackGroundColor = Color.FromHex("#62AC46"),
-                ContentItems = layoutitem4,
+                ContentItems = history1986,
             };
-            accordionsources.Add(accordion4);
-            AccordionSource accordion5 = new AccordionSource
+            accordionsources.Add(section1986);
+            AccordionSource section1999 = new AccordionSource
             {
                 HeaderText = "1999",
                 HeaderTextColor = Color.Black,
                 HeaderBackGroundColor = Color.FromHex("#62AC46"),
-                ContentItems = layoutitem5,
+                ContentItems = history1999,
             };
-            accordionsources.Add(accordion5);
-            AccordionSource accordion6 = new AccordionSource
+            accordionsources.Add(section1999);
+            AccordionSource section2002 = new AccordionSource
             {
                 HeaderText = "2002",
                 HeaderTextColor = Color.Black,
                 HeaderBackGroundColor = Color.FromHex("#62AC46"),
-                ContentItems = layoutitem6,
+                ContentItems = history2002,
             };
-            accordionsources.Add(accordion6);
-            AccordionSource accordion7 = new AccordionSource
+            accordionsources.Add(section2002);
+            AccordionSource section2005 = new AccordionSource
             {
                 HeaderText = "2005",
                 HeaderTextColor = Color.Black,
                 HeaderBackGroundColor = Color.FromHex("#62AC46"),
-                ContentItems = layoutitem7,
+                ContentItems = history2005,
             };
-            accordionsources.Add(accordion7);
+            accordionsources.Add(section2005);
 
             // The caller assigns this list to the accordion's DataSource and then binds it.
             return accordionsources;
@@ -303,11 +303,11 @@ namespace Velbeno
         /// Both tap handlers are wired to their lists above. A tap on a row runs them, but they
         /// change nothing.
         /// </summary>
-        private void VListViewTwo_ItemTapped(object sender, ItemTappedEventArgs e)
+        private void PersonList_OnItemTapped(object sender, ItemTappedEventArgs e)
         {
         }
 
-        private void VListViewOne_ItemTapped(object sender, ItemTappedEventArgs e)
+        private void SampleList_OnItemTapped(object sender, ItemTappedEventArgs e)
         {
         }
     }

@@ -18,7 +18,7 @@ namespace Velbeno.Tests
             using var app = new AppDriver();
             app.OpenMenu("ABOUT US");
             app.WaitForPage<XamlExample>();
-            var headers = app.Find<Accordion>("MainOne").Descendants().OfType<AccordionButton>().ToList();
+            var headers = app.Find<Accordion>("HistoryAccordion").Descendants().OfType<AccordionButton>().ToList();
             Assert.Equal(new[] { "1993", "1953", "1965", "1968", "1986", "1999", "2002", "2005" }, headers.Select(h => h.Text));
             Assert.All(headers, h => Assert.False(h.AssosiatedContent.IsVisible));
             app.Press("1953");
