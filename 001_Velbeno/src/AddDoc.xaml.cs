@@ -30,7 +30,7 @@ namespace Velbeno
             ScStds = new ObservableCollection<GetDownload>();
         }
 
-        private async void btnClick(object sender, EventArgs e)
+        private async void BrowseButton_OnClicked(object sender, EventArgs e)
         {
             if (DocPicker.SelectedIndex == -1)
             {
@@ -69,17 +69,17 @@ namespace Velbeno
 
                         if (responJsonText == null)
                         {
-                            ListView1.IsRefreshing = true;
-                            ListView1.IsEnabled = false;
+                            DocumentList.IsRefreshing = true;
+                            DocumentList.IsEnabled = false;
                             DocPicker.IsEnabled = false;
-                            browse.IsEnabled = false;
+                            BrowseButton.IsEnabled = false;
                         }
                         else
                         {
-                            ListView1.IsRefreshing = false;
-                            ListView1.IsEnabled = true;
+                            DocumentList.IsRefreshing = false;
+                            DocumentList.IsEnabled = true;
                             DocPicker.IsEnabled = true;
-                            browse.IsEnabled = true;
+                            BrowseButton.IsEnabled = true;
                         }
 
                         dynamic expando = new ExpandoObject();
@@ -96,17 +96,17 @@ namespace Velbeno
 
                         if (responJsonText == null)
                         {
-                            ListView1.IsRefreshing = true;
-                            ListView1.IsEnabled = false;
+                            DocumentList.IsRefreshing = true;
+                            DocumentList.IsEnabled = false;
                             DocPicker.IsEnabled = false;
-                            browse.IsEnabled = false;
+                            BrowseButton.IsEnabled = false;
                             return;
                         }
 
-                        ListView1.IsRefreshing = false;
-                        ListView1.IsEnabled = true;
+                        DocumentList.IsRefreshing = false;
+                        DocumentList.IsEnabled = true;
                         DocPicker.IsEnabled = true;
-                        browse.IsEnabled = true;
+                        BrowseButton.IsEnabled = true;
 
                         if (responJsonText == "\"Success\"")
                         {
@@ -121,11 +121,11 @@ namespace Velbeno
                     catch (Exception exception)
                     {
                         // The controls are disabled only once a file was picked and is being sent.
-                        var uploading = !browse.IsEnabled;
-                        ListView1.IsRefreshing = false;
-                        ListView1.IsEnabled = true;
+                        var uploading = !BrowseButton.IsEnabled;
+                        DocumentList.IsRefreshing = false;
+                        DocumentList.IsEnabled = true;
                         DocPicker.IsEnabled = true;
-                        browse.IsEnabled = true;
+                        BrowseButton.IsEnabled = true;
                         await DisplayAlert("Notification", uploading ? "Error while Uploading Please Try Again" : "Please Select The File", "OK");
                     }
                 }
@@ -165,7 +165,7 @@ namespace Velbeno
                             ScStds.Add(stud);
                         }
 
-                        ListView1.ItemsSource = ScStds;
+                        DocumentList.ItemsSource = ScStds;
 
                         await Navigation.RemovePopupPageAsync(loadingPage);
                         
@@ -190,12 +190,12 @@ namespace Velbeno
             }
         }
 
-        private async void ListView1_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
+        private async void DocumentList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             if (e?.SelectedItem == null)
                 return;
-            ListView1.IsRefreshing = true;
-            ListView1.IsEnabled = false;
+            DocumentList.IsRefreshing = true;
+            DocumentList.IsEnabled = false;
 
             try
             {
@@ -206,7 +206,7 @@ namespace Velbeno
                     GetDownload Dwn = (GetDownload) e.SelectedItem;
                
                     DocPicker.IsEnabled = false;
-                    browse.IsEnabled = false;
+                    BrowseButton.IsEnabled = false;
                     using (var client = new HttpClient())
                     {
                         var per = await client.GetByteArrayAsync("http://203.0.113.10/docs_testing1/GetDocDownload/" + Dwn.Stud_Image_ID);
@@ -221,23 +221,23 @@ namespace Velbeno
                     }
 
                     DocPicker.IsEnabled = true;
-                    browse.IsEnabled = true;
-                    ListView1.IsRefreshing = false;
-                    ListView1.IsEnabled = true;
+                    BrowseButton.IsEnabled = true;
+                    DocumentList.IsRefreshing = false;
+                    DocumentList.IsEnabled = true;
                 }
                 else
                 {
-                    ListView1.IsRefreshing = false;
-                    ListView1.IsEnabled = true;
+                    DocumentList.IsRefreshing = false;
+                    DocumentList.IsEnabled = true;
                     await DisplayAlert("Notification", "No Internet", "OK");
                 }
             }
             catch (Exception exception)
             {
                 DocPicker.IsEnabled = true;
-                browse.IsEnabled = true;
-                ListView1.IsRefreshing = false;
-                ListView1.IsEnabled = true;
+                BrowseButton.IsEnabled = true;
+                DocumentList.IsRefreshing = false;
+                DocumentList.IsEnabled = true;
                 await DisplayAlert("Notification", "Error While Downloading", "OK");
             }
         }
@@ -299,7 +299,7 @@ namespace Velbeno
                             ScStds.Add(stud);
                         }
 
-                        ListView1.ItemsSource = ScStds;
+                        DocumentList.ItemsSource = ScStds;
                     }
                 }
                 else

@@ -175,11 +175,11 @@ namespace Velbeno.Tests
             app.Network = false;
             app.Press("BROWSE");
             Assert.Equal("Error while Uploading Please Try Again", app.WaitForAlert().Message);
-            Assert.True(app.Find<Button>("browse").IsEnabled && app.Find<Picker>("DocPicker").IsEnabled && app.Find<ListView>("ListView1").IsEnabled);
+            Assert.True(app.Find<Button>("BrowseButton").IsEnabled && app.Find<Picker>("DocPicker").IsEnabled && app.Find<ListView>("DocumentList").IsEnabled);
             app.Network = true;
             Upload(app, "Id Proof Copy", "id.card.png", 2);
             app.Reappear();
-            var rows = app.Rows("ListView1");
+            var rows = app.Rows("DocumentList");
             Assert.Equal(2, rows.Count);
             Assert.StartsWith("Doctor Recommendation | ", rows[0]);
             Assert.Contains("advice.pdf", rows[0]);
@@ -199,8 +199,8 @@ namespace Velbeno.Tests
             var uploads = new[] { Upload(app, "Doctor Recommendation", "advice.pdf", 1), Upload(app, "Address Proof Copy", "light.bill.jpg", 2) };
             for (var i = 0; i < 2; i++)
             {
-                var name = app.Rows("ListView1")[i].Split(" | ")[1];
-                app.SelectRow("ListView1", name);
+                var name = app.Rows("DocumentList")[i].Split(" | ")[1];
+                app.SelectRow("DocumentList", name);
                 Assert.Equal("Your Document Is Downloaded And Saved on Your Internal Storage", app.WaitForAlert().Message);
                 Assert.Equal(uploads[i], File.ReadAllBytes(Path.Combine(app.Storage, "Velbeno", name)));
             }
@@ -241,7 +241,7 @@ namespace Velbeno.Tests
             app.Pick("DocPicker", type);
             app.Press("BROWSE");
             Assert.Equal("Your Document is Uploaded", app.WaitForAlert().Message);
-            app.WaitFor(() => app.Rows("ListView1").Count == seed, "the uploaded document listed");
+            app.WaitFor(() => app.Rows("DocumentList").Count == seed, "the uploaded document listed");
             app.WaitForNoPopup();
             return bytes;
         }

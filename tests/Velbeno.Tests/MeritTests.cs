@@ -223,9 +223,9 @@ namespace Velbeno.Tests
             app.Press("BROWSE");
             Assert.Equal("Error while Uploading Please Try Again", app.WaitForAlert().Message);
             app.WaitForNoPopup();
-            Assert.True(app.Find<Button>("browse").IsEnabled);
+            Assert.True(app.Find<Button>("BrowseButton").IsEnabled);
             app.Network = true;
-            Assert.Empty(app.Rows("ListView1"));
+            Assert.Empty(app.Rows("DocumentList"));
             foreach (var (type, name) in new[] { ("Mark Sheet", "marks.2024.txt"), ("Id Proof Copy", "id.card.pdf") })
             {
                 app.Pick("DocPicker", type);
@@ -234,9 +234,9 @@ namespace Velbeno.Tests
                 app.Press("BROWSE");
                 Assert.Equal("Your Document is Uploaded", app.WaitForAlert().Message);
             }
-            app.WaitFor(() => app.Rows("ListView1").Count == 2, "two documents");
+            app.WaitFor(() => app.Rows("DocumentList").Count == 2, "two documents");
             app.Reappear();
-            Assert.Equal(new[] { "Mark Sheet | 1_marks.2024.txt", "Id Proof Copy | 2_id.card.pdf" }, app.Rows("ListView1").Select(r => r.Substring(0, r.LastIndexOf(" | "))));
+            Assert.Equal(new[] { "Mark Sheet | 1_marks.2024.txt", "Id Proof Copy | 2_id.card.pdf" }, app.Rows("DocumentList").Select(r => r.Substring(0, r.LastIndexOf(" | "))));
         }
 
         // Job 23: tapping a listed document saves it under the phone storage's Velbeno/, byte for byte; offline it says so and the list stays usable.
@@ -252,14 +252,14 @@ namespace Velbeno.Tests
             app.WaitForPage<MERIT.AddDoc>();
             app.WaitForNoPopup();
             app.Network = false;
-            app.SelectRow("ListView1", files[1].Item1);
+            app.SelectRow("DocumentList", files[1].Item1);
             Assert.Equal("No Internet", app.WaitForAlert().Message);
-            app.WaitFor(() => app.Find<ListView>("ListView1").IsEnabled, "the list enabled");
+            app.WaitFor(() => app.Find<ListView>("DocumentList").IsEnabled, "the list enabled");
             app.Network = true;
             for (var i = 0; i < 2; i++)
             {
                 var (name, bytes) = files[i];
-                app.SelectRow("ListView1", name);
+                app.SelectRow("DocumentList", name);
                 Assert.Equal("Your Document Is Downloaded And Saved on Your Internal Storage", app.WaitForAlert().Message);
                 Assert.Equal(bytes, File.ReadAllBytes(Path.Combine(app.Storage, "Velbeno", $"{i + 1}_{name}")));
             }

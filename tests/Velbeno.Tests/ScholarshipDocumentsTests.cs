@@ -18,7 +18,7 @@ namespace Velbeno.Tests
             Upload(app, "Ration Card", "ration.jpg", 2);
             Upload(app, "Bank PassBook scan", "pass.book.pdf", 3);
             Upload(app, "Electricity Bill", "bill", 4);
-            var rows = app.Rows("ListView1");
+            var rows = app.Rows("DocumentList");
             Assert.Contains("aadhar_1.pdf | Aadhar Card", rows[0]);
             Assert.Contains("ration_1.jpg | Ration Card", rows[1]);
             Assert.Contains("pass.book_1.pdf | Bank PassBook scan", rows[2]);
@@ -34,7 +34,7 @@ namespace Velbeno.Tests
             var files = new[] { Upload(app, "Aadhar Card", "aadhar.pdf", 1), Upload(app, "Ration Card", "ration.jpg", 2) };
             foreach (var (file, name) in new[] { (files[1], "2_ration_1.jpg"), (files[0], "1_aadhar_1.pdf") })
             {
-                app.SelectRow("ListView1", name);
+                app.SelectRow("DocumentList", name);
                 Assert.Equal("Your Document Is Downloaded And Saved on Your Internal Storage", app.WaitForAlert().Message);
                 Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(Path.Combine(app.Storage, "Velbeno", name)));
                 Assert.Equal(File.ReadAllText(file), DependencyService.Get<ISaveAndLoad>().LoadText(name));
@@ -57,16 +57,16 @@ namespace Velbeno.Tests
             app.Press("BROWSE");
             Assert.Equal("Error while Uploading Please Try Again", app.WaitForAlert().Message);
             WaitUsable(app);
-            app.SelectRow("ListView1", "1_aadhar_1.pdf");
+            app.SelectRow("DocumentList", "1_aadhar_1.pdf");
             Assert.Equal("Error While Downloading", app.WaitForAlert().Message);
             WaitUsable(app);
             Phone.Proxy = route;
             app.Network = false;
-            app.SelectRow("ListView1", "2_ration_1.jpg");
+            app.SelectRow("DocumentList", "2_ration_1.jpg");
             Assert.Equal("No Internet", app.WaitForAlert().Message);
             WaitUsable(app);
             app.Network = true;
-            app.SelectRow("ListView1", "1_aadhar_1.pdf");
+            app.SelectRow("DocumentList", "1_aadhar_1.pdf");
             Assert.Equal("Your Document Is Downloaded And Saved on Your Internal Storage", app.WaitForAlert().Message);
             WaitUsable(app);
             Upload(app, "Electricity Bill", "bill.pdf", 3);
@@ -136,7 +136,7 @@ namespace Velbeno.Tests
             app.Back();
             app.WaitForPage<profile>();
             OpenDocuments(app, false);
-            Assert.Empty(app.Rows("ListView1"));
+            Assert.Empty(app.Rows("DocumentList"));
         }
 
         // The documents tile of the dashboard (logging in first), once the list has loaded.
@@ -152,8 +152,8 @@ namespace Velbeno.Tests
         // Waits until the list, the type picker and BROWSE can be used.
         static void WaitUsable(AppDriver app)
         {
-            var list = app.Find<ListView>("ListView1");
-            app.WaitFor(() => list.IsEnabled && !list.IsRefreshing && app.Find<Picker>("DocPicker").IsEnabled && app.Find<Button>("browse").IsEnabled, "the page usable");
+            var list = app.Find<ListView>("DocumentList");
+            app.WaitFor(() => list.IsEnabled && !list.IsRefreshing && app.Find<Picker>("DocPicker").IsEnabled && app.Find<Button>("BrowseButton").IsEnabled, "the page usable");
         }
 
         // Picks the type and the file, BROWSE; waits for the upload's alert and the refreshed list.
@@ -163,7 +163,7 @@ namespace Velbeno.Tests
             app.PickFile = Write(app, name, seed);
             app.Press("BROWSE");
             Assert.Equal("Your Document is Uploaded", app.WaitForAlert().Message);
-            app.WaitFor(() => app.Rows("ListView1").Count == seed, "the document listed");
+            app.WaitFor(() => app.Rows("DocumentList").Count == seed, "the document listed");
             return app.PickFile;
         }
 

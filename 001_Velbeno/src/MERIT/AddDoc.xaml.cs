@@ -36,7 +36,7 @@ namespace Velbeno.MERIT
             ScStds = new ObservableCollection<GetDownloadMed_Merit>();
         }
 
-        private async void btnClick(object sender, EventArgs e)
+        private async void BrowseButton_OnClicked(object sender, EventArgs e)
         {
             LoadingPopupPage loadingPage = new LoadingPopupPage();
             try
@@ -60,17 +60,17 @@ namespace Velbeno.MERIT
 
                 if (responJsonText == null)
                 {
-                    ListView1.IsRefreshing = true;
-                    ListView1.IsEnabled = false;
+                    DocumentList.IsRefreshing = true;
+                    DocumentList.IsEnabled = false;
                     DocPicker.IsEnabled = false;
-                    browse.IsEnabled = false;
+                    BrowseButton.IsEnabled = false;
                 }
                 else
                 {
-                    ListView1.IsRefreshing = false;
-                    ListView1.IsEnabled = true;
+                    DocumentList.IsRefreshing = false;
+                    DocumentList.IsEnabled = true;
                     DocPicker.IsEnabled = true;
-                    browse.IsEnabled = true;
+                    BrowseButton.IsEnabled = true;
                 }
 
                 await Navigation.PushPopupAsync(loadingPage);
@@ -95,18 +95,18 @@ namespace Velbeno.MERIT
 
                 if (responJsonText == null)
                 {
-                    ListView1.IsRefreshing = true;
-                    ListView1.IsEnabled = false;
+                    DocumentList.IsRefreshing = true;
+                    DocumentList.IsEnabled = false;
                     DocPicker.IsEnabled = false;
-                    browse.IsEnabled = false;
+                    BrowseButton.IsEnabled = false;
                     return;
                 }
                 else
                 {
-                    ListView1.IsRefreshing = false;
-                    ListView1.IsEnabled = true;
+                    DocumentList.IsRefreshing = false;
+                    DocumentList.IsEnabled = true;
                     DocPicker.IsEnabled = true;
-                    browse.IsEnabled = true;
+                    BrowseButton.IsEnabled = true;
                 }
 
                 if (responJsonText == "\"Success\"")
@@ -125,10 +125,10 @@ namespace Velbeno.MERIT
                 if (PopupNavigation.Instance.PopupStack.Contains(loadingPage))
                 {
                     await Navigation.RemovePopupPageAsync(loadingPage);
-                    ListView1.IsRefreshing = false;
-                    ListView1.IsEnabled = true;
+                    DocumentList.IsRefreshing = false;
+                    DocumentList.IsEnabled = true;
                     DocPicker.IsEnabled = true;
-                    browse.IsEnabled = true;
+                    BrowseButton.IsEnabled = true;
                     await DisplayAlert("Notification", "Error while Uploading Please Try Again", "OK");
                 }
                 else
@@ -164,7 +164,7 @@ namespace Velbeno.MERIT
                         {
                             ScStds.Add(datas);
                         }
-                        ListView1.ItemsSource = ScStds;
+                        DocumentList.ItemsSource = ScStds;
                     }
                     await Navigation.RemovePopupPageAsync(loadingPage);
 
@@ -183,11 +183,11 @@ namespace Velbeno.MERIT
 
         }
 
-        private async void ListView1_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
+        private async void DocumentList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             if (e.SelectedItem == null) return;
-            ListView1.IsRefreshing = true;
-            ListView1.IsEnabled = false;
+            DocumentList.IsRefreshing = true;
+            DocumentList.IsEnabled = false;
             try
             {
                 DependencyService.Get<INetworkConnection>().CheckNetworkConnection();
@@ -202,7 +202,7 @@ namespace Velbeno.MERIT
                     string name = t.FileName.Substring(t.FileName.LastIndexOf('/') + 1);
 
                     DocPicker.IsEnabled = false;
-                    browse.IsEnabled = false;
+                    BrowseButton.IsEnabled = false;
 
                     using (var client = new HttpClient())
                     {
@@ -213,25 +213,25 @@ namespace Velbeno.MERIT
                     }
 
                     DocPicker.IsEnabled = true;
-                    browse.IsEnabled = true;
+                    BrowseButton.IsEnabled = true;
 
-                    ListView1.IsRefreshing = false;
-                    ListView1.IsEnabled = true;
+                    DocumentList.IsRefreshing = false;
+                    DocumentList.IsEnabled = true;
 
                 }
                 else
                 {
-                    ListView1.IsRefreshing = false;
-                    ListView1.IsEnabled = true;
+                    DocumentList.IsRefreshing = false;
+                    DocumentList.IsEnabled = true;
                     await DisplayAlert("Notification", "No Internet", "OK");
                 }
             }
             catch (Exception ex)
             {
                 DocPicker.IsEnabled = true;
-                browse.IsEnabled = true;
-                ListView1.IsRefreshing = false;
-                ListView1.IsEnabled = true;
+                BrowseButton.IsEnabled = true;
+                DocumentList.IsRefreshing = false;
+                DocumentList.IsEnabled = true;
                 await DisplayAlert("Notification", "Error while Downloading Please Try Again", "OK");
             }
         }
@@ -320,7 +320,7 @@ namespace Velbeno.MERIT
                             ScStds.Add(data1);
                         }
 
-                        ListView1.ItemsSource = ScStds;
+                        DocumentList.ItemsSource = ScStds;
                     }
 
                 }

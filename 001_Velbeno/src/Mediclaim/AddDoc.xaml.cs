@@ -29,7 +29,7 @@ namespace Velbeno.Mediclaim
             _sqLiteConnection = DependencyService.Get<ISQLite>().GetConnection();
             ScStds = new ObservableCollection<GetDownloadMed_Merit>();
         }
-        private async void btnClick(object sender, EventArgs e)
+        private async void BrowseButton_OnClicked(object sender, EventArgs e)
         {
             var loadingPage = new LoadingPopupPage();
             await Navigation.PushPopupAsync(loadingPage);
@@ -49,17 +49,17 @@ namespace Velbeno.Mediclaim
                 collection.FileName = namefile;
                 if (responJsonText == null)
                 {
-                    ListView1.IsRefreshing = true;
-                    ListView1.IsEnabled = false;
+                    DocumentList.IsRefreshing = true;
+                    DocumentList.IsEnabled = false;
                     DocPicker.IsEnabled = false;
-                    browse.IsEnabled = false;
+                    BrowseButton.IsEnabled = false;
                 }
                 else
                 {
-                    ListView1.IsRefreshing = false;
-                    ListView1.IsEnabled = true;
+                    DocumentList.IsRefreshing = false;
+                    DocumentList.IsEnabled = true;
                     DocPicker.IsEnabled = true;
-                    browse.IsEnabled = true;
+                    BrowseButton.IsEnabled = true;
                 }
 
                 dynamic expando = new ExpandoObject();
@@ -74,19 +74,19 @@ namespace Velbeno.Mediclaim
 
                 if (responJsonText == null)
                 {
-                    ListView1.IsRefreshing = true;
-                    ListView1.IsEnabled = false;
+                    DocumentList.IsRefreshing = true;
+                    DocumentList.IsEnabled = false;
                     DocPicker.IsEnabled = false;
-                    browse.IsEnabled = false;
+                    BrowseButton.IsEnabled = false;
                     await Navigation.RemovePopupPageAsync(loadingPage);
                     return;
                 }
                 else
                 {
-                    ListView1.IsRefreshing = false;
-                    ListView1.IsEnabled = true;
+                    DocumentList.IsRefreshing = false;
+                    DocumentList.IsEnabled = true;
                     DocPicker.IsEnabled = true;
-                    browse.IsEnabled = true;
+                    BrowseButton.IsEnabled = true;
                 }
 
                 if (responJsonText == "\"Success\"")
@@ -109,11 +109,11 @@ namespace Velbeno.Mediclaim
             {
                 await Navigation.RemovePopupPageAsync(loadingPage);
                 // the controls are disabled only once a file is picked, so then the upload itself failed
-                var uploadFailed = !browse.IsEnabled;
-                ListView1.IsRefreshing = false;
-                ListView1.IsEnabled = true;
+                var uploadFailed = !BrowseButton.IsEnabled;
+                DocumentList.IsRefreshing = false;
+                DocumentList.IsEnabled = true;
                 DocPicker.IsEnabled = true;
-                browse.IsEnabled = true;
+                BrowseButton.IsEnabled = true;
                 await this.DisplayAlert("Notification", uploadFailed ? "Error while Uploading Please Try Again" : "Please Select The File", "OK");
             }
         }
@@ -149,7 +149,7 @@ namespace Velbeno.Mediclaim
                             ScStds.Add(entry);
                         }
 
-                        ListView1.ItemsSource = ScStds;
+                        DocumentList.ItemsSource = ScStds;
                         await Navigation.RemovePopupPageAsync(loadingPage);
                     }
                 }
@@ -167,10 +167,10 @@ namespace Velbeno.Mediclaim
             }
         }
 
-        private async void ListView1_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
+        private async void DocumentList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            ListView1.IsRefreshing = true;
-            ListView1.IsEnabled = false;
+            DocumentList.IsRefreshing = true;
+            DocumentList.IsEnabled = false;
             if (e == null) return; // has been set to null, do not 'process' tapped event
             try
             {
@@ -193,7 +193,7 @@ namespace Velbeno.Mediclaim
 
 
                         DocPicker.IsEnabled = false;
-                        browse.IsEnabled = false;
+                        BrowseButton.IsEnabled = false;
                         using (var client = new HttpClient())
                         {
                             var content = await client.GetByteArrayAsync("http://203.0.113.10/Trust_Mediclaim/Uploads/" + fileNameofselecteditem);
@@ -204,9 +204,9 @@ namespace Velbeno.Mediclaim
                             var savedfilepath = DependencyService.Get<ISaveAndLoad>().Return(); 
                             await this.DisplayAlert("Notification", savedfilepath, "OK");
                             DocPicker.IsEnabled = true;
-                            browse.IsEnabled = true;
-                        ListView1.IsRefreshing = false;
-                        ListView1.IsEnabled = true;
+                            BrowseButton.IsEnabled = true;
+                        DocumentList.IsRefreshing = false;
+                        DocumentList.IsEnabled = true;
 
                     }
                     }
@@ -223,9 +223,9 @@ namespace Velbeno.Mediclaim
             finally
             {
                 DocPicker.IsEnabled = true;
-                browse.IsEnabled = true;
-                ListView1.IsRefreshing = false;
-                ListView1.IsEnabled = true;
+                BrowseButton.IsEnabled = true;
+                DocumentList.IsRefreshing = false;
+                DocumentList.IsEnabled = true;
             }
         }
         public async void OnRefresh(object sender, EventArgs e)
@@ -280,7 +280,7 @@ namespace Velbeno.Mediclaim
                                 ScStds.Add(entry);
                             }
 
-                            ListView1.ItemsSource = ScStds;
+                            DocumentList.ItemsSource = ScStds;
                         }
                     }
                     else
