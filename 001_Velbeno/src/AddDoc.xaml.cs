@@ -45,29 +45,29 @@ namespace Velbeno
                     try
                     {
 
-                        string responJsonText = null;
+                        string replyText = null;
                         var data = _sqLiteConnection.Get<TrustProfile>(1);
                         var file = await CrossFilePicker.Current.PickFile();
 
 
-                        var imgArray = file.DataArray;
+                        var fileBytes = file.DataArray;
 
 
-                        var tempFlName = file.FileName;
-                        var flType = tempFlName.Substring(tempFlName.LastIndexOf('.') + 1);
-                        var flName = System.IO.Path.GetFileNameWithoutExtension(tempFlName) + "_" + data.userid +
-                                     System.IO.Path.GetExtension(tempFlName);
+                        var pickedFileName = file.FileName;
+                        var fileExtension = pickedFileName.Substring(pickedFileName.LastIndexOf('.') + 1);
+                        var uploadFileName = System.IO.Path.GetFileNameWithoutExtension(pickedFileName) + "_" + data.userid +
+                                     System.IO.Path.GetExtension(pickedFileName);
 
-                        fileDetail fl = new fileDetail
+                        fileDetail upload = new fileDetail
                         {
-                            Image = imgArray,
+                            Image = fileBytes,
                             DocumentType = DocPicker.Items[DocPicker.SelectedIndex],
                             Stud_Id = Convert.ToInt32(data.Stud_Id),
-                            ImageName = flName,
-                            ContentType = flType
+                            ImageName = uploadFileName,
+                            ContentType = fileExtension
                         };
 
-                        if (responJsonText == null)
+                        if (replyText == null)
                         {
                             DocumentList.IsRefreshing = true;
                             DocumentList.IsEnabled = false;
@@ -83,18 +83,18 @@ namespace Velbeno
                         }
 
                         dynamic expando = new ExpandoObject();
-                        var oJsonObject = "";
-                        oJsonObject = JsonConvert.SerializeObject(fl);
+                        var requestJson = "";
+                        requestJson = JsonConvert.SerializeObject(upload);
 
                         var url = new System.Uri("http://203.0.113.10/docs_testing1/api/File/");
                         var client = new HttpClient();
                         HttpResponseMessage add = await client.PostAsync(url,
-                            new StringContent(oJsonObject, Encoding.UTF8, "text/json"));
+                            new StringContent(requestJson, Encoding.UTF8, "text/json"));
 
                         var responseText = await add.Content.ReadAsStringAsync();
-                        responJsonText = responseText;
+                        replyText = responseText;
 
-                        if (responJsonText == null)
+                        if (replyText == null)
                         {
                             DocumentList.IsRefreshing = true;
                             DocumentList.IsEnabled = false;
@@ -108,7 +108,7 @@ namespace Velbeno
                         DocPicker.IsEnabled = true;
                         BrowseButton.IsEnabled = true;
 
-                        if (responJsonText == "\"Success\"")
+                        if (replyText == "\"Success\"")
                         {
                             await DisplayAlert("Notification", "Your Document is Uploaded", "OK");
                             await RefreshItems(true);
@@ -160,9 +160,9 @@ namespace Velbeno
 
                         var results = JsonConvert.DeserializeObject<GetDownload[]>(per);
                         ScStds.Clear();
-                        foreach (var stud in results)
+                        foreach (var listedDocument in results)
                         {
-                            ScStds.Add(stud);
+                            ScStds.Add(listedDocument);
                         }
 
                         DocumentList.ItemsSource = ScStds;
@@ -203,21 +203,21 @@ namespace Velbeno
                 var networkStatus = DependencyService.Get<INetworkConnection>().IsConnected ? "You are Connected" : "You are Not Connected";
                 if (networkStatus == "You are Connected")
                 {
-                    GetDownload Dwn = (GetDownload) e.SelectedItem;
+                    GetDownload tappedDocument = (GetDownload) e.SelectedItem;
                
                     DocPicker.IsEnabled = false;
                     BrowseButton.IsEnabled = false;
                     using (var client = new HttpClient())
                     {
-                        var per = await client.GetByteArrayAsync("http://203.0.113.10/docs_testing1/GetDocDownload/" + Dwn.Stud_Image_ID);
+                        var per = await client.GetByteArrayAsync("http://203.0.113.10/docs_testing1/GetDocDownload/" + tappedDocument.Stud_Image_ID);
                         byte[] imgByte = per;
 
                         DependencyService.Get<ISaveAndLoad>()
-                            .SaveText(LocalFileName(Dwn.ImageName), imgByte);
+                            .SaveText(LocalFileName(tappedDocument.ImageName), imgByte);
 
 
-                        string returnString = DependencyService.Get<ISaveAndLoad>().Return();
-                        await DisplayAlert("Notification", returnString, "OK");
+                        string saveMessage = DependencyService.Get<ISaveAndLoad>().Return();
+                        await DisplayAlert("Notification", saveMessage, "OK");
                     }
 
                     DocPicker.IsEnabled = true;
@@ -294,9 +294,9 @@ namespace Velbeno
 
 
                         ScStds.Clear();
-                        foreach (var stud in results)
+                        foreach (var listedDocument in results)
                         {
-                            ScStds.Add(stud);
+                            ScStds.Add(listedDocument);
                         }
 
                         DocumentList.ItemsSource = ScStds;

@@ -41,24 +41,24 @@ namespace Velbeno.MERIT
             LoadingPopupPage loadingPage = new LoadingPopupPage();
             try
             {
-                string responJsonText = null;
+                string replyText = null;
                 var data = _sqLiteConnection.Get<MeritProfileSql>(1);
 
                 var file = await CrossFilePicker.Current.PickFile();
 
-                byte[] filedata = file.DataArray;
-                string _filename = file.FileName;
+                byte[] fileBytes = file.DataArray;
+                string pickedFileName = file.FileName;
 
-                fileDetail filebyte = new fileDetail
+                fileDetail upload = new fileDetail
                 {
-                    databyte = filedata,
+                    databyte = fileBytes,
                     docname = DocPicker.Items[DocPicker.SelectedIndex],
                     FileID = data.userid,
-                    FileName = _filename
+                    FileName = pickedFileName
 
                 };
 
-                if (responJsonText == null)
+                if (replyText == null)
                 {
                     DocumentList.IsRefreshing = true;
                     DocumentList.IsEnabled = false;
@@ -77,23 +77,23 @@ namespace Velbeno.MERIT
 
                 ExpandoObject responCloudit = new ExpandoObject();
 
-                string Xvalue = "";
+                string requestJson = "";
 
-                Xvalue = (string)JsonConvert.SerializeObject(filebyte);
+                requestJson = (string)JsonConvert.SerializeObject(upload);
 
-                Uri myuri = new Uri("http://203.0.113.10/Merit_Api/api/File/");
+                Uri uploadUri = new Uri("http://203.0.113.10/Merit_Api/api/File/");
 
-                HttpContent contentPost = new StringContent(Xvalue, Encoding.UTF8, "text/json");
-                HttpClient _httpClient = new HttpClient();
+                HttpContent contentPost = new StringContent(requestJson, Encoding.UTF8, "text/json");
+                HttpClient uploadClient = new HttpClient();
 
-                HttpResponseMessage respons1 = await _httpClient.PostAsync(myuri, contentPost);
+                HttpResponseMessage uploadResponse = await uploadClient.PostAsync(uploadUri, contentPost);
 
-                string s = await respons1.Content.ReadAsStringAsync();
-                responJsonText = s;
+                string s = await uploadResponse.Content.ReadAsStringAsync();
+                replyText = s;
 
                 await Navigation.RemovePopupPageAsync(loadingPage);
 
-                if (responJsonText == null)
+                if (replyText == null)
                 {
                     DocumentList.IsRefreshing = true;
                     DocumentList.IsEnabled = false;
@@ -109,7 +109,7 @@ namespace Velbeno.MERIT
                     BrowseButton.IsEnabled = true;
                 }
 
-                if (responJsonText == "\"Success\"")
+                if (replyText == "\"Success\"")
                 {
                     await DisplayAlert("Notification", "Your Document is Uploaded", "OK");
                     await RefreshItems(true);
@@ -154,15 +154,15 @@ namespace Velbeno.MERIT
 
                     var data = _sqLiteConnection.Get<MeritProfileSql>(1);
 
-                    Uri myuri = new Uri("http://203.0.113.10/Merit_Api/GetDoc/" + data.userid);
+                    Uri documentsUri = new Uri("http://203.0.113.10/Merit_Api/GetDoc/" + data.userid);
 
                     using (var client = new HttpClient())
                     {
-                        var content = await client.GetStringAsync(myuri);
+                        var content = await client.GetStringAsync(documentsUri);
                         ScStds.Clear();
-                        foreach (var datas in JsonConvert.DeserializeObject<GetDownloadMed_Merit[]>(content))
+                        foreach (var listedDocument in JsonConvert.DeserializeObject<GetDownloadMed_Merit[]>(content))
                         {
-                            ScStds.Add(datas);
+                            ScStds.Add(listedDocument);
                         }
                         DocumentList.ItemsSource = ScStds;
                     }
@@ -307,15 +307,15 @@ namespace Velbeno.MERIT
                 {
                     var data = _sqLiteConnection.Get<MeritProfileSql>(1);
 
-                    Uri myuri = new Uri("http://203.0.113.10/Merit_Api/GetDoc/" + data.userid);
+                    Uri documentsUri = new Uri("http://203.0.113.10/Merit_Api/GetDoc/" + data.userid);
 
                     using (var client = new HttpClient())
                     {
-                        var content = await client.GetStringAsync(myuri);
-                        var postAdd = JsonConvert.DeserializeObject<GetDownloadMed_Merit[]>(content);
+                        var content = await client.GetStringAsync(documentsUri);
+                        var listedDocuments = JsonConvert.DeserializeObject<GetDownloadMed_Merit[]>(content);
 
                         ScStds.Clear();
-                        foreach (var data1 in postAdd)
+                        foreach (var data1 in listedDocuments)
                         {
                             ScStds.Add(data1);
                         }

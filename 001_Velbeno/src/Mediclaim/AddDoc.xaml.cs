@@ -36,18 +36,18 @@ namespace Velbeno.Mediclaim
 
             try
             {
-                string responJsonText = null;
+                string replyText = null;
                 var data = _sqLiteConnection.Get<SqlMediclaim>(1);
                 var file = await CrossFilePicker.Current.PickFile();
-                var getFileName = file.DataArray;
-                var namefile = file.FileName;
+                var fileBytes = file.DataArray;
+                var pickedFileName = file.FileName;
 
                 MERIT.fileDetail collection = new MERIT.fileDetail();
-                collection.databyte = getFileName;
+                collection.databyte = fileBytes;
                 collection.docname = DocPicker.Items[DocPicker.SelectedIndex];
                 collection.FileID = data.userid;
-                collection.FileName = namefile;
-                if (responJsonText == null)
+                collection.FileName = pickedFileName;
+                if (replyText == null)
                 {
                     DocumentList.IsRefreshing = true;
                     DocumentList.IsEnabled = false;
@@ -68,11 +68,11 @@ namespace Velbeno.Mediclaim
                 var url = new Uri("http://203.0.113.10/Mediclaim_Api/api/File/");
                 HttpClient client = new HttpClient();
                 var response = await client.PostAsync(url, new StringContent(json, Encoding.UTF8, "text/json"));
-                string responJson = await response.Content.ReadAsStringAsync();
+                string uploadReply = await response.Content.ReadAsStringAsync();
 
-                responJsonText = responJson;
+                replyText = uploadReply;
 
-                if (responJsonText == null)
+                if (replyText == null)
                 {
                     DocumentList.IsRefreshing = true;
                     DocumentList.IsEnabled = false;
@@ -89,7 +89,7 @@ namespace Velbeno.Mediclaim
                     BrowseButton.IsEnabled = true;
                 }
 
-                if (responJsonText == "\"Success\"")
+                if (replyText == "\"Success\"")
                 {
                     await Navigation.RemovePopupPageAsync(loadingPage);
                     await this.DisplayAlert("Notification", "Your Document is Uploaded", "OK");
@@ -125,17 +125,17 @@ namespace Velbeno.Mediclaim
             try
             {
                 DependencyService.Get<INetworkConnection>().CheckNetworkConnection();
-                string isconnected;
+                string connectionStatus;
                 if (DependencyService.Get<INetworkConnection>().IsConnected)
                 {
-                    isconnected = "You are Connected";
+                    connectionStatus = "You are Connected";
                 }
                 else
                 {
-                    isconnected = "You are Not Connected";
+                    connectionStatus = "You are Not Connected";
                 }
               
-                    if (isconnected == "You are Connected")
+                    if (connectionStatus == "You are Connected")
                     {
                     var data = _sqLiteConnection.Get<SqlMediclaim>(1);
                     var uri = new Uri("http://203.0.113.10/Mediclaim_Api/GetDoc/" + data.userid);
@@ -176,33 +176,33 @@ namespace Velbeno.Mediclaim
             {
                 
                 DependencyService.Get<INetworkConnection>().CheckNetworkConnection();
-                string isconnected;
+                string connectionStatus;
                 if (DependencyService.Get<INetworkConnection>().IsConnected)
                 {
-                    isconnected = "You are Connected";
+                    connectionStatus = "You are Connected";
                 }
                 else
                 {
-                    isconnected = "You are Not Connected";
+                    connectionStatus = "You are Not Connected";
                 }
                
-                    if (isconnected == "You are Connected")
+                    if (connectionStatus == "You are Connected")
                     {
-                        var tappedItem = (GetDownloadMed_Merit)e.SelectedItem;
-                        var fileNameofselecteditem = tappedItem.FileName.Substring(tappedItem.FileName.LastIndexOf('/') + 1);
+                        var tappedDocument = (GetDownloadMed_Merit)e.SelectedItem;
+                        var tappedFileName = tappedDocument.FileName.Substring(tappedDocument.FileName.LastIndexOf('/') + 1);
 
 
                         DocPicker.IsEnabled = false;
                         BrowseButton.IsEnabled = false;
                         using (var client = new HttpClient())
                         {
-                            var content = await client.GetByteArrayAsync("http://203.0.113.10/Trust_Mediclaim/Uploads/" + fileNameofselecteditem);
-                            byte[] audioBytes = content;
+                            var content = await client.GetByteArrayAsync("http://203.0.113.10/Trust_Mediclaim/Uploads/" + tappedFileName);
+                            byte[] downloadedBytes = content;
 
-                            DependencyService.Get<ISaveAndLoad>().SaveText(fileNameofselecteditem, audioBytes);
+                            DependencyService.Get<ISaveAndLoad>().SaveText(tappedFileName, downloadedBytes);
 
-                            var savedfilepath = DependencyService.Get<ISaveAndLoad>().Return(); 
-                            await this.DisplayAlert("Notification", savedfilepath, "OK");
+                            var saveMessage = DependencyService.Get<ISaveAndLoad>().Return(); 
+                            await this.DisplayAlert("Notification", saveMessage, "OK");
                             DocPicker.IsEnabled = true;
                             BrowseButton.IsEnabled = true;
                         DocumentList.IsRefreshing = false;
@@ -256,17 +256,17 @@ namespace Velbeno.Mediclaim
             {
 
                 DependencyService.Get<INetworkConnection>().CheckNetworkConnection();
-                string isconnected;
+                string connectionStatus;
                 if (DependencyService.Get<INetworkConnection>().IsConnected)
                 {
-                    isconnected = "You are Connected";
+                    connectionStatus = "You are Connected";
                 }
                 else
                 {
-                    isconnected = "You are Not Connected";
+                    connectionStatus = "You are Not Connected";
                 }
                
-                    if (isconnected == "You are Connected")
+                    if (connectionStatus == "You are Connected")
                     {
                         var data = _sqLiteConnection.Get<SqlMediclaim>(1);
                         var uri = new Uri("http://203.0.113.10/Mediclaim_Api/GetDoc/" + data.userid);
