@@ -82,7 +82,6 @@ namespace Velbeno
                             BrowseButton.IsEnabled = true;
                         }
 
-                        dynamic expando = new ExpandoObject();
                         var requestJson = "";
                         requestJson = JsonConvert.SerializeObject(upload);
 

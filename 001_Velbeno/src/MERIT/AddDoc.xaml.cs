@@ -75,11 +75,9 @@ namespace Velbeno.MERIT
 
                 await Navigation.PushPopupAsync(loadingPage);
 
-                ExpandoObject responCloudit = new ExpandoObject();
-
                 string requestJson = "";
 
-                requestJson = (string)JsonConvert.SerializeObject(upload);
+                requestJson = JsonConvert.SerializeObject(upload);
 
                 Uri uploadUri = new Uri("http://203.0.113.10/Merit_Api/api/File/");
 

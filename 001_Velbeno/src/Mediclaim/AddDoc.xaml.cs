@@ -62,7 +62,6 @@ namespace Velbeno.Mediclaim
                     BrowseButton.IsEnabled = true;
                 }
 
-                dynamic expando = new ExpandoObject();
                 string json = "";
                 json = JsonConvert.SerializeObject(collection);
                 var url = new Uri("http://203.0.113.10/Mediclaim_Api/api/File/");
