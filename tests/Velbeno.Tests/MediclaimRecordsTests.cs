@@ -27,24 +27,24 @@ namespace Velbeno.Tests
                 app.Type("Email_ID", "kiran.desai@example.org");
                 app.Type("Address", "12/4 Station Road, Kalol");
                 app.Type("Disease", "Kidney stone");
-                app.Pick("IF_Help_org_picker", help);
-                app.Type("IF_YES_org", "Kalol Jamat");
-                app.Pick("IF_HELP_RECEIVED_YES_Picker", "YES");
-                app.Type("yes_Recv", "5000");
+                app.Pick("OrgHelpPicker", help);
+                app.Type("OrgHelpEntry", "Kalol Jamat");
+                app.Pick("HelpReceivedPicker", "YES");
+                app.Type("HelpReceivedEntry", "5000");
                 Save(app, "\"Updated Successfully\"");
             }
 
             Open(app, "m2.png");
-            Assert.Equal(new[] { "Dr Mehta | Kiran Desai", "Dr Shah | Nila Desai" }, app.Rows("ListView1"));
-            app.SelectRow("ListView1", "Dr Shah");
+            Assert.Equal(new[] { "Dr Mehta | Kiran Desai", "Dr Shah | Nila Desai" }, app.Rows("ClaimList"));
+            app.SelectRow("ClaimList", "Dr Shah");
             Assert.Equal("Civil Hospital Dr Shah", app.Find<Entry>("Hospital_Name").Text);
             Assert.Equal("02764 444555", app.Find<Entry>("Telephone_No").Text);
-            Assert.Equal("NO", app.Find<Picker>("IF_Help_org_picker").Title);
-            Assert.Equal("5000", app.Find<Entry>("yes_Recv").Text);
+            Assert.Equal("NO", app.Find<Picker>("OrgHelpPicker").Title);
+            Assert.Equal("5000", app.Find<Entry>("HelpReceivedEntry").Text);
             Assert.Equal("12/4 Station Road, Kalol", app.Find<Entry>("Address").Text);
-            Assert.False(app.Find<Entry>("Disease").IsEnabled || app.Find<Button>("btn").IsEnabled);
+            Assert.False(app.Find<Entry>("Disease").IsEnabled || app.Find<Button>("SaveButton").IsEnabled);
             app.Reappear();
-            Assert.Equal(new[] { "Dr Mehta | Kiran Desai", "Dr Shah | Nila Desai" }, app.Rows("ListView1"));
+            Assert.Equal(new[] { "Dr Mehta | Kiran Desai", "Dr Shah | Nila Desai" }, app.Rows("ClaimList"));
         }
 
         // Job 29 offline: a claim saved offline is sent on the next visit online, then listed.
@@ -62,7 +62,7 @@ namespace Velbeno.Tests
 
             app.Network = true;
             Open(app, "m2.png");
-            Assert.Equal(new[] { "Dr Mehta | Kiran Desai" }, app.Rows("ListView1"));
+            Assert.Equal(new[] { "Dr Mehta | Kiran Desai" }, app.Rows("ClaimList"));
         }
 
         // Job 30: two follow-ups added (name, monthly amount, dates); VIEW lists them; a tapped one shows in the form.
@@ -83,9 +83,9 @@ namespace Velbeno.Tests
 
             Open(app, "follup.png");
             app.Press("VIEW");
-            app.WaitFor(() => app.Rows("ListView1").Count == 3, "three follow-ups");
-            Assert.Equal(new[] { "Dialysis", "Physiotherapy", "Blood tests" }, app.Rows("ListView1"));
-            app.SelectRow("ListView1", "Physiotherapy");
+            app.WaitFor(() => app.Rows("FollowUpList").Count == 3, "three follow-ups");
+            Assert.Equal(new[] { "Dialysis", "Physiotherapy", "Blood tests" }, app.Rows("FollowUpList"));
+            app.SelectRow("FollowUpList", "Physiotherapy");
             Assert.Equal("800", app.Find<Entry>("MonthlyReqAmount").Text);
             Assert.Equal(new DateTime(2024, 3, 1), app.Find<DatePicker>("FromDate").Date);
             Assert.Equal(new DateTime(2024, 8, 30), app.Find<DatePicker>("ToDate").Date);
@@ -111,14 +111,14 @@ namespace Velbeno.Tests
             Assert.Equal("Updated Successfully", app.WaitForAlert().Message);
             app.Network = true;
             app.Press("VIEW");
-            app.WaitFor(() => app.Rows("ListView1").Count == 1, "the listed follow-up");
+            app.WaitFor(() => app.Rows("FollowUpList").Count == 1, "the listed follow-up");
             app.Back();
             app.WaitForPage<ProfileMed>();
 
             Open(app, "follup.png");
             app.Press("VIEW");
-            app.WaitFor(() => app.Rows("ListView1").Count == 2, "both follow-ups");
-            Assert.Equal(new[] { "Dialysis", "Physiotherapy" }, app.Rows("ListView1"));
+            app.WaitFor(() => app.Rows("FollowUpList").Count == 2, "both follow-ups");
+            Assert.Equal(new[] { "Dialysis", "Physiotherapy" }, app.Rows("FollowUpList"));
         }
 
         // Job 31: two medicines saved from the m3 tile; reopened, both are listed; a tapped one shows read-only.
@@ -131,13 +131,13 @@ namespace Velbeno.Tests
             SaveMedicine(app, "Asthma", "Salbutamol inhaler", "\"Updated Successfully\"");
 
             Open(app, "m3.png");
-            Assert.Equal(new[] { "Diabetes", "Asthma" }, app.Rows("ListView1"));
-            app.SelectRow("ListView1", "Asthma");
+            Assert.Equal(new[] { "Diabetes", "Asthma" }, app.Rows("MedicineList"));
+            app.SelectRow("MedicineList", "Asthma");
             Assert.Equal("Salbutamol inhaler", app.Find<Entry>("Medicinename").Text);
             Assert.Equal("450", app.Find<Entry>("Amount").Text);
-            Assert.False(app.Find<Button>("btn").IsEnabled);
+            Assert.False(app.Find<Button>("SaveButton").IsEnabled);
             app.Reappear();
-            Assert.Equal(new[] { "Diabetes", "Asthma" }, app.Rows("ListView1"));
+            Assert.Equal(new[] { "Diabetes", "Asthma" }, app.Rows("MedicineList"));
         }
 
         // Jobs 29-31 offline (shown on medicines): a record saved offline is sent on the next visit online, then listed once.
@@ -156,7 +156,7 @@ namespace Velbeno.Tests
             for (var visit = 0; visit < 2; visit++)
             {
                 Open(app, "m3.png");
-                Assert.Equal(new[] { "Diabetes", "Cough", "Asthma", "Fever" }, app.Rows("ListView1"));
+                Assert.Equal(new[] { "Diabetes", "Cough", "Asthma", "Fever" }, app.Rows("MedicineList"));
                 app.Back();
                 app.WaitForPage<ProfileMed>();
             }

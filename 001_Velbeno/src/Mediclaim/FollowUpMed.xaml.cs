@@ -103,7 +103,7 @@ namespace Velbeno.Mediclaim
                             ScStds.Add(x);
                         }
 
-                        ListView1.ItemsSource = ScStds;
+                        FollowUpList.ItemsSource = ScStds;
 
                         try
                         {
@@ -133,15 +133,15 @@ namespace Velbeno.Mediclaim
                         {
                         }
                     }
-                    ListView1.IsVisible = true;
+                    FollowUpList.IsVisible = true;
                 }
                 catch (Exception ex)
                 {
                     try
                     {
                         var data = _sqLiteConnection.Table<MEDfollowup>();
-                        ListView1.ItemsSource = data;
-                        ListView1.IsVisible = true;
+                        FollowUpList.ItemsSource = data;
+                        FollowUpList.IsVisible = true;
                     }
                     catch (Exception ex1)
                     {
@@ -155,7 +155,7 @@ namespace Velbeno.Mediclaim
         {
             LoadingPopupPage loadingPage = new LoadingPopupPage();
             await Navigation.PushPopupAsync(loadingPage, true);
-            btn.IsEnabled = true;
+            SaveButton.IsEnabled = true;
             NameOfFollowUp.IsEnabled = true;
             MonthlyReqAmount.IsEnabled = true;
             FromDate.IsEnabled = true;
@@ -203,16 +203,16 @@ namespace Velbeno.Mediclaim
             }
         }
 
-        private void ListView1_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
+        private void FollowUpList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            btn.IsEnabled = false;
+            SaveButton.IsEnabled = false;
             NameOfFollowUp.IsEnabled = false;
             MonthlyReqAmount.IsEnabled = false;
             FromDate.IsEnabled = false;
             ToDate.IsEnabled = false;
 
             StackLayout.IsVisible = true;
-            ListView1.IsVisible = false;
+            FollowUpList.IsVisible = false;
             if (e == null || e.SelectedItem == null) return;
             try
             {
@@ -232,7 +232,7 @@ namespace Velbeno.Mediclaim
         }
 
 
-        private async void Btn_OnClicked(object sender, EventArgs e)
+        private async void SaveButton_OnClicked(object sender, EventArgs e)
         {
             LoadingPopupPage loadingPage = new LoadingPopupPage();
             await Navigation.PushPopupAsync(loadingPage, true);
@@ -312,13 +312,13 @@ namespace Velbeno.Mediclaim
 
         private void ADD_OnClicked(object sender, EventArgs e)
         {
-            btn.IsEnabled = true;
+            SaveButton.IsEnabled = true;
             NameOfFollowUp.IsEnabled = true;
             MonthlyReqAmount.IsEnabled = true;
             FromDate.IsEnabled = true;
             ToDate.IsEnabled = true;
             StackLayout.IsVisible = true;
-            ListView1.IsVisible = false;
+            FollowUpList.IsVisible = false;
         }
 
         public async void OnRefresh(object sender, EventArgs e)

@@ -36,7 +36,7 @@ namespace Velbeno.Mediclaim
         {
             var loadingPage = new LoadingPopupPage();
             await Navigation.PushPopupAsync(loadingPage);
-            btn.IsEnabled = true;
+            SaveButton.IsEnabled = true;
             Medicinename.IsEnabled = true;
             Disease.IsEnabled = true;
             Amount.IsEnabled = true;
@@ -102,7 +102,7 @@ namespace Velbeno.Mediclaim
                     {
                         ScStds.Add(item);
                     }
-                    ListView1.ItemsSource = ScStds;
+                    MedicineList.ItemsSource = ScStds;
 
                     try
                     {
@@ -141,7 +141,7 @@ namespace Velbeno.Mediclaim
                 {
                     await Navigation.RemovePopupPageAsync(loadingPage);
                     var dt = _sqLiteConnection.Table<MEDmedicine>();
-                    ListView1.ItemsSource = dt;
+                    MedicineList.ItemsSource = dt;
                 }
                 catch (Exception e2)
                 {
@@ -153,9 +153,9 @@ namespace Velbeno.Mediclaim
 
 
         }
-        void ListView1_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
+        void MedicineList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            btn.IsEnabled = false;
+            SaveButton.IsEnabled = false;
             Medicinename.IsEnabled = false;
             Disease.IsEnabled = false;
             Amount.IsEnabled = false;
@@ -197,7 +197,7 @@ namespace Velbeno.Mediclaim
             return Uri.EscapeDataString(Convert.ToString(value) ?? "");
         }
 
-        private async void Btn_OnClicked(object sender, EventArgs e)
+        private async void SaveButton_OnClicked(object sender, EventArgs e)
         {
             var loadingPage = new LoadingPopupPage();
             await Navigation.PushPopupAsync(loadingPage);

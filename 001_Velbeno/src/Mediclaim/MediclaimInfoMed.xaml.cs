@@ -42,7 +42,7 @@ namespace Velbeno.Mediclaim
             return Uri.EscapeDataString(value ?? "");
         }
 
-        private async void Btn_OnClicked(object sender, EventArgs e)
+        private async void SaveButton_OnClicked(object sender, EventArgs e)
         {
 
             LoadingPopupPage loadingPage = new LoadingPopupPage();
@@ -109,35 +109,35 @@ namespace Velbeno.Mediclaim
             {
                 Disease.Text = "NULL";
             }
-            var mediclaim21 = IF_YES_org.Text;
+            var mediclaim21 = OrgHelpEntry.Text;
             if (mediclaim21 == "" || mediclaim21 == null)
             {
-                IF_YES_org.Text = "NULL";
+                OrgHelpEntry.Text = "NULL";
             }
 
 
-            var mediclaim20 = yes_Recv.Text;
+            var mediclaim20 = HelpReceivedEntry.Text;
             if (mediclaim20 == "" || mediclaim20 == null)
             {
-                yes_Recv.Text = "NULL";
+                HelpReceivedEntry.Text = "NULL";
             }
 
-            if (IF_Help_org_picker.SelectedIndex == -1)
+            if (OrgHelpPicker.SelectedIndex == -1)
             {
                 p1 = "select any";
             }
             else
             {
-                p1 = IF_Help_org_picker.Items[IF_Help_org_picker.SelectedIndex];
+                p1 = OrgHelpPicker.Items[OrgHelpPicker.SelectedIndex];
 
             }
-            if (IF_HELP_RECEIVED_YES_Picker.SelectedIndex == -1)
+            if (HelpReceivedPicker.SelectedIndex == -1)
             {
                 p2 = "select any";
             }
             else
             {
-                p2 = IF_HELP_RECEIVED_YES_Picker.Items[IF_HELP_RECEIVED_YES_Picker.SelectedIndex];
+                p2 = HelpReceivedPicker.Items[HelpReceivedPicker.SelectedIndex];
 
             }
 
@@ -149,7 +149,7 @@ namespace Velbeno.Mediclaim
                             + "/" + PathSegment(Mobile_No.Text.Trim())
                             + "/" + PathSegment(Fax_No.Text.Trim()) + "/" + PathSegment(Email_ID.Text.Trim()) + "/" + PathSegment(Address.Text.Trim()) + "/" +
                             PathSegment(Disease.Text.Trim()) + "/" + dataON.ID_Increment + "/" + PathSegment(Name_Of_Patient.Text.Trim()) + "/" +
-                            PathSegment(Age_of_patient.Text.Trim()) + "/" + PathSegment(IF_YES_org.Text.Trim()) + "/" + PathSegment(yes_Recv.Text.Trim()) +
+                            PathSegment(Age_of_patient.Text.Trim()) + "/" + PathSegment(OrgHelpEntry.Text.Trim()) + "/" + PathSegment(HelpReceivedEntry.Text.Trim()) +
                             "/" + PathSegment(p1) + "/" + PathSegment(p2));
                 dynamic placeObject = new ExpandoObject();
 
@@ -174,8 +174,8 @@ namespace Velbeno.Mediclaim
                         FaxNo = Fax_No.Text,
                         helpORG = p1,
                         helpRECV = p2,
-                        HelpYes = yes_Recv.Text,
-                        IsHelp = IF_YES_org.Text,
+                        HelpYes = HelpReceivedEntry.Text,
+                        IsHelp = OrgHelpEntry.Text,
                         HospitalName = Hospital_Name.Text,
                         PatientAge = Age_of_patient.Text,
                         PatientName = Name_Of_Patient.Text,
@@ -211,8 +211,8 @@ namespace Velbeno.Mediclaim
                     FaxNo = Fax_No.Text,
                     helpORG = p1,
                     helpRECV = p2,
-                    HelpYes = yes_Recv.Text,
-                    IsHelp = IF_YES_org.Text,
+                    HelpYes = HelpReceivedEntry.Text,
+                    IsHelp = OrgHelpEntry.Text,
                     HospitalName = Hospital_Name.Text,
                     PatientAge = Age_of_patient.Text,
                     PatientName = Name_Of_Patient.Text,
@@ -238,16 +238,16 @@ namespace Velbeno.Mediclaim
             await Navigation.PushPopupAsync(loadingPage);
 
 
-            btn.IsEnabled = true;
+            SaveButton.IsEnabled = true;
             Doctor_Name.IsEnabled = true;
             Disease.IsEnabled = true;
             Address.IsEnabled = true;
             Email_ID.IsEnabled = true;
             Fax_No.IsEnabled = true;
-            IF_Help_org_picker.IsEnabled = true;
-            IF_HELP_RECEIVED_YES_Picker.IsEnabled = true;
-            yes_Recv.IsEnabled = true;
-            IF_YES_org.IsEnabled = true;
+            OrgHelpPicker.IsEnabled = true;
+            HelpReceivedPicker.IsEnabled = true;
+            HelpReceivedEntry.IsEnabled = true;
+            OrgHelpEntry.IsEnabled = true;
             Hospital_Name.IsEnabled = true;
             Age_of_patient.IsEnabled = true;
             Name_Of_Patient.IsEnabled = true;
@@ -313,7 +313,7 @@ namespace Velbeno.Mediclaim
                         ScStds.Add(std);
                     }
 
-                    ListView1.ItemsSource = ScStds;
+                    ClaimList.ItemsSource = ScStds;
 
                     var count = 0;
                     try
@@ -380,7 +380,7 @@ namespace Velbeno.Mediclaim
                     {
                         var dataadd = _sqLiteConnection.Table<MEDmediclaim>();
 
-                        ListView1.ItemsSource = dataadd;
+                        ClaimList.ItemsSource = dataadd;
 
 
                     }
@@ -391,18 +391,18 @@ namespace Velbeno.Mediclaim
                 }
             }
         }
-        private void ListView1_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
+        private void ClaimList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            btn.IsEnabled = false;
+            SaveButton.IsEnabled = false;
             Doctor_Name.IsEnabled = false;
             Disease.IsEnabled = false;
             Address.IsEnabled = false;
             Email_ID.IsEnabled = false;
             Fax_No.IsEnabled = false;
-            IF_Help_org_picker.IsEnabled = false;
-            IF_HELP_RECEIVED_YES_Picker.IsEnabled = false;
-            yes_Recv.IsEnabled = false;
-            IF_YES_org.IsEnabled = false;
+            OrgHelpPicker.IsEnabled = false;
+            HelpReceivedPicker.IsEnabled = false;
+            HelpReceivedEntry.IsEnabled = false;
+            OrgHelpEntry.IsEnabled = false;
             Hospital_Name.IsEnabled = false;
             Age_of_patient.IsEnabled = false;
             Name_Of_Patient.IsEnabled = false;
@@ -422,10 +422,10 @@ namespace Velbeno.Mediclaim
                 Address.Text = getSc.Address;
                 Email_ID.Text = getSc.EmailID;
                 Fax_No.Text = getSc.FaxNo;
-                IF_Help_org_picker.Title = getSc.helpORG;
-                IF_HELP_RECEIVED_YES_Picker.Title = getSc.helpRECV;
-                yes_Recv.Text = getSc.HelpYes;
-                IF_YES_org.Text = getSc.IsHelp;
+                OrgHelpPicker.Title = getSc.helpORG;
+                HelpReceivedPicker.Title = getSc.helpRECV;
+                HelpReceivedEntry.Text = getSc.HelpYes;
+                OrgHelpEntry.Text = getSc.IsHelp;
                 Hospital_Name.Text = getSc.HospitalName;
                 Age_of_patient.Text = getSc.PatientAge;
                 Name_Of_Patient.Text = getSc.PatientName;
@@ -442,10 +442,10 @@ namespace Velbeno.Mediclaim
                 Address.Text = getSc.Address;
                 Email_ID.Text = getSc.EmailID;
                 Fax_No.Text = getSc.FaxNo;
-                IF_Help_org_picker.Title = getSc.helpORG;
-                IF_HELP_RECEIVED_YES_Picker.Title = getSc.helpRECV;
-                yes_Recv.Text = getSc.HelpYes;
-                IF_YES_org.Text = getSc.IsHelp;
+                OrgHelpPicker.Title = getSc.helpORG;
+                HelpReceivedPicker.Title = getSc.helpRECV;
+                HelpReceivedEntry.Text = getSc.HelpYes;
+                OrgHelpEntry.Text = getSc.IsHelp;
                 Hospital_Name.Text = getSc.HospitalName;
                 Age_of_patient.Text = getSc.PatientAge;
                 Name_Of_Patient.Text = getSc.PatientName;
