@@ -32,7 +32,7 @@ namespace Velbeno.Mediclaim
             }
         }
 
-        public string p1, p2;
+        public string fromDateText, toDateText;
         class ActivityIndicatorScope : IDisposable
         {
             private bool showIndicator;
@@ -83,7 +83,7 @@ namespace Velbeno.Mediclaim
         private async Task RefreshItems(bool showActivityIndicator)
         {
 
-            var dataON = _sqLiteConnection.Get<SqlMediclaim>(1);
+            var signedInUser = _sqLiteConnection.Get<SqlMediclaim>(1);
 
             using (new ActivityIndicatorScope(syncIndicator, showActivityIndicator))
             {
@@ -91,14 +91,14 @@ namespace Velbeno.Mediclaim
 
                 try
                 {
-                    var uri = new Uri("http://203.0.113.10/Mediclaim_Api/GETfolloup/" + PathSegment(dataON.ID_Increment.ToString()) + "");
+                    var uri = new Uri("http://203.0.113.10/Mediclaim_Api/GETfolloup/" + PathSegment(signedInUser.ID_Increment.ToString()) + "");
                     using (var client = new HttpClient())
                     {
-                        var responJsonText = await client.GetStringAsync(uri);
-                        var responJsonObject = JsonConvert.DeserializeObject<GETfollowup[]>(responJsonText);
+                        var replyText = await client.GetStringAsync(uri);
+                        var followUps = JsonConvert.DeserializeObject<GETfollowup[]>(replyText);
 
                         ScStds.Clear();
-                        foreach (var x in responJsonObject)
+                        foreach (var x in followUps)
                         {
                             ScStds.Add(x);
                         }
@@ -121,7 +121,7 @@ namespace Velbeno.Mediclaim
                                     MothlyReqAmt = a.MothlyReqAmt,
                                     FromDate = a.FromDate,
                                     ToDate = a.ToDate,
-                                    StudID = dataON.ID_Increment,
+                                    StudID = signedInUser.ID_Increment,
                                     FollowUpID = a.FollowUpID,
                                     
                                 });
@@ -160,37 +160,37 @@ namespace Velbeno.Mediclaim
             MonthlyReqAmount.IsEnabled = true;
             FromDate.IsEnabled = true;
             ToDate.IsEnabled = true;
-            var dataON = _sqLiteConnection.Get<SqlMediclaim>(1);
+            var signedInUser = _sqLiteConnection.Get<SqlMediclaim>(1);
 
             try
             {
-                var cid = _sqLiteConnection.Table<MEDfollowup>().ToList();
-                for (int i = 0; i < cid.Count(); i++)
+                var storedFollowUps = _sqLiteConnection.Table<MEDfollowup>().ToList();
+                for (int i = 0; i < storedFollowUps.Count(); i++)
                 {
                     int j = i;
-                    var AGQ = _sqLiteConnection.Get<MEDfollowup>(++j);
+                    var storedFollowUp = _sqLiteConnection.Get<MEDfollowup>(++j);
 
                    
 
-                    if (AGQ.flag == 0)
+                    if (storedFollowUp.flag == 0)
                     {
-                        var sta = AGQ.FromDate.Date.ToString("MM-dd-yyyy");
-                        var end = AGQ.ToDate.Date.ToString("MM-dd-yyyy");
-                        var uri = new Uri("http://203.0.113.10/Mediclaim_Api/FollowUP/" + PathSegment(AGQ.FollowUpName) + "/" + PathSegment(AGQ.MothlyReqAmt.ToString()) + "/" + sta + "/" + end + "/" + PathSegment(dataON.ID_Increment.ToString()) + "");
+                        var sta = storedFollowUp.FromDate.Date.ToString("MM-dd-yyyy");
+                        var end = storedFollowUp.ToDate.Date.ToString("MM-dd-yyyy");
+                        var uri = new Uri("http://203.0.113.10/Mediclaim_Api/FollowUP/" + PathSegment(storedFollowUp.FollowUpName) + "/" + PathSegment(storedFollowUp.MothlyReqAmt.ToString()) + "/" + sta + "/" + end + "/" + PathSegment(signedInUser.ID_Increment.ToString()) + "");
 
                         dynamic element = new ExpandoObject();
-                        string responJsonObject = JsonConvert.SerializeObject(element);
+                        string requestJson = JsonConvert.SerializeObject(element);
 
                         var httpClient = new HttpClient();
 
-                        var response = await httpClient.PostAsync(uri, new StringContent(responJsonObject, Encoding.UTF8, "application/json"));
+                        var response = await httpClient.PostAsync(uri, new StringContent(requestJson, Encoding.UTF8, "application/json"));
 
                         var res = await response.Content.ReadAsStringAsync();
 
                         if (res == "\"Updated Successfully\"")
                         {
-                            AGQ.flag = 1;
-                            _sqLiteConnection.Update(AGQ);
+                            storedFollowUp.flag = 1;
+                            _sqLiteConnection.Update(storedFollowUp);
                         }
                     
                 }
@@ -236,43 +236,43 @@ namespace Velbeno.Mediclaim
         {
             LoadingPopupPage loadingPage = new LoadingPopupPage();
             await Navigation.PushPopupAsync(loadingPage, true);
-            var dataON = _sqLiteConnection.Get<SqlMediclaim>(1);
+            var signedInUser = _sqLiteConnection.Get<SqlMediclaim>(1);
 
 
-            var val1 = NameOfFollowUp.Text;
-            if (val1 == "" || val1 == null) { NameOfFollowUp.Text = "NULL"; }
-            var val2 = MonthlyReqAmount.Text;
-            if (val2 == "" || val2 == null) { MonthlyReqAmount.Text = 0.ToString(); }
+            var followUpName = NameOfFollowUp.Text;
+            if (followUpName == "" || followUpName == null) { NameOfFollowUp.Text = "NULL"; }
+            var monthlyAmount = MonthlyReqAmount.Text;
+            if (monthlyAmount == "" || monthlyAmount == null) { MonthlyReqAmount.Text = 0.ToString(); }
             
-            p1 = FromDate.Date.ToString("MM-dd-yyyy");
-            p2 = ToDate.Date.ToString("MM-dd-yyyy");
+            fromDateText = FromDate.Date.ToString("MM-dd-yyyy");
+            toDateText = ToDate.Date.ToString("MM-dd-yyyy");
             try
             {
-                var uri = new Uri("http://203.0.113.10/Mediclaim_Api/FollowUP/" + PathSegment(NameOfFollowUp.Text.Trim()) + "/" + PathSegment(MonthlyReqAmount.Text.Trim()) + "/" + p1 + "/" + p2 + "/" + PathSegment(dataON.ID_Increment.ToString()) + "");
+                var uri = new Uri("http://203.0.113.10/Mediclaim_Api/FollowUP/" + PathSegment(NameOfFollowUp.Text.Trim()) + "/" + PathSegment(MonthlyReqAmount.Text.Trim()) + "/" + fromDateText + "/" + toDateText + "/" + PathSegment(signedInUser.ID_Increment.ToString()) + "");
 
                 dynamic element = new ExpandoObject();
-                string responJsonText = "";
-                string responJsonObject = JsonConvert.SerializeObject(element);
+                string replyText = "";
+                string requestJson = JsonConvert.SerializeObject(element);
 
                 var httpClient = new HttpClient();
 
-                var response = await httpClient.PostAsync(uri, new StringContent(responJsonObject, Encoding.UTF8, "application/json"));
+                var response = await httpClient.PostAsync(uri, new StringContent(requestJson, Encoding.UTF8, "application/json"));
 
                 var res = await response.Content.ReadAsStringAsync();
-                responJsonText = res;
+                replyText = res;
                 await Navigation.RemovePopupPageAsync(loadingPage, true);
-                if (responJsonText == "\"Updated Successfully\"")
+                if (replyText == "\"Updated Successfully\"")
                 {
                     _sqLiteConnection.Insert(new MEDfollowup
                     {
                         flag = 1,
-                        StudID = dataON.ID_Increment,
+                        StudID = signedInUser.ID_Increment,
                         FollowUpName = NameOfFollowUp.Text,
                         MothlyReqAmt = double.TryParse(MonthlyReqAmount.Text, out var amount) ? amount : 0,
                         FromDate = FromDate.Date,
                         ToDate = ToDate.Date,
                     });
-                    var answer = await DisplayAlert("Notification", "" + responJsonText + "", "OK", "CANCEL");
+                    var answer = await DisplayAlert("Notification", "" + replyText + "", "OK", "CANCEL");
                     if (answer.ToString() == "True")
                     {
                         Navigation.RemovePage(this);
@@ -290,7 +290,7 @@ namespace Velbeno.Mediclaim
                 _sqLiteConnection.Insert(new MEDfollowup
                 {
                     flag = 0,
-                    StudID = dataON.ID_Increment,
+                    StudID = signedInUser.ID_Increment,
                     FollowUpName = NameOfFollowUp.Text,
                     MothlyReqAmt = double.TryParse(MonthlyReqAmount.Text, out var amount) ? amount : 0,
                     FromDate = FromDate.Date,

@@ -42,14 +42,14 @@ namespace Velbeno.Mediclaim
             Amount.IsEnabled = true;
             Quantity.IsEnabled = true;
 
-            var dataON = _sqLiteConnection.Get<SqlMediclaim>(1);
+            var signedInUser = _sqLiteConnection.Get<SqlMediclaim>(1);
 
             try
             {
           
-                var dt = _sqLiteConnection.Table<MEDmedicine>().ToList();
+                var storedMedicines = _sqLiteConnection.Table<MEDmedicine>().ToList();
 
-                for (var flag = 0; flag <= dt.Count(); flag++)
+                for (var flag = 0; flag <= storedMedicines.Count(); flag++)
                 {
                     var id = flag;
                     id += 1;
@@ -57,14 +57,14 @@ namespace Velbeno.Mediclaim
 
                     if (medicine.flag == 0)
                     {
-                        var dtclclaim = new Uri(
-                            "http://203.0.113.10/Mediclaim_Api/Medicine/" + PathSegment(medicine.Dieseas) + "/" + PathSegment(medicine.MedicineName) + "/" + PathSegment(medicine.Quantity) + "/" + PathSegment(medicine.Amount) + "/" + dataON.ID_Increment);
+                        var medicineUri = new Uri(
+                            "http://203.0.113.10/Mediclaim_Api/Medicine/" + PathSegment(medicine.Dieseas) + "/" + PathSegment(medicine.MedicineName) + "/" + PathSegment(medicine.Quantity) + "/" + PathSegment(medicine.Amount) + "/" + signedInUser.ID_Increment);
 
-                        dynamic val = new ExpandoObject();
+                        dynamic emptyBody = new ExpandoObject();
                         var conn = "";
-                        conn = JsonConvert.SerializeObject(val);
+                        conn = JsonConvert.SerializeObject(emptyBody);
                         var httpClient = new System.Net.Http.HttpClient();
-                        var response = await httpClient.PostAsync(dtclclaim, new StringContent(conn, Encoding.UTF8, "application/json"));
+                        var response = await httpClient.PostAsync(medicineUri, new StringContent(conn, Encoding.UTF8, "application/json"));
                         var responseString = await response.Content.ReadAsStringAsync();
 
                         if (responseString == "\"Updated Successfully\"")
@@ -88,7 +88,7 @@ namespace Velbeno.Mediclaim
             {
 
                 var uri = new Uri("http://203.0.113.10/Mediclaim_Api/GETmedicine/" +
-                                  dataON.ID_Increment);
+                                  signedInUser.ID_Increment);
 
                 using (var client = new System.Net.Http.HttpClient())
                 {
@@ -116,7 +116,7 @@ namespace Velbeno.Mediclaim
                             _sqLiteConnection.Insert(new MEDmedicine()
                             {
                                 flag = 1,
-                                StudID = dataON.ID_Increment,
+                                StudID = signedInUser.ID_Increment,
                                 MedicineID = id.MedicineID,
                                 Amount = id.Amount,
                                 Dieseas = id.Dieseas,
@@ -140,8 +140,8 @@ namespace Velbeno.Mediclaim
                 try
                 {
                     await Navigation.RemovePopupPageAsync(loadingPage);
-                    var dt = _sqLiteConnection.Table<MEDmedicine>();
-                    MedicineList.ItemsSource = dt;
+                    var storedMedicines = _sqLiteConnection.Table<MEDmedicine>();
+                    MedicineList.ItemsSource = storedMedicines;
                 }
                 catch (Exception e2)
                 {
@@ -202,7 +202,7 @@ namespace Velbeno.Mediclaim
             var loadingPage = new LoadingPopupPage();
             await Navigation.PushPopupAsync(loadingPage);
 
-            var dataON = _sqLiteConnection.Get<SqlMediclaim>(1);
+            var signedInUser = _sqLiteConnection.Get<SqlMediclaim>(1);
 
 
 
@@ -226,37 +226,37 @@ namespace Velbeno.Mediclaim
 
             try
             {
-                var dtclclaim = new Uri(
-                    "http://203.0.113.10/Mediclaim_Api/Medicine/" + PathSegment(Disease.Text.Trim()) +"/"+ PathSegment(Medicinename.Text.Trim()) + "/"+ PathSegment(Quantity.Text.Trim())+ "/"+ PathSegment(Amount.Text.Trim()) + "/" + dataON.ID_Increment);
+                var medicineUri = new Uri(
+                    "http://203.0.113.10/Mediclaim_Api/Medicine/" + PathSegment(Disease.Text.Trim()) +"/"+ PathSegment(Medicinename.Text.Trim()) + "/"+ PathSegment(Quantity.Text.Trim())+ "/"+ PathSegment(Amount.Text.Trim()) + "/" + signedInUser.ID_Increment);
 
                        
                
        
 
-                dynamic val = new ExpandoObject();
+                dynamic emptyBody = new ExpandoObject();
                 var conn = "";
 
 
-                conn = JsonConvert.SerializeObject(val);
+                conn = JsonConvert.SerializeObject(emptyBody);
 
 
                 var httpClient = new System.Net.Http.HttpClient();
-                var response = await httpClient.PostAsync(dtclclaim, new StringContent(conn, Encoding.UTF8, "application/json"));
+                var response = await httpClient.PostAsync(medicineUri, new StringContent(conn, Encoding.UTF8, "application/json"));
                 var responseString = await response.Content.ReadAsStringAsync();
 
               
 
 
-                string responJsonText = responseString;
+                string replyText = responseString;
 
                 await Navigation.RemovePopupPageAsync(loadingPage);
-                if (responJsonText == "\"Updated Successfully\"")
+                if (replyText == "\"Updated Successfully\"")
                 {
 
                     _sqLiteConnection.Insert(new MEDmedicine()
                     {
                         flag = 1,
-                        StudID = dataON.ID_Increment,
+                        StudID = signedInUser.ID_Increment,
                         Amount = double.TryParse(Amount.Text, out var amount) ? amount : 0,
                         Dieseas = Disease.Text,
                         MedicineName = Medicinename.Text,
@@ -265,7 +265,7 @@ namespace Velbeno.Mediclaim
                     });
 
 
-                    bool answer = await DisplayAlert("Notification", responJsonText, "OK", "CANCEL");
+                    bool answer = await DisplayAlert("Notification", replyText, "OK", "CANCEL");
                     if (answer.ToString() == "True")
                     {
                         this.Navigation.RemovePage(this);
@@ -286,7 +286,7 @@ namespace Velbeno.Mediclaim
                 _sqLiteConnection.Insert(new MEDmedicine()
                 {
                     flag = 0,
-                    StudID = dataON.ID_Increment,
+                    StudID = signedInUser.ID_Increment,
                     Amount = double.TryParse(Amount.Text, out var amount) ? amount : 0,
                     Dieseas = Disease.Text,
                     MedicineName = Medicinename.Text,

@@ -17,7 +17,7 @@ namespace Velbeno.Mediclaim
     public partial class MediclaimInfoMed : TabbedPage
     {
         private readonly SQLiteConnection _sqLiteConnection;
-        public string p1, p2;
+        public string orgHelpAnswer, helpReceivedAnswer;
 
         public ObservableCollection<medcliam> ScStds { get; set; }
 
@@ -48,96 +48,96 @@ namespace Velbeno.Mediclaim
             LoadingPopupPage loadingPage = new LoadingPopupPage();
             await Navigation.PushPopupAsync(loadingPage);
 
-            var dataON = _sqLiteConnection.Get<SqlMediclaim>(1);
+            var signedInUser = _sqLiteConnection.Get<SqlMediclaim>(1);
 
-            var mediclaim8 = Name_Of_Patient.Text;
-            if (mediclaim8 == "" || mediclaim8 == null)
+            var patientName = Name_Of_Patient.Text;
+            if (patientName == "" || patientName == null)
             {
                 Name_Of_Patient.Text = "NULL";
             }
 
-            var mediclaim9 = Age_of_patient.Text;
-            if (mediclaim9 == "" || mediclaim9 == null)
+            var patientAge = Age_of_patient.Text;
+            if (patientAge == "" || patientAge == null)
             {
                 Age_of_patient.Text = "NULL";
             }
 
-            var mediclaim6 = Doctor_Name.Text;
-            if (mediclaim6 == "" || mediclaim6 == null)
+            var doctorName = Doctor_Name.Text;
+            if (doctorName == "" || doctorName == null)
             {
                 Doctor_Name.Text = "NULL";
             }
 
-            var mediclaim7 = Hospital_Name.Text;
-            if (mediclaim7 == "" || mediclaim7 == null)
+            var hospitalName = Hospital_Name.Text;
+            if (hospitalName == "" || hospitalName == null)
             {
                 Hospital_Name.Text = "NULL";
             }
 
-            var mediclaim5 = Telephone_No.Text;
-            if (mediclaim5 == "" || mediclaim5 == null)
+            var telephoneNo = Telephone_No.Text;
+            if (telephoneNo == "" || telephoneNo == null)
             {
                 Telephone_No.Text = "NULL";
             }
 
-            var mediclaim4 = Mobile_No.Text;
-            if (mediclaim4 == "" || mediclaim4 == null)
+            var mobileNo = Mobile_No.Text;
+            if (mobileNo == "" || mobileNo == null)
             {
                 Mobile_No.Text = "NULL";
             }
 
-            var mediclaim3 = Fax_No.Text;
-            if (mediclaim3 == "" || mediclaim3 == null)
+            var faxNo = Fax_No.Text;
+            if (faxNo == "" || faxNo == null)
             {
                 Fax_No.Text = "NULL";
             }
 
-            var mediclaim2 = Email_ID.Text;
-            if (mediclaim2 == "" || mediclaim2 == null)
+            var emailAddress = Email_ID.Text;
+            if (emailAddress == "" || emailAddress == null)
             {
                 Email_ID.Text = "NULL";
             }
 
-            var mediclaim1 = Address.Text;
-            if (mediclaim1 == "" || mediclaim1 == null)
+            var postalAddress = Address.Text;
+            if (postalAddress == "" || postalAddress == null)
             {
                 Address.Text = "NULL";
             }
 
-            var mediclaim = Disease.Text;
-            if (mediclaim == "" || mediclaim == null)
+            var disease = Disease.Text;
+            if (disease == "" || disease == null)
             {
                 Disease.Text = "NULL";
             }
-            var mediclaim21 = OrgHelpEntry.Text;
-            if (mediclaim21 == "" || mediclaim21 == null)
+            var orgHelpText = OrgHelpEntry.Text;
+            if (orgHelpText == "" || orgHelpText == null)
             {
                 OrgHelpEntry.Text = "NULL";
             }
 
 
-            var mediclaim20 = HelpReceivedEntry.Text;
-            if (mediclaim20 == "" || mediclaim20 == null)
+            var helpReceivedText = HelpReceivedEntry.Text;
+            if (helpReceivedText == "" || helpReceivedText == null)
             {
                 HelpReceivedEntry.Text = "NULL";
             }
 
             if (OrgHelpPicker.SelectedIndex == -1)
             {
-                p1 = "select any";
+                orgHelpAnswer = "select any";
             }
             else
             {
-                p1 = OrgHelpPicker.Items[OrgHelpPicker.SelectedIndex];
+                orgHelpAnswer = OrgHelpPicker.Items[OrgHelpPicker.SelectedIndex];
 
             }
             if (HelpReceivedPicker.SelectedIndex == -1)
             {
-                p2 = "select any";
+                helpReceivedAnswer = "select any";
             }
             else
             {
-                p2 = HelpReceivedPicker.Items[HelpReceivedPicker.SelectedIndex];
+                helpReceivedAnswer = HelpReceivedPicker.Items[HelpReceivedPicker.SelectedIndex];
 
             }
 
@@ -148,21 +148,21 @@ namespace Velbeno.Mediclaim
                             PathSegment(Doctor_Name.Text.Trim()) + "/" + PathSegment(Hospital_Name.Text.Trim()) + "/" + PathSegment(Telephone_No.Text.Trim())
                             + "/" + PathSegment(Mobile_No.Text.Trim())
                             + "/" + PathSegment(Fax_No.Text.Trim()) + "/" + PathSegment(Email_ID.Text.Trim()) + "/" + PathSegment(Address.Text.Trim()) + "/" +
-                            PathSegment(Disease.Text.Trim()) + "/" + dataON.ID_Increment + "/" + PathSegment(Name_Of_Patient.Text.Trim()) + "/" +
+                            PathSegment(Disease.Text.Trim()) + "/" + signedInUser.ID_Increment + "/" + PathSegment(Name_Of_Patient.Text.Trim()) + "/" +
                             PathSegment(Age_of_patient.Text.Trim()) + "/" + PathSegment(OrgHelpEntry.Text.Trim()) + "/" + PathSegment(HelpReceivedEntry.Text.Trim()) +
-                            "/" + PathSegment(p1) + "/" + PathSegment(p2));
-                dynamic placeObject = new ExpandoObject();
+                            "/" + PathSegment(orgHelpAnswer) + "/" + PathSegment(helpReceivedAnswer));
+                dynamic emptyBody = new ExpandoObject();
 
-                string json = JsonConvert.SerializeObject(placeObject);
+                string json = JsonConvert.SerializeObject(emptyBody);
 
                 var client = new System.Net.Http.HttpClient();
                 var response = await client.PostAsync(uri, new StringContent(json, Encoding.UTF8, "application/json"));
 
 
-                var responJsonText = await response.Content.ReadAsStringAsync();
+                var replyText = await response.Content.ReadAsStringAsync();
                 await Navigation.RemovePopupPageAsync(loadingPage);
 
-                if (responJsonText == "\"Updated Successfully\"")
+                if (replyText == "\"Updated Successfully\"")
                 {
                     _sqLiteConnection.Insert(new MEDmediclaim
                     {
@@ -172,8 +172,8 @@ namespace Velbeno.Mediclaim
                         EmailID = Email_ID.Text,
                         flag = 1,
                         FaxNo = Fax_No.Text,
-                        helpORG = p1,
-                        helpRECV = p2,
+                        helpORG = orgHelpAnswer,
+                        helpRECV = helpReceivedAnswer,
                         HelpYes = HelpReceivedEntry.Text,
                         IsHelp = OrgHelpEntry.Text,
                         HospitalName = Hospital_Name.Text,
@@ -181,10 +181,10 @@ namespace Velbeno.Mediclaim
                         PatientName = Name_Of_Patient.Text,
                         TelephoneNo = Telephone_No.Text,
                         MobileNo = Mobile_No.Text,
-                        StudID = dataON.ID_Increment,
+                        StudID = signedInUser.ID_Increment,
                     });
 
-                    var result = await DisplayAlert("Notification", responJsonText, "OK", "CANCEL");
+                    var result = await DisplayAlert("Notification", replyText, "OK", "CANCEL");
 
                     if (result.ToString() == "True")
                     {
@@ -209,8 +209,8 @@ namespace Velbeno.Mediclaim
                     EmailID = Email_ID.Text,
                     flag = 0,
                     FaxNo = Fax_No.Text,
-                    helpORG = p1,
-                    helpRECV = p2,
+                    helpORG = orgHelpAnswer,
+                    helpRECV = helpReceivedAnswer,
                     HelpYes = HelpReceivedEntry.Text,
                     IsHelp = OrgHelpEntry.Text,
                     HospitalName = Hospital_Name.Text,
@@ -218,7 +218,7 @@ namespace Velbeno.Mediclaim
                     PatientName = Name_Of_Patient.Text,
                     TelephoneNo = Telephone_No.Text,
                     MobileNo = Mobile_No.Text,
-                    StudID = dataON.ID_Increment,
+                    StudID = signedInUser.ID_Increment,
 
                 });
 
@@ -253,40 +253,40 @@ namespace Velbeno.Mediclaim
             Name_Of_Patient.IsEnabled = true;
             Telephone_No.IsEnabled = true;
             Mobile_No.IsEnabled = true;
-            var dataON = _sqLiteConnection.Get<SqlMediclaim>(1);
+            var signedInUser = _sqLiteConnection.Get<SqlMediclaim>(1);
             try
             {
-                var listOff = _sqLiteConnection.Table<MEDmediclaim>().ToList();
-                var count = listOff.Count();
+                var storedClaims = _sqLiteConnection.Table<MEDmediclaim>().ToList();
+                var count = storedClaims.Count();
                 for (var i = 0; i <= count; i++)
                 {
                     var id = i;
                     id = id + 1;
-                    var dataOFF = _sqLiteConnection.Get<MEDmediclaim>(id);
-                    if (dataOFF.flag == 0)
+                    var storedClaim = _sqLiteConnection.Get<MEDmediclaim>(id);
+                    if (storedClaim.flag == 0)
                     {
 
                         var uri = new Uri(
-                            "http://203.0.113.10/Mediclaim_Api/Mediclaim/" + PathSegment(dataOFF.DoctorName) +
-                            "/" + PathSegment(dataOFF.HospitalName) + "/" +
-                            PathSegment(dataOFF.TelephoneNo) + "/" + PathSegment(dataOFF.MobileNo) + "/" + PathSegment(dataOFF.FaxNo) + "/" + PathSegment(dataOFF.EmailID) +
-                            "/" + PathSegment(dataOFF.Address) + "/" + PathSegment(dataOFF.Disease_Name) + "/" + dataON.ID_Increment + "/" +
-                            PathSegment(dataOFF.PatientName) + "/" + PathSegment(dataOFF.PatientAge) + "/" + PathSegment(dataOFF.IsHelp) + "/" +
-                            PathSegment(dataOFF.HelpYes) + "/" + PathSegment(dataOFF.helpORG) + "/" + PathSegment(dataOFF.helpRECV));
-                        dynamic placeObject = new ExpandoObject();
+                            "http://203.0.113.10/Mediclaim_Api/Mediclaim/" + PathSegment(storedClaim.DoctorName) +
+                            "/" + PathSegment(storedClaim.HospitalName) + "/" +
+                            PathSegment(storedClaim.TelephoneNo) + "/" + PathSegment(storedClaim.MobileNo) + "/" + PathSegment(storedClaim.FaxNo) + "/" + PathSegment(storedClaim.EmailID) +
+                            "/" + PathSegment(storedClaim.Address) + "/" + PathSegment(storedClaim.Disease_Name) + "/" + signedInUser.ID_Increment + "/" +
+                            PathSegment(storedClaim.PatientName) + "/" + PathSegment(storedClaim.PatientAge) + "/" + PathSegment(storedClaim.IsHelp) + "/" +
+                            PathSegment(storedClaim.HelpYes) + "/" + PathSegment(storedClaim.helpORG) + "/" + PathSegment(storedClaim.helpRECV));
+                        dynamic emptyBody = new ExpandoObject();
 
-                        string json = JsonConvert.SerializeObject(placeObject);
+                        string json = JsonConvert.SerializeObject(emptyBody);
 
                         var client = new System.Net.Http.HttpClient();
                         var response = await client.PostAsync(uri, new StringContent(json, Encoding.UTF8, "application/json"));
 
 
-                        var responJsonText = await response.Content.ReadAsStringAsync();
+                        var replyText = await response.Content.ReadAsStringAsync();
 
-                        if (responJsonText == "\"Updated Successfully\"")
+                        if (replyText == "\"Updated Successfully\"")
                         {
-                            dataOFF.flag = 1;
-                            _sqLiteConnection.Update(dataOFF);
+                            storedClaim.flag = 1;
+                            _sqLiteConnection.Update(storedClaim);
                         }
 
 
@@ -301,11 +301,11 @@ namespace Velbeno.Mediclaim
 
 
 
-                var uri = new Uri("http://203.0.113.10/Mediclaim_Api/GETmediclaim/" + dataON.ID_Increment);
+                var uri = new Uri("http://203.0.113.10/Mediclaim_Api/GETmediclaim/" + signedInUser.ID_Increment);
                 using (var client = new System.Net.Http.HttpClient())
                 {
-                    var responJsonText = await client.GetStringAsync(uri);
-                    var response = JsonConvert.DeserializeObject<medcliam[]>(responJsonText);
+                    var replyText = await client.GetStringAsync(uri);
+                    var response = JsonConvert.DeserializeObject<medcliam[]>(replyText);
 
                     ScStds.Clear();
                     foreach (var std in response)
@@ -321,32 +321,32 @@ namespace Velbeno.Mediclaim
                         var unsynced = _sqLiteConnection.Table<MEDmediclaim>().Where(x => x.flag == 0).ToList();
                         _sqLiteConnection.DropTable<MEDmediclaim>();
                         _sqLiteConnection.CreateTable<MEDmediclaim>();
-                        var count1 = ScStds.Count();
-                        for (var i = 0; i < count1; i++)
+                        var claimCount = ScStds.Count();
+                        for (var i = 0; i < claimCount; i++)
                         {
 
-                            var sc = ScStds.ElementAt(i);
+                            var serverClaim = ScStds.ElementAt(i);
 
 
                             _sqLiteConnection.Insert(new MEDmediclaim
                             {
                                 flag = 1, //Check Where Data load from internet then 1 for flag
-                                DoctorName = sc.DoctorName,
-                                Disease_Name = sc.Disease_Name,
-                                Address = sc.Address,
-                                EmailID = sc.EmailID,
-                                FaxNo = sc.FaxNo,
-                                helpORG = sc.helpORG,
-                                helpRECV = sc.helpRECV,
-                                HelpYes = sc.HelpYes,
-                                IsHelp = sc.IsHelp,
-                                HospitalName = sc.HospitalName,
-                                PatientAge = sc.PatientAge,
-                                PatientName = sc.PatientName,
-                                TelephoneNo = sc.TelephoneNo,
-                                MobileNo = sc.MobileNo,
-                                StudID = dataON.ID_Increment,
-                                MediclaimID = sc.MediclaimID,
+                                DoctorName = serverClaim.DoctorName,
+                                Disease_Name = serverClaim.Disease_Name,
+                                Address = serverClaim.Address,
+                                EmailID = serverClaim.EmailID,
+                                FaxNo = serverClaim.FaxNo,
+                                helpORG = serverClaim.helpORG,
+                                helpRECV = serverClaim.helpRECV,
+                                HelpYes = serverClaim.HelpYes,
+                                IsHelp = serverClaim.IsHelp,
+                                HospitalName = serverClaim.HospitalName,
+                                PatientAge = serverClaim.PatientAge,
+                                PatientName = serverClaim.PatientName,
+                                TelephoneNo = serverClaim.TelephoneNo,
+                                MobileNo = serverClaim.MobileNo,
+                                StudID = signedInUser.ID_Increment,
+                                MediclaimID = serverClaim.MediclaimID,
 
                             });
 
@@ -378,9 +378,9 @@ namespace Velbeno.Mediclaim
 
                     try
                     {
-                        var dataadd = _sqLiteConnection.Table<MEDmediclaim>();
+                        var storedClaims = _sqLiteConnection.Table<MEDmediclaim>();
 
-                        ClaimList.ItemsSource = dataadd;
+                        ClaimList.ItemsSource = storedClaims;
 
 
                     }
@@ -415,42 +415,42 @@ namespace Velbeno.Mediclaim
 
             try
             {
-                var getSc = (medcliam)e.SelectedItem;
+                var tappedClaim = (medcliam)e.SelectedItem;
 
-                Doctor_Name.Text = getSc.DoctorName;
-                Disease.Text = getSc.Disease_Name;
-                Address.Text = getSc.Address;
-                Email_ID.Text = getSc.EmailID;
-                Fax_No.Text = getSc.FaxNo;
-                OrgHelpPicker.Title = getSc.helpORG;
-                HelpReceivedPicker.Title = getSc.helpRECV;
-                HelpReceivedEntry.Text = getSc.HelpYes;
-                OrgHelpEntry.Text = getSc.IsHelp;
-                Hospital_Name.Text = getSc.HospitalName;
-                Age_of_patient.Text = getSc.PatientAge;
-                Name_Of_Patient.Text = getSc.PatientName;
-                Mobile_No.Text = getSc.MobileNo;
-                Telephone_No.Text = getSc.TelephoneNo;
+                Doctor_Name.Text = tappedClaim.DoctorName;
+                Disease.Text = tappedClaim.Disease_Name;
+                Address.Text = tappedClaim.Address;
+                Email_ID.Text = tappedClaim.EmailID;
+                Fax_No.Text = tappedClaim.FaxNo;
+                OrgHelpPicker.Title = tappedClaim.helpORG;
+                HelpReceivedPicker.Title = tappedClaim.helpRECV;
+                HelpReceivedEntry.Text = tappedClaim.HelpYes;
+                OrgHelpEntry.Text = tappedClaim.IsHelp;
+                Hospital_Name.Text = tappedClaim.HospitalName;
+                Age_of_patient.Text = tappedClaim.PatientAge;
+                Name_Of_Patient.Text = tappedClaim.PatientName;
+                Mobile_No.Text = tappedClaim.MobileNo;
+                Telephone_No.Text = tappedClaim.TelephoneNo;
                 return;
             }
             catch (Exception)
             {
-                var getSc = (MEDmediclaim)e.SelectedItem;
+                var tappedClaim = (MEDmediclaim)e.SelectedItem;
 
-                Doctor_Name.Text = getSc.DoctorName;
-                Disease.Text = getSc.Disease_Name;
-                Address.Text = getSc.Address;
-                Email_ID.Text = getSc.EmailID;
-                Fax_No.Text = getSc.FaxNo;
-                OrgHelpPicker.Title = getSc.helpORG;
-                HelpReceivedPicker.Title = getSc.helpRECV;
-                HelpReceivedEntry.Text = getSc.HelpYes;
-                OrgHelpEntry.Text = getSc.IsHelp;
-                Hospital_Name.Text = getSc.HospitalName;
-                Age_of_patient.Text = getSc.PatientAge;
-                Name_Of_Patient.Text = getSc.PatientName;
-                Mobile_No.Text = getSc.MobileNo;
-                Telephone_No.Text = getSc.TelephoneNo;
+                Doctor_Name.Text = tappedClaim.DoctorName;
+                Disease.Text = tappedClaim.Disease_Name;
+                Address.Text = tappedClaim.Address;
+                Email_ID.Text = tappedClaim.EmailID;
+                Fax_No.Text = tappedClaim.FaxNo;
+                OrgHelpPicker.Title = tappedClaim.helpORG;
+                HelpReceivedPicker.Title = tappedClaim.helpRECV;
+                HelpReceivedEntry.Text = tappedClaim.HelpYes;
+                OrgHelpEntry.Text = tappedClaim.IsHelp;
+                Hospital_Name.Text = tappedClaim.HospitalName;
+                Age_of_patient.Text = tappedClaim.PatientAge;
+                Name_Of_Patient.Text = tappedClaim.PatientName;
+                Mobile_No.Text = tappedClaim.MobileNo;
+                Telephone_No.Text = tappedClaim.TelephoneNo;
             }
 
         }
