@@ -273,7 +273,7 @@ namespace Velbeno.Mediclaim
                         ToDate = ToDate.Date,
                     });
                     var answer = await DisplayAlert("Notification", "" + replyText + "", "OK", "CANCEL");
-                    if (answer.ToString() == "True")
+                    if (answer)
                     {
                         Navigation.RemovePage(this);
                     }
@@ -297,7 +297,7 @@ namespace Velbeno.Mediclaim
                     ToDate = ToDate.Date,
                 });
                 var answer = await DisplayAlert("Notification", "Updated Successfully" , "OK", "CANCEL");
-                if (answer.ToString() == "True")
+                if (answer)
                 {
                     Navigation.RemovePage(this);
                 }

@@ -266,7 +266,7 @@ namespace Velbeno.Mediclaim
 
 
                     bool answer = await DisplayAlert("Notification", replyText, "OK", "CANCEL");
-                    if (answer.ToString() == "True")
+                    if (answer)
                     {
                         this.Navigation.RemovePage(this);
                     }
@@ -293,7 +293,7 @@ namespace Velbeno.Mediclaim
                     Quantity = Quantity.Text,
                 });
                 bool answer = await DisplayAlert("Notification", "Updated Successfully", "OK", "CANCEL");
-                if (answer.ToString() == "True")
+                if (answer)
                 {
 
                     this.Navigation.RemovePage(this);

@@ -186,7 +186,7 @@ namespace Velbeno.Mediclaim
 
                     var result = await DisplayAlert("Notification", replyText, "OK", "CANCEL");
 
-                    if (result.ToString() == "True")
+                    if (result)
                     {
                         Navigation.RemovePage(this);
                         return;
@@ -224,7 +224,7 @@ namespace Velbeno.Mediclaim
 
                 var result = await DisplayAlert("Notification", "Updated Successfully", "OK", "CANCEL");
 
-                if (result.ToString() == "True")
+                if (result)
                 {
                     Navigation.RemovePage(this);
                 }
