@@ -222,7 +222,7 @@ namespace Velbeno.Mediclaim
                 ToDate.Date = (e.SelectedItem as GETfollowup).ToDate;
 
             }
-            catch (Exception ex123)
+            catch (Exception storedRowTapped)
             {
                 NameOfFollowUp.Text = (e.SelectedItem as MEDfollowup).FollowUpName;
                 MonthlyReqAmount.Text = (e.SelectedItem as MEDfollowup).MothlyReqAmt.ToString();

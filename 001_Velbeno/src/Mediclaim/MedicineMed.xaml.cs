@@ -175,7 +175,7 @@ namespace Velbeno.Mediclaim
                 Medicinename.Text = data.MedicineName;
                 Amount.Text = data.Amount.ToString();
             }
-            catch (Exception e3)
+            catch (Exception storedRowTapped)
             {
                 var data = (MEDmedicine)e.SelectedItem;
 
