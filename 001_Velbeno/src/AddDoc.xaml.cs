@@ -30,7 +30,7 @@ namespace Velbeno
             ScStds = new ObservableCollection<GetDownload>();
         }
 
-        private async void btnClick(object sender, EventArgs e)
+        private async void BrowseButton_OnClicked(object sender, EventArgs e)
         {
             if (DocPicker.SelectedIndex == -1)
             {
@@ -45,70 +45,69 @@ namespace Velbeno
                     try
                     {
 
-                        string responJsonText = null;
+                        string replyText = null;
                         var data = _sqLiteConnection.Get<TrustProfile>(1);
                         var file = await CrossFilePicker.Current.PickFile();
 
 
-                        var imgArray = file.DataArray;
+                        var fileBytes = file.DataArray;
 
 
-                        var tempFlName = file.FileName;
-                        var flType = tempFlName.Substring(tempFlName.LastIndexOf('.') + 1);
-                        var flName = System.IO.Path.GetFileNameWithoutExtension(tempFlName) + "_" + data.userid +
-                                     System.IO.Path.GetExtension(tempFlName);
+                        var pickedFileName = file.FileName;
+                        var fileExtension = pickedFileName.Substring(pickedFileName.LastIndexOf('.') + 1);
+                        var uploadFileName = System.IO.Path.GetFileNameWithoutExtension(pickedFileName) + "_" + data.userid +
+                                     System.IO.Path.GetExtension(pickedFileName);
 
-                        fileDetail fl = new fileDetail
+                        fileDetail upload = new fileDetail
                         {
-                            Image = imgArray,
+                            Image = fileBytes,
                             DocumentType = DocPicker.Items[DocPicker.SelectedIndex],
                             Stud_Id = Convert.ToInt32(data.Stud_Id),
-                            ImageName = flName,
-                            ContentType = flType
+                            ImageName = uploadFileName,
+                            ContentType = fileExtension
                         };
 
-                        if (responJsonText == null)
+                        if (replyText == null)
                         {
-                            ListView1.IsRefreshing = true;
-                            ListView1.IsEnabled = false;
+                            DocumentList.IsRefreshing = true;
+                            DocumentList.IsEnabled = false;
                             DocPicker.IsEnabled = false;
-                            browse.IsEnabled = false;
+                            BrowseButton.IsEnabled = false;
                         }
                         else
                         {
-                            ListView1.IsRefreshing = false;
-                            ListView1.IsEnabled = true;
+                            DocumentList.IsRefreshing = false;
+                            DocumentList.IsEnabled = true;
                             DocPicker.IsEnabled = true;
-                            browse.IsEnabled = true;
+                            BrowseButton.IsEnabled = true;
                         }
 
-                        dynamic expando = new ExpandoObject();
-                        var oJsonObject = "";
-                        oJsonObject = JsonConvert.SerializeObject(fl);
+                        var requestJson = "";
+                        requestJson = JsonConvert.SerializeObject(upload);
 
                         var url = new System.Uri("http://203.0.113.10/docs_testing1/api/File/");
                         var client = new HttpClient();
                         HttpResponseMessage add = await client.PostAsync(url,
-                            new StringContent(oJsonObject, Encoding.UTF8, "text/json"));
+                            new StringContent(requestJson, Encoding.UTF8, "text/json"));
 
                         var responseText = await add.Content.ReadAsStringAsync();
-                        responJsonText = responseText;
+                        replyText = responseText;
 
-                        if (responJsonText == null)
+                        if (replyText == null)
                         {
-                            ListView1.IsRefreshing = true;
-                            ListView1.IsEnabled = false;
+                            DocumentList.IsRefreshing = true;
+                            DocumentList.IsEnabled = false;
                             DocPicker.IsEnabled = false;
-                            browse.IsEnabled = false;
+                            BrowseButton.IsEnabled = false;
                             return;
                         }
 
-                        ListView1.IsRefreshing = false;
-                        ListView1.IsEnabled = true;
+                        DocumentList.IsRefreshing = false;
+                        DocumentList.IsEnabled = true;
                         DocPicker.IsEnabled = true;
-                        browse.IsEnabled = true;
+                        BrowseButton.IsEnabled = true;
 
-                        if (responJsonText == "\"Success\"")
+                        if (replyText == "\"Success\"")
                         {
                             await DisplayAlert("Notification", "Your Document is Uploaded", "OK");
                             await RefreshItems(true);
@@ -121,11 +120,11 @@ namespace Velbeno
                     catch (Exception exception)
                     {
                         // The controls are disabled only once a file was picked and is being sent.
-                        var uploading = !browse.IsEnabled;
-                        ListView1.IsRefreshing = false;
-                        ListView1.IsEnabled = true;
+                        var uploading = !BrowseButton.IsEnabled;
+                        DocumentList.IsRefreshing = false;
+                        DocumentList.IsEnabled = true;
                         DocPicker.IsEnabled = true;
-                        browse.IsEnabled = true;
+                        BrowseButton.IsEnabled = true;
                         await DisplayAlert("Notification", uploading ? "Error while Uploading Please Try Again" : "Please Select The File", "OK");
                     }
                 }
@@ -160,12 +159,12 @@ namespace Velbeno
 
                         var results = JsonConvert.DeserializeObject<GetDownload[]>(per);
                         ScStds.Clear();
-                        foreach (var stud in results)
+                        foreach (var listedDocument in results)
                         {
-                            ScStds.Add(stud);
+                            ScStds.Add(listedDocument);
                         }
 
-                        ListView1.ItemsSource = ScStds;
+                        DocumentList.ItemsSource = ScStds;
 
                         await Navigation.RemovePopupPageAsync(loadingPage);
                         
@@ -190,12 +189,12 @@ namespace Velbeno
             }
         }
 
-        private async void ListView1_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
+        private async void DocumentList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             if (e?.SelectedItem == null)
                 return;
-            ListView1.IsRefreshing = true;
-            ListView1.IsEnabled = false;
+            DocumentList.IsRefreshing = true;
+            DocumentList.IsEnabled = false;
 
             try
             {
@@ -203,41 +202,41 @@ namespace Velbeno
                 var networkStatus = DependencyService.Get<INetworkConnection>().IsConnected ? "You are Connected" : "You are Not Connected";
                 if (networkStatus == "You are Connected")
                 {
-                    GetDownload Dwn = (GetDownload) e.SelectedItem;
+                    GetDownload tappedDocument = (GetDownload) e.SelectedItem;
                
                     DocPicker.IsEnabled = false;
-                    browse.IsEnabled = false;
+                    BrowseButton.IsEnabled = false;
                     using (var client = new HttpClient())
                     {
-                        var per = await client.GetByteArrayAsync("http://203.0.113.10/docs_testing1/GetDocDownload/" + Dwn.Stud_Image_ID);
+                        var per = await client.GetByteArrayAsync("http://203.0.113.10/docs_testing1/GetDocDownload/" + tappedDocument.Stud_Image_ID);
                         byte[] imgByte = per;
 
                         DependencyService.Get<ISaveAndLoad>()
-                            .SaveText(LocalFileName(Dwn.ImageName), imgByte);
+                            .SaveText(LocalFileName(tappedDocument.ImageName), imgByte);
 
 
-                        string returnString = DependencyService.Get<ISaveAndLoad>().Return();
-                        await DisplayAlert("Notification", returnString, "OK");
+                        string saveMessage = DependencyService.Get<ISaveAndLoad>().Return();
+                        await DisplayAlert("Notification", saveMessage, "OK");
                     }
 
                     DocPicker.IsEnabled = true;
-                    browse.IsEnabled = true;
-                    ListView1.IsRefreshing = false;
-                    ListView1.IsEnabled = true;
+                    BrowseButton.IsEnabled = true;
+                    DocumentList.IsRefreshing = false;
+                    DocumentList.IsEnabled = true;
                 }
                 else
                 {
-                    ListView1.IsRefreshing = false;
-                    ListView1.IsEnabled = true;
+                    DocumentList.IsRefreshing = false;
+                    DocumentList.IsEnabled = true;
                     await DisplayAlert("Notification", "No Internet", "OK");
                 }
             }
             catch (Exception exception)
             {
                 DocPicker.IsEnabled = true;
-                browse.IsEnabled = true;
-                ListView1.IsRefreshing = false;
-                ListView1.IsEnabled = true;
+                BrowseButton.IsEnabled = true;
+                DocumentList.IsRefreshing = false;
+                DocumentList.IsEnabled = true;
                 await DisplayAlert("Notification", "Error While Downloading", "OK");
             }
         }
@@ -294,12 +293,12 @@ namespace Velbeno
 
 
                         ScStds.Clear();
-                        foreach (var stud in results)
+                        foreach (var listedDocument in results)
                         {
-                            ScStds.Add(stud);
+                            ScStds.Add(listedDocument);
                         }
 
-                        ListView1.ItemsSource = ScStds;
+                        DocumentList.ItemsSource = ScStds;
                     }
                 }
                 else

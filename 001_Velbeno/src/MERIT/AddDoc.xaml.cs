@@ -36,80 +36,78 @@ namespace Velbeno.MERIT
             ScStds = new ObservableCollection<GetDownloadMed_Merit>();
         }
 
-        private async void btnClick(object sender, EventArgs e)
+        private async void BrowseButton_OnClicked(object sender, EventArgs e)
         {
             LoadingPopupPage loadingPage = new LoadingPopupPage();
             try
             {
-                string responJsonText = null;
+                string replyText = null;
                 var data = _sqLiteConnection.Get<MeritProfileSql>(1);
 
                 var file = await CrossFilePicker.Current.PickFile();
 
-                byte[] filedata = file.DataArray;
-                string _filename = file.FileName;
+                byte[] fileBytes = file.DataArray;
+                string pickedFileName = file.FileName;
 
-                fileDetail filebyte = new fileDetail
+                fileDetail upload = new fileDetail
                 {
-                    databyte = filedata,
+                    databyte = fileBytes,
                     docname = DocPicker.Items[DocPicker.SelectedIndex],
                     FileID = data.userid,
-                    FileName = _filename
+                    FileName = pickedFileName
 
                 };
 
-                if (responJsonText == null)
+                if (replyText == null)
                 {
-                    ListView1.IsRefreshing = true;
-                    ListView1.IsEnabled = false;
+                    DocumentList.IsRefreshing = true;
+                    DocumentList.IsEnabled = false;
                     DocPicker.IsEnabled = false;
-                    browse.IsEnabled = false;
+                    BrowseButton.IsEnabled = false;
                 }
                 else
                 {
-                    ListView1.IsRefreshing = false;
-                    ListView1.IsEnabled = true;
+                    DocumentList.IsRefreshing = false;
+                    DocumentList.IsEnabled = true;
                     DocPicker.IsEnabled = true;
-                    browse.IsEnabled = true;
+                    BrowseButton.IsEnabled = true;
                 }
 
                 await Navigation.PushPopupAsync(loadingPage);
 
-                ExpandoObject responCloudit = new ExpandoObject();
+                string requestJson = "";
 
-                string Xvalue = "";
+                requestJson = JsonConvert.SerializeObject(upload);
 
-                Xvalue = (string)JsonConvert.SerializeObject(filebyte);
+                Uri uploadUri = new Uri("http://203.0.113.10/Merit_Api/api/File/");
 
-                Uri myuri = new Uri("http://203.0.113.10/Merit_Api/api/File/");
+                HttpContent contentPost = new StringContent(requestJson, Encoding.UTF8, "text/json");
+                HttpClient uploadClient = new HttpClient();
 
-                HttpContent contentPost = new StringContent(Xvalue, Encoding.UTF8, "text/json");
-                HttpClient _httpClient = new HttpClient();
+                HttpResponseMessage uploadResponse = await uploadClient.PostAsync(uploadUri, contentPost);
 
-                HttpResponseMessage respons1 = await _httpClient.PostAsync(myuri, contentPost);
-
-                string s = await respons1.Content.ReadAsStringAsync();
-                responJsonText = s;
+                string s = await uploadResponse.Content.ReadAsStringAsync();
+                replyText = s;
 
                 await Navigation.RemovePopupPageAsync(loadingPage);
 
-                if (responJsonText == null)
+                if (replyText == null)
                 {
-                    ListView1.IsRefreshing = true;
-                    ListView1.IsEnabled = false;
+                    DocumentList.IsRefreshing = true;
+                    DocumentList.IsEnabled = false;
                     DocPicker.IsEnabled = false;
-                    browse.IsEnabled = false;
+                    BrowseButton.IsEnabled = false;
                     return;
                 }
                 else
                 {
-                    ListView1.IsRefreshing = false;
-                    ListView1.IsEnabled = true;
+                    DocumentList.IsRefreshing = false;
+                    DocumentList.IsEnabled = true;
                     DocPicker.IsEnabled = true;
-                    browse.IsEnabled = true;
+                    BrowseButton.IsEnabled = true;
                 }
 
-                if (responJsonText == "\"Success\"")
+                if (replyText == "\"Success\"")
                 {
                     await DisplayAlert("Notification", "Your Document is Uploaded", "OK");
                     await RefreshItems(true);
@@ -125,10 +123,10 @@ namespace Velbeno.MERIT
                 if (PopupNavigation.Instance.PopupStack.Contains(loadingPage))
                 {
                     await Navigation.RemovePopupPageAsync(loadingPage);
-                    ListView1.IsRefreshing = false;
-                    ListView1.IsEnabled = true;
+                    DocumentList.IsRefreshing = false;
+                    DocumentList.IsEnabled = true;
                     DocPicker.IsEnabled = true;
-                    browse.IsEnabled = true;
+                    BrowseButton.IsEnabled = true;
                     await DisplayAlert("Notification", "Error while Uploading Please Try Again", "OK");
                 }
                 else
@@ -154,17 +152,17 @@ namespace Velbeno.MERIT
 
                     var data = _sqLiteConnection.Get<MeritProfileSql>(1);
 
-                    Uri myuri = new Uri("http://203.0.113.10/Merit_Api/GetDoc/" + data.userid);
+                    Uri documentsUri = new Uri("http://203.0.113.10/Merit_Api/GetDoc/" + data.userid);
 
                     using (var client = new HttpClient())
                     {
-                        var content = await client.GetStringAsync(myuri);
+                        var content = await client.GetStringAsync(documentsUri);
                         ScStds.Clear();
-                        foreach (var datas in JsonConvert.DeserializeObject<GetDownloadMed_Merit[]>(content))
+                        foreach (var listedDocument in JsonConvert.DeserializeObject<GetDownloadMed_Merit[]>(content))
                         {
-                            ScStds.Add(datas);
+                            ScStds.Add(listedDocument);
                         }
-                        ListView1.ItemsSource = ScStds;
+                        DocumentList.ItemsSource = ScStds;
                     }
                     await Navigation.RemovePopupPageAsync(loadingPage);
 
@@ -183,11 +181,11 @@ namespace Velbeno.MERIT
 
         }
 
-        private async void ListView1_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
+        private async void DocumentList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             if (e.SelectedItem == null) return;
-            ListView1.IsRefreshing = true;
-            ListView1.IsEnabled = false;
+            DocumentList.IsRefreshing = true;
+            DocumentList.IsEnabled = false;
             try
             {
                 DependencyService.Get<INetworkConnection>().CheckNetworkConnection();
@@ -202,7 +200,7 @@ namespace Velbeno.MERIT
                     string name = t.FileName.Substring(t.FileName.LastIndexOf('/') + 1);
 
                     DocPicker.IsEnabled = false;
-                    browse.IsEnabled = false;
+                    BrowseButton.IsEnabled = false;
 
                     using (var client = new HttpClient())
                     {
@@ -213,25 +211,25 @@ namespace Velbeno.MERIT
                     }
 
                     DocPicker.IsEnabled = true;
-                    browse.IsEnabled = true;
+                    BrowseButton.IsEnabled = true;
 
-                    ListView1.IsRefreshing = false;
-                    ListView1.IsEnabled = true;
+                    DocumentList.IsRefreshing = false;
+                    DocumentList.IsEnabled = true;
 
                 }
                 else
                 {
-                    ListView1.IsRefreshing = false;
-                    ListView1.IsEnabled = true;
+                    DocumentList.IsRefreshing = false;
+                    DocumentList.IsEnabled = true;
                     await DisplayAlert("Notification", "No Internet", "OK");
                 }
             }
             catch (Exception ex)
             {
                 DocPicker.IsEnabled = true;
-                browse.IsEnabled = true;
-                ListView1.IsRefreshing = false;
-                ListView1.IsEnabled = true;
+                BrowseButton.IsEnabled = true;
+                DocumentList.IsRefreshing = false;
+                DocumentList.IsEnabled = true;
                 await DisplayAlert("Notification", "Error while Downloading Please Try Again", "OK");
             }
         }
@@ -307,20 +305,20 @@ namespace Velbeno.MERIT
                 {
                     var data = _sqLiteConnection.Get<MeritProfileSql>(1);
 
-                    Uri myuri = new Uri("http://203.0.113.10/Merit_Api/GetDoc/" + data.userid);
+                    Uri documentsUri = new Uri("http://203.0.113.10/Merit_Api/GetDoc/" + data.userid);
 
                     using (var client = new HttpClient())
                     {
-                        var content = await client.GetStringAsync(myuri);
-                        var postAdd = JsonConvert.DeserializeObject<GetDownloadMed_Merit[]>(content);
+                        var content = await client.GetStringAsync(documentsUri);
+                        var listedDocuments = JsonConvert.DeserializeObject<GetDownloadMed_Merit[]>(content);
 
                         ScStds.Clear();
-                        foreach (var data1 in postAdd)
+                        foreach (var data1 in listedDocuments)
                         {
                             ScStds.Add(data1);
                         }
 
-                        ListView1.ItemsSource = ScStds;
+                        DocumentList.ItemsSource = ScStds;
                     }
 
                 }

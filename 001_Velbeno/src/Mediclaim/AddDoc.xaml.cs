@@ -29,67 +29,66 @@ namespace Velbeno.Mediclaim
             _sqLiteConnection = DependencyService.Get<ISQLite>().GetConnection();
             ScStds = new ObservableCollection<GetDownloadMed_Merit>();
         }
-        private async void btnClick(object sender, EventArgs e)
+        private async void BrowseButton_OnClicked(object sender, EventArgs e)
         {
             var loadingPage = new LoadingPopupPage();
             await Navigation.PushPopupAsync(loadingPage);
 
             try
             {
-                string responJsonText = null;
+                string replyText = null;
                 var data = _sqLiteConnection.Get<SqlMediclaim>(1);
                 var file = await CrossFilePicker.Current.PickFile();
-                var getFileName = file.DataArray;
-                var namefile = file.FileName;
+                var fileBytes = file.DataArray;
+                var pickedFileName = file.FileName;
 
                 MERIT.fileDetail collection = new MERIT.fileDetail();
-                collection.databyte = getFileName;
+                collection.databyte = fileBytes;
                 collection.docname = DocPicker.Items[DocPicker.SelectedIndex];
                 collection.FileID = data.userid;
-                collection.FileName = namefile;
-                if (responJsonText == null)
+                collection.FileName = pickedFileName;
+                if (replyText == null)
                 {
-                    ListView1.IsRefreshing = true;
-                    ListView1.IsEnabled = false;
+                    DocumentList.IsRefreshing = true;
+                    DocumentList.IsEnabled = false;
                     DocPicker.IsEnabled = false;
-                    browse.IsEnabled = false;
+                    BrowseButton.IsEnabled = false;
                 }
                 else
                 {
-                    ListView1.IsRefreshing = false;
-                    ListView1.IsEnabled = true;
+                    DocumentList.IsRefreshing = false;
+                    DocumentList.IsEnabled = true;
                     DocPicker.IsEnabled = true;
-                    browse.IsEnabled = true;
+                    BrowseButton.IsEnabled = true;
                 }
 
-                dynamic expando = new ExpandoObject();
                 string json = "";
                 json = JsonConvert.SerializeObject(collection);
                 var url = new Uri("http://203.0.113.10/Mediclaim_Api/api/File/");
                 HttpClient client = new HttpClient();
                 var response = await client.PostAsync(url, new StringContent(json, Encoding.UTF8, "text/json"));
-                string responJson = await response.Content.ReadAsStringAsync();
+                string uploadReply = await response.Content.ReadAsStringAsync();
 
-                responJsonText = responJson;
+                replyText = uploadReply;
 
-                if (responJsonText == null)
+                if (replyText == null)
                 {
-                    ListView1.IsRefreshing = true;
-                    ListView1.IsEnabled = false;
+                    DocumentList.IsRefreshing = true;
+                    DocumentList.IsEnabled = false;
                     DocPicker.IsEnabled = false;
-                    browse.IsEnabled = false;
+                    BrowseButton.IsEnabled = false;
                     await Navigation.RemovePopupPageAsync(loadingPage);
                     return;
                 }
                 else
                 {
-                    ListView1.IsRefreshing = false;
-                    ListView1.IsEnabled = true;
+                    DocumentList.IsRefreshing = false;
+                    DocumentList.IsEnabled = true;
                     DocPicker.IsEnabled = true;
-                    browse.IsEnabled = true;
+                    BrowseButton.IsEnabled = true;
                 }
 
-                if (responJsonText == "\"Success\"")
+                if (replyText == "\"Success\"")
                 {
                     await Navigation.RemovePopupPageAsync(loadingPage);
                     await this.DisplayAlert("Notification", "Your Document is Uploaded", "OK");
@@ -109,11 +108,11 @@ namespace Velbeno.Mediclaim
             {
                 await Navigation.RemovePopupPageAsync(loadingPage);
                 // the controls are disabled only once a file is picked, so then the upload itself failed
-                var uploadFailed = !browse.IsEnabled;
-                ListView1.IsRefreshing = false;
-                ListView1.IsEnabled = true;
+                var uploadFailed = !BrowseButton.IsEnabled;
+                DocumentList.IsRefreshing = false;
+                DocumentList.IsEnabled = true;
                 DocPicker.IsEnabled = true;
-                browse.IsEnabled = true;
+                BrowseButton.IsEnabled = true;
                 await this.DisplayAlert("Notification", uploadFailed ? "Error while Uploading Please Try Again" : "Please Select The File", "OK");
             }
         }
@@ -125,17 +124,17 @@ namespace Velbeno.Mediclaim
             try
             {
                 DependencyService.Get<INetworkConnection>().CheckNetworkConnection();
-                string isconnected;
+                string connectionStatus;
                 if (DependencyService.Get<INetworkConnection>().IsConnected)
                 {
-                    isconnected = "You are Connected";
+                    connectionStatus = "You are Connected";
                 }
                 else
                 {
-                    isconnected = "You are Not Connected";
+                    connectionStatus = "You are Not Connected";
                 }
               
-                    if (isconnected == "You are Connected")
+                    if (connectionStatus == "You are Connected")
                     {
                     var data = _sqLiteConnection.Get<SqlMediclaim>(1);
                     var uri = new Uri("http://203.0.113.10/Mediclaim_Api/GetDoc/" + data.userid);
@@ -149,7 +148,7 @@ namespace Velbeno.Mediclaim
                             ScStds.Add(entry);
                         }
 
-                        ListView1.ItemsSource = ScStds;
+                        DocumentList.ItemsSource = ScStds;
                         await Navigation.RemovePopupPageAsync(loadingPage);
                     }
                 }
@@ -167,46 +166,46 @@ namespace Velbeno.Mediclaim
             }
         }
 
-        private async void ListView1_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
+        private async void DocumentList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            ListView1.IsRefreshing = true;
-            ListView1.IsEnabled = false;
+            DocumentList.IsRefreshing = true;
+            DocumentList.IsEnabled = false;
             if (e == null) return; // has been set to null, do not 'process' tapped event
             try
             {
                 
                 DependencyService.Get<INetworkConnection>().CheckNetworkConnection();
-                string isconnected;
+                string connectionStatus;
                 if (DependencyService.Get<INetworkConnection>().IsConnected)
                 {
-                    isconnected = "You are Connected";
+                    connectionStatus = "You are Connected";
                 }
                 else
                 {
-                    isconnected = "You are Not Connected";
+                    connectionStatus = "You are Not Connected";
                 }
                
-                    if (isconnected == "You are Connected")
+                    if (connectionStatus == "You are Connected")
                     {
-                        var tappedItem = (GetDownloadMed_Merit)e.SelectedItem;
-                        var fileNameofselecteditem = tappedItem.FileName.Substring(tappedItem.FileName.LastIndexOf('/') + 1);
+                        var tappedDocument = (GetDownloadMed_Merit)e.SelectedItem;
+                        var tappedFileName = tappedDocument.FileName.Substring(tappedDocument.FileName.LastIndexOf('/') + 1);
 
 
                         DocPicker.IsEnabled = false;
-                        browse.IsEnabled = false;
+                        BrowseButton.IsEnabled = false;
                         using (var client = new HttpClient())
                         {
-                            var content = await client.GetByteArrayAsync("http://203.0.113.10/Trust_Mediclaim/Uploads/" + fileNameofselecteditem);
-                            byte[] audioBytes = content;
+                            var content = await client.GetByteArrayAsync("http://203.0.113.10/Trust_Mediclaim/Uploads/" + tappedFileName);
+                            byte[] downloadedBytes = content;
 
-                            DependencyService.Get<ISaveAndLoad>().SaveText(fileNameofselecteditem, audioBytes);
+                            DependencyService.Get<ISaveAndLoad>().SaveText(tappedFileName, downloadedBytes);
 
-                            var savedfilepath = DependencyService.Get<ISaveAndLoad>().Return(); 
-                            await this.DisplayAlert("Notification", savedfilepath, "OK");
+                            var saveMessage = DependencyService.Get<ISaveAndLoad>().Return(); 
+                            await this.DisplayAlert("Notification", saveMessage, "OK");
                             DocPicker.IsEnabled = true;
-                            browse.IsEnabled = true;
-                        ListView1.IsRefreshing = false;
-                        ListView1.IsEnabled = true;
+                            BrowseButton.IsEnabled = true;
+                        DocumentList.IsRefreshing = false;
+                        DocumentList.IsEnabled = true;
 
                     }
                     }
@@ -223,9 +222,9 @@ namespace Velbeno.Mediclaim
             finally
             {
                 DocPicker.IsEnabled = true;
-                browse.IsEnabled = true;
-                ListView1.IsRefreshing = false;
-                ListView1.IsEnabled = true;
+                BrowseButton.IsEnabled = true;
+                DocumentList.IsRefreshing = false;
+                DocumentList.IsEnabled = true;
             }
         }
         public async void OnRefresh(object sender, EventArgs e)
@@ -256,17 +255,17 @@ namespace Velbeno.Mediclaim
             {
 
                 DependencyService.Get<INetworkConnection>().CheckNetworkConnection();
-                string isconnected;
+                string connectionStatus;
                 if (DependencyService.Get<INetworkConnection>().IsConnected)
                 {
-                    isconnected = "You are Connected";
+                    connectionStatus = "You are Connected";
                 }
                 else
                 {
-                    isconnected = "You are Not Connected";
+                    connectionStatus = "You are Not Connected";
                 }
                
-                    if (isconnected == "You are Connected")
+                    if (connectionStatus == "You are Connected")
                     {
                         var data = _sqLiteConnection.Get<SqlMediclaim>(1);
                         var uri = new Uri("http://203.0.113.10/Mediclaim_Api/GetDoc/" + data.userid);
@@ -280,7 +279,7 @@ namespace Velbeno.Mediclaim
                                 ScStds.Add(entry);
                             }
 
-                            ListView1.ItemsSource = ScStds;
+                            DocumentList.ItemsSource = ScStds;
                         }
                     }
                     else
