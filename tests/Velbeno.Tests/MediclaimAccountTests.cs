@@ -202,15 +202,15 @@ namespace Velbeno.Tests
             OpenDetails(app);
             app.SelectTab("BANK DETAILS");
             foreach (var typed in new[] { "b", "ba", "bar" })
-                app.Type("sbSearch", typed);
-            Assert.True(app.Find<StackLayout>("scroll").IsVisible);
-            Assert.Equal(new[] { "Bank of Baroda" }, app.Rows("BankNameee"));
-            app.SelectRow("BankNameee", "Bank of Baroda");
-            app.WaitFor(() => app.Rows("City11").Count == 2, "the bank's cities");
+                app.Type("BankSearch", typed);
+            Assert.True(app.Find<StackLayout>("BankScroll").IsVisible);
+            Assert.Equal(new[] { "Bank of Baroda" }, app.Rows("BankList"));
+            app.SelectRow("BankList", "Bank of Baroda");
+            app.WaitFor(() => app.Rows("BankCityList").Count == 2, "the bank's cities");
             Assert.True(app.Find<StackLayout>("CityScroll").IsVisible);
-            app.SelectRow("City11", "Ahmedabad");
-            app.WaitFor(() => app.Rows("Bracnch").Count == 1, "the branches");
-            app.SelectRow("Bracnch", "Ashram Road");
+            app.SelectRow("BankCityList", "Ahmedabad");
+            app.WaitFor(() => app.Rows("BranchList").Count == 1, "the branches");
+            app.SelectRow("BranchList", "Ashram Road");
             app.WaitFor(() => app.Find<Entry>("IFSCCODE").Text == "BARB0ASHAHM", "the IFSC code");
             app.Type("BankAccountNO", "30405060708");
             app.Type("BankAccountName", "Meena R Desai");
@@ -221,7 +221,7 @@ namespace Velbeno.Tests
             OpenDetails(app);
             app.SelectTab("BANK DETAILS");
             Assert.Equal(new[] { "Bank of Baroda", "Ahmedabad", "Ashram Road", "BARB0ASHAHM", "30405060708", "Meena R Desai" },
-                Texts(app, "sbSearch", "cityItem", "BracnchItem", "IFSCCODE", "BankAccountNO", "BankAccountName"));
+                Texts(app, "BankSearch", "BankCitySearch", "BranchSearch", "IFSCCODE", "BankAccountNO", "BankAccountName"));
         }
 
         static void LogInAgain(AppDriver app)

@@ -123,10 +123,10 @@ namespace Velbeno.Tests
                 app.WaitFor(() => app.Find<Picker>(picker).Items.Contains(item), item);
                 app.Pick(picker, item);
             }
-            app.Type("sbSearch", "B");
-            app.Type("sbSearch", "Bar");
-            Assert.Equal(new[] { "Bank of Baroda" }, app.Rows("BankNameee"));
-            foreach (var (list, row) in new[] { ("BankNameee", "Bank of Baroda"), ("City11", "Ahmedabad"), ("Bracnch", "Ashram Road") })
+            app.Type("BankSearch", "B");
+            app.Type("BankSearch", "Bar");
+            Assert.Equal(new[] { "Bank of Baroda" }, app.Rows("BankList"));
+            foreach (var (list, row) in new[] { ("BankList", "Bank of Baroda"), ("BankCityList", "Ahmedabad"), ("BranchList", "Ashram Road") })
             {
                 app.WaitFor(() => app.Rows(list).Contains(row), row);
                 app.SelectRow(list, row);

@@ -13,21 +13,21 @@ namespace Velbeno.MERIT
         /// </summary>
         private void LoadItemTemplates()
         {
-            BankNameee.ItemTemplate = new DataTemplate(() =>
+            BankList.ItemTemplate = new DataTemplate(() =>
             {
                 var cell = new TextCell();
                 cell.SetBinding(TextCell.TextProperty, "BankName");
                 return cell;
             });
 
-            City11.ItemTemplate = new DataTemplate(() =>
+            BankCityList.ItemTemplate = new DataTemplate(() =>
             {
                 var cell = new TextCell();
                 cell.SetBinding(TextCell.TextProperty, "City");
                 return cell;
             });
 
-            Bracnch.ItemTemplate = new DataTemplate(() =>
+            BranchList.ItemTemplate = new DataTemplate(() =>
             {
                 var cell = new TextCell();
                 cell.SetBinding(TextCell.TextProperty, "Branch");

@@ -37,15 +37,15 @@ namespace Velbeno.MERIT
         private Picker Picker1;
         private Entry Entry9;
         private Entry Entry10;
-        private Entry sbSearch;
-        private StackLayout scroll;
-        private ListView BankNameee;
-        private Entry cityItem;
+        private Entry BankSearch;
+        private StackLayout BankScroll;
+        private ListView BankList;
+        private Entry BankCitySearch;
         private StackLayout CityScroll;
-        private ListView City11;
-        private Entry BracnchItem;
+        private ListView BankCityList;
+        private Entry BranchSearch;
         private StackLayout BranchScroll;
-        private ListView Bracnch;
+        private ListView BranchList;
         private Entry IFSCCODE;
         private Entry Entry11;
         private Entry Entry12;
@@ -131,26 +131,26 @@ namespace Velbeno.MERIT
                 CreateLabel("Adhar Card No(આધાર નંબર):", 28), Entry9,
                 CreateLabel("Telephone No.(ટેલીફોન નંબર):", 30), Entry10));
 
-            sbSearch = new Entry { Placeholder = "Search" };
-            BankNameee = new ListView { IsPullToRefreshEnabled = true, ItemTemplate = CreateTextTemplate("bankname") };
-            BankNameee.ItemSelected += BankNameee_OnSelectedIndexChanged;
-            scroll = new StackLayout { HeightRequest = 500, IsVisible = false };
-            scroll.Children.Add(BankNameee);
-            fields.Children.Add(CreateSection(15, CreateLabel("Bank Name(બેન્ક નામ):", 32), sbSearch, scroll));
+            BankSearch = new Entry { Placeholder = "Search" };
+            BankList = new ListView { IsPullToRefreshEnabled = true, ItemTemplate = CreateTextTemplate("bankname") };
+            BankList.ItemSelected += BankList_OnItemSelected;
+            BankScroll = new StackLayout { HeightRequest = 500, IsVisible = false };
+            BankScroll.Children.Add(BankList);
+            fields.Children.Add(CreateSection(15, CreateLabel("Bank Name(બેન્ક નામ):", 32), BankSearch, BankScroll));
 
-            cityItem = new Entry { Placeholder = "Search" };
-            City11 = new ListView { IsPullToRefreshEnabled = true, ItemTemplate = CreateTextTemplate("City") };
-            City11.ItemSelected += City11_OnSelectedIndexChanged;
+            BankCitySearch = new Entry { Placeholder = "Search" };
+            BankCityList = new ListView { IsPullToRefreshEnabled = true, ItemTemplate = CreateTextTemplate("City") };
+            BankCityList.ItemSelected += BankCityList_OnItemSelected;
             CityScroll = new StackLayout { HeightRequest = 500, IsVisible = false };
-            CityScroll.Children.Add(City11);
-            fields.Children.Add(CreateSection(16, CreateLabel("City(શહેર) :", 34), cityItem, CityScroll));
+            CityScroll.Children.Add(BankCityList);
+            fields.Children.Add(CreateSection(16, CreateLabel("City(શહેર) :", 34), BankCitySearch, CityScroll));
 
-            BracnchItem = new Entry { Placeholder = "Search" };
-            Bracnch = new ListView { IsPullToRefreshEnabled = true, ItemTemplate = CreateTextTemplate("Branchclass") };
-            Bracnch.ItemSelected += Bracnch_OnSelectedIndexChanged;
+            BranchSearch = new Entry { Placeholder = "Search" };
+            BranchList = new ListView { IsPullToRefreshEnabled = true, ItemTemplate = CreateTextTemplate("Branchclass") };
+            BranchList.ItemSelected += BranchList_OnItemSelected;
             BranchScroll = new StackLayout { HeightRequest = 500, IsVisible = false };
-            BranchScroll.Children.Add(Bracnch);
-            fields.Children.Add(CreateSection(17, CreateLabel("Branch Name(શાખાનું નામ):", 36), BracnchItem, BranchScroll));
+            BranchScroll.Children.Add(BranchList);
+            fields.Children.Add(CreateSection(17, CreateLabel("Branch Name(શાખાનું નામ):", 36), BranchSearch, BranchScroll));
 
             IFSCCODE = new Entry { IsEnabled = false, FontSize = 20 };
             Grid.SetRow(IFSCCODE, 39);

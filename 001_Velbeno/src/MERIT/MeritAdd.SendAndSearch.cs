@@ -35,9 +35,9 @@ namespace Velbeno.MERIT
                 Entry7.Text = s.JamatName;
                 Entry9.Text = s.AdharCardNo;
                 Entry10.Text = s.TelNo;
-                sbSearch.Text = s.BankName;
-                cityItem.Text = s.BankCity;
-                BracnchItem.Text = s.BranchName;
+                BankSearch.Text = s.BankName;
+                BankCitySearch.Text = s.BankCity;
+                BranchSearch.Text = s.BranchName;
                 Entry11.Text = s.AccountNo;
                 IFSCCODE.Text = s.IFSC;
                 Entry12.Text = s.BankAccountName;
@@ -66,9 +66,9 @@ namespace Velbeno.MERIT
                 Entry7.Text = s1.JamatName;
                 Entry9.Text = s1.AdharCardNo;
                 Entry10.Text = s1.TelNo;
-                sbSearch.Text = s1.BankName;
-                cityItem.Text = s1.BankCity;
-                BracnchItem.Text = s1.BranchName;
+                BankSearch.Text = s1.BankName;
+                BankCitySearch.Text = s1.BankCity;
+                BranchSearch.Text = s1.BranchName;
                 Entry11.Text = s1.AccountNo;
                 IFSCCODE.Text = s1.IFSC;
                 Entry12.Text = s1.BankAccountName;
@@ -111,13 +111,13 @@ namespace Velbeno.MERIT
             {
                 city786= Picker4.Items[Picker4.SelectedIndex];
             }
-            var bank = sbSearch.Text; if (bank == "" || bank == null) { sbSearch.Text = "NULL"; }
-            var bankc = cityItem.Text; if (bankc == "" || bankc == null) { cityItem.Text = "NULL"; }
-            var bankb = BracnchItem.Text; if (bankb == "" || bankb == null) { BracnchItem.Text = "NULL"; }
+            var bank = BankSearch.Text; if (bank == "" || bank == null) { BankSearch.Text = "NULL"; }
+            var bankc = BankCitySearch.Text; if (bankc == "" || bankc == null) { BankCitySearch.Text = "NULL"; }
+            var bankb = BranchSearch.Text; if (bankb == "" || bankb == null) { BranchSearch.Text = "NULL"; }
 
-            Bankname = sbSearch.Text;
-            BankCity1 = cityItem.Text;
-            BankBranch1 = BracnchItem.Text;
+            Bankname = BankSearch.Text;
+            BankCity1 = BankCitySearch.Text;
+            BankBranch1 = BranchSearch.Text;
 
             if (Picker1.SelectedIndex == -1)
             {
@@ -293,43 +293,43 @@ namespace Velbeno.MERIT
 
         }
 
-        void cityNAme(string filter)
+        void BankCityName(string filter)
         {
             try
             {
-                if (Ctybank != null && Ctybank.Count != 0)
+                if (bankCities != null && bankCities.Count != 0)
                 {
 
 
-                    if (isFirstC)
+                    if (isFirstBankCitySearch)
                     { }
                     else
                     {
 
                         CityScroll.IsVisible = true;
-                        scroll.IsVisible = false;
+                        BankScroll.IsVisible = false;
                         BranchScroll.IsVisible = false;
-                        City11.BeginRefresh();
+                        BankCityList.BeginRefresh();
                         if (string.IsNullOrWhiteSpace(filter))
                         {
                             CityScroll.IsVisible = true;
-                            scroll.IsVisible = false;
+                            BankScroll.IsVisible = false;
                             BranchScroll.IsVisible = false;
-                            City11.ItemsSource = Ctybank;
+                            BankCityList.ItemsSource = bankCities;
                         }
                         else
                         {
-                            Ctybank1 = Ctybank.Where(x => x.City.ToLower().Contains(filter.ToLower())).ToList();
-                            City11.ItemsSource = Ctybank1;
+                            matchingBankCities = bankCities.Where(x => x.City.ToLower().Contains(filter.ToLower())).ToList();
+                            BankCityList.ItemsSource = matchingBankCities;
 
                         }
                     }
-                    City11.EndRefresh();
+                    BankCityList.EndRefresh();
 
                 }
 
 
-                isFirstC = false;
+                isFirstBankCitySearch = false;
             }
             catch (Exception)
             {
@@ -343,39 +343,39 @@ namespace Velbeno.MERIT
         void BankName(string text)
         {
 
-            if (isFirstB)
+            if (isFirstBankSearch)
             {
 
             }
             else
             {
-                scroll.IsVisible = true;
+                BankScroll.IsVisible = true;
                 CityScroll.IsVisible = false;
                 BranchScroll.IsVisible = false;
 
-                    BankNameee.BeginRefresh();
+                    BankList.BeginRefresh();
 
 
                 if (string.IsNullOrWhiteSpace(text))
                 {
-                    scroll.IsVisible = false;
+                    BankScroll.IsVisible = false;
                     CityScroll.IsVisible = false;
                     BranchScroll.IsVisible = false;
-                    BankNameee.ItemsSource = Bnk;
+                    BankList.ItemsSource = bankNames;
                 }
                 else
                 {
-                    Bnk1 = Bnk.Where(x => x.BankName.ToLower().Contains(text.ToLower())).ToList();
-                    BankNameee.ItemsSource = Bnk1;
+                    matchingBankNames = bankNames.Where(x => x.BankName.ToLower().Contains(text.ToLower())).ToList();
+                    BankList.ItemsSource = matchingBankNames;
                 }
 
 
 
-                BankNameee.EndRefresh();
+                BankList.EndRefresh();
 
             }
 
-            isFirstB = false;
+            isFirstBankSearch = false;
 
 
         }
@@ -384,12 +384,12 @@ namespace Velbeno.MERIT
         {
             try
             {
-                if (Bb != null && Bb.Count != 0)
+                if (bankBranches != null && bankBranches.Count != 0)
                 {
 
 
 
-                    if (isFirstBB)
+                    if (isFirstBranchSearch)
                     {
 
                     }
@@ -397,32 +397,32 @@ namespace Velbeno.MERIT
                     {
                         CityScroll.IsVisible = false;
                         BranchScroll.IsVisible = true;
-                        scroll.IsVisible = false;
+                        BankScroll.IsVisible = false;
 
-                        Bracnch.BeginRefresh();
+                        BranchList.BeginRefresh();
 
 
                         if (string.IsNullOrWhiteSpace(text))
                         {
-                            scroll.IsVisible = false;
+                            BankScroll.IsVisible = false;
                             CityScroll.IsVisible = false;
                             BranchScroll.IsVisible = true;
-                            Bracnch.ItemsSource = Bb;
+                            BranchList.ItemsSource = bankBranches;
                         }
                         else
                         {
-                            Bb1 = Bb.Where(x => x.Branch.ToLower().Contains(text.ToLower())).ToList();
-                            Bracnch.ItemsSource = Bb1;
+                            matchingBankBranches = bankBranches.Where(x => x.Branch.ToLower().Contains(text.ToLower())).ToList();
+                            BranchList.ItemsSource = matchingBankBranches;
                         }
 
 
 
-                        Bracnch.EndRefresh();
+                        BranchList.EndRefresh();
 
                     }
 
                 }
-                isFirstBB = false;
+                isFirstBranchSearch = false;
             }
             catch (Exception)
             {

@@ -24,14 +24,14 @@ namespace Velbeno.MERIT
 		private List<states> sts;
 		private List<District> Dist1;
 		private List<City> Cty;
-		private List<BankName1> Bnk;
-		private List<BankName1> Bnk1;
+		private List<BankName1> bankNames;
+		private List<BankName1> matchingBankNames;
 		public ObservableCollection<GetMerit> GetMerits { get; set; }
-		private List<BankCity> Ctybank;
-		private List<BankCity> Ctybank1;
-		private List<BankBranch> Bb;
-		private List<BankIFSC> BI;
-		private List<BankBranch> Bb1;
+		private List<BankCity> bankCities;
+		private List<BankCity> matchingBankCities;
+		private List<BankBranch> bankBranches;
+		private List<BankIFSC> ifscCodes;
+		private List<BankBranch> matchingBankBranches;
 		private List<BankIFSC> BI1;
 		public string b;
 		public string c;
@@ -44,9 +44,9 @@ namespace Velbeno.MERIT
 		public string BankCity1;
 		public string BankBranch1;
 		public string Gender;
-		private bool isFirstB = true;
-		private bool isFirstC = true;
-		private bool isFirstBB = true;
+		private bool isFirstBankSearch = true;
+		private bool isFirstBankCitySearch = true;
+		private bool isFirstBranchSearch = true;
 
 		public MeritAdd()
 		{
@@ -63,11 +63,11 @@ namespace Velbeno.MERIT
 			{
 				_sqLiteConnection.CreateTable<MeritAddsql>();
 			}
-		    sbSearch.TextChanged += (sender2, e2) => { BankName(sbSearch.Text); };
-		    cityItem.TextChanged += (sender2, e2) => { cityNAme(cityItem.Text);
+		    BankSearch.TextChanged += (sender2, e2) => { BankName(BankSearch.Text); };
+		    BankCitySearch.TextChanged += (sender2, e2) => { BankCityName(BankCitySearch.Text);
 		   
 		    };
-            BracnchItem.TextChanged += (sender2, e2) => { BranchName(BracnchItem.Text); };
+            BranchSearch.TextChanged += (sender2, e2) => { BranchName(BranchSearch.Text); };
         }
 
 
@@ -180,9 +180,9 @@ namespace Velbeno.MERIT
 
 				HttpResponseMessage response = await client.GetAsync(requestUrl);
 				obj4 = response.Content.ReadAsStringAsync().Result;
-				Bnk = JsonConvert.DeserializeObject<List<BankName1>>(obj4);
+				bankNames = JsonConvert.DeserializeObject<List<BankName1>>(obj4);
 
-				BankNameee.ItemsSource = Bnk;
+				BankList.ItemsSource = bankNames;
 			}
 			catch (Exception e)
 			{
@@ -190,15 +190,15 @@ namespace Velbeno.MERIT
 			}
 		}
 
-		private async void BankNameee_OnSelectedIndexChanged(object sender, SelectedItemChangedEventArgs e)
+		private async void BankList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
 		{
 			if (e is null)
 			{
 				return;
 			}
 
-			Ctybank?.Clear();
-			Bb?.Clear();
+			bankCities?.Clear();
+			bankBranches?.Clear();
 			
 			var bankname = (BankName1) e.SelectedItem;
 
@@ -209,7 +209,7 @@ namespace Velbeno.MERIT
 		    }
 		    else
 		    {
-                sbSearch.Text = b;
+                BankSearch.Text = b;
 		    }
 
 			string obj4 = null;
@@ -224,26 +224,26 @@ namespace Velbeno.MERIT
 				var uri1 = string.Format("/velbeno_testing1/GetBankCityName/" + b);
 				HttpResponseMessage response = await client.GetAsync(uri1);
 				obj4 = response.Content.ReadAsStringAsync().Result;
-				Ctybank = JsonConvert.DeserializeObject<List<BankCity>>(obj4);
+				bankCities = JsonConvert.DeserializeObject<List<BankCity>>(obj4);
 
-				City11.ItemsSource = Ctybank;
+				BankCityList.ItemsSource = bankCities;
 
 				IFSCCODE.Text = "";
-				BracnchItem.Text = "";
-				cityItem.Text = "";
+				BranchSearch.Text = "";
+				BankCitySearch.Text = "";
 			}
 			catch (Exception exception)
 			{
 			}
 
 			
-			scroll.IsVisible = false;
+			BankScroll.IsVisible = false;
 			CityScroll.IsVisible = true;
 		}
 
-		private async void City11_OnSelectedIndexChanged(object sender, SelectedItemChangedEventArgs e)
+		private async void BankCityList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
 		{
-			Bb?.Clear();
+			bankBranches?.Clear();
 
 			var Bcity = (BankCity) e.SelectedItem;
 
@@ -260,9 +260,9 @@ namespace Velbeno.MERIT
 				var uri1 = string.Format("/velbeno_testing1/GetBranchName/" + b + "/" + c + "");
 				HttpResponseMessage response = await client.GetAsync(uri1);
 				obj4 = response.Content.ReadAsStringAsync().Result;
-				Bb = JsonConvert.DeserializeObject<List<BankBranch>>(obj4);
+				bankBranches = JsonConvert.DeserializeObject<List<BankBranch>>(obj4);
 
-				Bracnch.ItemsSource = Bb;
+				BranchList.ItemsSource = bankBranches;
 
 				IFSCCODE.Text = "";
 
@@ -272,8 +272,8 @@ namespace Velbeno.MERIT
 				 }
 				 else
 				 {
-				     cityItem.Text = c;
-				     BracnchItem.Text = "";
+				     BankCitySearch.Text = c;
+				     BranchSearch.Text = "";
 				 }
 			}
 			catch (Exception exception)
@@ -285,7 +285,7 @@ namespace Velbeno.MERIT
 			BranchScroll.IsVisible = true;
 		}
 
-		private async void Bracnch_OnSelectedIndexChanged(object sender, SelectedItemChangedEventArgs e)
+		private async void BranchList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
 		{
 			IFSCCODE.Text = "";
 			var Blocation = (BankBranch) e.SelectedItem;
@@ -298,7 +298,7 @@ namespace Velbeno.MERIT
 			 }
 			 else
 			 {
-			     BracnchItem.Text = bb;
+			     BranchSearch.Text = bb;
 			 }
 
              string obj4 = null;
@@ -312,9 +312,9 @@ namespace Velbeno.MERIT
 				var uri1 = string.Format("/velbeno_testing1/GetIfsc/" + b + "/" + c + "/" + bb + "");
 				HttpResponseMessage response = await client.GetAsync(uri1);
 				obj4 = response.Content.ReadAsStringAsync().Result;
-				BI = JsonConvert.DeserializeObject<List<BankIFSC>>(obj4);
+				ifscCodes = JsonConvert.DeserializeObject<List<BankIFSC>>(obj4);
 
-				foreach (var xyz in BI)
+				foreach (var xyz in ifscCodes)
 				{
 					IFSCCODE.Text = xyz.IFSC;
 				}

@@ -20,9 +20,9 @@ namespace Velbeno.Mediclaim
             filter1 = IFSCCODE.Text; if (filter1 == "" || filter1 == null) { IFSCCODE.Text = "NULL"; }
             filter2 = BankAccountNO.Text; if (filter2 == "" || filter2 == null) { BankAccountNO.Text = "NULL"; }
             if (BankAccountName.Text == "" || BankAccountName.Text == null) { BankAccountName.Text = "NULL"; }
-            filter3 = sbSearch.Text; if (filter3 == "" || filter3 == null) { sbSearch.Text = "NULL"; }
-            filter4 = cityItem.Text; if (filter4 == "" || filter4 == null) { cityItem.Text = "NULL"; }
-            filter5 = BracnchItem.Text; if (filter5 == "" || filter5 == null) { BracnchItem.Text = "NULL"; }
+            filter3 = BankSearch.Text; if (filter3 == "" || filter3 == null) { BankSearch.Text = "NULL"; }
+            filter4 = BankCitySearch.Text; if (filter4 == "" || filter4 == null) { BankCitySearch.Text = "NULL"; }
+            filter5 = BranchSearch.Text; if (filter5 == "" || filter5 == null) { BranchSearch.Text = "NULL"; }
             filter6 = Entry4.Text; if (filter6 == "" || filter6 == null) { Entry4.Text = "NULL"; }
             filter7 = Entry5.Text; if (filter7 == "" || filter7 == null) { Entry5.Text = "NULL"; }
             filter8 = Entry6.Text; if (filter8 == "" || filter8 == null) { Entry6.Text = "NULL"; }
@@ -34,9 +34,9 @@ namespace Velbeno.Mediclaim
             filter14 = Entry12.Text; if (filter14 == "" || filter14 == null) { Entry12.Text = 0.ToString(); }
             filter15 = Entry14.Text; if (filter15 == "" || filter15 == null) { Entry14.Text = "NULL"; }
             filter16 = Editor1.Text; if (filter16 == "" || filter16 == null) { Editor1.Text = "NULL"; }
-            BName = sbSearch.Text;
-            CName = cityItem.Text;
-            bName = BracnchItem.Text;
+            BName = BankSearch.Text;
+            CName = BankCitySearch.Text;
+            bName = BranchSearch.Text;
             SqlMediclaim sql = _sqLiteConnection.Get<SqlMediclaim>(1);
             try { _sqLiteConnection.Update(new MEDpersonal { ID = 1, Lname = Entry1.Text?.Trim(), Fname = Entry2.Text?.Trim(), Mname = Entry3.Text?.Trim(), Mother_Name = Entry4.Text.Trim(), MobNo = Entry5.Text.Trim(), telno = Entry6.Text.Trim(), Gender = Picker1.Title, Address = Editor1.Text.Trim(), State = Picker2.Title, DistrictName = Picker3.Title, City = Picker4.Title, Pincode = Entry7.Text.Trim(), Jamat = Entry8.Text.Trim(), Total_Family_Member = Convert.ToInt32(Entry9.Text.Trim()), Occptn_Head_Family = Entry10.Text.Trim(), No_of_Eaerning_Person = Convert.ToInt32(Entry11.Text.Trim()), Total_Family_Income = Convert.ToDecimal(Entry12.Text.Trim()), DocumentName = Picker5.Title, DocumentNo = Entry14.Text.Trim(), Bank_Name = BName, BankCity = CName, Branch_Name = bName, Bank_IFSC_Code = IFSCCODE.Text.Trim(), BankAccNo = BankAccountNO.Text.Trim(), BankAccountName =BankAccountName.Text.Trim()}); }
             catch (Exception) { await Navigation.RemovePopupPageAsync(PopUpPageLYFCStore, true); DisplayAlert("Notification", "Please Fill Proper Details", "OK", "CANCEL"); return; }
@@ -62,75 +62,75 @@ namespace Velbeno.Mediclaim
                 if (ans.ToString() == "True") { Navigation.RemovePage(this); }
             }
         }
-        private void cityNAme(String filter)
+        private void BankCityName(String filter)
         {
             try
             {
-                if (Ctybank != null && Ctybank.Count != 0)
+                if (bankCities != null && bankCities.Count != 0)
                 {
-                    if (!isFirstC)
+                    if (!isFirstBankCitySearch)
                     {
-                        CityScroll.IsVisible = true;scroll.IsVisible = false;
+                        CityScroll.IsVisible = true;BankScroll.IsVisible = false;
                         BranchScroll.IsVisible = false;
-                        City11.BeginRefresh();
+                        BankCityList.BeginRefresh();
 
-                        if (string.IsNullOrWhiteSpace(filter)) { CityScroll.IsVisible = true; scroll.IsVisible = false; BranchScroll.IsVisible = false; City11.ItemsSource = Ctybank; }
+                        if (string.IsNullOrWhiteSpace(filter)) { CityScroll.IsVisible = true; BankScroll.IsVisible = false; BranchScroll.IsVisible = false; BankCityList.ItemsSource = bankCities; }
                         else
                         {
-                            Ctybank1 = Ctybank.Where(x => x.City.ToLower().Contains(filter.ToLower())).ToList();
-                            City11.ItemsSource = Ctybank1;
+                            matchingBankCities = bankCities.Where(x => x.City.ToLower().Contains(filter.ToLower())).ToList();
+                            BankCityList.ItemsSource = matchingBankCities;
                         }
                     }
-                    City11.EndRefresh();
+                    BankCityList.EndRefresh();
                 }
-                isFirstC = false;
+                isFirstBankCitySearch = false;
 
             }
             catch (Exception) { DisplayAlert("Notification", "Select The Bank First", "OK"); }
         }
         private void BankName(String text)
         {
-                if (!isFirstB)
+                if (!isFirstBankSearch)
                 {
-                    scroll.IsVisible = true;
+                    BankScroll.IsVisible = true;
                     CityScroll.IsVisible = false;
                 BranchScroll.IsVisible = false;
-                BankNameee.BeginRefresh();
+                BankList.BeginRefresh();
 
-                if (string.IsNullOrWhiteSpace(text)) { scroll.IsVisible = false; CityScroll.IsVisible = false; BranchScroll.IsVisible = false; BankNameee.ItemsSource = Bnk; }
+                if (string.IsNullOrWhiteSpace(text)) { BankScroll.IsVisible = false; CityScroll.IsVisible = false; BranchScroll.IsVisible = false; BankList.ItemsSource = bankNames; }
                 else
                 {
-                    Bnk1 = Bnk.Where(x => x.BankName.ToLower().Contains(text.ToLower())).ToList();
-                    BankNameee.ItemsSource = Bnk1;
+                    matchingBankNames = bankNames.Where(x => x.BankName.ToLower().Contains(text.ToLower())).ToList();
+                    BankList.ItemsSource = matchingBankNames;
                 }
-                BankNameee.EndRefresh();
+                BankList.EndRefresh();
                 }
 
-        isFirstB = false;
+        isFirstBankSearch = false;
         }
         private void BranchName(String text)
         {
             try
             {
-                if (Bb != null && Bb.Count != 0)
+                if (bankBranches != null && bankBranches.Count != 0)
                 {
-                    if (!isFirstBB)
+                    if (!isFirstBranchSearch)
                     {
                         CityScroll.IsVisible = false;
                         BranchScroll.IsVisible = true ;
-                        scroll.IsVisible = false ;
-                        Bracnch.BeginRefresh();
+                        BankScroll.IsVisible = false ;
+                        BranchList.BeginRefresh();
 
-                        if (string.IsNullOrWhiteSpace(text)) { scroll.IsVisible = false; CityScroll.IsVisible = false; BranchScroll.IsVisible = true ; Bracnch.ItemsSource = Bb; }
+                        if (string.IsNullOrWhiteSpace(text)) { BankScroll.IsVisible = false; CityScroll.IsVisible = false; BranchScroll.IsVisible = true ; BranchList.ItemsSource = bankBranches; }
                         else
                         {
-                            Bb1 = Bb.Where(x => x.Branch.ToLower().Contains(text.ToLower())).ToList();
-                            Bracnch.ItemsSource = Bb1;
+                            matchingBankBranches = bankBranches.Where(x => x.Branch.ToLower().Contains(text.ToLower())).ToList();
+                            BranchList.ItemsSource = matchingBankBranches;
                         }
                     }
-                    Bracnch.EndRefresh();
+                    BranchList.EndRefresh();
                 }
-                isFirstBB = false;
+                isFirstBranchSearch = false;
             }
             catch (Exception ) { DisplayAlert("Notification", "Select The City First", "OK"); }
         }

@@ -96,9 +96,9 @@ namespace  Velbeno.Mediclaim
                             Picker5.Title = "Select Any";
                         }
                         Entry14.Text = det.DocumentNo;
-                        sbSearch.Text = det.Bank_Name;
-                        cityItem.Text = det.BankCity;
-                        BracnchItem.Text = det.Branch_Name;
+                        BankSearch.Text = det.Bank_Name;
+                        BankCitySearch.Text = det.BankCity;
+                        BranchSearch.Text = det.Branch_Name;
                         IFSCCODE.Text = det.Bank_IFSC_Code;
                         BankAccountNO.Text = det.BankAccNo;
                         BankAccountName.Text = det.BankAccountName;
@@ -127,9 +127,9 @@ namespace  Velbeno.Mediclaim
                     Total_Family_Income = Convert.ToDecimal(Entry12.Text),
                     DocumentName = Picker5.Title,
                     DocumentNo = Entry14.Text,
-                    Bank_Name = sbSearch.Text,
-                    BankCity = cityItem.Text,
-                    Branch_Name = BracnchItem.Text,
+                    Bank_Name = BankSearch.Text,
+                    BankCity = BankCitySearch.Text,
+                    Branch_Name = BranchSearch.Text,
                     Bank_IFSC_Code = IFSCCODE.Text,
                     BankAccNo = BankAccountNO.Text,
                     BankAccountName = BankAccountName.Text
@@ -185,9 +185,9 @@ namespace  Velbeno.Mediclaim
                         Picker5.Title = "Select Any";
                     }
                     Entry14.Text = medPersonal.DocumentNo;
-                    sbSearch.Text = medPersonal.Bank_Name;
-                    cityItem.Text = medPersonal.BankCity;
-                    BracnchItem.Text = medPersonal.Branch_Name;
+                    BankSearch.Text = medPersonal.Bank_Name;
+                    BankCitySearch.Text = medPersonal.BankCity;
+                    BranchSearch.Text = medPersonal.Branch_Name;
                     IFSCCODE.Text = medPersonal.Bank_IFSC_Code;
                     BankAccountNO.Text = medPersonal.BankAccNo;
                     BankAccountName.Text = medPersonal.BankAccountName;
@@ -252,17 +252,17 @@ namespace  Velbeno.Mediclaim
             {
                 Editor1.Text = "NULL";
             }
-            if (sbSearch.Text == "" || sbSearch.Text == null)
+            if (BankSearch.Text == "" || BankSearch.Text == null)
             {
-                sbSearch.Text = "NULL";
+                BankSearch.Text = "NULL";
             }
-            if (cityItem.Text == "" || cityItem.Text == null)
+            if (BankCitySearch.Text == "" || BankCitySearch.Text == null)
             {
-                cityItem.Text = "NULL";
+                BankCitySearch.Text = "NULL";
             }
-            if (BracnchItem.Text == "" || BracnchItem.Text == null)
+            if (BranchSearch.Text == "" || BranchSearch.Text == null)
             {
-                BracnchItem.Text = "NULL";
+                BranchSearch.Text = "NULL";
             }
             if (IFSCCODE.Text == "" || IFSCCODE.Text == null)
             {
@@ -307,9 +307,9 @@ namespace  Velbeno.Mediclaim
                     Total_Family_Income = Convert.ToDecimal(Entry12.Text.Trim()),
                     DocumentName = doc,
                     DocumentNo = Entry14.Text.Trim(),
-                    Bank_Name = sbSearch.Text,
-                    BankCity = cityItem.Text,
-                    Branch_Name = BracnchItem.Text,
+                    Bank_Name = BankSearch.Text,
+                    BankCity = BankCitySearch.Text,
+                    Branch_Name = BranchSearch.Text,
                     Bank_IFSC_Code = IFSCCODE.Text.Trim(),
                     BankAccNo = BankAccountNO.Text.Trim(),
                     BankAccountName = BankAccountName.Text.Trim()

@@ -22,37 +22,37 @@ namespace Velbeno.Mediclaim
         private List<states> sts;
         private List<District> Dist1;
         private List<City> Cty;
-        private List<BankName1> Bnk;
-        private List<BankName1> Bnk1;
-        private List<BankCity> Ctybank;
-        private List<BankCity> Ctybank1;
-        private List<BankBranch> Bb;
-        private List<BankIFSC> BI;
-        private List<BankBranch> Bb1;
+        private List<BankName1> bankNames;
+        private List<BankName1> matchingBankNames;
+        private List<BankCity> bankCities;
+        private List<BankCity> matchingBankCities;
+        private List<BankBranch> bankBranches;
+        private List<BankIFSC> ifscCodes;
+        private List<BankBranch> matchingBankBranches;
         private List<BankIFSC> BI1;
-        private bool isFirstB = true;
-        private bool isFirstC = true;
-        private bool isFirstBB = true;
+        private bool isFirstBankSearch = true;
+        private bool isFirstBankCitySearch = true;
+        private bool isFirstBranchSearch = true;
         public string b, c, bb;
         public string gender, state, city, dist, doc, BName, CName, bName;
 
         public PersonalMed()
         {
             InitializeComponent();
-            BankNameee.ItemTemplate = new DataTemplate(() =>
+            BankList.ItemTemplate = new DataTemplate(() =>
             {
                 TextCell textCell = new TextCell();
                 textCell.SetBinding(TextCell.TextProperty, new Binding("BankName"));
                 return textCell;
             });
 
-            City11.ItemTemplate = new DataTemplate(() =>
+            BankCityList.ItemTemplate = new DataTemplate(() =>
             {
                 TextCell textCell = new TextCell();
                 textCell.SetBinding(TextCell.TextProperty, new Binding("City"));
                 return textCell;
             });
-            Bracnch.ItemTemplate = new DataTemplate(() =>
+            BranchList.ItemTemplate = new DataTemplate(() =>
             {
                 TextCell textCell = new TextCell();
                 textCell.SetBinding(TextCell.TextProperty, new Binding("Branch"));
@@ -76,19 +76,19 @@ namespace Velbeno.Mediclaim
                 _sqLiteConnection.Insert(new MEDpersonal() { Fname = "hello" });
             }
 
-            sbSearch.TextChanged += (sender, e) =>
+            BankSearch.TextChanged += (sender, e) =>
             {
-               BankName(sbSearch.Text);
+               BankName(BankSearch.Text);
                 
             };
-            cityItem.TextChanged += (sender, e) =>
+            BankCitySearch.TextChanged += (sender, e) =>
             {
-                cityNAme(cityItem.Text);
+                BankCityName(BankCitySearch.Text);
                 
             };
-            BracnchItem.TextChanged += (sender, e) =>
+            BranchSearch.TextChanged += (sender, e) =>
             {
-                BranchName(BracnchItem.Text);
+                BranchName(BranchSearch.Text);
 
             };
       
@@ -222,8 +222,8 @@ namespace Velbeno.Mediclaim
                 HttpResponseMessage response = await client.GetAsync(Path);
                 jsonString = response.Content.ReadAsStringAsync().Result;
 
-                Bnk = JsonConvert.DeserializeObject<List<BankName1>>(jsonString);
-                BankNameee.ItemsSource = Bnk;
+                bankNames = JsonConvert.DeserializeObject<List<BankName1>>(jsonString);
+                BankList.ItemsSource = bankNames;
             }
             catch(Exception e)
             {
@@ -231,7 +231,7 @@ namespace Velbeno.Mediclaim
             }
         }
 
-        private async void BankNameee_OnSelectedIndexChanged(object sender, SelectedItemChangedEventArgs e)
+        private async void BankList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             // Setting a ListView's selection to null raises this event with a null SelectedItem,
             // so the cast below can yield null even when e is not.
@@ -241,13 +241,13 @@ namespace Velbeno.Mediclaim
             }
             // Earlier city and branch lists are emptied first so stale entries from the previous
             // bank are not shown while the new request runs.
-            if (Ctybank != null)
+            if (bankCities != null)
             {
-                Ctybank.Clear();
+                bankCities.Clear();
             }
-            if (Bb != null)
+            if (bankBranches != null)
             {
-                Bb.Clear();
+                bankBranches.Clear();
             }
             
             var names1 = (BankName1)e.SelectedItem;
@@ -264,7 +264,7 @@ namespace Velbeno.Mediclaim
             {
                 // Writing the name into the search bar fires its TextChanged handler, which calls
                 // BankName with the chosen name.
-                sbSearch.Text = b;
+                BankSearch.Text = b;
             }
 
             string jsonString = "";
@@ -281,29 +281,29 @@ namespace Velbeno.Mediclaim
                 HttpResponseMessage response = await client.GetAsync(Path);
                 jsonString = response.Content.ReadAsStringAsync().Result;
 
-                Ctybank = JsonConvert.DeserializeObject<List<BankCity>>(jsonString);
-                City11.ItemsSource = Ctybank;
+                bankCities = JsonConvert.DeserializeObject<List<BankCity>>(jsonString);
+                BankCityList.ItemsSource = bankCities;
                 IFSCCODE.Text = "";
-                BracnchItem.Text = "";
-                // Clearing these fields also fires their TextChanged handlers, so cityNAme and
+                BranchSearch.Text = "";
+                // Clearing these fields also fires their TextChanged handlers, so BankCityName and
                 // BranchName run with an empty string.
-                cityItem.Text = "";
+                BankCitySearch.Text = "";
             }
             catch
             {
 
             }
-            // The scroll panes act as steps: bank list, then city list, then branch list. Each
+            // The list panes act as steps: bank list, then city list, then branch list. Each
             // selection hides the current step and shows the next, even when the request failed.
-            scroll.IsVisible = false;
+            BankScroll.IsVisible = false;
             CityScroll.IsVisible = true;
         }
 
-        private async void City11_OnSelectedIndexChanged(object sender, SelectedItemChangedEventArgs e)
+        private async void BankCityList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            if (Bb != null)
+            if (bankBranches != null)
             {
-                Bb.Clear();
+                bankBranches.Clear();
             }
             
             var names1 = (BankCity)e.SelectedItem;
@@ -324,8 +324,8 @@ namespace Velbeno.Mediclaim
                 HttpResponseMessage response = await client.GetAsync(Path);
                 jsonString = response.Content.ReadAsStringAsync().Result;
 
-                Bb = JsonConvert.DeserializeObject<List<BankBranch>>(jsonString);
-                Bracnch.ItemsSource = Bb;
+                bankBranches = JsonConvert.DeserializeObject<List<BankBranch>>(jsonString);
+                BranchList.ItemsSource = bankBranches;
                 IFSCCODE.Text = "";
                 // This null check comes after c has already been put into the request path, so
                 // "XYZ" only affects later IFSC requests.
@@ -335,8 +335,8 @@ namespace Velbeno.Mediclaim
                 }
                 else
                 {
-                    cityItem.Text = c;
-                    BracnchItem.Text = "";
+                    BankCitySearch.Text = c;
+                    BranchSearch.Text = "";
                 }
             }
             catch
@@ -347,7 +347,7 @@ namespace Velbeno.Mediclaim
             BranchScroll.IsVisible = true;
         }
 
-        private async void Bracnch_OnSelectedIndexChanged(object sender, SelectedItemChangedEventArgs e)
+        private async void BranchList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             IFSCCODE.Text = "";
             var names1 = (BankBranch)e.SelectedItem;
@@ -359,7 +359,7 @@ namespace Velbeno.Mediclaim
             }
             else
             {
-                BracnchItem.Text = bb;
+                BranchSearch.Text = bb;
             }
 
             string jsonString = "";
@@ -378,10 +378,10 @@ namespace Velbeno.Mediclaim
 
                 jsonString = response.Content.ReadAsStringAsync().Result;
 
-                BI = JsonConvert.DeserializeObject<List<BankIFSC>>(jsonString);
+                ifscCodes = JsonConvert.DeserializeObject<List<BankIFSC>>(jsonString);
                 // If several IFSC rows come back, the last one wins; with no rows the field stays
                 // empty because it was cleared above.
-                foreach(var names2 in BI)
+                foreach(var names2 in ifscCodes)
                 {
                     IFSCCODE.Text = names2.IFSC;
                 }
