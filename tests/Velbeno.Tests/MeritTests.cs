@@ -117,8 +117,8 @@ namespace Velbeno.Tests
             using var app = new AppDriver();
             LogIn(app);
             OpenEntries(app);
-            Assert.Equal("Shah Ravi M Kalol Jamat", string.Join(" ", new[] { "Entry1", "Entry2", "Entry3", "Entry7" }.Select(e => app.Find<Entry>(e).Text)));
-            foreach (var (picker, item) in new[] { ("Picker2", "Gujarat"), ("Picker3", "Rajkot- 102"), ("Picker4", "Gondal") })
+            Assert.Equal("Shah Ravi M Kalol Jamat", string.Join(" ", new[] { "LastNameEntry", "FirstNameEntry", "MiddleNameEntry", "JamatEntry" }.Select(e => app.Find<Entry>(e).Text)));
+            foreach (var (picker, item) in new[] { ("StatePicker", "Gujarat"), ("DistrictPicker", "Rajkot- 102"), ("CityPicker", "Gondal") })
             {
                 app.WaitFor(() => app.Find<Picker>(picker).Items.Contains(item), item);
                 app.Pick(picker, item);
@@ -132,18 +132,18 @@ namespace Velbeno.Tests
                 app.SelectRow(list, row);
             }
             app.WaitFor(() => app.Find<Entry>("IFSCCODE").Text == "BARB0ASHAHM", "the IFSC code");
-            foreach (var (entry, text) in new[] { ("Entry4", "Gita"), ("Entry5", "ravi@example.org"), ("Entry6", "9876543210"), ("Editor1", "12 Station Road"), ("Entry8", "360001"), ("Entry9", "123412341234"),
-                ("Entry10", "0281222333"), ("Entry11", "00112233"), ("Entry12", "Ravi Shah"), ("Entry13", "Model School"), ("Entry14", "Rajkot"), ("Entry15", "10th"), ("Entry16", "91.5") })
+            foreach (var (entry, text) in new[] { ("MotherNameEntry", "Gita"), ("EmailEntry", "ravi@example.org"), ("MobileNoEntry", "9876543210"), ("AddressEntry", "12 Station Road"), ("PincodeEntry", "360001"), ("AadhaarNoEntry", "123412341234"),
+                ("TelephoneNoEntry", "0281222333"), ("BankAccountNoEntry", "00112233"), ("BankAccountNameEntry", "Ravi Shah"), ("InstituteNameEntry", "Model School"), ("InstituteAddressEntry", "Rajkot"), ("StandardEntry", "10th"), ("PercentageEntry", "91.5") })
                 app.Type(entry, text);
-            app.Find<DatePicker>("DatePicker1").Date = new DateTime(2008, 5, 17);
-            app.Pick("Picker1", "Male");
+            app.Find<DatePicker>("BirthDatePicker").Date = new DateTime(2008, 5, 17);
+            app.Pick("GenderPicker", "Male");
             Save(app);
             foreach (var percentage in new[] { "", "8.5." }) // none, and one with a stray dot: both no number
             {
                 OpenEntries(app);
-                app.Type("Entry13", "City College");
-                app.Type("Entry15", "12th");
-                app.Type("Entry16", percentage);
+                app.Type("InstituteNameEntry", "City College");
+                app.Type("StandardEntry", "12th");
+                app.Type("PercentageEntry", percentage);
                 Save(app);
             }
 
@@ -167,13 +167,13 @@ namespace Velbeno.Tests
             foreach (var (school, standard) in new[] { ("Model School", "10th"), ("City College", "12th") })
                 Accounts.Call("POST", $"Merit_Api/api/Merit1?LastName=Shah&State=Gujarat&DOB=05-17-2008&SchoolName={school}&Percentage=88.5&Standard={standard}&UserID=1", new StringContent("{}"));
             OpenEntries(app);
-            Assert.Equal(new[] { "10th", "12th" }, app.Rows("ListView1"));
+            Assert.Equal(new[] { "10th", "12th" }, app.Rows("MeritEntryList"));
             app.Reappear();
-            Assert.Equal(new[] { "10th", "12th" }, app.Rows("ListView1"));
-            app.SelectRow("ListView1", "12th");
-            Assert.Equal("City College 12th 88.5 Gujarat 2008-05-17", string.Join(" ", app.Find<Entry>("Entry13").Text, app.Find<Entry>("Entry15").Text,
-                app.Find<Entry>("Entry16").Text, app.Find<Picker>("Picker2").Title, app.Find<DatePicker>("DatePicker1").Date.ToString("yyyy-MM-dd")));
-            Assert.False(app.Find<Button>("btn").IsVisible);
+            Assert.Equal(new[] { "10th", "12th" }, app.Rows("MeritEntryList"));
+            app.SelectRow("MeritEntryList", "12th");
+            Assert.Equal("City College 12th 88.5 Gujarat 2008-05-17", string.Join(" ", app.Find<Entry>("InstituteNameEntry").Text, app.Find<Entry>("StandardEntry").Text,
+                app.Find<Entry>("PercentageEntry").Text, app.Find<Picker>("StatePicker").Title, app.Find<DatePicker>("BirthDatePicker").Date.ToString("yyyy-MM-dd")));
+            Assert.False(app.Find<Button>("SaveButton").IsVisible);
         }
 
         // Job 21: an entry saved with the network off is listed from the phone, sent on the next visit with the network on, and then listed once.
@@ -186,12 +186,12 @@ namespace Velbeno.Tests
             OpenEntries(app);
             Assert.Equal("Error while Fatching", app.WaitForAlert().Message);
             Assert.Equal("Error while Fatching", app.WaitForAlert().Message);
-            app.Type("Entry13", "Model School");
-            app.Type("Entry15", "9th");
-            app.Type("Entry16", "8.5.");
+            app.Type("InstituteNameEntry", "Model School");
+            app.Type("StandardEntry", "9th");
+            app.Type("PercentageEntry", "8.5.");
             Save(app);
             OpenEntries(app);
-            Assert.Equal(new[] { "9th" }, app.Rows("ListView1"));
+            Assert.Equal(new[] { "9th" }, app.Rows("MeritEntryList"));
             app.Back();
             app.WaitForPage<MeritProfile>();
             app.Network = true;
@@ -199,7 +199,7 @@ namespace Velbeno.Tests
             for (var visit = 0; visit < 2; visit++)
             {
                 OpenEntries(app);
-                Assert.Equal(new[] { "9th" }, app.Rows("ListView1"));
+                Assert.Equal(new[] { "9th" }, app.Rows("MeritEntryList"));
                 app.Back();
                 app.WaitForPage<MeritProfile>();
             }

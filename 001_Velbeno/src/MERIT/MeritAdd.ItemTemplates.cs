@@ -36,7 +36,7 @@ namespace Velbeno.MERIT
 
             // Each standard row is a white Grid stacked above a green padded panel, so the Grid
             // acts as a gap separating consecutive rows.
-            ListView1.ItemTemplate = new DataTemplate(() =>
+            MeritEntryList.ItemTemplate = new DataTemplate(() =>
             {
                 var label = new Label
                 {

@@ -20,23 +20,23 @@ namespace Velbeno.MERIT
 {
     public partial class MeritAdd : ContentPage
     {
-        private StackLayout Stck;
-        private Entry Entry1;
-        private Entry Entry2;
-        private Entry Entry3;
-        private Entry Entry4;
-        private Entry Entry5;
-        private Entry Entry6;
-        private DatePicker DatePicker1;
-        private Entry Editor1;
-        private Picker Picker2;
-        private Picker Picker3;
-        private Picker Picker4;
-        private Entry Entry7;
-        private Entry Entry8;
-        private Picker Picker1;
-        private Entry Entry9;
-        private Entry Entry10;
+        private StackLayout PageLayout;
+        private Entry LastNameEntry;
+        private Entry FirstNameEntry;
+        private Entry MiddleNameEntry;
+        private Entry MotherNameEntry;
+        private Entry EmailEntry;
+        private Entry MobileNoEntry;
+        private DatePicker BirthDatePicker;
+        private Entry AddressEntry;
+        private Picker StatePicker;
+        private Picker DistrictPicker;
+        private Picker CityPicker;
+        private Entry JamatEntry;
+        private Entry PincodeEntry;
+        private Picker GenderPicker;
+        private Entry AadhaarNoEntry;
+        private Entry TelephoneNoEntry;
         private Entry BankSearch;
         private StackLayout BankScroll;
         private ListView BankList;
@@ -47,15 +47,15 @@ namespace Velbeno.MERIT
         private StackLayout BranchScroll;
         private ListView BranchList;
         private Entry IFSCCODE;
-        private Entry Entry11;
-        private Entry Entry12;
-        private Entry Entry13;
-        private Entry Entry14;
-        private Entry Entry15;
-        private Entry Entry16;
-        private RelativeLayout Rel;
-        private Button btn;
-        private ListView ListView1;
+        private Entry BankAccountNoEntry;
+        private Entry BankAccountNameEntry;
+        private Entry InstituteNameEntry;
+        private Entry InstituteAddressEntry;
+        private Entry StandardEntry;
+        private Entry PercentageEntry;
+        private RelativeLayout SaveButtonLayout;
+        private Button SaveButton;
+        private ListView MeritEntryList;
 
         /// <summary>
         /// Builds the page in code. Fields are created before the constructor reads them, and the
@@ -69,67 +69,67 @@ namespace Velbeno.MERIT
             var fields = new StackLayout();
             Grid.SetRow(fields, 0);
 
-            Entry1 = CreateEntry("Last Name", 1);
-            Entry1.IsEnabled = false;
-            fields.Children.Add(CreateSection(0, CreateLabel("Last Name(છેલ્લું નામ):", 0), Entry1));
+            LastNameEntry = CreateEntry("Last Name", 1);
+            LastNameEntry.IsEnabled = false;
+            fields.Children.Add(CreateSection(0, CreateLabel("Last Name(છેલ્લું નામ):", 0), LastNameEntry));
 
-            Entry2 = CreateEntry("First Name", 3);
-            Entry2.IsEnabled = false;
-            fields.Children.Add(CreateSection(1, CreateLabel("First Name(પ્રથમ નામ):", 2), Entry2));
+            FirstNameEntry = CreateEntry("First Name", 3);
+            FirstNameEntry.IsEnabled = false;
+            fields.Children.Add(CreateSection(1, CreateLabel("First Name(પ્રથમ નામ):", 2), FirstNameEntry));
 
-            Entry3 = CreateEntry("Middle Name", 5);
-            Entry3.IsEnabled = false;
-            fields.Children.Add(CreateSection(2, CreateLabel("Middle Name(પિતાનું નામ):", 4), Entry3));
+            MiddleNameEntry = CreateEntry("Middle Name", 5);
+            MiddleNameEntry.IsEnabled = false;
+            fields.Children.Add(CreateSection(2, CreateLabel("Middle Name(પિતાનું નામ):", 4), MiddleNameEntry));
 
-            Entry4 = CreateEntry("Mother Name", 7);
-            fields.Children.Add(CreateSection(3, CreateLabel("Mother Name(માતા નામ):", 6), Entry4));
+            MotherNameEntry = CreateEntry("Mother Name", 7);
+            fields.Children.Add(CreateSection(3, CreateLabel("Mother Name(માતા નામ):", 6), MotherNameEntry));
 
-            Entry5 = CreateEntry("Email ID", 9);
-            fields.Children.Add(CreateSection(4, CreateLabel("Email ID(ઇમેઇલ આઈડી):", 8), Entry5));
+            EmailEntry = CreateEntry("Email ID", 9);
+            fields.Children.Add(CreateSection(4, CreateLabel("Email ID(ઇમેઇલ આઈડી):", 8), EmailEntry));
 
-            Entry6 = CreateEntry("Mobile No", 11);
-            fields.Children.Add(CreateSection(5, CreateLabel("Mobile No(મોબાઇલ નંબર):", 10), Entry6));
+            MobileNoEntry = CreateEntry("Mobile No", 11);
+            fields.Children.Add(CreateSection(5, CreateLabel("Mobile No(મોબાઇલ નંબર):", 10), MobileNoEntry));
 
-            DatePicker1 = new DatePicker();
-            Grid.SetRow(DatePicker1, 13);
-            fields.Children.Add(CreateSection(6, CreateLabel("D.O.B(જ્ન્મતારીખ):", 12), DatePicker1));
+            BirthDatePicker = new DatePicker();
+            Grid.SetRow(BirthDatePicker, 13);
+            fields.Children.Add(CreateSection(6, CreateLabel("D.O.B(જ્ન્મતારીખ):", 12), BirthDatePicker));
 
-            Editor1 = new Entry { FontSize = 20 };
-            Grid.SetRow(Editor1, 15);
-            fields.Children.Add(CreateSection(7, CreateLabel("Address(સરનામું):", 14), Editor1));
+            AddressEntry = new Entry { FontSize = 20 };
+            Grid.SetRow(AddressEntry, 15);
+            fields.Children.Add(CreateSection(7, CreateLabel("Address(સરનામું):", 14), AddressEntry));
 
-            Picker2 = new Picker();
-            Picker2.SelectedIndexChanged += Picker2_OnSelectedIndexChanged;
-            Grid.SetRow(Picker2, 17);
-            fields.Children.Add(CreateSection(8, CreateLabel("State(રાજ્ય):", 16), Picker2));
+            StatePicker = new Picker();
+            StatePicker.SelectedIndexChanged += StatePicker_OnSelectedIndexChanged;
+            Grid.SetRow(StatePicker, 17);
+            fields.Children.Add(CreateSection(8, CreateLabel("State(રાજ્ય):", 16), StatePicker));
 
-            Picker3 = new Picker();
-            Picker3.SelectedIndexChanged += Picker3_OnSelectedIndexChanged;
-            Grid.SetRow(Picker3, 19);
-            fields.Children.Add(CreateSection(9, CreateLabel("District(જિલ્લા):", 18), Picker3));
+            DistrictPicker = new Picker();
+            DistrictPicker.SelectedIndexChanged += DistrictPicker_OnSelectedIndexChanged;
+            Grid.SetRow(DistrictPicker, 19);
+            fields.Children.Add(CreateSection(9, CreateLabel("District(જિલ્લા):", 18), DistrictPicker));
 
-            Picker4 = new Picker();
-            Grid.SetRow(Picker4, 21);
-            fields.Children.Add(CreateSection(10, CreateLabel("City/SubDistricts(શહેર):", 20), Picker4));
+            CityPicker = new Picker();
+            Grid.SetRow(CityPicker, 21);
+            fields.Children.Add(CreateSection(10, CreateLabel("City/SubDistricts(શહેર):", 20), CityPicker));
 
-            Entry7 = new Entry { IsEnabled = false };
-            Grid.SetRow(Entry7, 23);
-            fields.Children.Add(CreateSection(11, CreateLabel("Jamat(જમાત):", 22), Entry7));
+            JamatEntry = new Entry { IsEnabled = false };
+            Grid.SetRow(JamatEntry, 23);
+            fields.Children.Add(CreateSection(11, CreateLabel("Jamat(જમાત):", 22), JamatEntry));
 
-            Entry8 = CreateEntry("Pincode", 25);
-            fields.Children.Add(CreateSection(12, CreateLabel("Pincode(પીન કોડ):", 24), Entry8));
+            PincodeEntry = CreateEntry("Pincode", 25);
+            fields.Children.Add(CreateSection(12, CreateLabel("Pincode(પીન કોડ):", 24), PincodeEntry));
 
-            Picker1 = new Picker { IsEnabled = true };
-            Grid.SetRow(Picker1, 27);
-            Picker1.Items.Add("Male");
-            Picker1.Items.Add("Female");
-            fields.Children.Add(CreateSection(13, CreateLabel("Gender(લિંગ):", 26), Picker1));
+            GenderPicker = new Picker { IsEnabled = true };
+            Grid.SetRow(GenderPicker, 27);
+            GenderPicker.Items.Add("Male");
+            GenderPicker.Items.Add("Female");
+            fields.Children.Add(CreateSection(13, CreateLabel("Gender(લિંગ):", 26), GenderPicker));
 
-            Entry9 = CreateEntry("Adhar Card No", 29);
-            Entry10 = CreateEntry("Telephone No.", 31);
+            AadhaarNoEntry = CreateEntry("Adhar Card No", 29);
+            TelephoneNoEntry = CreateEntry("Telephone No.", 31);
             fields.Children.Add(CreateSection(14,
-                CreateLabel("Adhar Card No(આધાર નંબર):", 28), Entry9,
-                CreateLabel("Telephone No.(ટેલીફોન નંબર):", 30), Entry10));
+                CreateLabel("Adhar Card No(આધાર નંબર):", 28), AadhaarNoEntry,
+                CreateLabel("Telephone No.(ટેલીફોન નંબર):", 30), TelephoneNoEntry));
 
             BankSearch = new Entry { Placeholder = "Search" };
             BankList = new ListView { IsPullToRefreshEnabled = true, ItemTemplate = CreateTextTemplate("bankname") };
@@ -156,51 +156,51 @@ namespace Velbeno.MERIT
             Grid.SetRow(IFSCCODE, 39);
             fields.Children.Add(CreateSection(18, CreateLabel("Bank IFSC Code(બેન્ક IFSC કોડ):", 38), IFSCCODE));
 
-            Entry11 = CreateEntry("Bank Account No", 41);
-            fields.Children.Add(CreateSection(19, CreateLabel("Bank Account No(બેંક ખાતા નંબર):", 40), Entry11));
+            BankAccountNoEntry = CreateEntry("Bank Account No", 41);
+            fields.Children.Add(CreateSection(19, CreateLabel("Bank Account No(બેંક ખાતા નંબર):", 40), BankAccountNoEntry));
 
-            Entry12 = CreateEntry("Bank Account Name", 43);
-            fields.Children.Add(CreateSection(20, CreateLabel("Bank Account Name(બેન્ક એકાઉન્ટ નામ):", 42), Entry12));
+            BankAccountNameEntry = CreateEntry("Bank Account Name", 43);
+            fields.Children.Add(CreateSection(20, CreateLabel("Bank Account Name(બેન્ક એકાઉન્ટ નામ):", 42), BankAccountNameEntry));
 
-            Entry13 = CreateEntry("Institute/Board Name", 45);
-            fields.Children.Add(CreateSection(21, CreateLabel("Institute/Board Name(સંસ્થા/બોર્ડ નામ):", 44), Entry13));
+            InstituteNameEntry = CreateEntry("Institute/Board Name", 45);
+            fields.Children.Add(CreateSection(21, CreateLabel("Institute/Board Name(સંસ્થા/બોર્ડ નામ):", 44), InstituteNameEntry));
 
-            Entry14 = CreateEntry("Institute/Board Address", 47);
-            fields.Children.Add(CreateSection(22, CreateLabel("Institute/Board Address(સંસ્થા/બોર્ડ સરનામું)", 46), Entry14));
+            InstituteAddressEntry = CreateEntry("Institute/Board Address", 47);
+            fields.Children.Add(CreateSection(22, CreateLabel("Institute/Board Address(સંસ્થા/બોર્ડ સરનામું)", 46), InstituteAddressEntry));
 
-            Entry15 = CreateEntry("Standard", 49);
-            fields.Children.Add(CreateSection(23, CreateLabel("Standard(ધોરણ):", 48), Entry15));
+            StandardEntry = CreateEntry("Standard", 49);
+            fields.Children.Add(CreateSection(23, CreateLabel("Standard(ધોરણ):", 48), StandardEntry));
 
-            Entry16 = CreateEntry("percentage", 51);
-            Entry16.Keyboard = Keyboard.Numeric;
-            fields.Children.Add(CreateSection(24, CreateLabel("percentage(ટકાવારી):", 50), Entry16));
+            PercentageEntry = CreateEntry("percentage", 51);
+            PercentageEntry.Keyboard = Keyboard.Numeric;
+            fields.Children.Add(CreateSection(24, CreateLabel("percentage(ટકાવારી):", 50), PercentageEntry));
 
             var grid = new Grid();
             RelativeLayout.SetWidthConstraint(grid, Constraint.RelativeToParent(parent => parent.Width));
             RelativeLayout.SetHeightConstraint(grid, Constraint.RelativeToParent(parent => parent.Height));
             grid.Children.Add(fields);
 
-            Stck = new StackLayout { IsEnabled = true, Spacing = 30 };
-            Stck.Children.Add(grid);
+            PageLayout = new StackLayout { IsEnabled = true, Spacing = 30 };
+            PageLayout.Children.Add(grid);
 
-            btn = new Button
+            SaveButton = new Button
             {
                 Text = "SAVE AND UPDATE",
                 IsVisible = true,
                 BackgroundColor = Color.FromHex("#62AC46")
             };
-            btn.Clicked += OnClicked;
-            Rel = new RelativeLayout { IsEnabled = true, HorizontalOptions = LayoutOptions.CenterAndExpand };
-            ((ICollection<View>)Rel.Children).Add(btn);
-            Stck.Children.Add(Rel);
+            SaveButton.Clicked += SaveButton_OnClicked;
+            SaveButtonLayout = new RelativeLayout { IsEnabled = true, HorizontalOptions = LayoutOptions.CenterAndExpand };
+            ((ICollection<View>)SaveButtonLayout.Children).Add(SaveButton);
+            PageLayout.Children.Add(SaveButtonLayout);
 
-            ListView1 = new ListView { HasUnevenRows = true, ItemTemplate = new DataTemplate(typeof(ViewCell)) };
-            ListView1.ItemSelected += ListView1_OnItemSelected;
+            MeritEntryList = new ListView { HasUnevenRows = true, ItemTemplate = new DataTemplate(typeof(ViewCell)) };
+            MeritEntryList.ItemSelected += MeritEntryList_OnItemSelected;
             var listHolder = new StackLayout();
-            listHolder.Children.Add(ListView1);
-            Stck.Children.Add(new ScrollView { Content = listHolder });
+            listHolder.Children.Add(MeritEntryList);
+            PageLayout.Children.Add(new ScrollView { Content = listHolder });
 
-            Content = new ScrollView { Content = Stck };
+            Content = new ScrollView { Content = PageLayout };
         }
 
         /// <summary>

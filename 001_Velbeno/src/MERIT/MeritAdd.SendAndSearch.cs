@@ -13,103 +13,103 @@ namespace Velbeno.MERIT
 {
     public partial class MeritAdd : ContentPage
     {
-        void ListView1_OnItemSelected(object sender, System.EventArgs e)
+        void MeritEntryList_OnItemSelected(object sender, System.EventArgs e)
         {
-            btn.IsVisible = false;
+            SaveButton.IsVisible = false;
             if ((e as SelectedItemChangedEventArgs)?.SelectedItem == null) return; // has been set to null, do not 'process' tapped event
             try
             {
                 var s = (GetMerit)(e as SelectedItemChangedEventArgs).SelectedItem;
-                Entry1.Text = s.LastName;
-                Entry2.Text = s.FirstName;
-                Entry3.Text = s.MiddleName;
-                Entry4.Text = s.MotherName;
-                Entry5.Text = s.EmailId;
-                Entry6.Text = s.MobileNo;
-                DatePicker1.Date = s.DOB;
-                Editor1.Text = s.Address;
-                Picker2.Title = s.State;
-                Picker3.Title = s.District;
-                Picker4.Title = s.City;
-                Entry8.Text = s.Pincode;
-                Entry7.Text = s.JamatName;
-                Entry9.Text = s.AdharCardNo;
-                Entry10.Text = s.TelNo;
+                LastNameEntry.Text = s.LastName;
+                FirstNameEntry.Text = s.FirstName;
+                MiddleNameEntry.Text = s.MiddleName;
+                MotherNameEntry.Text = s.MotherName;
+                EmailEntry.Text = s.EmailId;
+                MobileNoEntry.Text = s.MobileNo;
+                BirthDatePicker.Date = s.DOB;
+                AddressEntry.Text = s.Address;
+                StatePicker.Title = s.State;
+                DistrictPicker.Title = s.District;
+                CityPicker.Title = s.City;
+                PincodeEntry.Text = s.Pincode;
+                JamatEntry.Text = s.JamatName;
+                AadhaarNoEntry.Text = s.AdharCardNo;
+                TelephoneNoEntry.Text = s.TelNo;
                 BankSearch.Text = s.BankName;
                 BankCitySearch.Text = s.BankCity;
                 BranchSearch.Text = s.BranchName;
-                Entry11.Text = s.AccountNo;
+                BankAccountNoEntry.Text = s.AccountNo;
                 IFSCCODE.Text = s.IFSC;
-                Entry12.Text = s.BankAccountName;
-                Entry13.Text = s.SchoolName;
-                Entry14.Text = s.SchoolAddress;
-                Entry15.Text = s.Standard;
-                Entry16.Text = s.Percentage.ToString();
-                Picker1.Title = s.Gender;
+                BankAccountNameEntry.Text = s.BankAccountName;
+                InstituteNameEntry.Text = s.SchoolName;
+                InstituteAddressEntry.Text = s.SchoolAddress;
+                StandardEntry.Text = s.Standard;
+                PercentageEntry.Text = s.Percentage.ToString();
+                GenderPicker.Title = s.Gender;
             }
             catch (Exception)
             {
 
                 var s1 = (MeritAddsql)(e as SelectedItemChangedEventArgs).SelectedItem;
-                Entry1.Text = s1.LastName;
-                Entry2.Text = s1.FirstName;
-                Entry3.Text = s1.MiddleName;
-                Entry4.Text = s1.MotherName;
-                Entry5.Text = s1.EmailId;
-                Entry6.Text = s1.MobileNo;
-                DatePicker1.Date = s1.DOB;
-                Editor1.Text = s1.Address;
-                Picker2.Title = s1.State;
-                Picker3.Title = s1.District;
-                Picker4.Title = s1.City;
-                Entry8.Text = s1.Pincode;
-                Entry7.Text = s1.JamatName;
-                Entry9.Text = s1.AdharCardNo;
-                Entry10.Text = s1.TelNo;
+                LastNameEntry.Text = s1.LastName;
+                FirstNameEntry.Text = s1.FirstName;
+                MiddleNameEntry.Text = s1.MiddleName;
+                MotherNameEntry.Text = s1.MotherName;
+                EmailEntry.Text = s1.EmailId;
+                MobileNoEntry.Text = s1.MobileNo;
+                BirthDatePicker.Date = s1.DOB;
+                AddressEntry.Text = s1.Address;
+                StatePicker.Title = s1.State;
+                DistrictPicker.Title = s1.District;
+                CityPicker.Title = s1.City;
+                PincodeEntry.Text = s1.Pincode;
+                JamatEntry.Text = s1.JamatName;
+                AadhaarNoEntry.Text = s1.AdharCardNo;
+                TelephoneNoEntry.Text = s1.TelNo;
                 BankSearch.Text = s1.BankName;
                 BankCitySearch.Text = s1.BankCity;
                 BranchSearch.Text = s1.BranchName;
-                Entry11.Text = s1.AccountNo;
+                BankAccountNoEntry.Text = s1.AccountNo;
                 IFSCCODE.Text = s1.IFSC;
-                Entry12.Text = s1.BankAccountName;
-                Entry13.Text = s1.SchoolName;
-                Entry14.Text = s1.SchoolAddress;
-                Entry15.Text = s1.Standard;
-                Entry16.Text = s1.Percentage.ToString();
-                Picker1.Title = s1.Gender;
+                BankAccountNameEntry.Text = s1.BankAccountName;
+                InstituteNameEntry.Text = s1.SchoolName;
+                InstituteAddressEntry.Text = s1.SchoolAddress;
+                StandardEntry.Text = s1.Standard;
+                PercentageEntry.Text = s1.Percentage.ToString();
+                GenderPicker.Title = s1.Gender;
             }
 
         }
 
-        private async void OnClicked(object sender, System.EventArgs e)
+        private async void SaveButton_OnClicked(object sender, System.EventArgs e)
         {
             var loadingPage = new LoadingPopupPage();
             await Navigation.PushPopupAsync(loadingPage);
             var dataON = _sqLiteConnection.Get<MeritProfileSql>(1);
-            if (Picker2.SelectedIndex == -1)
+            if (StatePicker.SelectedIndex == -1)
             {
                 state = "select any";
             }
             else
             {
-                state= Picker2.Items[Picker2.SelectedIndex];
+                state= StatePicker.Items[StatePicker.SelectedIndex];
             }
-            if (Picker3.SelectedIndex == -1)
+            if (DistrictPicker.SelectedIndex == -1)
             {
                 dist = "select any";
             }
             else
             {
-                dist= Picker3.Items[Picker3.SelectedIndex];
+                dist= DistrictPicker.Items[DistrictPicker.SelectedIndex];
 
             }
-            if (Picker4.SelectedIndex == -1)
+            if (CityPicker.SelectedIndex == -1)
             {
                 city786 = "select any";
             }
             else
             {
-                city786= Picker4.Items[Picker4.SelectedIndex];
+                city786= CityPicker.Items[CityPicker.SelectedIndex];
             }
             var bank = BankSearch.Text; if (bank == "" || bank == null) { BankSearch.Text = "NULL"; }
             var bankc = BankCitySearch.Text; if (bankc == "" || bankc == null) { BankCitySearch.Text = "NULL"; }
@@ -119,34 +119,34 @@ namespace Velbeno.MERIT
             BankCity1 = BankCitySearch.Text;
             BankBranch1 = BranchSearch.Text;
 
-            if (Picker1.SelectedIndex == -1)
+            if (GenderPicker.SelectedIndex == -1)
             {
                 Gender = "select any";
             }
             else
             {
-                Gender = Picker1.Items[Picker1.SelectedIndex];
+                Gender = GenderPicker.Items[GenderPicker.SelectedIndex];
             }
 
-            var ln = Entry1.Text; if (ln == "" || ln == null) { Entry1.Text = "NULL"; }
-            var fn = Entry2.Text; if (fn == "" || fn == null) { Entry2.Text = "NULL"; }
-            var mn = Entry3.Text; if (mn == "" || mn == null) { Entry3.Text = "NULL"; }
-            var manm = Entry4.Text; if (manm == "" || manm == null) { Entry4.Text = "NULL"; }
-            var ema = Entry5.Text; if (ema == "" || ema == null) { Entry5.Text = "NULL"; }
-            var mob = Entry6.Text; if (mob == "" || mob == null) { Entry6.Text = "NULL"; }
-            var jmn = Entry7.Text; if (jmn == "" || jmn == null) { Entry7.Text = "NULL"; }
-            var pn = Entry8.Text; if (pn == "" || pn == null) { Entry8.Text = "NULL"; }
-            var ad = Entry9.Text; if (ad == "" || ad == null) { Entry9.Text = "NULL"; }
-            var tn = Entry10.Text; if (tn == "" || tn == null) { Entry10.Text = "NULL"; }
-            var acc = Entry11.Text; if (acc == "" || acc == null) { Entry11.Text = "NULL"; }
-            var bnk = Entry12.Text; if (bnk == "" || bnk == null) { Entry12.Text = "NULL"; }
-            var scn = Entry13.Text; if (scn == "" || scn == null) { Entry13.Text = "NULL"; }
-            var sca = Entry14.Text; if (sca == "" || sca == null) { Entry14.Text = "NULL"; }
-            var std = Entry15.Text; if (std == "" || std == null) { Entry15.Text = "NULL"; }
-            var per = Entry16.Text; if (per == "" || per == null) { Entry16.Text = 0.ToString(); }
-            var add = Editor1.Text; if (add == "" || add == null) { Editor1.Text = "NULL"; }
+            var ln = LastNameEntry.Text; if (ln == "" || ln == null) { LastNameEntry.Text = "NULL"; }
+            var fn = FirstNameEntry.Text; if (fn == "" || fn == null) { FirstNameEntry.Text = "NULL"; }
+            var mn = MiddleNameEntry.Text; if (mn == "" || mn == null) { MiddleNameEntry.Text = "NULL"; }
+            var manm = MotherNameEntry.Text; if (manm == "" || manm == null) { MotherNameEntry.Text = "NULL"; }
+            var ema = EmailEntry.Text; if (ema == "" || ema == null) { EmailEntry.Text = "NULL"; }
+            var mob = MobileNoEntry.Text; if (mob == "" || mob == null) { MobileNoEntry.Text = "NULL"; }
+            var jmn = JamatEntry.Text; if (jmn == "" || jmn == null) { JamatEntry.Text = "NULL"; }
+            var pn = PincodeEntry.Text; if (pn == "" || pn == null) { PincodeEntry.Text = "NULL"; }
+            var ad = AadhaarNoEntry.Text; if (ad == "" || ad == null) { AadhaarNoEntry.Text = "NULL"; }
+            var tn = TelephoneNoEntry.Text; if (tn == "" || tn == null) { TelephoneNoEntry.Text = "NULL"; }
+            var acc = BankAccountNoEntry.Text; if (acc == "" || acc == null) { BankAccountNoEntry.Text = "NULL"; }
+            var bnk = BankAccountNameEntry.Text; if (bnk == "" || bnk == null) { BankAccountNameEntry.Text = "NULL"; }
+            var scn = InstituteNameEntry.Text; if (scn == "" || scn == null) { InstituteNameEntry.Text = "NULL"; }
+            var sca = InstituteAddressEntry.Text; if (sca == "" || sca == null) { InstituteAddressEntry.Text = "NULL"; }
+            var std = StandardEntry.Text; if (std == "" || std == null) { StandardEntry.Text = "NULL"; }
+            var per = PercentageEntry.Text; if (per == "" || per == null) { PercentageEntry.Text = 0.ToString(); }
+            var add = AddressEntry.Text; if (add == "" || add == null) { AddressEntry.Text = "NULL"; }
             var nm = IFSCCODE.Text; if (nm == "" || nm == null) { IFSCCODE.Text = "NULL"; }
-            var recBCs = DatePicker1.Date.ToString("MM-dd-yyyy");
+            var recBCs = BirthDatePicker.Date.ToString("MM-dd-yyyy");
 
             
                 this.IsBusy = true;
@@ -154,31 +154,31 @@ namespace Velbeno.MERIT
             {
                 var uri = new Uri(
               "http://203.0.113.10/Merit_Api/api/Merit1?" +
-                    "LastName=" + Uri.EscapeDataString(Entry1.Text) +
-                    "&FirstName=" + Uri.EscapeDataString(Entry2.Text) +
-                    "&MiddleName=" + Uri.EscapeDataString(Entry3.Text) +
-                    "&MotherName=" + Uri.EscapeDataString(Entry4.Text) +
-                    "&EmailId=" + Uri.EscapeDataString(Entry5.Text) +
-                    "&MobileNo=" + Uri.EscapeDataString(Entry6.Text) +
+                    "LastName=" + Uri.EscapeDataString(LastNameEntry.Text) +
+                    "&FirstName=" + Uri.EscapeDataString(FirstNameEntry.Text) +
+                    "&MiddleName=" + Uri.EscapeDataString(MiddleNameEntry.Text) +
+                    "&MotherName=" + Uri.EscapeDataString(MotherNameEntry.Text) +
+                    "&EmailId=" + Uri.EscapeDataString(EmailEntry.Text) +
+                    "&MobileNo=" + Uri.EscapeDataString(MobileNoEntry.Text) +
                     "&DOB=" + Uri.EscapeDataString(recBCs) +
-                    "&Address=" + Uri.EscapeDataString(Editor1.Text) +
+                    "&Address=" + Uri.EscapeDataString(AddressEntry.Text) +
                     "&State=" + Uri.EscapeDataString(state) +
                     "&District=" + Uri.EscapeDataString(dist) +
                     "&City=" + Uri.EscapeDataString(city786) +
-                    "&Pincode=" + Uri.EscapeDataString(Entry8.Text) +
-                    "&JamatName=" + Uri.EscapeDataString(Entry7.Text) +
-                    "&AdharCardNo=" + Uri.EscapeDataString(Entry9.Text) +
-                    "&TelNo=" + Uri.EscapeDataString(Entry10.Text) +
+                    "&Pincode=" + Uri.EscapeDataString(PincodeEntry.Text) +
+                    "&JamatName=" + Uri.EscapeDataString(JamatEntry.Text) +
+                    "&AdharCardNo=" + Uri.EscapeDataString(AadhaarNoEntry.Text) +
+                    "&TelNo=" + Uri.EscapeDataString(TelephoneNoEntry.Text) +
                     "&BankName=" + Uri.EscapeDataString(Bankname) +
                     "&BankCity=" + Uri.EscapeDataString(BankCity1) +
                     "&BranchName=" + Uri.EscapeDataString(BankBranch1) +
-                    "&AccountNo=" + Uri.EscapeDataString(Entry11.Text) +
+                    "&AccountNo=" + Uri.EscapeDataString(BankAccountNoEntry.Text) +
                     "&IFSC=" + Uri.EscapeDataString(IFSCCODE.Text) +
-                    "&BankAccountName=" + Uri.EscapeDataString(Entry12.Text) +
-                    "&SchoolName=" + Uri.EscapeDataString(Entry13.Text) +
-                    "&SchoolAddress=" + Uri.EscapeDataString(Entry14.Text) +
-                    "&Percentage=" + Uri.EscapeDataString(Entry16.Text) +
-                    "&Standard=" + Uri.EscapeDataString(Entry15.Text) +
+                    "&BankAccountName=" + Uri.EscapeDataString(BankAccountNameEntry.Text) +
+                    "&SchoolName=" + Uri.EscapeDataString(InstituteNameEntry.Text) +
+                    "&SchoolAddress=" + Uri.EscapeDataString(InstituteAddressEntry.Text) +
+                    "&Percentage=" + Uri.EscapeDataString(PercentageEntry.Text) +
+                    "&Standard=" + Uri.EscapeDataString(StandardEntry.Text) +
                     "&Gender=" + Uri.EscapeDataString(Gender) +
                     "&UserID=" + dataON.userid
                     
@@ -200,31 +200,31 @@ namespace Velbeno.MERIT
                     _sqLiteConnection.Insert(new MeritAddsql()
                     {
                         flag=1,
-                        LastName = Entry1.Text,
-                        FirstName = Entry2.Text,
-                        MiddleName = Entry3.Text,
-                        MotherName = Entry4.Text,
-                        EmailId = Entry5.Text,
-                        MobileNo = Entry6.Text,
-                        DOB = DatePicker1.Date,
-                        Address = Editor1.Text,
+                        LastName = LastNameEntry.Text,
+                        FirstName = FirstNameEntry.Text,
+                        MiddleName = MiddleNameEntry.Text,
+                        MotherName = MotherNameEntry.Text,
+                        EmailId = EmailEntry.Text,
+                        MobileNo = MobileNoEntry.Text,
+                        DOB = BirthDatePicker.Date,
+                        Address = AddressEntry.Text,
                         State =state,
                         District =dist,
                         City =city786,
-                        Pincode = Entry8.Text,
-                        JamatName = Entry7.Text,
-                        AdharCardNo = Entry9.Text,
-                        TelNo = Entry10.Text,
+                        Pincode = PincodeEntry.Text,
+                        JamatName = JamatEntry.Text,
+                        AdharCardNo = AadhaarNoEntry.Text,
+                        TelNo = TelephoneNoEntry.Text,
                         BankName =Bankname,
                         BankCity =BankCity1,
                         BranchName =BankBranch1,
-                        AccountNo = Entry11.Text,
+                        AccountNo = BankAccountNoEntry.Text,
                         IFSC = IFSCCODE.Text,
-                        BankAccountName = Entry12.Text,
-                        SchoolName = Entry13.Text,
-                        SchoolAddress = Entry14.Text,
-                        Standard = Entry15.Text,
-                        Percentage =decimal.TryParse(Entry16.Text, out var percentage) ? percentage : 0,
+                        BankAccountName = BankAccountNameEntry.Text,
+                        SchoolName = InstituteNameEntry.Text,
+                        SchoolAddress = InstituteAddressEntry.Text,
+                        Standard = StandardEntry.Text,
+                        Percentage =decimal.TryParse(PercentageEntry.Text, out var percentage) ? percentage : 0,
                         Gender = Gender,
                         UserID = dataON.userid
                     });
@@ -250,31 +250,31 @@ namespace Velbeno.MERIT
                 _sqLiteConnection.Insert(new MeritAddsql()
                 {
                     flag=0,
-                    LastName = Entry1.Text,
-                    FirstName = Entry2.Text,
-                    MiddleName = Entry3.Text,
-                    MotherName = Entry4.Text,
-                    EmailId = Entry5.Text,
-                    MobileNo = Entry6.Text,
-                    DOB = DatePicker1.Date,
-                    Address = Editor1.Text,
+                    LastName = LastNameEntry.Text,
+                    FirstName = FirstNameEntry.Text,
+                    MiddleName = MiddleNameEntry.Text,
+                    MotherName = MotherNameEntry.Text,
+                    EmailId = EmailEntry.Text,
+                    MobileNo = MobileNoEntry.Text,
+                    DOB = BirthDatePicker.Date,
+                    Address = AddressEntry.Text,
                     State = state,
                     District = dist,
                     City = city786,
-                    Pincode = Entry8.Text,
-                    JamatName = Entry7.Text,
-                    AdharCardNo = Entry9.Text,
-                    TelNo = Entry10.Text,
+                    Pincode = PincodeEntry.Text,
+                    JamatName = JamatEntry.Text,
+                    AdharCardNo = AadhaarNoEntry.Text,
+                    TelNo = TelephoneNoEntry.Text,
                     BankName = Bankname,
                     BankCity = BankCity1,
                     BranchName = BankBranch1,
-                    AccountNo = Entry11.Text,
+                    AccountNo = BankAccountNoEntry.Text,
                     IFSC = IFSCCODE.Text,
-                    BankAccountName = Entry12.Text,
-                    SchoolName = Entry13.Text,
-                    SchoolAddress = Entry14.Text,
-                    Standard = Entry15.Text,
-                    Percentage = decimal.TryParse(Entry16.Text, out var percentage) ? percentage : 0,
+                    BankAccountName = BankAccountNameEntry.Text,
+                    SchoolName = InstituteNameEntry.Text,
+                    SchoolAddress = InstituteAddressEntry.Text,
+                    Standard = StandardEntry.Text,
+                    Percentage = decimal.TryParse(PercentageEntry.Text, out var percentage) ? percentage : 0,
                     Gender = Gender,
                     UserID = dataON.userid
                 });

@@ -91,7 +91,7 @@ namespace Velbeno.MERIT
 
 				foreach (var VARIABLE in sts)
 				{
-					Picker2.Items.Add(VARIABLE.StateName);
+					StatePicker.Items.Add(VARIABLE.StateName);
 				}
 			}
 			catch (Exception e)
@@ -101,10 +101,10 @@ namespace Velbeno.MERIT
 		}
 
 
-		private async void Picker2_OnSelectedIndexChanged(object sender, EventArgs e)
+		private async void StatePicker_OnSelectedIndexChanged(object sender, EventArgs e)
 		{
-			Picker2.IsEnabled = false;
-			var index = Picker2.SelectedIndex;
+			StatePicker.IsEnabled = false;
+			var index = StatePicker.SelectedIndex;
 
 			index += 1;
 
@@ -125,7 +125,7 @@ namespace Velbeno.MERIT
 
 				foreach (var VARIABLE in Dist1)
 				{
-					Picker3.Items.Add(VARIABLE.DistrictName + "- " + VARIABLE.DistrictId);
+					DistrictPicker.Items.Add(VARIABLE.DistrictName + "- " + VARIABLE.DistrictId);
 				}
 			}
 			catch (Exception ex)
@@ -134,9 +134,9 @@ namespace Velbeno.MERIT
 			}
 		}
 
-		private async void Picker3_OnSelectedIndexChanged(object sender, EventArgs e)
+		private async void DistrictPicker_OnSelectedIndexChanged(object sender, EventArgs e)
 		{
-			string original = Picker3.Items[Picker3.SelectedIndex];
+			string original = DistrictPicker.Items[DistrictPicker.SelectedIndex];
 			string result = original.Substring(original.LastIndexOf('-') + 1);
 
 			string obj4 = null;
@@ -152,11 +152,11 @@ namespace Velbeno.MERIT
 				obj4 = response.Content.ReadAsStringAsync().Result;
 				Cty = JsonConvert.DeserializeObject<List<City>>(obj4);
 
-				Picker4.Items.Clear();
+				CityPicker.Items.Clear();
 
 				foreach (var VARIABLE in Cty)
 				{
-					Picker4.Items.Add(VARIABLE.SubDistrictsName);
+					CityPicker.Items.Add(VARIABLE.SubDistrictsName);
 				}
 			}
 			catch (Exception ex)
@@ -338,10 +338,10 @@ namespace Velbeno.MERIT
 
 			MeritProfileSql dataON = _sqLiteConnection.Get<MeritProfileSql>(1);
 
-			Entry7.Text = dataON.JamatName;
-			Entry1.Text = dataON.LastName;
-			Entry2.Text = dataON.FirstName;
-			Entry3.Text = dataON.MiddleName;
+			JamatEntry.Text = dataON.JamatName;
+			LastNameEntry.Text = dataON.LastName;
+			FirstNameEntry.Text = dataON.FirstName;
+			MiddleNameEntry.Text = dataON.MiddleName;
 
 			try
 			{
@@ -404,7 +404,7 @@ namespace Velbeno.MERIT
 			catch (Exception exception)
 			{
 				await Navigation.RemovePopupPageAsync(loadingPage);
-				ListView1.ItemsSource = _sqLiteConnection.Table<MeritAddsql>();
+				MeritEntryList.ItemsSource = _sqLiteConnection.Table<MeritAddsql>();
 				return;
 			}
 
@@ -423,7 +423,7 @@ namespace Velbeno.MERIT
 						GetMerits.Add(item);
 					}
 
-					ListView1.ItemsSource = GetMerits;
+					MeritEntryList.ItemsSource = GetMerits;
 
 					int saveFailed = 0;
 					try
@@ -498,7 +498,7 @@ namespace Velbeno.MERIT
 
 
 					TableQuery<MeritAddsql> datatable = _sqLiteConnection.Table<MeritAddsql>();
-					ListView1.ItemsSource = datatable;
+					MeritEntryList.ItemsSource = datatable;
 				}
 				catch (Exception exception)
 				{
