@@ -135,14 +135,14 @@ namespace Velbeno.Tests
             OpenDetails(app);
             var registered = new[] { "Desai", "Meena", "R", "Kalol Jamat", "PQRST6789K" };
             // the first visit shows the registration, not the page's placeholder row
-            Assert.Equal(registered, Texts(app, "Entry1", "Entry2", "Entry3", "Entry8", "Entry14"));
-            app.Pick("Picker1", "Female");
-            app.Pick("Picker2", "Gujarat");
-            app.WaitFor(() => app.Find<Picker>("Picker3").Items.Count > 0, "the districts");
-            app.Pick("Picker3", "Rajkot- 102");
-            app.WaitFor(() => app.Find<Picker>("Picker4").Items.Count > 0, "the cities");
-            app.Pick("Picker4", "Gondal");
-            var typed = new[] { ("Entry4", "Kamla"), ("Entry6", "9000000001"), ("Editor1", "12/B Station Road"), ("Entry7", "360311"), ("Entry9", "4"), ("Entry10", "Tailor"), ("Entry11", "2"), ("Entry12", "180000") };
+            Assert.Equal(registered, Texts(app, "LastNameEntry", "FirstNameEntry", "MiddleNameEntry", "JamatEntry", "DocumentNoEntry"));
+            app.Pick("GenderPicker", "Female");
+            app.Pick("StatePicker", "Gujarat");
+            app.WaitFor(() => app.Find<Picker>("DistrictPicker").Items.Count > 0, "the districts");
+            app.Pick("DistrictPicker", "Rajkot- 102");
+            app.WaitFor(() => app.Find<Picker>("CityPicker").Items.Count > 0, "the cities");
+            app.Pick("CityPicker", "Gondal");
+            var typed = new[] { ("MotherNameEntry", "Kamla"), ("AlternativeNoEntry", "9000000001"), ("AddressEntry", "12/B Station Road"), ("PincodeEntry", "360311"), ("FamilyMembersEntry", "4"), ("OccupationEntry", "Tailor"), ("EarningMembersEntry", "2"), ("FamilyIncomeEntry", "180000") };
             foreach (var (entry, text) in typed)
                 app.Type(entry, text);
             app.Press("SAVE AND UPDATE");
@@ -150,20 +150,20 @@ namespace Velbeno.Tests
             app.WaitForPage<ProfileMed>();
             LogInAgain(app);
             OpenDetails(app);
-            Assert.Equal(registered, Texts(app, "Entry1", "Entry2", "Entry3", "Entry8", "Entry14"));
+            Assert.Equal(registered, Texts(app, "LastNameEntry", "FirstNameEntry", "MiddleNameEntry", "JamatEntry", "DocumentNoEntry"));
             foreach (var (entry, text) in typed)
                 Assert.Equal(text, app.Find<Entry>(entry).Text);
-            foreach (var (picker, title) in new[] { ("Picker1", "Female"), ("Picker2", "Gujarat"), ("Picker3", "Rajkot- 102"), ("Picker4", "Gondal"), ("Picker5", "PAN CARD") })
+            foreach (var (picker, title) in new[] { ("GenderPicker", "Female"), ("StatePicker", "Gujarat"), ("DistrictPicker", "Rajkot- 102"), ("CityPicker", "Gondal"), ("DocumentPicker", "PAN CARD") })
                 Assert.Equal(title, app.Find<Picker>(picker).Title);
             // saved with no network, the details reach the backend on the next visit
             app.Network = false;
-            app.Type("Editor1", "14/C Station Road");
+            app.Type("AddressEntry", "14/C Station Road");
             app.Press("SAVE AND UPDATE");
             Assert.Equal("Updated Successfully", app.WaitForAlert().Message);
             app.WaitForPage<ProfileMed>();
             app.Network = true;
             OpenDetails(app);
-            Assert.Equal("14/C Station Road", app.Find<Entry>("Editor1").Text);
+            Assert.Equal("14/C Station Road", app.Find<Entry>("AddressEntry").Text);
         }
 
         // Jobs 27 and 28 for a member signed up with no middle name: a family count that is not a whole number is refused on either tab; then both tabs save.
@@ -174,7 +174,7 @@ namespace Velbeno.Tests
             Assert.Equal("\"Registeration Done Successfully\"", Accounts.Call("POST", $"Mediclaim_Api/Register/Nita//Shah/{Accounts.Mobile}/Rajkot%20Jamat/111122223333/ADHAR%20CARD", new StringContent("{}")));
             app.LogIn<ProfileMed>("m5.png", "111122223333");
             OpenDetails(app);
-            app.Type("Entry9", "4.5");
+            app.Type("FamilyMembersEntry", "4.5");
             app.Press("SAVE AND UPDATE");
             Assert.Equal("Please Fill Proper Details", app.WaitForAlert().Message);
             app.SelectTab("BANK DETAILS");
@@ -182,8 +182,8 @@ namespace Velbeno.Tests
             app.Press("SAVE AND UPDATE");
             Assert.Equal("Please Fill Proper Details", app.WaitForAlert().Message);
             app.WaitForNoPopup();
-            app.Type("Entry9", "4");
-            app.Type("BankAccountNO", "30405060708");
+            app.Type("FamilyMembersEntry", "4");
+            app.Type("BankAccountNoEntry", "30405060708");
             app.Press("SAVE AND UPDATE");
             Assert.Equal("\"Updated Successfully\"", app.WaitForAlert().Message);
             app.WaitForPage<ProfileMed>();
@@ -212,7 +212,7 @@ namespace Velbeno.Tests
             app.WaitFor(() => app.Rows("BranchList").Count == 1, "the branches");
             app.SelectRow("BranchList", "Ashram Road");
             app.WaitFor(() => app.Find<Entry>("IFSCCODE").Text == "BARB0ASHAHM", "the IFSC code");
-            app.Type("BankAccountNO", "30405060708");
+            app.Type("BankAccountNoEntry", "30405060708");
             app.Type("BankAccountName", "Meena R Desai");
             app.Press("SAVE AND UPDATE");
             Assert.Equal("\"Updated Successfully\"", app.WaitForAlert().Message);
@@ -221,7 +221,7 @@ namespace Velbeno.Tests
             OpenDetails(app);
             app.SelectTab("BANK DETAILS");
             Assert.Equal(new[] { "Bank of Baroda", "Ahmedabad", "Ashram Road", "BARB0ASHAHM", "30405060708", "Meena R Desai" },
-                Texts(app, "BankSearch", "BankCitySearch", "BranchSearch", "IFSCCODE", "BankAccountNO", "BankAccountName"));
+                Texts(app, "BankSearch", "BankCitySearch", "BranchSearch", "IFSCCODE", "BankAccountNoEntry", "BankAccountName"));
         }
 
         static void LogInAgain(AppDriver app)
@@ -240,7 +240,7 @@ namespace Velbeno.Tests
             app.TapTile("l5.png");
             app.WaitFor(() => app.Page.Parent is PersonalMed, "PersonalMed");
             app.WaitForNoPopup();
-            app.WaitFor(() => app.Find<Picker>("Picker2").Items.Count > 0, "the states");
+            app.WaitFor(() => app.Find<Picker>("StatePicker").Items.Count > 0, "the states");
         }
 
         static string[] Texts(AppDriver app, params string[] entries) => Array.ConvertAll(entries, name => app.Find<Entry>(name).Text);

@@ -5,27 +5,27 @@ namespace Velbeno.Mediclaim
     public partial class PersonalMed : TabbedPage
 	{
         #region Layout
-        private ContentPage Page1;
-        private Entry Entry1;
-        private Entry Entry2;
-        private Entry Entry3;
-        private Entry Entry4;
-        private Entry Entry5;
-        private Entry Entry6;
-        private Picker Picker1;
-        private Entry Editor1;
-        private Picker Picker2;
-        private Picker Picker3;
-        private Picker Picker4;
-        private Entry Entry7;
-        private Entry Entry8;
-        private Entry Entry9;
-        private Entry Entry10;
-        private Entry Entry11;
-        private Entry Entry12;
-        private Picker Picker5;
-        private Entry Entry14;
-        private ContentPage PAGE2;
+        private ContentPage PersonalDetailsPage;
+        private Entry LastNameEntry;
+        private Entry FirstNameEntry;
+        private Entry MiddleNameEntry;
+        private Entry MotherNameEntry;
+        private Entry MobileNoEntry;
+        private Entry AlternativeNoEntry;
+        private Picker GenderPicker;
+        private Entry AddressEntry;
+        private Picker StatePicker;
+        private Picker DistrictPicker;
+        private Picker CityPicker;
+        private Entry PincodeEntry;
+        private Entry JamatEntry;
+        private Entry FamilyMembersEntry;
+        private Entry OccupationEntry;
+        private Entry EarningMembersEntry;
+        private Entry FamilyIncomeEntry;
+        private Picker DocumentPicker;
+        private Entry DocumentNoEntry;
+        private ContentPage BankDetailsPage;
         private Entry BankSearch;
         private StackLayout BankScroll;
         private ListView BankList;
@@ -36,7 +36,7 @@ namespace Velbeno.Mediclaim
         private StackLayout BranchScroll;
         private ListView BranchList;
         private Entry IFSCCODE;
-        private Entry BankAccountNO;
+        private Entry BankAccountNoEntry;
         private Entry BankAccountName;
 
         /// <summary>
@@ -55,57 +55,57 @@ namespace Velbeno.Mediclaim
         {
             Appearing += PersonalMed_OnAppearing;
 
-            Entry1 = new Entry { IsEnabled = false, Placeholder = "Last Name", FontSize = 20 };
-            Entry2 = new Entry { IsEnabled = false, Placeholder = "First Name", FontSize = 20 };
-            Entry3 = new Entry { Placeholder = "Middle Name", IsEnabled = false, FontSize = 20 };
-            Entry4 = new Entry { Placeholder = "Mother Name", FontSize = 20 };
-            Entry5 = new Entry { Placeholder = "Mobile No", FontSize = 20 };
-            Entry6 = new Entry { Placeholder = "Alternative No.", FontSize = 20 };
-            Picker1 = new Picker { IsEnabled = true };
-            Picker1.Items.Add("Male");
-            Picker1.Items.Add("Female");
-            Editor1 = new Entry();
-            Picker2 = new Picker();
-            Picker2.SelectedIndexChanged += Picker2_OnSelectedIndexChanged;
-            Picker3 = new Picker();
-            Picker3.SelectedIndexChanged += Picker3_OnSelectedIndexChanged;
-            Picker4 = new Picker();
-            Entry7 = new Entry { Placeholder = "Pincode", FontSize = 20 };
-            Entry8 = new Entry { IsEnabled = false };
-            Entry9 = new Entry { Keyboard = Keyboard.Numeric, Placeholder = "Total Family Members", FontSize = 20 };
-            Entry10 = new Entry { Placeholder = "Occupation Head of the family", FontSize = 20 };
-            Entry11 = new Entry { Keyboard = Keyboard.Numeric, Placeholder = "Earning Members", FontSize = 20 };
-            Entry12 = new Entry { Keyboard = Keyboard.Numeric, Placeholder = "Total Family Income", FontSize = 20 };
-            Picker5 = new Picker { IsEnabled = true };
-            Picker5.Items.Add("PAN CARD");
-            Picker5.Items.Add("BANK ACCOUNT NO.");
-            Picker5.Items.Add("ADHAR CARD");
-            Entry14 = new Entry { Placeholder = "Document No", FontSize = 20 };
+            LastNameEntry = new Entry { IsEnabled = false, Placeholder = "Last Name", FontSize = 20 };
+            FirstNameEntry = new Entry { IsEnabled = false, Placeholder = "First Name", FontSize = 20 };
+            MiddleNameEntry = new Entry { Placeholder = "Middle Name", IsEnabled = false, FontSize = 20 };
+            MotherNameEntry = new Entry { Placeholder = "Mother Name", FontSize = 20 };
+            MobileNoEntry = new Entry { Placeholder = "Mobile No", FontSize = 20 };
+            AlternativeNoEntry = new Entry { Placeholder = "Alternative No.", FontSize = 20 };
+            GenderPicker = new Picker { IsEnabled = true };
+            GenderPicker.Items.Add("Male");
+            GenderPicker.Items.Add("Female");
+            AddressEntry = new Entry();
+            StatePicker = new Picker();
+            StatePicker.SelectedIndexChanged += StatePicker_OnSelectedIndexChanged;
+            DistrictPicker = new Picker();
+            DistrictPicker.SelectedIndexChanged += DistrictPicker_OnSelectedIndexChanged;
+            CityPicker = new Picker();
+            PincodeEntry = new Entry { Placeholder = "Pincode", FontSize = 20 };
+            JamatEntry = new Entry { IsEnabled = false };
+            FamilyMembersEntry = new Entry { Keyboard = Keyboard.Numeric, Placeholder = "Total Family Members", FontSize = 20 };
+            OccupationEntry = new Entry { Placeholder = "Occupation Head of the family", FontSize = 20 };
+            EarningMembersEntry = new Entry { Keyboard = Keyboard.Numeric, Placeholder = "Earning Members", FontSize = 20 };
+            FamilyIncomeEntry = new Entry { Keyboard = Keyboard.Numeric, Placeholder = "Total Family Income", FontSize = 20 };
+            DocumentPicker = new Picker { IsEnabled = true };
+            DocumentPicker.Items.Add("PAN CARD");
+            DocumentPicker.Items.Add("BANK ACCOUNT NO.");
+            DocumentPicker.Items.Add("ADHAR CARD");
+            DocumentNoEntry = new Entry { Placeholder = "Document No", FontSize = 20 };
 
             var personalGrid = new Grid();
             RelativeLayout.SetWidthConstraint(personalGrid, Constraint.RelativeToParent(parent => parent.Width));
             RelativeLayout.SetHeightConstraint(personalGrid, Constraint.RelativeToParent(parent => parent.Height));
             var personalViews = new View[]
             {
-                CreateLabel("Last Name (છેલ્લું નામ) :"), Entry1,
-                CreateLabel("First Name (પ્રથમ નામ):"), Entry2,
-                CreateLabel("Middle Name (પિતાનું નામ) :"), Entry3,
-                CreateLabel("Mother Name (માતા નામ):"), Entry4,
-                CreateLabel("Mobile No (મોબાઇલ નંબર) :"), Entry5,
-                CreateLabel("Alternative No. (વૈકલ્પિક નંબર) :"), Entry6,
-                CreateLabel("Gender(લિંગ):"), Picker1,
-                CreateLabel("Address(સરનામું):"), Editor1,
-                CreateLabel("State(રાજ્ય):"), Picker2,
-                CreateLabel("District(જિલ્લા):"), Picker3,
-                CreateLabel("City/SubDistricts(શહેર):"), Picker4,
-                CreateLabel("Pincode(પીન કોડ):"), Entry7,
-                CreateLabel("Jamat(જમાત):"), Entry8,
-                CreateLabel("Total Family Members(કુલ કૌટુંબિક સભ્યો) :"), Entry9,
-                CreateLabel("Occupation Head of the family(કુટુંબ વ્યવસાય હેડ):"), Entry10,
-                CreateLabel("Earning Members(અર્નિંગ સભ્યો):"), Entry11,
-                CreateLabel("Total Family Income(કુલ કૌટુંબિક આવક):"), Entry12,
-                CreateLabel("List Of Document:"), Picker5,
-                CreateLabel("Document No:"), Entry14
+                CreateLabel("Last Name (છેલ્લું નામ) :"), LastNameEntry,
+                CreateLabel("First Name (પ્રથમ નામ):"), FirstNameEntry,
+                CreateLabel("Middle Name (પિતાનું નામ) :"), MiddleNameEntry,
+                CreateLabel("Mother Name (માતા નામ):"), MotherNameEntry,
+                CreateLabel("Mobile No (મોબાઇલ નંબર) :"), MobileNoEntry,
+                CreateLabel("Alternative No. (વૈકલ્પિક નંબર) :"), AlternativeNoEntry,
+                CreateLabel("Gender(લિંગ):"), GenderPicker,
+                CreateLabel("Address(સરનામું):"), AddressEntry,
+                CreateLabel("State(રાજ્ય):"), StatePicker,
+                CreateLabel("District(જિલ્લા):"), DistrictPicker,
+                CreateLabel("City/SubDistricts(શહેર):"), CityPicker,
+                CreateLabel("Pincode(પીન કોડ):"), PincodeEntry,
+                CreateLabel("Jamat(જમાત):"), JamatEntry,
+                CreateLabel("Total Family Members(કુલ કૌટુંબિક સભ્યો) :"), FamilyMembersEntry,
+                CreateLabel("Occupation Head of the family(કુટુંબ વ્યવસાય હેડ):"), OccupationEntry,
+                CreateLabel("Earning Members(અર્નિંગ સભ્યો):"), EarningMembersEntry,
+                CreateLabel("Total Family Income(કુલ કૌટુંબિક આવક):"), FamilyIncomeEntry,
+                CreateLabel("List Of Document:"), DocumentPicker,
+                CreateLabel("Document No:"), DocumentNoEntry
             };
             for (var row = 0; row < personalViews.Length; row++)
             {
@@ -113,7 +113,7 @@ namespace Velbeno.Mediclaim
             }
 
             var personalSaveButton = new Button { Text = "SAVE AND UPDATE", BackgroundColor = Color.FromHex("#62AC46") };
-            personalSaveButton.Clicked += Button_OnClicked;
+            personalSaveButton.Clicked += PersonalSaveButton_OnClicked;
             var personalButtonLayout = new RelativeLayout { HorizontalOptions = LayoutOptions.CenterAndExpand };
             ((ICollection<View>)personalButtonLayout.Children).Add(personalSaveButton);
 
@@ -121,13 +121,13 @@ namespace Velbeno.Mediclaim
             personalLayout.Children.Add(personalGrid);
             personalLayout.Children.Add(personalButtonLayout);
 
-            Page1 = new ContentPage
+            PersonalDetailsPage = new ContentPage
             {
                 Title = "Personal Details",
                 Padding = Device.RuntimePlatform == Device.Android ? new Thickness(0, 20, 0, 0) : new Thickness(),
                 Content = new ScrollView { Content = personalLayout }
             };
-            Children.Add(Page1);
+            Children.Add(PersonalDetailsPage);
 
             BankSearch = new Entry { Placeholder = "Search" };
             BankList = new ListView { IsPullToRefreshEnabled = true, ItemTemplate = new DataTemplate(typeof(TextCell)) };
@@ -177,12 +177,12 @@ namespace Velbeno.Mediclaim
 
             var accountNoLabel = CreateLabel("Bank Account No:");
             Grid.SetRow(accountNoLabel, 8);
-            BankAccountNO = new Entry { Placeholder = "Bank Account No", FontSize = 20 };
-            Grid.SetRow(BankAccountNO, 9);
+            BankAccountNoEntry = new Entry { Placeholder = "Bank Account No", FontSize = 20 };
+            Grid.SetRow(BankAccountNoEntry, 9);
             var accountNoLayout = new StackLayout();
             Grid.SetRow(accountNoLayout, 4);
             accountNoLayout.Children.Add(accountNoLabel);
-            accountNoLayout.Children.Add(BankAccountNO);
+            accountNoLayout.Children.Add(BankAccountNoEntry);
 
             var accountNameLabel = CreateLabel("Bank Account Name:");
             Grid.SetRow(accountNameLabel, 10);
@@ -208,7 +208,7 @@ namespace Velbeno.Mediclaim
             bankGrid.Children.Add(bankDetailsLayout);
 
             var bankSaveButton = new Button { Text = "SAVE AND UPDATE", BackgroundColor = Color.FromHex("#62AC46") };
-            bankSaveButton.Clicked += Button_OnClicked1;
+            bankSaveButton.Clicked += BankSaveButton_OnClicked;
             var bankButtonLayout = new RelativeLayout { HorizontalOptions = LayoutOptions.CenterAndExpand };
             ((ICollection<View>)bankButtonLayout.Children).Add(bankSaveButton);
 
@@ -216,12 +216,12 @@ namespace Velbeno.Mediclaim
             bankLayout.Children.Add(bankGrid);
             bankLayout.Children.Add(bankButtonLayout);
 
-            PAGE2 = new ContentPage
+            BankDetailsPage = new ContentPage
             {
                 Title = "BANK DETAILS",
                 Content = new ScrollView { Content = bankLayout }
             };
-            Children.Add(PAGE2);
+            Children.Add(BankDetailsPage);
         }
         #endregion
 	}

@@ -54,53 +54,53 @@ namespace  Velbeno.Mediclaim
                     {
                        
                         GetPersonals.Add(det);
-                        Entry1.Text = det.Lname;
-                        Entry2.Text = det.Fname;
-                        Entry3.Text = det.Mname;
-                        Entry4.Text = det.Mother_Name;
-                        Entry5.Text = det.MobNo;
-                        Entry6.Text = det.telno;
-                        Picker1.Title = det.Gender;
-                        if (Picker1.Title == null)
+                        LastNameEntry.Text = det.Lname;
+                        FirstNameEntry.Text = det.Fname;
+                        MiddleNameEntry.Text = det.Mname;
+                        MotherNameEntry.Text = det.Mother_Name;
+                        MobileNoEntry.Text = det.MobNo;
+                        AlternativeNoEntry.Text = det.telno;
+                        GenderPicker.Title = det.Gender;
+                        if (GenderPicker.Title == null)
                         {
-                            Picker1.Title = "Select Any";
+                            GenderPicker.Title = "Select Any";
                         }
-                        Editor1.Text = det.Address;
-                        Picker2.Title = det.State;
-                        if (Picker2.Title == null)
+                        AddressEntry.Text = det.Address;
+                        StatePicker.Title = det.State;
+                        if (StatePicker.Title == null)
                         {
-                            Picker2.Title = "Select Any";
-                        }
-
-                        Picker3.Title = det.DistrictName;
-                        if (Picker3.Title == null)
-                        {
-                            Picker3.Title = "Select Any";
+                            StatePicker.Title = "Select Any";
                         }
 
-                        Picker4.Title = det.City;
-                        if (Picker4.Title == null)
+                        DistrictPicker.Title = det.DistrictName;
+                        if (DistrictPicker.Title == null)
                         {
-                            Picker4.Title = "Select Any";
+                            DistrictPicker.Title = "Select Any";
                         }
 
-                        Entry7.Text = det.Pincode;
-                        Entry8.Text = det.Jamat;
-                        Entry9.Text = det.Total_Family_Member.ToString();
-                        Entry10.Text = det.Occptn_Head_Family;
-                        Entry11.Text = det.No_of_Eaerning_Person.ToString();
-                        Entry12.Text = det.Total_Family_Income.ToString();
-                        Picker5.Title = det.DocumentName;
-                        if (Picker5.Title == null)
+                        CityPicker.Title = det.City;
+                        if (CityPicker.Title == null)
                         {
-                            Picker5.Title = "Select Any";
+                            CityPicker.Title = "Select Any";
                         }
-                        Entry14.Text = det.DocumentNo;
+
+                        PincodeEntry.Text = det.Pincode;
+                        JamatEntry.Text = det.Jamat;
+                        FamilyMembersEntry.Text = det.Total_Family_Member.ToString();
+                        OccupationEntry.Text = det.Occptn_Head_Family;
+                        EarningMembersEntry.Text = det.No_of_Eaerning_Person.ToString();
+                        FamilyIncomeEntry.Text = det.Total_Family_Income.ToString();
+                        DocumentPicker.Title = det.DocumentName;
+                        if (DocumentPicker.Title == null)
+                        {
+                            DocumentPicker.Title = "Select Any";
+                        }
+                        DocumentNoEntry.Text = det.DocumentNo;
                         BankSearch.Text = det.Bank_Name;
                         BankCitySearch.Text = det.BankCity;
                         BranchSearch.Text = det.Branch_Name;
                         IFSCCODE.Text = det.Bank_IFSC_Code;
-                        BankAccountNO.Text = det.BankAccNo;
+                        BankAccountNoEntry.Text = det.BankAccNo;
                         BankAccountName.Text = det.BankAccountName;
                     }
                 }
@@ -108,30 +108,30 @@ namespace  Velbeno.Mediclaim
                 _sqLiteConnection.Update(new MEDpersonal
                 {
                     ID = 1,
-                    Lname = Entry1.Text,
-                    Fname = Entry2.Text,
-                    Mname = Entry3.Text,
-                    Mother_Name = Entry4.Text,
-                    MobNo = Entry5.Text,
-                    telno = Entry6.Text,
-                    Gender = Picker1.Title,
-                    Address = Editor1.Text,
-                    State = Picker2.Title,
-                    DistrictName = Picker3.Title,
-                    City = Picker4.Title,
-                    Pincode = Entry7.Text,
-                    Jamat = Entry8.Text,
-                    Total_Family_Member = Convert.ToInt32(Entry9.Text),
-                    Occptn_Head_Family = Entry10.Text,
-                    No_of_Eaerning_Person = Convert.ToInt32(Entry11.Text),
-                    Total_Family_Income = Convert.ToDecimal(Entry12.Text),
-                    DocumentName = Picker5.Title,
-                    DocumentNo = Entry14.Text,
+                    Lname = LastNameEntry.Text,
+                    Fname = FirstNameEntry.Text,
+                    Mname = MiddleNameEntry.Text,
+                    Mother_Name = MotherNameEntry.Text,
+                    MobNo = MobileNoEntry.Text,
+                    telno = AlternativeNoEntry.Text,
+                    Gender = GenderPicker.Title,
+                    Address = AddressEntry.Text,
+                    State = StatePicker.Title,
+                    DistrictName = DistrictPicker.Title,
+                    City = CityPicker.Title,
+                    Pincode = PincodeEntry.Text,
+                    Jamat = JamatEntry.Text,
+                    Total_Family_Member = Convert.ToInt32(FamilyMembersEntry.Text),
+                    Occptn_Head_Family = OccupationEntry.Text,
+                    No_of_Eaerning_Person = Convert.ToInt32(EarningMembersEntry.Text),
+                    Total_Family_Income = Convert.ToDecimal(FamilyIncomeEntry.Text),
+                    DocumentName = DocumentPicker.Title,
+                    DocumentNo = DocumentNoEntry.Text,
                     Bank_Name = BankSearch.Text,
                     BankCity = BankCitySearch.Text,
                     Branch_Name = BranchSearch.Text,
                     Bank_IFSC_Code = IFSCCODE.Text,
-                    BankAccNo = BankAccountNO.Text,
+                    BankAccNo = BankAccountNoEntry.Text,
                     BankAccountName = BankAccountName.Text
 
                 });
@@ -143,53 +143,53 @@ namespace  Velbeno.Mediclaim
                 try
                 {
                     MEDpersonal medPersonal = _sqLiteConnection.Get<MEDpersonal>(1);
-                    Entry1.Text = medPersonal.Lname;
-                    Entry2.Text = medPersonal.Fname;
-                    Entry3.Text = medPersonal.Mname;
-                    Entry4.Text = medPersonal.Mother_Name;
-                    Entry5.Text = medPersonal.MobNo;
-                    Entry6.Text = medPersonal.telno;
-                    Picker1.Title = medPersonal.Gender;
-                    if (Picker1.Title == null)
+                    LastNameEntry.Text = medPersonal.Lname;
+                    FirstNameEntry.Text = medPersonal.Fname;
+                    MiddleNameEntry.Text = medPersonal.Mname;
+                    MotherNameEntry.Text = medPersonal.Mother_Name;
+                    MobileNoEntry.Text = medPersonal.MobNo;
+                    AlternativeNoEntry.Text = medPersonal.telno;
+                    GenderPicker.Title = medPersonal.Gender;
+                    if (GenderPicker.Title == null)
                     {
-                        Picker1.Title = "Select Any";
+                        GenderPicker.Title = "Select Any";
                     }
-                    Editor1.Text = medPersonal.Address;
-                    Picker2.Title = medPersonal.State;
-                    if (Picker2.Title == null)
+                    AddressEntry.Text = medPersonal.Address;
+                    StatePicker.Title = medPersonal.State;
+                    if (StatePicker.Title == null)
                     {
-                        Picker2.Title = "Select Any";
-                    }
-
-                    Picker3.Title = medPersonal.DistrictName;
-                    if (Picker3.Title == null)
-                    {
-                        Picker3.Title = "Select Any";
+                        StatePicker.Title = "Select Any";
                     }
 
-                    Picker4.Title = medPersonal.City;
-                    if (Picker4.Title == null)
+                    DistrictPicker.Title = medPersonal.DistrictName;
+                    if (DistrictPicker.Title == null)
                     {
-                        Picker4.Title = "Select Any";
+                        DistrictPicker.Title = "Select Any";
                     }
 
-                    Entry7.Text = medPersonal.Pincode;
-                    Entry8.Text = medPersonal.Jamat;
-                    Entry9.Text = medPersonal.Total_Family_Member.ToString();
-                    Entry10.Text = medPersonal.Occptn_Head_Family;
-                    Entry11.Text = medPersonal.No_of_Eaerning_Person.ToString();
-                    Entry12.Text = medPersonal.Total_Family_Income.ToString();
-                    Picker5.Title = medPersonal.DocumentName;
-                    if (Picker5.Title == null)
+                    CityPicker.Title = medPersonal.City;
+                    if (CityPicker.Title == null)
                     {
-                        Picker5.Title = "Select Any";
+                        CityPicker.Title = "Select Any";
                     }
-                    Entry14.Text = medPersonal.DocumentNo;
+
+                    PincodeEntry.Text = medPersonal.Pincode;
+                    JamatEntry.Text = medPersonal.Jamat;
+                    FamilyMembersEntry.Text = medPersonal.Total_Family_Member.ToString();
+                    OccupationEntry.Text = medPersonal.Occptn_Head_Family;
+                    EarningMembersEntry.Text = medPersonal.No_of_Eaerning_Person.ToString();
+                    FamilyIncomeEntry.Text = medPersonal.Total_Family_Income.ToString();
+                    DocumentPicker.Title = medPersonal.DocumentName;
+                    if (DocumentPicker.Title == null)
+                    {
+                        DocumentPicker.Title = "Select Any";
+                    }
+                    DocumentNoEntry.Text = medPersonal.DocumentNo;
                     BankSearch.Text = medPersonal.Bank_Name;
                     BankCitySearch.Text = medPersonal.BankCity;
                     BranchSearch.Text = medPersonal.Branch_Name;
                     IFSCCODE.Text = medPersonal.Bank_IFSC_Code;
-                    BankAccountNO.Text = medPersonal.BankAccNo;
+                    BankAccountNoEntry.Text = medPersonal.BankAccNo;
                     BankAccountName.Text = medPersonal.BankAccountName;
                     await Navigation.RemovePopupPageAsync(loadingPage);
                 }
@@ -204,53 +204,53 @@ namespace  Velbeno.Mediclaim
                 }
             }
         }
-        private async void Button_OnClicked(object sender, EventArgs e)
+        private async void PersonalSaveButton_OnClicked(object sender, EventArgs e)
         {
             LoadingPopupPage loadingPage = new LoadingPopupPage();
             await Navigation.PushPopupAsync(loadingPage);
-            if (Entry4.Text == "" || Entry4.Text == null)
+            if (MotherNameEntry.Text == "" || MotherNameEntry.Text == null)
             {
-                Entry4.Text = "NULL";
+                MotherNameEntry.Text = "NULL";
             }
-            if (Entry5.Text == "" || Entry5.Text == null)
+            if (MobileNoEntry.Text == "" || MobileNoEntry.Text == null)
             {
-                Entry5.Text = "NULL";
+                MobileNoEntry.Text = "NULL";
             }
-            if (Entry6.Text == "" || Entry6.Text == null)
+            if (AlternativeNoEntry.Text == "" || AlternativeNoEntry.Text == null)
             {
-                Entry6.Text = "NULL";
+                AlternativeNoEntry.Text = "NULL";
             }
-            if (Entry7.Text == "" || Entry7.Text == null)
+            if (PincodeEntry.Text == "" || PincodeEntry.Text == null)
             {
-                Entry7.Text = "NULL";
+                PincodeEntry.Text = "NULL";
             }
-            if (Entry8.Text == "" || Entry8.Text == null)
+            if (JamatEntry.Text == "" || JamatEntry.Text == null)
             {
-                Entry8.Text = "NULL";
+                JamatEntry.Text = "NULL";
             }
-            if (Entry9.Text == "" || Entry9.Text == null)
+            if (FamilyMembersEntry.Text == "" || FamilyMembersEntry.Text == null)
             {
-                Entry9.Text = 0.ToString();
+                FamilyMembersEntry.Text = 0.ToString();
             }
-            if (Entry10.Text == "" || Entry10.Text == null)
+            if (OccupationEntry.Text == "" || OccupationEntry.Text == null)
             {
-                Entry10.Text = "NULL";
+                OccupationEntry.Text = "NULL";
             }
-            if (Entry11.Text == "" || Entry11.Text == null)
+            if (EarningMembersEntry.Text == "" || EarningMembersEntry.Text == null)
             {
-                Entry11.Text = 0.ToString();
+                EarningMembersEntry.Text = 0.ToString();
             }
-            if (Entry12.Text == "" || Entry12.Text == null)
+            if (FamilyIncomeEntry.Text == "" || FamilyIncomeEntry.Text == null)
             {
-                Entry12.Text = 0.ToString();
+                FamilyIncomeEntry.Text = 0.ToString();
             }
-            if (Entry14.Text == "" || Entry14.Text == null)
+            if (DocumentNoEntry.Text == "" || DocumentNoEntry.Text == null)
             {
-                Entry14.Text = "NULL";
+                DocumentNoEntry.Text = "NULL";
             }
-            if (Editor1.Text == "" || Editor1.Text == null)
+            if (AddressEntry.Text == "" || AddressEntry.Text == null)
             {
-                Editor1.Text = "NULL";
+                AddressEntry.Text = "NULL";
             }
             if (BankSearch.Text == "" || BankSearch.Text == null)
             {
@@ -268,19 +268,19 @@ namespace  Velbeno.Mediclaim
             {
                 IFSCCODE.Text = "NULL";
             }
-            if (BankAccountNO.Text == "" || BankAccountNO.Text == null)
+            if (BankAccountNoEntry.Text == "" || BankAccountNoEntry.Text == null)
             {
-                BankAccountNO.Text = "NULL";
+                BankAccountNoEntry.Text = "NULL";
             }
             if (BankAccountName.Text == "" || BankAccountName.Text == null)
             {
                 BankAccountName.Text = "NULL";
             }
-            gender = Picker1.SelectedIndex == -1 ? Picker1.Title : Picker1.Items[Picker1.SelectedIndex];
-            state = Picker2.SelectedIndex == -1 ? Picker2.Title : Picker2.Items[Picker2.SelectedIndex];
-            dist = Picker3.SelectedIndex == -1 ? Picker3.Title : Picker3.Items[Picker3.SelectedIndex];
-            city = Picker4.SelectedIndex == -1 ? Picker4.Title : Picker4.Items[Picker4.SelectedIndex];
-            doc = Picker5.SelectedIndex == -1 ? Picker5.Title : Picker5.Items[Picker5.SelectedIndex];
+            gender = GenderPicker.SelectedIndex == -1 ? GenderPicker.Title : GenderPicker.Items[GenderPicker.SelectedIndex];
+            state = StatePicker.SelectedIndex == -1 ? StatePicker.Title : StatePicker.Items[StatePicker.SelectedIndex];
+            dist = DistrictPicker.SelectedIndex == -1 ? DistrictPicker.Title : DistrictPicker.Items[DistrictPicker.SelectedIndex];
+            city = CityPicker.SelectedIndex == -1 ? CityPicker.Title : CityPicker.Items[CityPicker.SelectedIndex];
+            doc = DocumentPicker.SelectedIndex == -1 ? DocumentPicker.Title : DocumentPicker.Items[DocumentPicker.SelectedIndex];
 
             SqlMediclaim dataON = _sqLiteConnection.Get<SqlMediclaim>(1);
             try
@@ -288,30 +288,30 @@ namespace  Velbeno.Mediclaim
                 _sqLiteConnection.Update(new MEDpersonal
                 {
                     ID = 1,
-                    Lname = Entry1.Text?.Trim(),
-                    Fname = Entry2.Text?.Trim(),
-                    Mname = Entry3.Text?.Trim(),
-                    Mother_Name = Entry4.Text.Trim(),
-                    MobNo = Entry5.Text.Trim(),
-                    telno = Entry6.Text.Trim(),
+                    Lname = LastNameEntry.Text?.Trim(),
+                    Fname = FirstNameEntry.Text?.Trim(),
+                    Mname = MiddleNameEntry.Text?.Trim(),
+                    Mother_Name = MotherNameEntry.Text.Trim(),
+                    MobNo = MobileNoEntry.Text.Trim(),
+                    telno = AlternativeNoEntry.Text.Trim(),
                     Gender = gender,
-                    Address = Editor1.Text.Trim(),
+                    Address = AddressEntry.Text.Trim(),
                     State = state,
                     DistrictName = dist,
                     City = city,
-                    Pincode = Entry7.Text.Trim(),
-                    Jamat = Entry8.Text.Trim(),
-                    Total_Family_Member = Convert.ToInt32(Entry9.Text.Trim()),
-                    Occptn_Head_Family = Entry10.Text.Trim(),
-                    No_of_Eaerning_Person = Convert.ToInt32(Entry11.Text.Trim()),
-                    Total_Family_Income = Convert.ToDecimal(Entry12.Text.Trim()),
+                    Pincode = PincodeEntry.Text.Trim(),
+                    Jamat = JamatEntry.Text.Trim(),
+                    Total_Family_Member = Convert.ToInt32(FamilyMembersEntry.Text.Trim()),
+                    Occptn_Head_Family = OccupationEntry.Text.Trim(),
+                    No_of_Eaerning_Person = Convert.ToInt32(EarningMembersEntry.Text.Trim()),
+                    Total_Family_Income = Convert.ToDecimal(FamilyIncomeEntry.Text.Trim()),
                     DocumentName = doc,
-                    DocumentNo = Entry14.Text.Trim(),
+                    DocumentNo = DocumentNoEntry.Text.Trim(),
                     Bank_Name = BankSearch.Text,
                     BankCity = BankCitySearch.Text,
                     Branch_Name = BranchSearch.Text,
                     Bank_IFSC_Code = IFSCCODE.Text.Trim(),
-                    BankAccNo = BankAccountNO.Text.Trim(),
+                    BankAccNo = BankAccountNoEntry.Text.Trim(),
                     BankAccountName = BankAccountName.Text.Trim()
 
                 });
@@ -326,7 +326,7 @@ namespace  Velbeno.Mediclaim
             {
                
                
-                var uri = new Uri("http://203.0.113.10/Mediclaim_Api/Personal/" + PathSegment(Entry2.Text) + "/" + PathSegment(Entry3.Text) + "/" + PathSegment(Entry1.Text) + "/" + PathSegment(Entry4.Text) + "/" + PathSegment(Entry5.Text) + "/" + PathSegment(Entry8.Text) + "/" + PathSegment(doc) + "/" + PathSegment(Entry14.Text) + "/" + PathSegment(gender) + "/" + PathSegment(Entry6.Text) + "/" + PathSegment(Editor1.Text) + "/" + PathSegment(state) +  "/" + PathSegment(city) + "/" + PathSegment(Entry7.Text) + "/" + PathSegment(dist) + "/" + PathSegment(Entry10.Text) + "/" + PathSegment(Entry11.Text) + "/" + PathSegment(Entry9.Text) + "/" + PathSegment(Entry12.Text) + "/" + dataON.ID_Increment);
+                var uri = new Uri("http://203.0.113.10/Mediclaim_Api/Personal/" + PathSegment(FirstNameEntry.Text) + "/" + PathSegment(MiddleNameEntry.Text) + "/" + PathSegment(LastNameEntry.Text) + "/" + PathSegment(MotherNameEntry.Text) + "/" + PathSegment(MobileNoEntry.Text) + "/" + PathSegment(JamatEntry.Text) + "/" + PathSegment(doc) + "/" + PathSegment(DocumentNoEntry.Text) + "/" + PathSegment(gender) + "/" + PathSegment(AlternativeNoEntry.Text) + "/" + PathSegment(AddressEntry.Text) + "/" + PathSegment(state) +  "/" + PathSegment(city) + "/" + PathSegment(PincodeEntry.Text) + "/" + PathSegment(dist) + "/" + PathSegment(OccupationEntry.Text) + "/" + PathSegment(EarningMembersEntry.Text) + "/" + PathSegment(FamilyMembersEntry.Text) + "/" + PathSegment(FamilyIncomeEntry.Text) + "/" + dataON.ID_Increment);
                 var data = new object();
                 var json = "";
                 json = JsonConvert.SerializeObject(data);

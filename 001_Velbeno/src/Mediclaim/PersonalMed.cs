@@ -118,7 +118,7 @@ namespace Velbeno.Mediclaim
 
                 foreach (var names in sts)
                 {
-                    Picker2.Items.Add(names.StateName);
+                    StatePicker.Items.Add(names.StateName);
                 }
                 // The loading popup is removed on both the success and error paths so it cannot
                 // stay on screen.
@@ -132,15 +132,15 @@ namespace Velbeno.Mediclaim
             }
         }
 
-        private async void Picker2_OnSelectedIndexChanged(object sender, EventArgs e)
+        private async void StatePicker_OnSelectedIndexChanged(object sender, EventArgs e)
         {
             // The state picker stays disabled after the first choice, so districts are only ever
             // loaded for one state per page instance.
-            Picker2.IsEnabled = false;
+            StatePicker.IsEnabled = false;
             // The district request uses the picker position plus one as the state id, so this
             // relies on the server returning states in id order starting at 1; index -1 (nothing
             // selected) becomes 0.
-            var STDC = Picker2.SelectedIndex;
+            var STDC = StatePicker.SelectedIndex;
             STDC = STDC + 1;
             string jsonString = "";
             try
@@ -160,9 +160,9 @@ namespace Velbeno.Mediclaim
 
                 foreach (var names in Dist1)
                 {
-                    // Picker3 is never cleared here, so choosing another state appends its
+                    // DistrictPicker is never cleared here, so choosing another state appends its
                     // districts after the ones already listed.
-                    Picker3.Items.Add(names.DistrictName + "- " + names.DistrictId);
+                    DistrictPicker.Items.Add(names.DistrictName + "- " + names.DistrictId);
                 }
             }
             catch (Exception ex)
@@ -171,10 +171,10 @@ namespace Velbeno.Mediclaim
             }
         }
 
-        private async void Picker3_OnSelectedIndexChanged(object sender, EventArgs e)
+        private async void DistrictPicker_OnSelectedIndexChanged(object sender, EventArgs e)
         {
 
-            var Text = Picker3.Items[Picker3.SelectedIndex];
+            var Text = DistrictPicker.Items[DistrictPicker.SelectedIndex];
             // District entries are shown as "name- id", so the id is everything after the last
             // '-'. For "North- 12" this gives " 12", leading space included; a hyphen inside the
             // name does not matter because the last one is taken.
@@ -195,10 +195,10 @@ namespace Velbeno.Mediclaim
                 jsonString = response.Content.ReadAsStringAsync().Result;
 
                 Cty = JsonConvert.DeserializeObject<List<City>>(jsonString);
-                Picker4.Items.Clear();
+                CityPicker.Items.Clear();
                 foreach (var names in Cty)
                 {
-                    Picker4.Items.Add(names.SubDistrictsName);
+                    CityPicker.Items.Add(names.SubDistrictsName);
                 }
             }catch(Exception ex)
             {
