@@ -50,33 +50,33 @@ namespace Velbeno.MERIT
             catch (Exception)
             {
 
-                var s1 = (MeritAddsql)(e as SelectedItemChangedEventArgs).SelectedItem;
-                LastNameEntry.Text = s1.LastName;
-                FirstNameEntry.Text = s1.FirstName;
-                MiddleNameEntry.Text = s1.MiddleName;
-                MotherNameEntry.Text = s1.MotherName;
-                EmailEntry.Text = s1.EmailId;
-                MobileNoEntry.Text = s1.MobileNo;
-                BirthDatePicker.Date = s1.DOB;
-                AddressEntry.Text = s1.Address;
-                StatePicker.Title = s1.State;
-                DistrictPicker.Title = s1.District;
-                CityPicker.Title = s1.City;
-                PincodeEntry.Text = s1.Pincode;
-                JamatEntry.Text = s1.JamatName;
-                AadhaarNoEntry.Text = s1.AdharCardNo;
-                TelephoneNoEntry.Text = s1.TelNo;
-                BankSearch.Text = s1.BankName;
-                BankCitySearch.Text = s1.BankCity;
-                BranchSearch.Text = s1.BranchName;
-                BankAccountNoEntry.Text = s1.AccountNo;
-                IFSCCODE.Text = s1.IFSC;
-                BankAccountNameEntry.Text = s1.BankAccountName;
-                InstituteNameEntry.Text = s1.SchoolName;
-                InstituteAddressEntry.Text = s1.SchoolAddress;
-                StandardEntry.Text = s1.Standard;
-                PercentageEntry.Text = s1.Percentage.ToString();
-                GenderPicker.Title = s1.Gender;
+                var storedMerit = (MeritAddsql)(e as SelectedItemChangedEventArgs).SelectedItem;
+                LastNameEntry.Text = storedMerit.LastName;
+                FirstNameEntry.Text = storedMerit.FirstName;
+                MiddleNameEntry.Text = storedMerit.MiddleName;
+                MotherNameEntry.Text = storedMerit.MotherName;
+                EmailEntry.Text = storedMerit.EmailId;
+                MobileNoEntry.Text = storedMerit.MobileNo;
+                BirthDatePicker.Date = storedMerit.DOB;
+                AddressEntry.Text = storedMerit.Address;
+                StatePicker.Title = storedMerit.State;
+                DistrictPicker.Title = storedMerit.District;
+                CityPicker.Title = storedMerit.City;
+                PincodeEntry.Text = storedMerit.Pincode;
+                JamatEntry.Text = storedMerit.JamatName;
+                AadhaarNoEntry.Text = storedMerit.AdharCardNo;
+                TelephoneNoEntry.Text = storedMerit.TelNo;
+                BankSearch.Text = storedMerit.BankName;
+                BankCitySearch.Text = storedMerit.BankCity;
+                BranchSearch.Text = storedMerit.BranchName;
+                BankAccountNoEntry.Text = storedMerit.AccountNo;
+                IFSCCODE.Text = storedMerit.IFSC;
+                BankAccountNameEntry.Text = storedMerit.BankAccountName;
+                InstituteNameEntry.Text = storedMerit.SchoolName;
+                InstituteAddressEntry.Text = storedMerit.SchoolAddress;
+                StandardEntry.Text = storedMerit.Standard;
+                PercentageEntry.Text = storedMerit.Percentage.ToString();
+                GenderPicker.Title = storedMerit.Gender;
             }
 
         }
@@ -85,7 +85,7 @@ namespace Velbeno.MERIT
         {
             var loadingPage = new LoadingPopupPage();
             await Navigation.PushPopupAsync(loadingPage);
-            var dataON = _sqLiteConnection.Get<MeritProfileSql>(1);
+            var signedInUser = _sqLiteConnection.Get<MeritProfileSql>(1);
             if (StatePicker.SelectedIndex == -1)
             {
                 state = "select any";
@@ -105,19 +105,19 @@ namespace Velbeno.MERIT
             }
             if (CityPicker.SelectedIndex == -1)
             {
-                city786 = "select any";
+                cityName = "select any";
             }
             else
             {
-                city786= CityPicker.Items[CityPicker.SelectedIndex];
+                cityName= CityPicker.Items[CityPicker.SelectedIndex];
             }
-            var bank = BankSearch.Text; if (bank == "" || bank == null) { BankSearch.Text = "NULL"; }
-            var bankc = BankCitySearch.Text; if (bankc == "" || bankc == null) { BankCitySearch.Text = "NULL"; }
-            var bankb = BranchSearch.Text; if (bankb == "" || bankb == null) { BranchSearch.Text = "NULL"; }
+            var bankNameText = BankSearch.Text; if (bankNameText == "" || bankNameText == null) { BankSearch.Text = "NULL"; }
+            var bankCityText = BankCitySearch.Text; if (bankCityText == "" || bankCityText == null) { BankCitySearch.Text = "NULL"; }
+            var branchNameText = BranchSearch.Text; if (branchNameText == "" || branchNameText == null) { BranchSearch.Text = "NULL"; }
 
-            Bankname = BankSearch.Text;
-            BankCity1 = BankCitySearch.Text;
-            BankBranch1 = BranchSearch.Text;
+            enteredBankName = BankSearch.Text;
+            enteredBankCity = BankCitySearch.Text;
+            enteredBranchName = BranchSearch.Text;
 
             if (GenderPicker.SelectedIndex == -1)
             {
@@ -128,25 +128,25 @@ namespace Velbeno.MERIT
                 Gender = GenderPicker.Items[GenderPicker.SelectedIndex];
             }
 
-            var ln = LastNameEntry.Text; if (ln == "" || ln == null) { LastNameEntry.Text = "NULL"; }
-            var fn = FirstNameEntry.Text; if (fn == "" || fn == null) { FirstNameEntry.Text = "NULL"; }
-            var mn = MiddleNameEntry.Text; if (mn == "" || mn == null) { MiddleNameEntry.Text = "NULL"; }
-            var manm = MotherNameEntry.Text; if (manm == "" || manm == null) { MotherNameEntry.Text = "NULL"; }
-            var ema = EmailEntry.Text; if (ema == "" || ema == null) { EmailEntry.Text = "NULL"; }
-            var mob = MobileNoEntry.Text; if (mob == "" || mob == null) { MobileNoEntry.Text = "NULL"; }
-            var jmn = JamatEntry.Text; if (jmn == "" || jmn == null) { JamatEntry.Text = "NULL"; }
-            var pn = PincodeEntry.Text; if (pn == "" || pn == null) { PincodeEntry.Text = "NULL"; }
-            var ad = AadhaarNoEntry.Text; if (ad == "" || ad == null) { AadhaarNoEntry.Text = "NULL"; }
-            var tn = TelephoneNoEntry.Text; if (tn == "" || tn == null) { TelephoneNoEntry.Text = "NULL"; }
-            var acc = BankAccountNoEntry.Text; if (acc == "" || acc == null) { BankAccountNoEntry.Text = "NULL"; }
-            var bnk = BankAccountNameEntry.Text; if (bnk == "" || bnk == null) { BankAccountNameEntry.Text = "NULL"; }
-            var scn = InstituteNameEntry.Text; if (scn == "" || scn == null) { InstituteNameEntry.Text = "NULL"; }
-            var sca = InstituteAddressEntry.Text; if (sca == "" || sca == null) { InstituteAddressEntry.Text = "NULL"; }
-            var std = StandardEntry.Text; if (std == "" || std == null) { StandardEntry.Text = "NULL"; }
-            var per = PercentageEntry.Text; if (per == "" || per == null) { PercentageEntry.Text = 0.ToString(); }
-            var add = AddressEntry.Text; if (add == "" || add == null) { AddressEntry.Text = "NULL"; }
-            var nm = IFSCCODE.Text; if (nm == "" || nm == null) { IFSCCODE.Text = "NULL"; }
-            var recBCs = BirthDatePicker.Date.ToString("MM-dd-yyyy");
+            var lastNameText = LastNameEntry.Text; if (lastNameText == "" || lastNameText == null) { LastNameEntry.Text = "NULL"; }
+            var firstNameText = FirstNameEntry.Text; if (firstNameText == "" || firstNameText == null) { FirstNameEntry.Text = "NULL"; }
+            var middleNameText = MiddleNameEntry.Text; if (middleNameText == "" || middleNameText == null) { MiddleNameEntry.Text = "NULL"; }
+            var motherNameText = MotherNameEntry.Text; if (motherNameText == "" || motherNameText == null) { MotherNameEntry.Text = "NULL"; }
+            var emailText = EmailEntry.Text; if (emailText == "" || emailText == null) { EmailEntry.Text = "NULL"; }
+            var mobileNoText = MobileNoEntry.Text; if (mobileNoText == "" || mobileNoText == null) { MobileNoEntry.Text = "NULL"; }
+            var jamatText = JamatEntry.Text; if (jamatText == "" || jamatText == null) { JamatEntry.Text = "NULL"; }
+            var pincodeText = PincodeEntry.Text; if (pincodeText == "" || pincodeText == null) { PincodeEntry.Text = "NULL"; }
+            var aadhaarNoText = AadhaarNoEntry.Text; if (aadhaarNoText == "" || aadhaarNoText == null) { AadhaarNoEntry.Text = "NULL"; }
+            var telephoneNoText = TelephoneNoEntry.Text; if (telephoneNoText == "" || telephoneNoText == null) { TelephoneNoEntry.Text = "NULL"; }
+            var accountNoText = BankAccountNoEntry.Text; if (accountNoText == "" || accountNoText == null) { BankAccountNoEntry.Text = "NULL"; }
+            var accountNameText = BankAccountNameEntry.Text; if (accountNameText == "" || accountNameText == null) { BankAccountNameEntry.Text = "NULL"; }
+            var instituteNameText = InstituteNameEntry.Text; if (instituteNameText == "" || instituteNameText == null) { InstituteNameEntry.Text = "NULL"; }
+            var instituteAddressText = InstituteAddressEntry.Text; if (instituteAddressText == "" || instituteAddressText == null) { InstituteAddressEntry.Text = "NULL"; }
+            var standardText = StandardEntry.Text; if (standardText == "" || standardText == null) { StandardEntry.Text = "NULL"; }
+            var percentageText = PercentageEntry.Text; if (percentageText == "" || percentageText == null) { PercentageEntry.Text = 0.ToString(); }
+            var addressText = AddressEntry.Text; if (addressText == "" || addressText == null) { AddressEntry.Text = "NULL"; }
+            var ifscText = IFSCCODE.Text; if (ifscText == "" || ifscText == null) { IFSCCODE.Text = "NULL"; }
+            var birthDateText = BirthDatePicker.Date.ToString("MM-dd-yyyy");
 
             
                 this.IsBusy = true;
@@ -160,18 +160,18 @@ namespace Velbeno.MERIT
                     "&MotherName=" + Uri.EscapeDataString(MotherNameEntry.Text) +
                     "&EmailId=" + Uri.EscapeDataString(EmailEntry.Text) +
                     "&MobileNo=" + Uri.EscapeDataString(MobileNoEntry.Text) +
-                    "&DOB=" + Uri.EscapeDataString(recBCs) +
+                    "&DOB=" + Uri.EscapeDataString(birthDateText) +
                     "&Address=" + Uri.EscapeDataString(AddressEntry.Text) +
                     "&State=" + Uri.EscapeDataString(state) +
                     "&District=" + Uri.EscapeDataString(dist) +
-                    "&City=" + Uri.EscapeDataString(city786) +
+                    "&City=" + Uri.EscapeDataString(cityName) +
                     "&Pincode=" + Uri.EscapeDataString(PincodeEntry.Text) +
                     "&JamatName=" + Uri.EscapeDataString(JamatEntry.Text) +
                     "&AdharCardNo=" + Uri.EscapeDataString(AadhaarNoEntry.Text) +
                     "&TelNo=" + Uri.EscapeDataString(TelephoneNoEntry.Text) +
-                    "&BankName=" + Uri.EscapeDataString(Bankname) +
-                    "&BankCity=" + Uri.EscapeDataString(BankCity1) +
-                    "&BranchName=" + Uri.EscapeDataString(BankBranch1) +
+                    "&BankName=" + Uri.EscapeDataString(enteredBankName) +
+                    "&BankCity=" + Uri.EscapeDataString(enteredBankCity) +
+                    "&BranchName=" + Uri.EscapeDataString(enteredBranchName) +
                     "&AccountNo=" + Uri.EscapeDataString(BankAccountNoEntry.Text) +
                     "&IFSC=" + Uri.EscapeDataString(IFSCCODE.Text) +
                     "&BankAccountName=" + Uri.EscapeDataString(BankAccountNameEntry.Text) +
@@ -180,7 +180,7 @@ namespace Velbeno.MERIT
                     "&Percentage=" + Uri.EscapeDataString(PercentageEntry.Text) +
                     "&Standard=" + Uri.EscapeDataString(StandardEntry.Text) +
                     "&Gender=" + Uri.EscapeDataString(Gender) +
-                    "&UserID=" + dataON.userid
+                    "&UserID=" + signedInUser.userid
                     
 
             );
@@ -191,11 +191,10 @@ namespace Velbeno.MERIT
 
                 jsonText = JsonConvert.SerializeObject(obj);
 
-                var responseun = await new HttpClient().PostAsync(uri, new StringContent(jsonText, System.Text.Encoding.UTF8, "application/json"));
-                var resultun = await responseun.Content.ReadAsStringAsync();
-                var responJsonText = resultun;
+                var postReply = await new HttpClient().PostAsync(uri, new StringContent(jsonText, System.Text.Encoding.UTF8, "application/json"));
+                var replyText = await postReply.Content.ReadAsStringAsync();
                 await Navigation.RemovePopupPageAsync(loadingPage);
-                if (responJsonText == "\"Inserted Successfully\"")
+                if (replyText == "\"Inserted Successfully\"")
                 {
                     _sqLiteConnection.Insert(new MeritAddsql()
                     {
@@ -210,14 +209,14 @@ namespace Velbeno.MERIT
                         Address = AddressEntry.Text,
                         State =state,
                         District =dist,
-                        City =city786,
+                        City =cityName,
                         Pincode = PincodeEntry.Text,
                         JamatName = JamatEntry.Text,
                         AdharCardNo = AadhaarNoEntry.Text,
                         TelNo = TelephoneNoEntry.Text,
-                        BankName =Bankname,
-                        BankCity =BankCity1,
-                        BranchName =BankBranch1,
+                        BankName =enteredBankName,
+                        BankCity =enteredBankCity,
+                        BranchName =enteredBranchName,
                         AccountNo = BankAccountNoEntry.Text,
                         IFSC = IFSCCODE.Text,
                         BankAccountName = BankAccountNameEntry.Text,
@@ -226,11 +225,10 @@ namespace Velbeno.MERIT
                         Standard = StandardEntry.Text,
                         Percentage =decimal.TryParse(PercentageEntry.Text, out var percentage) ? percentage : 0,
                         Gender = Gender,
-                        UserID = dataON.userid
+                        UserID = signedInUser.userid
                     });
-                    var ans = await DisplayAlert("Notification", "Merit Details Filled Successfully", "OK", "CANCEL");
-                    var abc = ans.ToString();
-                    if (abc == "True")
+                    var accepted = await DisplayAlert("Notification", "Merit Details Filled Successfully", "OK", "CANCEL");
+                    if (accepted)
                     {
                         Navigation.RemovePage(this);
                     }
@@ -260,14 +258,14 @@ namespace Velbeno.MERIT
                     Address = AddressEntry.Text,
                     State = state,
                     District = dist,
-                    City = city786,
+                    City = cityName,
                     Pincode = PincodeEntry.Text,
                     JamatName = JamatEntry.Text,
                     AdharCardNo = AadhaarNoEntry.Text,
                     TelNo = TelephoneNoEntry.Text,
-                    BankName = Bankname,
-                    BankCity = BankCity1,
-                    BranchName = BankBranch1,
+                    BankName = enteredBankName,
+                    BankCity = enteredBankCity,
+                    BranchName = enteredBranchName,
                     AccountNo = BankAccountNoEntry.Text,
                     IFSC = IFSCCODE.Text,
                     BankAccountName = BankAccountNameEntry.Text,
@@ -276,12 +274,11 @@ namespace Velbeno.MERIT
                     Standard = StandardEntry.Text,
                     Percentage = decimal.TryParse(PercentageEntry.Text, out var percentage) ? percentage : 0,
                     Gender = Gender,
-                    UserID = dataON.userid
+                    UserID = signedInUser.userid
                 });
 
-                var ans = await DisplayAlert("Notification", "Merit Details Filled Successfully", "OK", "CANCEL");
-                var abc = ans.ToString();
-                if (abc == "True")
+                var accepted = await DisplayAlert("Notification", "Merit Details Filled Successfully", "OK", "CANCEL");
+                if (accepted)
                 {
                     Navigation.RemovePage(this);
                 }

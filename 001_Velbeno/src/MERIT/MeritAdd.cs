@@ -21,9 +21,9 @@ namespace Velbeno.MERIT
 	public partial class MeritAdd : ContentPage
 	{
 		readonly SQLiteConnection _sqLiteConnection;
-		private List<states> sts;
-		private List<District> Dist1;
-		private List<City> Cty;
+		private List<states> stateList;
+		private List<District> districtList;
+		private List<City> cityList;
 		private List<BankName1> bankNames;
 		private List<BankName1> matchingBankNames;
 		public ObservableCollection<GetMerit> GetMerits { get; set; }
@@ -32,17 +32,17 @@ namespace Velbeno.MERIT
 		private List<BankBranch> bankBranches;
 		private List<BankIFSC> ifscCodes;
 		private List<BankBranch> matchingBankBranches;
-		private List<BankIFSC> BI1;
+		private List<BankIFSC> matchingIfscCodes;
 		public string b;
 		public string c;
 		public string bb;
 		public string state;
-		public string city786;
+		public string cityName;
 		public string dist;
 
-		public string Bankname;
-		public string BankCity1;
-		public string BankBranch1;
+		public string enteredBankName;
+		public string enteredBankCity;
+		public string enteredBranchName;
 		public string Gender;
 		private bool isFirstBankSearch = true;
 		private bool isFirstBankCitySearch = true;
@@ -57,9 +57,9 @@ namespace Velbeno.MERIT
 		    LoadState();
 		    LoadBank();
 			var chkTable = "MeritAddsql";
-			var tableExist1 = _sqLiteConnection.GetTableInfo(chkTable).Any();
+			var meritTableExists = _sqLiteConnection.GetTableInfo(chkTable).Any();
 
-			if (!tableExist1)
+			if (!meritTableExists)
 			{
 				_sqLiteConnection.CreateTable<MeritAddsql>();
 			}
@@ -74,7 +74,7 @@ namespace Velbeno.MERIT
 
 		private async void LoadState()
 		{
-			string obj4 = null;
+			string replyText = null;
 
 			try
 			{
@@ -85,13 +85,13 @@ namespace Velbeno.MERIT
 				string requestUrl = string.Format("/velbeno_testing1/states");
 
 				HttpResponseMessage response = await client.GetAsync(requestUrl);
-				obj4 = response.Content.ReadAsStringAsync().Result;
+				replyText = response.Content.ReadAsStringAsync().Result;
 
-				sts = JsonConvert.DeserializeObject<List<states>>(obj4);
+				stateList = JsonConvert.DeserializeObject<List<states>>(replyText);
 
-				foreach (var VARIABLE in sts)
+				foreach (var stateRow in stateList)
 				{
-					StatePicker.Items.Add(VARIABLE.StateName);
+					StatePicker.Items.Add(stateRow.StateName);
 				}
 			}
 			catch (Exception e)
@@ -108,7 +108,7 @@ namespace Velbeno.MERIT
 
 			index += 1;
 
-			string obj4 = null;
+			string replyText = null;
 
 			try
 			{
@@ -118,14 +118,14 @@ namespace Velbeno.MERIT
 				};
 				string requestUrl = string.Format("/velbeno_testing1/district/" + index);
 				HttpResponseMessage response = await client.GetAsync(requestUrl);
-				obj4 = response.Content.ReadAsStringAsync().Result;
+				replyText = response.Content.ReadAsStringAsync().Result;
 
 
-				Dist1 = JsonConvert.DeserializeObject<List<District>>(obj4);
+				districtList = JsonConvert.DeserializeObject<List<District>>(replyText);
 
-				foreach (var VARIABLE in Dist1)
+				foreach (var districtRow in districtList)
 				{
-					DistrictPicker.Items.Add(VARIABLE.DistrictName + "- " + VARIABLE.DistrictId);
+					DistrictPicker.Items.Add(districtRow.DistrictName + "- " + districtRow.DistrictId);
 				}
 			}
 			catch (Exception ex)
@@ -139,7 +139,7 @@ namespace Velbeno.MERIT
 			string original = DistrictPicker.Items[DistrictPicker.SelectedIndex];
 			string result = original.Substring(original.LastIndexOf('-') + 1);
 
-			string obj4 = null;
+			string replyText = null;
 
 			try
 			{
@@ -149,14 +149,14 @@ namespace Velbeno.MERIT
 				};
 				string requestUrl = string.Format("/velbeno_testing1/city/" + result);
 				HttpResponseMessage response = await client.GetAsync(requestUrl);
-				obj4 = response.Content.ReadAsStringAsync().Result;
-				Cty = JsonConvert.DeserializeObject<List<City>>(obj4);
+				replyText = response.Content.ReadAsStringAsync().Result;
+				cityList = JsonConvert.DeserializeObject<List<City>>(replyText);
 
 				CityPicker.Items.Clear();
 
-				foreach (var VARIABLE in Cty)
+				foreach (var cityRow in cityList)
 				{
-					CityPicker.Items.Add(VARIABLE.SubDistrictsName);
+					CityPicker.Items.Add(cityRow.SubDistrictsName);
 				}
 			}
 			catch (Exception ex)
@@ -168,7 +168,7 @@ namespace Velbeno.MERIT
 
 		private async void LoadBank()
 		{
-			string obj4 = null;
+			string replyText = null;
 
 			try
 			{
@@ -179,8 +179,8 @@ namespace Velbeno.MERIT
 				string requestUrl = string.Format("/velbeno_testing1/GetBankName");
 
 				HttpResponseMessage response = await client.GetAsync(requestUrl);
-				obj4 = response.Content.ReadAsStringAsync().Result;
-				bankNames = JsonConvert.DeserializeObject<List<BankName1>>(obj4);
+				replyText = response.Content.ReadAsStringAsync().Result;
+				bankNames = JsonConvert.DeserializeObject<List<BankName1>>(replyText);
 
 				BankList.ItemsSource = bankNames;
 			}
@@ -212,7 +212,7 @@ namespace Velbeno.MERIT
                 BankSearch.Text = b;
 		    }
 
-			string obj4 = null;
+			string replyText = null;
 		
 
 			try
@@ -223,8 +223,8 @@ namespace Velbeno.MERIT
 				};
 				var uri1 = string.Format("/velbeno_testing1/GetBankCityName/" + b);
 				HttpResponseMessage response = await client.GetAsync(uri1);
-				obj4 = response.Content.ReadAsStringAsync().Result;
-				bankCities = JsonConvert.DeserializeObject<List<BankCity>>(obj4);
+				replyText = response.Content.ReadAsStringAsync().Result;
+				bankCities = JsonConvert.DeserializeObject<List<BankCity>>(replyText);
 
 				BankCityList.ItemsSource = bankCities;
 
@@ -245,11 +245,11 @@ namespace Velbeno.MERIT
 		{
 			bankBranches?.Clear();
 
-			var Bcity = (BankCity) e.SelectedItem;
+			var selectedBankCity = (BankCity) e.SelectedItem;
 
-			 c = Bcity.City;
+			 c = selectedBankCity.City;
 
-             string obj4 = null;
+             string replyText = null;
 
 			try
 			{
@@ -259,8 +259,8 @@ namespace Velbeno.MERIT
 				};
 				var uri1 = string.Format("/velbeno_testing1/GetBranchName/" + b + "/" + c + "");
 				HttpResponseMessage response = await client.GetAsync(uri1);
-				obj4 = response.Content.ReadAsStringAsync().Result;
-				bankBranches = JsonConvert.DeserializeObject<List<BankBranch>>(obj4);
+				replyText = response.Content.ReadAsStringAsync().Result;
+				bankBranches = JsonConvert.DeserializeObject<List<BankBranch>>(replyText);
 
 				BranchList.ItemsSource = bankBranches;
 
@@ -288,9 +288,9 @@ namespace Velbeno.MERIT
 		private async void BranchList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
 		{
 			IFSCCODE.Text = "";
-			var Blocation = (BankBranch) e.SelectedItem;
+			var selectedBranch = (BankBranch) e.SelectedItem;
 
-			bb = Blocation.Branch;
+			bb = selectedBranch.Branch;
 			
 			 if (bb == null)
 			 {
@@ -301,7 +301,7 @@ namespace Velbeno.MERIT
 			     BranchSearch.Text = bb;
 			 }
 
-             string obj4 = null;
+             string replyText = null;
 
 			try
 			{
@@ -311,12 +311,12 @@ namespace Velbeno.MERIT
 				};
 				var uri1 = string.Format("/velbeno_testing1/GetIfsc/" + b + "/" + c + "/" + bb + "");
 				HttpResponseMessage response = await client.GetAsync(uri1);
-				obj4 = response.Content.ReadAsStringAsync().Result;
-				ifscCodes = JsonConvert.DeserializeObject<List<BankIFSC>>(obj4);
+				replyText = response.Content.ReadAsStringAsync().Result;
+				ifscCodes = JsonConvert.DeserializeObject<List<BankIFSC>>(replyText);
 
-				foreach (var xyz in ifscCodes)
+				foreach (var ifscRow in ifscCodes)
 				{
-					IFSCCODE.Text = xyz.IFSC;
+					IFSCCODE.Text = ifscRow.IFSC;
 				}
 			}
 			catch (Exception exception)
@@ -336,58 +336,58 @@ namespace Velbeno.MERIT
 			LoadingPopupPage loadingPage = new LoadingPopupPage();
 			await Navigation.PushPopupAsync(loadingPage);
 
-			MeritProfileSql dataON = _sqLiteConnection.Get<MeritProfileSql>(1);
+			MeritProfileSql signedInUser = _sqLiteConnection.Get<MeritProfileSql>(1);
 
-			JamatEntry.Text = dataON.JamatName;
-			LastNameEntry.Text = dataON.LastName;
-			FirstNameEntry.Text = dataON.FirstName;
-			MiddleNameEntry.Text = dataON.MiddleName;
+			JamatEntry.Text = signedInUser.JamatName;
+			LastNameEntry.Text = signedInUser.LastName;
+			FirstNameEntry.Text = signedInUser.FirstName;
+			MiddleNameEntry.Text = signedInUser.MiddleName;
 
 			try
 			{
-				var item10001 = _sqLiteConnection.Table<MeritAddsql>().ToList();
-				for (int count = item10001.Count(), i = 0; i < count; i++)
+				var localMerits = _sqLiteConnection.Table<MeritAddsql>().ToList();
+				for (int count = localMerits.Count(), i = 0; i < count; i++)
 				{
 					var id = i;
 
 					id += 1;
-					var Profilesql = _sqLiteConnection.Get<MeritAddsql>(id);
+					var localMerit = _sqLiteConnection.Get<MeritAddsql>(id);
 
-					if (Profilesql.flag == 0)
+					if (localMerit.flag == 0)
 					{
-						DateTime AddTime = Profilesql.DOB;
-						AddTime = AddTime.Date;
-						var Az = AddTime.ToString("MM-dd-yyyy");
+						DateTime birthDate = localMerit.DOB;
+						birthDate = birthDate.Date;
+						var birthDateText = birthDate.ToString("MM-dd-yyyy");
 
 
 						Uri uri = new Uri($"http://203.0.113.10/Merit_Api/api/Merit1?" +
-										  "LastName=" + EscapeQueryValue(Profilesql.LastName) +
-										  "&FirstName=" + EscapeQueryValue(Profilesql.FirstName) +
-										  "&MiddleName=" + EscapeQueryValue(Profilesql.MiddleName) +
-										  "&MotherName=" + EscapeQueryValue(Profilesql.MotherName) +
-										  "&EmailId=" + EscapeQueryValue(Profilesql.EmailId) +
-										  "&MobileNo=" + EscapeQueryValue(Profilesql.MobileNo) +
-										  "&DOB=" + EscapeQueryValue(Az) +
-										  "&Address=" + EscapeQueryValue(Profilesql.Address) +
-										  "&State=" + EscapeQueryValue(Profilesql.State) +
-										  "&District=" + EscapeQueryValue(Profilesql.District) +
-										  "&City=" + EscapeQueryValue(Profilesql.City) +
-										  "&Pincode=" + EscapeQueryValue(Profilesql.Pincode) +
-										  "&JamatName=" + EscapeQueryValue(Profilesql.JamatName) +
-										  "&AdharCardNo=" + EscapeQueryValue(Profilesql.AdharCardNo) +
-										  "&TelNo=" + EscapeQueryValue(Profilesql.TelNo) +
-										  "&BankName=" + EscapeQueryValue(Profilesql.BankName) +
-										  "&BankCity=" + EscapeQueryValue(Profilesql.BankCity) +
-										  "&BranchName=" + EscapeQueryValue(Profilesql.BranchName) +
-										  "&AccountNo=" + EscapeQueryValue(Profilesql.AccountNo) +
-										  "&IFSC=" + EscapeQueryValue(Profilesql.IFSC) +
-										  "&BankAccountName=" + EscapeQueryValue(Profilesql.BankAccountName) +
-										  "&SchoolName=" + EscapeQueryValue(Profilesql.SchoolName) +
-										  "&SchoolAddress=" + EscapeQueryValue(Profilesql.SchoolAddress) +
-										  "&Percentage=" + EscapeQueryValue(Profilesql.Percentage) +
-										  "&Standard=" + EscapeQueryValue(Profilesql.Standard) +
-										  "&Gender=" + EscapeQueryValue(Profilesql.Gender) +
-										  "&UserID=" + EscapeQueryValue(dataON.userid) + "");
+										  "LastName=" + EscapeQueryValue(localMerit.LastName) +
+										  "&FirstName=" + EscapeQueryValue(localMerit.FirstName) +
+										  "&MiddleName=" + EscapeQueryValue(localMerit.MiddleName) +
+										  "&MotherName=" + EscapeQueryValue(localMerit.MotherName) +
+										  "&EmailId=" + EscapeQueryValue(localMerit.EmailId) +
+										  "&MobileNo=" + EscapeQueryValue(localMerit.MobileNo) +
+										  "&DOB=" + EscapeQueryValue(birthDateText) +
+										  "&Address=" + EscapeQueryValue(localMerit.Address) +
+										  "&State=" + EscapeQueryValue(localMerit.State) +
+										  "&District=" + EscapeQueryValue(localMerit.District) +
+										  "&City=" + EscapeQueryValue(localMerit.City) +
+										  "&Pincode=" + EscapeQueryValue(localMerit.Pincode) +
+										  "&JamatName=" + EscapeQueryValue(localMerit.JamatName) +
+										  "&AdharCardNo=" + EscapeQueryValue(localMerit.AdharCardNo) +
+										  "&TelNo=" + EscapeQueryValue(localMerit.TelNo) +
+										  "&BankName=" + EscapeQueryValue(localMerit.BankName) +
+										  "&BankCity=" + EscapeQueryValue(localMerit.BankCity) +
+										  "&BranchName=" + EscapeQueryValue(localMerit.BranchName) +
+										  "&AccountNo=" + EscapeQueryValue(localMerit.AccountNo) +
+										  "&IFSC=" + EscapeQueryValue(localMerit.IFSC) +
+										  "&BankAccountName=" + EscapeQueryValue(localMerit.BankAccountName) +
+										  "&SchoolName=" + EscapeQueryValue(localMerit.SchoolName) +
+										  "&SchoolAddress=" + EscapeQueryValue(localMerit.SchoolAddress) +
+										  "&Percentage=" + EscapeQueryValue(localMerit.Percentage) +
+										  "&Standard=" + EscapeQueryValue(localMerit.Standard) +
+										  "&Gender=" + EscapeQueryValue(localMerit.Gender) +
+										  "&UserID=" + EscapeQueryValue(signedInUser.userid) + "");
 
 						ExpandoObject expandoObj = new ExpandoObject();
 						var jsonData = "";
@@ -396,8 +396,8 @@ namespace Velbeno.MERIT
 
 						var request = await new HttpClient().PostAsync(uri, new StringContent(jsonData, Encoding.UTF8, "application/json"));
 						var value = await request.Content.ReadAsStringAsync();
-						Profilesql.flag = 1;
-						_sqLiteConnection.Update(Profilesql);
+						localMerit.flag = 1;
+						_sqLiteConnection.Update(localMerit);
 					}
 				}
 			}
@@ -411,7 +411,7 @@ namespace Velbeno.MERIT
 			int fetchFailed = 0;
 			try
 			{
-				Uri Uri = new Uri($"http://203.0.113.10/Merit_Api/GetMerit/{dataON.userid}");
+				Uri Uri = new Uri($"http://203.0.113.10/Merit_Api/GetMerit/{signedInUser.userid}");
 				using (HttpClient client = new HttpClient())
 				{
 					var value = await client.GetStringAsync(Uri);
@@ -433,39 +433,39 @@ namespace Velbeno.MERIT
 
 						for (int count = GetMerits.Count(), i = 0; i < count; i++)
 						{
-							var item10 = GetMerits.ElementAt(i);
+							var serverMerit = GetMerits.ElementAt(i);
 
 							_sqLiteConnection.Insert(new MeritAddsql
 							{
 								flag = 1,
-								MeritListID = item10.MeritListID,
-								LastName = item10.LastName,
-								FirstName = item10.FirstName,
-								MiddleName = item10.MiddleName,
-								MotherName = item10.MotherName,
-								EmailId = item10.EmailId,
-								MobileNo = item10.MobileNo,
-								DOB = item10.DOB,
-								Address = item10.Address,
-								State = item10.State,
-								District = item10.District,
-								City = item10.City,
-								Pincode = item10.Pincode,
-								JamatName = item10.JamatName,
-								AdharCardNo = item10.AdharCardNo,
-								TelNo = item10.TelNo,
-								BankName = item10.BankName,
-								BankCity = item10.BankCity,
-								BranchName = item10.BranchName,
-								AccountNo = item10.AccountNo,
-								IFSC = item10.IFSC,
-								BankAccountName = item10.BankAccountName,
-								SchoolName = item10.SchoolName,
-								SchoolAddress = item10.SchoolAddress,
-								Standard = item10.Standard,
-								Percentage = item10.Percentage,
-								Gender = item10.Gender,
-								UserID = item10.UserID
+								MeritListID = serverMerit.MeritListID,
+								LastName = serverMerit.LastName,
+								FirstName = serverMerit.FirstName,
+								MiddleName = serverMerit.MiddleName,
+								MotherName = serverMerit.MotherName,
+								EmailId = serverMerit.EmailId,
+								MobileNo = serverMerit.MobileNo,
+								DOB = serverMerit.DOB,
+								Address = serverMerit.Address,
+								State = serverMerit.State,
+								District = serverMerit.District,
+								City = serverMerit.City,
+								Pincode = serverMerit.Pincode,
+								JamatName = serverMerit.JamatName,
+								AdharCardNo = serverMerit.AdharCardNo,
+								TelNo = serverMerit.TelNo,
+								BankName = serverMerit.BankName,
+								BankCity = serverMerit.BankCity,
+								BranchName = serverMerit.BranchName,
+								AccountNo = serverMerit.AccountNo,
+								IFSC = serverMerit.IFSC,
+								BankAccountName = serverMerit.BankAccountName,
+								SchoolName = serverMerit.SchoolName,
+								SchoolAddress = serverMerit.SchoolAddress,
+								Standard = serverMerit.Standard,
+								Percentage = serverMerit.Percentage,
+								Gender = serverMerit.Gender,
+								UserID = serverMerit.UserID
 							});
 						}
 
