@@ -15,51 +15,51 @@ namespace Velbeno.Mediclaim
     {
         async void BankSaveButton_OnClicked(object sender, EventArgs e)
         {
-            LoadingPopupPage PopUpPageLYFCStore = new LoadingPopupPage(); await Navigation.PushPopupAsync(PopUpPageLYFCStore, true);
-            string filter1, filter2, filter3, filter4, filter5, filter6, filter7, filter8, filter9, filter10, filter11, filter12, filter13, filter14, filter15, filter16;
-            filter1 = IFSCCODE.Text; if (filter1 == "" || filter1 == null) { IFSCCODE.Text = "NULL"; }
-            filter2 = BankAccountNoEntry.Text; if (filter2 == "" || filter2 == null) { BankAccountNoEntry.Text = "NULL"; }
+            LoadingPopupPage loadingPopup = new LoadingPopupPage(); await Navigation.PushPopupAsync(loadingPopup, true);
+            string ifscText, accountNoText, bankNameText, bankCityText, branchNameText, motherNameText, mobileNoText, alternativeNoText, pincodeText, jamatText, familyMembersText, occupationText, earningMembersText, familyIncomeText, documentNoText, addressText;
+            ifscText = IFSCCODE.Text; if (ifscText == "" || ifscText == null) { IFSCCODE.Text = "NULL"; }
+            accountNoText = BankAccountNoEntry.Text; if (accountNoText == "" || accountNoText == null) { BankAccountNoEntry.Text = "NULL"; }
             if (BankAccountName.Text == "" || BankAccountName.Text == null) { BankAccountName.Text = "NULL"; }
-            filter3 = BankSearch.Text; if (filter3 == "" || filter3 == null) { BankSearch.Text = "NULL"; }
-            filter4 = BankCitySearch.Text; if (filter4 == "" || filter4 == null) { BankCitySearch.Text = "NULL"; }
-            filter5 = BranchSearch.Text; if (filter5 == "" || filter5 == null) { BranchSearch.Text = "NULL"; }
-            filter6 = MotherNameEntry.Text; if (filter6 == "" || filter6 == null) { MotherNameEntry.Text = "NULL"; }
-            filter7 = MobileNoEntry.Text; if (filter7 == "" || filter7 == null) { MobileNoEntry.Text = "NULL"; }
-            filter8 = AlternativeNoEntry.Text; if (filter8 == "" || filter8 == null) { AlternativeNoEntry.Text = "NULL"; }
-            filter9 = PincodeEntry.Text; if (filter9 == "" || filter9 == null) { PincodeEntry.Text = "NULL"; }
-            filter10 = JamatEntry.Text; if (filter10 == "" || filter10 == null) { JamatEntry.Text = "NULL"; }
-            filter11 = FamilyMembersEntry.Text; if (filter11 == "" || filter11 == null) { FamilyMembersEntry.Text = 0.ToString(); }
-            filter12 = OccupationEntry.Text; if (filter12 == "" || filter12 == null) { OccupationEntry.Text = "NULL"; }
-            filter13 = EarningMembersEntry.Text; if (filter13 == "" || filter13 == null) { EarningMembersEntry.Text = 0.ToString(); }
-            filter14 = FamilyIncomeEntry.Text; if (filter14 == "" || filter14 == null) { FamilyIncomeEntry.Text = 0.ToString(); }
-            filter15 = DocumentNoEntry.Text; if (filter15 == "" || filter15 == null) { DocumentNoEntry.Text = "NULL"; }
-            filter16 = AddressEntry.Text; if (filter16 == "" || filter16 == null) { AddressEntry.Text = "NULL"; }
-            BName = BankSearch.Text;
-            CName = BankCitySearch.Text;
-            bName = BranchSearch.Text;
-            SqlMediclaim sql = _sqLiteConnection.Get<SqlMediclaim>(1);
-            try { _sqLiteConnection.Update(new MEDpersonal { ID = 1, Lname = LastNameEntry.Text?.Trim(), Fname = FirstNameEntry.Text?.Trim(), Mname = MiddleNameEntry.Text?.Trim(), Mother_Name = MotherNameEntry.Text.Trim(), MobNo = MobileNoEntry.Text.Trim(), telno = AlternativeNoEntry.Text.Trim(), Gender = GenderPicker.Title, Address = AddressEntry.Text.Trim(), State = StatePicker.Title, DistrictName = DistrictPicker.Title, City = CityPicker.Title, Pincode = PincodeEntry.Text.Trim(), Jamat = JamatEntry.Text.Trim(), Total_Family_Member = Convert.ToInt32(FamilyMembersEntry.Text.Trim()), Occptn_Head_Family = OccupationEntry.Text.Trim(), No_of_Eaerning_Person = Convert.ToInt32(EarningMembersEntry.Text.Trim()), Total_Family_Income = Convert.ToDecimal(FamilyIncomeEntry.Text.Trim()), DocumentName = DocumentPicker.Title, DocumentNo = DocumentNoEntry.Text.Trim(), Bank_Name = BName, BankCity = CName, Branch_Name = bName, Bank_IFSC_Code = IFSCCODE.Text.Trim(), BankAccNo = BankAccountNoEntry.Text.Trim(), BankAccountName =BankAccountName.Text.Trim()}); }
-            catch (Exception) { await Navigation.RemovePopupPageAsync(PopUpPageLYFCStore, true); DisplayAlert("Notification", "Please Fill Proper Details", "OK", "CANCEL"); return; }
+            bankNameText = BankSearch.Text; if (bankNameText == "" || bankNameText == null) { BankSearch.Text = "NULL"; }
+            bankCityText = BankCitySearch.Text; if (bankCityText == "" || bankCityText == null) { BankCitySearch.Text = "NULL"; }
+            branchNameText = BranchSearch.Text; if (branchNameText == "" || branchNameText == null) { BranchSearch.Text = "NULL"; }
+            motherNameText = MotherNameEntry.Text; if (motherNameText == "" || motherNameText == null) { MotherNameEntry.Text = "NULL"; }
+            mobileNoText = MobileNoEntry.Text; if (mobileNoText == "" || mobileNoText == null) { MobileNoEntry.Text = "NULL"; }
+            alternativeNoText = AlternativeNoEntry.Text; if (alternativeNoText == "" || alternativeNoText == null) { AlternativeNoEntry.Text = "NULL"; }
+            pincodeText = PincodeEntry.Text; if (pincodeText == "" || pincodeText == null) { PincodeEntry.Text = "NULL"; }
+            jamatText = JamatEntry.Text; if (jamatText == "" || jamatText == null) { JamatEntry.Text = "NULL"; }
+            familyMembersText = FamilyMembersEntry.Text; if (familyMembersText == "" || familyMembersText == null) { FamilyMembersEntry.Text = 0.ToString(); }
+            occupationText = OccupationEntry.Text; if (occupationText == "" || occupationText == null) { OccupationEntry.Text = "NULL"; }
+            earningMembersText = EarningMembersEntry.Text; if (earningMembersText == "" || earningMembersText == null) { EarningMembersEntry.Text = 0.ToString(); }
+            familyIncomeText = FamilyIncomeEntry.Text; if (familyIncomeText == "" || familyIncomeText == null) { FamilyIncomeEntry.Text = 0.ToString(); }
+            documentNoText = DocumentNoEntry.Text; if (documentNoText == "" || documentNoText == null) { DocumentNoEntry.Text = "NULL"; }
+            addressText = AddressEntry.Text; if (addressText == "" || addressText == null) { AddressEntry.Text = "NULL"; }
+            enteredBankName = BankSearch.Text;
+            enteredBankCity = BankCitySearch.Text;
+            enteredBranchName = BranchSearch.Text;
+            SqlMediclaim signedInUser = _sqLiteConnection.Get<SqlMediclaim>(1);
+            try { _sqLiteConnection.Update(new MEDpersonal { ID = 1, Lname = LastNameEntry.Text?.Trim(), Fname = FirstNameEntry.Text?.Trim(), Mname = MiddleNameEntry.Text?.Trim(), Mother_Name = MotherNameEntry.Text.Trim(), MobNo = MobileNoEntry.Text.Trim(), telno = AlternativeNoEntry.Text.Trim(), Gender = GenderPicker.Title, Address = AddressEntry.Text.Trim(), State = StatePicker.Title, DistrictName = DistrictPicker.Title, City = CityPicker.Title, Pincode = PincodeEntry.Text.Trim(), Jamat = JamatEntry.Text.Trim(), Total_Family_Member = Convert.ToInt32(FamilyMembersEntry.Text.Trim()), Occptn_Head_Family = OccupationEntry.Text.Trim(), No_of_Eaerning_Person = Convert.ToInt32(EarningMembersEntry.Text.Trim()), Total_Family_Income = Convert.ToDecimal(FamilyIncomeEntry.Text.Trim()), DocumentName = DocumentPicker.Title, DocumentNo = DocumentNoEntry.Text.Trim(), Bank_Name = enteredBankName, BankCity = enteredBankCity, Branch_Name = enteredBranchName, Bank_IFSC_Code = IFSCCODE.Text.Trim(), BankAccNo = BankAccountNoEntry.Text.Trim(), BankAccountName =BankAccountName.Text.Trim()}); }
+            catch (Exception) { await Navigation.RemovePopupPageAsync(loadingPopup, true); DisplayAlert("Notification", "Please Fill Proper Details", "OK", "CANCEL"); return; }
             try
             {
-                var address = new Uri("http://203.0.113.10/Mediclaim_Api/Bank/" + Uri.EscapeDataString(BName) + "/" + Uri.EscapeDataString(CName) + "/" + Uri.EscapeDataString(bName) + "/" + Uri.EscapeDataString(IFSCCODE.Text) + "/" + Uri.EscapeDataString(BankAccountName.Text) + "/" + Uri.EscapeDataString(BankAccountNoEntry.Text) + "/" + sql.ID_Increment);
+                var address = new Uri("http://203.0.113.10/Mediclaim_Api/Bank/" + Uri.EscapeDataString(enteredBankName) + "/" + Uri.EscapeDataString(enteredBankCity) + "/" + Uri.EscapeDataString(enteredBranchName) + "/" + Uri.EscapeDataString(IFSCCODE.Text) + "/" + Uri.EscapeDataString(BankAccountName.Text) + "/" + Uri.EscapeDataString(BankAccountNoEntry.Text) + "/" + signedInUser.ID_Increment);
                 dynamic searchItem = new ExpandoObject();
                 var json = JsonConvert.SerializeObject(searchItem);
                 HttpResponseMessage response = await new HttpClient().PutAsync(address, new StringContent(json, Encoding.UTF8, "application/json"));
-                string responJsonText = await response.Content.ReadAsStringAsync();
-                await Navigation.RemovePopupPageAsync(PopUpPageLYFCStore, true);
-                if (responJsonText == "\"Updated Successfully\"")
+                string replyText = await response.Content.ReadAsStringAsync();
+                await Navigation.RemovePopupPageAsync(loadingPopup, true);
+                if (replyText == "\"Updated Successfully\"")
                 {
-                    var ans = await DisplayAlert("Notification", responJsonText, "OK", "CANCEL");
-                    if (ans.ToString() == "True") { Navigation.RemovePage(this); }
+                    var accepted = await DisplayAlert("Notification", replyText, "OK", "CANCEL");
+                    if (accepted) { Navigation.RemovePage(this); }
                 }
                 else { DisplayAlert("Notification", "Please Fill Proper Details", "OK", "CANCEL"); }
             }
             catch (Exception)
             {
-                await Navigation.RemovePopupPageAsync(PopUpPageLYFCStore, true);
-                var ans = await DisplayAlert("Notification", "Updated Successfully", "OK", "CANCEL");
-                if (ans.ToString() == "True") { Navigation.RemovePage(this); }
+                await Navigation.RemovePopupPageAsync(loadingPopup, true);
+                var accepted = await DisplayAlert("Notification", "Updated Successfully", "OK", "CANCEL");
+                if (accepted) { Navigation.RemovePage(this); }
             }
         }
         private void BankCityName(String filter)

@@ -15,28 +15,28 @@ namespace  Velbeno.Mediclaim
         {
             LoadingPopupPage loadingPage = new LoadingPopupPage();
             await Navigation.PushPopupAsync(loadingPage);
-            SqlMediclaim dataON = _sqLiteConnection.Get<SqlMediclaim>(1);
+            SqlMediclaim signedInUser = _sqLiteConnection.Get<SqlMediclaim>(1);
             MEDpersonal details = _sqLiteConnection.Get<MEDpersonal>(1);
             // The first visit's placeholder row holds no data to re-sync.
             if (details.Fname != "hello") {
             try
             {
-                var uri = new Uri("http://203.0.113.10/Mediclaim_Api/Personal/" + PathSegment(details.Fname) + "/" + PathSegment(details.Mname) + "/" + PathSegment(details.Lname) + "/" + PathSegment(details.Mother_Name) + "/" + PathSegment(details.MobNo) + "/" + PathSegment(details.Jamat) + "/" + PathSegment(details.DocumentName) + "/" + PathSegment(details.DocumentNo) + "/" + PathSegment(details.Gender) + "/" + PathSegment(details.telno) + "/" + PathSegment(details.Address) + "/" + PathSegment(details.State) + "/" + PathSegment(details.City) + "/" + PathSegment(details.Pincode) + "/" + PathSegment(details.DistrictName) + "/" + PathSegment(details.Occptn_Head_Family) + "/" + details.No_of_Eaerning_Person + "/" + details.Total_Family_Member + "/" + details.Total_Family_Income + "/" + dataON.ID_Increment);
+                var uri = new Uri("http://203.0.113.10/Mediclaim_Api/Personal/" + PathSegment(details.Fname) + "/" + PathSegment(details.Mname) + "/" + PathSegment(details.Lname) + "/" + PathSegment(details.Mother_Name) + "/" + PathSegment(details.MobNo) + "/" + PathSegment(details.Jamat) + "/" + PathSegment(details.DocumentName) + "/" + PathSegment(details.DocumentNo) + "/" + PathSegment(details.Gender) + "/" + PathSegment(details.telno) + "/" + PathSegment(details.Address) + "/" + PathSegment(details.State) + "/" + PathSegment(details.City) + "/" + PathSegment(details.Pincode) + "/" + PathSegment(details.DistrictName) + "/" + PathSegment(details.Occptn_Head_Family) + "/" + details.No_of_Eaerning_Person + "/" + details.Total_Family_Member + "/" + details.Total_Family_Income + "/" + signedInUser.ID_Increment);
                 var data = new object();
                 var json = "";
                 json = JsonConvert.SerializeObject(data);
                 HttpResponseMessage response = await new HttpClient().PutAsync(uri, new StringContent(json, Encoding.UTF8, "application/json"));
-                string responJsonText = await response.Content.ReadAsStringAsync();
+                string replyText = await response.Content.ReadAsStringAsync();
             }
             catch (Exception Q) { }
             try
             {
-                var uri2 = new Uri("http://203.0.113.10/Mediclaim_Api/Bank/" + PathSegment(details.Bank_Name) + "/" + PathSegment(details.BankCity) + "/" + PathSegment(details.Branch_Name) + "/" + PathSegment(details.Bank_IFSC_Code) + "/" + PathSegment(details.BankAccountName) +"/" + PathSegment(details.BankAccNo) + "/" + dataON.ID_Increment);
+                var uri2 = new Uri("http://203.0.113.10/Mediclaim_Api/Bank/" + PathSegment(details.Bank_Name) + "/" + PathSegment(details.BankCity) + "/" + PathSegment(details.Branch_Name) + "/" + PathSegment(details.Bank_IFSC_Code) + "/" + PathSegment(details.BankAccountName) +"/" + PathSegment(details.BankAccNo) + "/" + signedInUser.ID_Increment);
                 var data = new object();
                 var json = "";
                 json = JsonConvert.SerializeObject(data);
                 HttpResponseMessage response = await new HttpClient().PutAsync(uri2, new StringContent(json, Encoding.UTF8, "application/json"));
-                string responJsonText = await response.Content.ReadAsStringAsync();
+                string replyText = await response.Content.ReadAsStringAsync();
 
             }
             catch { }
@@ -48,8 +48,8 @@ namespace  Velbeno.Mediclaim
                 using (var client = new HttpClient())
                 {
                     var response1 = await client.GetStringAsync(uri);
-                    var responJsonText = response1;
-                    var data = JsonConvert.DeserializeObject<GETpersonal[]>(responJsonText);
+                    var replyText = response1;
+                    var data = JsonConvert.DeserializeObject<GETpersonal[]>(replyText);
                     foreach (var det in data)
                     {
                        
@@ -282,7 +282,7 @@ namespace  Velbeno.Mediclaim
             city = CityPicker.SelectedIndex == -1 ? CityPicker.Title : CityPicker.Items[CityPicker.SelectedIndex];
             doc = DocumentPicker.SelectedIndex == -1 ? DocumentPicker.Title : DocumentPicker.Items[DocumentPicker.SelectedIndex];
 
-            SqlMediclaim dataON = _sqLiteConnection.Get<SqlMediclaim>(1);
+            SqlMediclaim signedInUser = _sqLiteConnection.Get<SqlMediclaim>(1);
             try
             {
                 _sqLiteConnection.Update(new MEDpersonal
@@ -326,19 +326,19 @@ namespace  Velbeno.Mediclaim
             {
                
                
-                var uri = new Uri("http://203.0.113.10/Mediclaim_Api/Personal/" + PathSegment(FirstNameEntry.Text) + "/" + PathSegment(MiddleNameEntry.Text) + "/" + PathSegment(LastNameEntry.Text) + "/" + PathSegment(MotherNameEntry.Text) + "/" + PathSegment(MobileNoEntry.Text) + "/" + PathSegment(JamatEntry.Text) + "/" + PathSegment(doc) + "/" + PathSegment(DocumentNoEntry.Text) + "/" + PathSegment(gender) + "/" + PathSegment(AlternativeNoEntry.Text) + "/" + PathSegment(AddressEntry.Text) + "/" + PathSegment(state) +  "/" + PathSegment(city) + "/" + PathSegment(PincodeEntry.Text) + "/" + PathSegment(dist) + "/" + PathSegment(OccupationEntry.Text) + "/" + PathSegment(EarningMembersEntry.Text) + "/" + PathSegment(FamilyMembersEntry.Text) + "/" + PathSegment(FamilyIncomeEntry.Text) + "/" + dataON.ID_Increment);
+                var uri = new Uri("http://203.0.113.10/Mediclaim_Api/Personal/" + PathSegment(FirstNameEntry.Text) + "/" + PathSegment(MiddleNameEntry.Text) + "/" + PathSegment(LastNameEntry.Text) + "/" + PathSegment(MotherNameEntry.Text) + "/" + PathSegment(MobileNoEntry.Text) + "/" + PathSegment(JamatEntry.Text) + "/" + PathSegment(doc) + "/" + PathSegment(DocumentNoEntry.Text) + "/" + PathSegment(gender) + "/" + PathSegment(AlternativeNoEntry.Text) + "/" + PathSegment(AddressEntry.Text) + "/" + PathSegment(state) +  "/" + PathSegment(city) + "/" + PathSegment(PincodeEntry.Text) + "/" + PathSegment(dist) + "/" + PathSegment(OccupationEntry.Text) + "/" + PathSegment(EarningMembersEntry.Text) + "/" + PathSegment(FamilyMembersEntry.Text) + "/" + PathSegment(FamilyIncomeEntry.Text) + "/" + signedInUser.ID_Increment);
                 var data = new object();
                 var json = "";
                 json = JsonConvert.SerializeObject(data);
                 HttpResponseMessage response = await new HttpClient().PutAsync(uri, new StringContent(json, Encoding.UTF8, "application/json"));
-                string responJsonText = await response.Content.ReadAsStringAsync();
+                string replyText = await response.Content.ReadAsStringAsync();
                 await Navigation.RemovePopupPageAsync(loadingPage);
 
 
-                if (responJsonText == "\"Updated Successfully\"")
+                if (replyText == "\"Updated Successfully\"")
                 {
-                    var displayAlert = await DisplayAlert("Notification", "Updated Successfully", "OK", "CANCEL");
-                    if (displayAlert.ToString() == "True")
+                    var accepted = await DisplayAlert("Notification", "Updated Successfully", "OK", "CANCEL");
+                    if (accepted)
                     {
                         Navigation.RemovePage(this);
                     }
@@ -351,9 +351,9 @@ namespace  Velbeno.Mediclaim
             catch (Exception ex)
             {
                 await Navigation.RemovePopupPageAsync(loadingPage);
-                var displayAlert = await DisplayAlert("Notification", "Updated Successfully", "OK", "CANCEL");
+                var accepted = await DisplayAlert("Notification", "Updated Successfully", "OK", "CANCEL");
 
-                if (displayAlert.ToString() == "True")
+                if (accepted)
                 {
                     Navigation.RemovePage(this);
                 }

@@ -19,9 +19,9 @@ namespace Velbeno.Mediclaim
         private readonly SQLiteConnection _sqLiteConnection;
 
         public ObservableCollection<GETpersonal> GetPersonals { get; set; }
-        private List<states> sts;
-        private List<District> Dist1;
-        private List<City> Cty;
+        private List<states> stateList;
+        private List<District> districtList;
+        private List<City> cityList;
         private List<BankName1> bankNames;
         private List<BankName1> matchingBankNames;
         private List<BankCity> bankCities;
@@ -29,12 +29,12 @@ namespace Velbeno.Mediclaim
         private List<BankBranch> bankBranches;
         private List<BankIFSC> ifscCodes;
         private List<BankBranch> matchingBankBranches;
-        private List<BankIFSC> BI1;
+        private List<BankIFSC> matchingIfscCodes;
         private bool isFirstBankSearch = true;
         private bool isFirstBankCitySearch = true;
         private bool isFirstBranchSearch = true;
         public string b, c, bb;
-        public string gender, state, city, dist, doc, BName, CName, bName;
+        public string gender, state, city, dist, doc, enteredBankName, enteredBankCity, enteredBranchName;
 
         public PersonalMed()
         {
@@ -114,9 +114,9 @@ namespace Velbeno.Mediclaim
                 // the response, so here it mostly waits on content download.
                 jsonString = response.Content.ReadAsStringAsync().Result;
 
-                sts = JsonConvert.DeserializeObject<List<states>>(jsonString);
+                stateList = JsonConvert.DeserializeObject<List<states>>(jsonString);
 
-                foreach (var names in sts)
+                foreach (var names in stateList)
                 {
                     StatePicker.Items.Add(names.StateName);
                 }
@@ -140,8 +140,8 @@ namespace Velbeno.Mediclaim
             // The district request uses the picker position plus one as the state id, so this
             // relies on the server returning states in id order starting at 1; index -1 (nothing
             // selected) becomes 0.
-            var STDC = StatePicker.SelectedIndex;
-            STDC = STDC + 1;
+            var stateId = StatePicker.SelectedIndex;
+            stateId = stateId + 1;
             string jsonString = "";
             try
             {
@@ -152,13 +152,13 @@ namespace Velbeno.Mediclaim
                 
 
                 string Path;
-                Path = string.Format("/velbeno_testing1/district/" + STDC);
+                Path = string.Format("/velbeno_testing1/district/" + stateId);
                 HttpResponseMessage response = await client.GetAsync(Path);
                 jsonString = response.Content.ReadAsStringAsync().Result;
 
-                Dist1 = JsonConvert.DeserializeObject<List<District>>(jsonString);
+                districtList = JsonConvert.DeserializeObject<List<District>>(jsonString);
 
-                foreach (var names in Dist1)
+                foreach (var names in districtList)
                 {
                     // DistrictPicker is never cleared here, so choosing another state appends its
                     // districts after the ones already listed.
@@ -178,7 +178,7 @@ namespace Velbeno.Mediclaim
             // District entries are shown as "name- id", so the id is everything after the last
             // '-'. For "North- 12" this gives " 12", leading space included; a hyphen inside the
             // name does not matter because the last one is taken.
-            var My = Text.Substring(Text.LastIndexOf('-') + 1);
+            var districtId = Text.Substring(Text.LastIndexOf('-') + 1);
 
             string jsonString = "";
             try
@@ -190,13 +190,13 @@ namespace Velbeno.Mediclaim
                 
 
                 string Path;
-                Path = string.Format("/velbeno_testing1/city/" + My);
+                Path = string.Format("/velbeno_testing1/city/" + districtId);
                 HttpResponseMessage response = await client.GetAsync(Path);
                 jsonString = response.Content.ReadAsStringAsync().Result;
 
-                Cty = JsonConvert.DeserializeObject<List<City>>(jsonString);
+                cityList = JsonConvert.DeserializeObject<List<City>>(jsonString);
                 CityPicker.Items.Clear();
-                foreach (var names in Cty)
+                foreach (var names in cityList)
                 {
                     CityPicker.Items.Add(names.SubDistrictsName);
                 }
@@ -250,9 +250,9 @@ namespace Velbeno.Mediclaim
                 bankBranches.Clear();
             }
             
-            var names1 = (BankName1)e.SelectedItem;
+            var selectedBank = (BankName1)e.SelectedItem;
 
-            b = names1.BankName;
+            b = selectedBank.BankName;
             // "XYZ" is sent in place of a null bank name so the request path keeps all of its
             // segments.
             if (b == null)
@@ -306,8 +306,8 @@ namespace Velbeno.Mediclaim
                 bankBranches.Clear();
             }
             
-            var names1 = (BankCity)e.SelectedItem;
-            c = names1.City;
+            var selectedBankCity = (BankCity)e.SelectedItem;
+            c = selectedBankCity.City;
 
             string jsonString = "";
             try {
@@ -350,8 +350,8 @@ namespace Velbeno.Mediclaim
         private async void BranchList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             IFSCCODE.Text = "";
-            var names1 = (BankBranch)e.SelectedItem;
-            bb = names1.Branch;
+            var selectedBranch = (BankBranch)e.SelectedItem;
+            bb = selectedBranch.Branch;
             if (bb == null)
             {
                 bb = "XYZ";
@@ -381,9 +381,9 @@ namespace Velbeno.Mediclaim
                 ifscCodes = JsonConvert.DeserializeObject<List<BankIFSC>>(jsonString);
                 // If several IFSC rows come back, the last one wins; with no rows the field stays
                 // empty because it was cleared above.
-                foreach(var names2 in ifscCodes)
+                foreach(var ifscRow in ifscCodes)
                 {
-                    IFSCCODE.Text = names2.IFSC;
+                    IFSCCODE.Text = ifscRow.IFSC;
                 }
             }
             catch
