@@ -56,8 +56,8 @@ namespace Velbeno.MERIT
 			GetMerits = new ObservableCollection<GetMerit>();
 		    LoadState();
 		    LoadBank();
-			var chkTable = "MeritAddsql";
-			var meritTableExists = _sqLiteConnection.GetTableInfo(chkTable).Any();
+			var meritTableName = "MeritAddsql";
+			var meritTableExists = _sqLiteConnection.GetTableInfo(meritTableName).Any();
 
 			if (!meritTableExists)
 			{

@@ -43,8 +43,8 @@ namespace Velbeno.Mediclaim
             try
             {
                 var address = new Uri("http://203.0.113.10/Mediclaim_Api/Bank/" + Uri.EscapeDataString(enteredBankName) + "/" + Uri.EscapeDataString(enteredBankCity) + "/" + Uri.EscapeDataString(enteredBranchName) + "/" + Uri.EscapeDataString(IFSCCODE.Text) + "/" + Uri.EscapeDataString(BankAccountName.Text) + "/" + Uri.EscapeDataString(BankAccountNoEntry.Text) + "/" + signedInUser.ID_Increment);
-                dynamic searchItem = new ExpandoObject();
-                var json = JsonConvert.SerializeObject(searchItem);
+                dynamic emptyBody = new ExpandoObject();
+                var json = JsonConvert.SerializeObject(emptyBody);
                 HttpResponseMessage response = await new HttpClient().PutAsync(address, new StringContent(json, Encoding.UTF8, "application/json"));
                 string replyText = await response.Content.ReadAsStringAsync();
                 await Navigation.RemovePopupPageAsync(loadingPopup, true);

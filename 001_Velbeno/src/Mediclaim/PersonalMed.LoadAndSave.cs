@@ -47,8 +47,7 @@ namespace  Velbeno.Mediclaim
                 var uri = new Uri("http://203.0.113.10/Mediclaim_Api/GETpersonal/" + increment.ID_Increment);
                 using (var client = new HttpClient())
                 {
-                    var response1 = await client.GetStringAsync(uri);
-                    var replyText = response1;
+                    var replyText = await client.GetStringAsync(uri);
                     var data = JsonConvert.DeserializeObject<GETpersonal[]>(replyText);
                     foreach (var det in data)
                     {

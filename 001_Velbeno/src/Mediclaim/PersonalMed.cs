@@ -67,8 +67,8 @@ namespace Velbeno.Mediclaim
 
             // The table is only created when it has no columns, which avoids recreating it on
             // every page open; a placeholder row is written just once, on first creation.
-            var cmd = "MEDpersonal"; //Or query through sqlite_master.  
-            var info = _sqLiteConnection.GetTableInfo(cmd);
+            var personalTableName = "MEDpersonal"; //Or query through sqlite_master.  
+            var info = _sqLiteConnection.GetTableInfo(personalTableName);
             var exists = info.Any();
             if (!exists)
             {
@@ -174,11 +174,11 @@ namespace Velbeno.Mediclaim
         private async void DistrictPicker_OnSelectedIndexChanged(object sender, EventArgs e)
         {
 
-            var Text = DistrictPicker.Items[DistrictPicker.SelectedIndex];
+            var districtItem = DistrictPicker.Items[DistrictPicker.SelectedIndex];
             // District entries are shown as "name- id", so the id is everything after the last
             // '-'. For "North- 12" this gives " 12", leading space included; a hyphen inside the
             // name does not matter because the last one is taken.
-            var districtId = Text.Substring(Text.LastIndexOf('-') + 1);
+            var districtId = districtItem.Substring(districtItem.LastIndexOf('-') + 1);
 
             string jsonString = "";
             try
