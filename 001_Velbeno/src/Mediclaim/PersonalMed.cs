@@ -19,40 +19,40 @@ namespace Velbeno.Mediclaim
         private readonly SQLiteConnection _sqLiteConnection;
 
         public ObservableCollection<GETpersonal> GetPersonals { get; set; }
-        private List<states> sts;
-        private List<District> Dist1;
-        private List<City> Cty;
-        private List<BankName1> Bnk;
-        private List<BankName1> Bnk1;
-        private List<BankCity> Ctybank;
-        private List<BankCity> Ctybank1;
-        private List<BankBranch> Bb;
-        private List<BankIFSC> BI;
-        private List<BankBranch> Bb1;
-        private List<BankIFSC> BI1;
-        private bool isFirstB = true;
-        private bool isFirstC = true;
-        private bool isFirstBB = true;
+        private List<states> stateList;
+        private List<District> districtList;
+        private List<City> cityList;
+        private List<BankName1> bankNames;
+        private List<BankName1> matchingBankNames;
+        private List<BankCity> bankCities;
+        private List<BankCity> matchingBankCities;
+        private List<BankBranch> bankBranches;
+        private List<BankIFSC> ifscCodes;
+        private List<BankBranch> matchingBankBranches;
+        private List<BankIFSC> matchingIfscCodes;
+        private bool isFirstBankSearch = true;
+        private bool isFirstBankCitySearch = true;
+        private bool isFirstBranchSearch = true;
         public string b, c, bb;
-        public string gender, state, city, dist, doc, BName, CName, bName;
+        public string gender, state, city, dist, doc, enteredBankName, enteredBankCity, enteredBranchName;
 
         public PersonalMed()
         {
             InitializeComponent();
-            BankNameee.ItemTemplate = new DataTemplate(() =>
+            BankList.ItemTemplate = new DataTemplate(() =>
             {
                 TextCell textCell = new TextCell();
                 textCell.SetBinding(TextCell.TextProperty, new Binding("BankName"));
                 return textCell;
             });
 
-            City11.ItemTemplate = new DataTemplate(() =>
+            BankCityList.ItemTemplate = new DataTemplate(() =>
             {
                 TextCell textCell = new TextCell();
                 textCell.SetBinding(TextCell.TextProperty, new Binding("City"));
                 return textCell;
             });
-            Bracnch.ItemTemplate = new DataTemplate(() =>
+            BranchList.ItemTemplate = new DataTemplate(() =>
             {
                 TextCell textCell = new TextCell();
                 textCell.SetBinding(TextCell.TextProperty, new Binding("Branch"));
@@ -67,8 +67,8 @@ namespace Velbeno.Mediclaim
 
             // The table is only created when it has no columns, which avoids recreating it on
             // every page open; a placeholder row is written just once, on first creation.
-            var cmd = "MEDpersonal"; //Or query through sqlite_master.  
-            var info = _sqLiteConnection.GetTableInfo(cmd);
+            var personalTableName = "MEDpersonal"; //Or query through sqlite_master.  
+            var info = _sqLiteConnection.GetTableInfo(personalTableName);
             var exists = info.Any();
             if (!exists)
             {
@@ -76,19 +76,19 @@ namespace Velbeno.Mediclaim
                 _sqLiteConnection.Insert(new MEDpersonal() { Fname = "hello" });
             }
 
-            sbSearch.TextChanged += (sender, e) =>
+            BankSearch.TextChanged += (sender, e) =>
             {
-               BankName(sbSearch.Text);
+               BankName(BankSearch.Text);
                 
             };
-            cityItem.TextChanged += (sender, e) =>
+            BankCitySearch.TextChanged += (sender, e) =>
             {
-                cityNAme(cityItem.Text);
+                BankCityName(BankCitySearch.Text);
                 
             };
-            BracnchItem.TextChanged += (sender, e) =>
+            BranchSearch.TextChanged += (sender, e) =>
             {
-                BranchName(BracnchItem.Text);
+                BranchName(BranchSearch.Text);
 
             };
       
@@ -114,11 +114,11 @@ namespace Velbeno.Mediclaim
                 // the response, so here it mostly waits on content download.
                 jsonString = response.Content.ReadAsStringAsync().Result;
 
-                sts = JsonConvert.DeserializeObject<List<states>>(jsonString);
+                stateList = JsonConvert.DeserializeObject<List<states>>(jsonString);
 
-                foreach (var names in sts)
+                foreach (var names in stateList)
                 {
-                    Picker2.Items.Add(names.StateName);
+                    StatePicker.Items.Add(names.StateName);
                 }
                 // The loading popup is removed on both the success and error paths so it cannot
                 // stay on screen.
@@ -132,16 +132,16 @@ namespace Velbeno.Mediclaim
             }
         }
 
-        private async void Picker2_OnSelectedIndexChanged(object sender, EventArgs e)
+        private async void StatePicker_OnSelectedIndexChanged(object sender, EventArgs e)
         {
             // The state picker stays disabled after the first choice, so districts are only ever
             // loaded for one state per page instance.
-            Picker2.IsEnabled = false;
+            StatePicker.IsEnabled = false;
             // The district request uses the picker position plus one as the state id, so this
             // relies on the server returning states in id order starting at 1; index -1 (nothing
             // selected) becomes 0.
-            var STDC = Picker2.SelectedIndex;
-            STDC = STDC + 1;
+            var stateId = StatePicker.SelectedIndex;
+            stateId = stateId + 1;
             string jsonString = "";
             try
             {
@@ -152,17 +152,17 @@ namespace Velbeno.Mediclaim
                 
 
                 string Path;
-                Path = string.Format("/velbeno_testing1/district/" + STDC);
+                Path = string.Format("/velbeno_testing1/district/" + stateId);
                 HttpResponseMessage response = await client.GetAsync(Path);
                 jsonString = response.Content.ReadAsStringAsync().Result;
 
-                Dist1 = JsonConvert.DeserializeObject<List<District>>(jsonString);
+                districtList = JsonConvert.DeserializeObject<List<District>>(jsonString);
 
-                foreach (var names in Dist1)
+                foreach (var names in districtList)
                 {
-                    // Picker3 is never cleared here, so choosing another state appends its
+                    // DistrictPicker is never cleared here, so choosing another state appends its
                     // districts after the ones already listed.
-                    Picker3.Items.Add(names.DistrictName + "- " + names.DistrictId);
+                    DistrictPicker.Items.Add(names.DistrictName + "- " + names.DistrictId);
                 }
             }
             catch (Exception ex)
@@ -171,14 +171,14 @@ namespace Velbeno.Mediclaim
             }
         }
 
-        private async void Picker3_OnSelectedIndexChanged(object sender, EventArgs e)
+        private async void DistrictPicker_OnSelectedIndexChanged(object sender, EventArgs e)
         {
 
-            var Text = Picker3.Items[Picker3.SelectedIndex];
+            var districtItem = DistrictPicker.Items[DistrictPicker.SelectedIndex];
             // District entries are shown as "name- id", so the id is everything after the last
             // '-'. For "North- 12" this gives " 12", leading space included; a hyphen inside the
             // name does not matter because the last one is taken.
-            var My = Text.Substring(Text.LastIndexOf('-') + 1);
+            var districtId = districtItem.Substring(districtItem.LastIndexOf('-') + 1);
 
             string jsonString = "";
             try
@@ -190,15 +190,15 @@ namespace Velbeno.Mediclaim
                 
 
                 string Path;
-                Path = string.Format("/velbeno_testing1/city/" + My);
+                Path = string.Format("/velbeno_testing1/city/" + districtId);
                 HttpResponseMessage response = await client.GetAsync(Path);
                 jsonString = response.Content.ReadAsStringAsync().Result;
 
-                Cty = JsonConvert.DeserializeObject<List<City>>(jsonString);
-                Picker4.Items.Clear();
-                foreach (var names in Cty)
+                cityList = JsonConvert.DeserializeObject<List<City>>(jsonString);
+                CityPicker.Items.Clear();
+                foreach (var names in cityList)
                 {
-                    Picker4.Items.Add(names.SubDistrictsName);
+                    CityPicker.Items.Add(names.SubDistrictsName);
                 }
             }catch(Exception ex)
             {
@@ -222,8 +222,8 @@ namespace Velbeno.Mediclaim
                 HttpResponseMessage response = await client.GetAsync(Path);
                 jsonString = response.Content.ReadAsStringAsync().Result;
 
-                Bnk = JsonConvert.DeserializeObject<List<BankName1>>(jsonString);
-                BankNameee.ItemsSource = Bnk;
+                bankNames = JsonConvert.DeserializeObject<List<BankName1>>(jsonString);
+                BankList.ItemsSource = bankNames;
             }
             catch(Exception e)
             {
@@ -231,7 +231,7 @@ namespace Velbeno.Mediclaim
             }
         }
 
-        private async void BankNameee_OnSelectedIndexChanged(object sender, SelectedItemChangedEventArgs e)
+        private async void BankList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             // Setting a ListView's selection to null raises this event with a null SelectedItem,
             // so the cast below can yield null even when e is not.
@@ -241,18 +241,18 @@ namespace Velbeno.Mediclaim
             }
             // Earlier city and branch lists are emptied first so stale entries from the previous
             // bank are not shown while the new request runs.
-            if (Ctybank != null)
+            if (bankCities != null)
             {
-                Ctybank.Clear();
+                bankCities.Clear();
             }
-            if (Bb != null)
+            if (bankBranches != null)
             {
-                Bb.Clear();
+                bankBranches.Clear();
             }
             
-            var names1 = (BankName1)e.SelectedItem;
+            var selectedBank = (BankName1)e.SelectedItem;
 
-            b = names1.BankName;
+            b = selectedBank.BankName;
             // "XYZ" is sent in place of a null bank name so the request path keeps all of its
             // segments.
             if (b == null)
@@ -264,7 +264,7 @@ namespace Velbeno.Mediclaim
             {
                 // Writing the name into the search bar fires its TextChanged handler, which calls
                 // BankName with the chosen name.
-                sbSearch.Text = b;
+                BankSearch.Text = b;
             }
 
             string jsonString = "";
@@ -281,33 +281,33 @@ namespace Velbeno.Mediclaim
                 HttpResponseMessage response = await client.GetAsync(Path);
                 jsonString = response.Content.ReadAsStringAsync().Result;
 
-                Ctybank = JsonConvert.DeserializeObject<List<BankCity>>(jsonString);
-                City11.ItemsSource = Ctybank;
+                bankCities = JsonConvert.DeserializeObject<List<BankCity>>(jsonString);
+                BankCityList.ItemsSource = bankCities;
                 IFSCCODE.Text = "";
-                BracnchItem.Text = "";
-                // Clearing these fields also fires their TextChanged handlers, so cityNAme and
+                BranchSearch.Text = "";
+                // Clearing these fields also fires their TextChanged handlers, so BankCityName and
                 // BranchName run with an empty string.
-                cityItem.Text = "";
+                BankCitySearch.Text = "";
             }
             catch
             {
 
             }
-            // The scroll panes act as steps: bank list, then city list, then branch list. Each
+            // The list panes act as steps: bank list, then city list, then branch list. Each
             // selection hides the current step and shows the next, even when the request failed.
-            scroll.IsVisible = false;
+            BankScroll.IsVisible = false;
             CityScroll.IsVisible = true;
         }
 
-        private async void City11_OnSelectedIndexChanged(object sender, SelectedItemChangedEventArgs e)
+        private async void BankCityList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            if (Bb != null)
+            if (bankBranches != null)
             {
-                Bb.Clear();
+                bankBranches.Clear();
             }
             
-            var names1 = (BankCity)e.SelectedItem;
-            c = names1.City;
+            var selectedBankCity = (BankCity)e.SelectedItem;
+            c = selectedBankCity.City;
 
             string jsonString = "";
             try {
@@ -324,8 +324,8 @@ namespace Velbeno.Mediclaim
                 HttpResponseMessage response = await client.GetAsync(Path);
                 jsonString = response.Content.ReadAsStringAsync().Result;
 
-                Bb = JsonConvert.DeserializeObject<List<BankBranch>>(jsonString);
-                Bracnch.ItemsSource = Bb;
+                bankBranches = JsonConvert.DeserializeObject<List<BankBranch>>(jsonString);
+                BranchList.ItemsSource = bankBranches;
                 IFSCCODE.Text = "";
                 // This null check comes after c has already been put into the request path, so
                 // "XYZ" only affects later IFSC requests.
@@ -335,8 +335,8 @@ namespace Velbeno.Mediclaim
                 }
                 else
                 {
-                    cityItem.Text = c;
-                    BracnchItem.Text = "";
+                    BankCitySearch.Text = c;
+                    BranchSearch.Text = "";
                 }
             }
             catch
@@ -347,11 +347,11 @@ namespace Velbeno.Mediclaim
             BranchScroll.IsVisible = true;
         }
 
-        private async void Bracnch_OnSelectedIndexChanged(object sender, SelectedItemChangedEventArgs e)
+        private async void BranchList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             IFSCCODE.Text = "";
-            var names1 = (BankBranch)e.SelectedItem;
-            bb = names1.Branch;
+            var selectedBranch = (BankBranch)e.SelectedItem;
+            bb = selectedBranch.Branch;
             if (bb == null)
             {
                 bb = "XYZ";
@@ -359,7 +359,7 @@ namespace Velbeno.Mediclaim
             }
             else
             {
-                BracnchItem.Text = bb;
+                BranchSearch.Text = bb;
             }
 
             string jsonString = "";
@@ -378,12 +378,12 @@ namespace Velbeno.Mediclaim
 
                 jsonString = response.Content.ReadAsStringAsync().Result;
 
-                BI = JsonConvert.DeserializeObject<List<BankIFSC>>(jsonString);
+                ifscCodes = JsonConvert.DeserializeObject<List<BankIFSC>>(jsonString);
                 // If several IFSC rows come back, the last one wins; with no rows the field stays
                 // empty because it was cleared above.
-                foreach(var names2 in BI)
+                foreach(var ifscRow in ifscCodes)
                 {
-                    IFSCCODE.Text = names2.IFSC;
+                    IFSCCODE.Text = ifscRow.IFSC;
                 }
             }
             catch
