@@ -17,161 +17,161 @@ namespace Velbeno
 {
 	public partial class Personal : TabbedPage
 	{
-        private ContentPage Page1;
-        private Entry Entry1;
-        private Entry Entry2;
-        private Entry Entry3;
-        private Entry Entry4;
-        private Entry Entry5;
-        private Label Emailisvalid;
-        private Entry Entry6;
-        private DatePicker DatePicker1;
-        private Picker Picker4;
-        private ContentPage Page2;
-        private Entry Editor1;
-        private Entry Entry7;
-        private Entry Entry8;
-        private Picker Picker1;
-        private Picker Picker2;
-        private Picker Picker3;
-        private Entry Entry9;
-        private Picker Picker5;
-        private ContentPage Page3;
+        private ContentPage PersonalDetailsTab;
+        private Entry LastNameEntry;
+        private Entry FirstNameEntry;
+        private Entry MiddleNameEntry;
+        private Entry MotherNameEntry;
+        private Entry EmailEntry;
+        private Label EmailCheckLabel;
+        private Entry MobileNoEntry;
+        private DatePicker BirthDatePicker;
+        private Picker GenderPicker;
+        private ContentPage AddressTab;
+        private Entry AddressEntry;
+        private Entry LandmarkEntry;
+        private Entry AreaEntry;
+        private Picker StatePicker;
+        private Picker DistrictPicker;
+        private Picker CityPicker;
+        private Entry PincodeEntry;
+        private Picker RentedResidencePicker;
+        private ContentPage OtherDetailsTab;
         private Entry Jamat;
-        private Picker Picker7;
-        private Picker Picker8;
-        private Picker Picker9;
-        private Entry Entry12;
-        private Entry Entry10;
-        private Entry Entry11;
+        private Picker SingleParentPicker;
+        private Picker SingleParentReasonPicker;
+        private Picker HandicappedPicker;
+        private Entry HandicapDetailEntry;
+        private Entry AadharCardEntry;
+        private Entry TelephoneEntry;
         private Button btn;
-        private Label Label11;
+        private Label StudentIdLabel;
 
         private void InitializeComponent()
         {
             Appearing += Personal_OnAppearing;
 
             // Personal details tab
-            Entry1 = new Entry { IsEnabled = false, Placeholder = "Last Name", FontSize = 20 };
-            Entry2 = new Entry { IsEnabled = false, Placeholder = "First Name", FontSize = 20 };
-            Entry3 = new Entry { Placeholder = "Middle Name", IsEnabled = false, FontSize = 20 };
-            Entry4 = new Entry { Placeholder = "Mother Name", FontSize = 20 };
-            Entry5 = new Entry { Placeholder = "Email-ID", FontSize = 20 };
-            Entry5.TextChanged += Entry5_OnTextChanged;
-            Emailisvalid = new Label { FontSize = 20 };
-            Entry6 = new Entry { Placeholder = "Mobile No", FontSize = 20 };
-            DatePicker1 = new DatePicker();
-            Picker4 = new Picker { IsEnabled = true };
-            Picker4.Items.Add("Male");
-            Picker4.Items.Add("Female");
+            LastNameEntry = new Entry { IsEnabled = false, Placeholder = "Last Name", FontSize = 20 };
+            FirstNameEntry = new Entry { IsEnabled = false, Placeholder = "First Name", FontSize = 20 };
+            MiddleNameEntry = new Entry { Placeholder = "Middle Name", IsEnabled = false, FontSize = 20 };
+            MotherNameEntry = new Entry { Placeholder = "Mother Name", FontSize = 20 };
+            EmailEntry = new Entry { Placeholder = "Email-ID", FontSize = 20 };
+            EmailEntry.TextChanged += EmailEntry_OnTextChanged;
+            EmailCheckLabel = new Label { FontSize = 20 };
+            MobileNoEntry = new Entry { Placeholder = "Mobile No", FontSize = 20 };
+            BirthDatePicker = new DatePicker();
+            GenderPicker = new Picker { IsEnabled = true };
+            GenderPicker.Items.Add("Male");
+            GenderPicker.Items.Add("Female");
 
             var personalGrid = CreateFormGrid();
             AddToGrid(personalGrid, CreateLabel("Last Name(છેલ્લું નામ):"), 0);
-            AddToGrid(personalGrid, Entry1, 1);
+            AddToGrid(personalGrid, LastNameEntry, 1);
             AddToGrid(personalGrid, CreateLabel("First Name(પ્રથમ નામ):"), 2);
-            AddToGrid(personalGrid, Entry2, 3);
+            AddToGrid(personalGrid, FirstNameEntry, 3);
             AddToGrid(personalGrid, CreateLabel("Middle Name(પિતાનું નામ):"), 4);
-            AddToGrid(personalGrid, Entry3, 5);
+            AddToGrid(personalGrid, MiddleNameEntry, 5);
             AddToGrid(personalGrid, CreateLabel("Mother Name(માતા નામ):"), 6);
-            AddToGrid(personalGrid, Entry4, 7);
+            AddToGrid(personalGrid, MotherNameEntry, 7);
             AddToGrid(personalGrid, CreateLabel("Email-ID(ઇમેઇલ આઈડી)"), 8);
-            AddToGrid(personalGrid, Entry5, 9);
-            AddToGrid(personalGrid, Emailisvalid, 10);
+            AddToGrid(personalGrid, EmailEntry, 9);
+            AddToGrid(personalGrid, EmailCheckLabel, 10);
             AddToGrid(personalGrid, CreateLabel("Mobile No(મોબાઇલ નંબર):"), 11);
-            AddToGrid(personalGrid, Entry6, 12);
+            AddToGrid(personalGrid, MobileNoEntry, 12);
             AddToGrid(personalGrid, CreateLabel("D.O.B(જ્ન્મતારીખ):"), 13);
-            AddToGrid(personalGrid, DatePicker1, 14);
+            AddToGrid(personalGrid, BirthDatePicker, 14);
             AddToGrid(personalGrid, CreateLabel("Gender(લિંગ):"), 15);
-            AddToGrid(personalGrid, Picker4, 16);
+            AddToGrid(personalGrid, GenderPicker, 16);
 
-            var nextButton1 = CreateButton("NEXT");
-            nextButton1.Clicked += move2;
+            var personalDetailsNextButton = CreateButton("NEXT");
+            personalDetailsNextButton.Clicked += PersonalDetailsNextButton_OnClicked;
 
-            Page1 = CreateTabPage("Personal Details", personalGrid, CreateButtonLayout(nextButton1));
+            PersonalDetailsTab = CreateTabPage("Personal Details", personalGrid, CreateButtonLayout(personalDetailsNextButton));
             if (Device.OS == TargetPlatform.Android)
             {
-                Page1.Padding = new Thickness(0, 20, 0, 0);
+                PersonalDetailsTab.Padding = new Thickness(0, 20, 0, 0);
             }
 
             // Address tab
-            Editor1 = new Entry();
-            Editor1.TextChanged += Editor1_OnTextChanged;
-            Entry7 = new Entry { Placeholder = "Landmark", FontSize = 20 };
-            Entry8 = new Entry { Placeholder = "Area", FontSize = 20 };
-            Picker1 = new Picker();
-            Picker1.SelectedIndexChanged += Picker1_OnSelectedIndexChanged;
-            Picker2 = new Picker();
-            Picker2.SelectedIndexChanged += Picker2_OnSelectedIndexChanged;
-            Picker3 = new Picker();
-            Entry9 = new Entry { Keyboard = Keyboard.Numeric, Placeholder = "Pincode", FontSize = 20 };
-            Picker5 = new Picker();
-            Picker5.Items.Add("Yes");
-            Picker5.Items.Add("No");
+            AddressEntry = new Entry();
+            AddressEntry.TextChanged += AddressEntry_OnTextChanged;
+            LandmarkEntry = new Entry { Placeholder = "Landmark", FontSize = 20 };
+            AreaEntry = new Entry { Placeholder = "Area", FontSize = 20 };
+            StatePicker = new Picker();
+            StatePicker.SelectedIndexChanged += StatePicker_OnSelectedIndexChanged;
+            DistrictPicker = new Picker();
+            DistrictPicker.SelectedIndexChanged += DistrictPicker_OnSelectedIndexChanged;
+            CityPicker = new Picker();
+            PincodeEntry = new Entry { Keyboard = Keyboard.Numeric, Placeholder = "Pincode", FontSize = 20 };
+            RentedResidencePicker = new Picker();
+            RentedResidencePicker.Items.Add("Yes");
+            RentedResidencePicker.Items.Add("No");
 
             var addressGrid = CreateFormGrid();
             AddToGrid(addressGrid, CreateLabel("Address(સરનામું):"), 0);
-            AddToGrid(addressGrid, Editor1, 1);
+            AddToGrid(addressGrid, AddressEntry, 1);
             AddToGrid(addressGrid, CreateLabel("Landmark(લેન્ડમાર્ક):"), 2);
-            AddToGrid(addressGrid, Entry7, 3);
+            AddToGrid(addressGrid, LandmarkEntry, 3);
             AddToGrid(addressGrid, CreateLabel("Area(વિસ્તાર):"), 4);
-            AddToGrid(addressGrid, Entry8, 5);
+            AddToGrid(addressGrid, AreaEntry, 5);
             AddToGrid(addressGrid, CreateLabel("State(રાજ્ય):"), 6);
-            AddToGrid(addressGrid, Picker1, 7);
+            AddToGrid(addressGrid, StatePicker, 7);
             AddToGrid(addressGrid, CreateLabel("District(જિલ્લા):"), 8);
-            AddToGrid(addressGrid, Picker2, 9);
+            AddToGrid(addressGrid, DistrictPicker, 9);
             AddToGrid(addressGrid, CreateLabel("City/SubDistricts(શહેર):"), 10);
-            AddToGrid(addressGrid, Picker3, 11);
+            AddToGrid(addressGrid, CityPicker, 11);
             AddToGrid(addressGrid, CreateLabel("Pincode(પીન કોડ):"), 12);
-            AddToGrid(addressGrid, Entry9, 13);
+            AddToGrid(addressGrid, PincodeEntry, 13);
             AddToGrid(addressGrid, CreateLabel("Rented Residence(ભાડે નિવાસ):"), 14);
-            AddToGrid(addressGrid, Picker5, 15);
+            AddToGrid(addressGrid, RentedResidencePicker, 15);
 
-            var nextButton2 = CreateButton("NEXT");
-            nextButton2.Clicked += move3;
+            var addressNextButton = CreateButton("NEXT");
+            addressNextButton.Clicked += AddressNextButton_OnClicked;
 
-            Page2 = CreateTabPage("Address", addressGrid, CreateButtonLayout(nextButton2));
+            AddressTab = CreateTabPage("Address", addressGrid, CreateButtonLayout(addressNextButton));
 
             // Other details tab
             Jamat = new Entry { IsEnabled = false };
-            Picker7 = new Picker();
-            Picker7.Items.Add("Yes");
-            Picker7.Items.Add("No");
-            Picker8 = new Picker();
-            Picker8.Items.Add("Divorced");
-            Picker8.Items.Add("orphan");
-            Picker9 = new Picker();
-            Picker9.Items.Add("Yes");
-            Picker9.Items.Add("No");
-            Entry12 = new Entry { Placeholder = "Specify Any", FontSize = 20 };
-            Entry10 = new Entry { Placeholder = "Aadhar Card No", FontSize = 20 };
-            Entry11 = new Entry { Placeholder = "Telephone No", FontSize = 20 };
+            SingleParentPicker = new Picker();
+            SingleParentPicker.Items.Add("Yes");
+            SingleParentPicker.Items.Add("No");
+            SingleParentReasonPicker = new Picker();
+            SingleParentReasonPicker.Items.Add("Divorced");
+            SingleParentReasonPicker.Items.Add("orphan");
+            HandicappedPicker = new Picker();
+            HandicappedPicker.Items.Add("Yes");
+            HandicappedPicker.Items.Add("No");
+            HandicapDetailEntry = new Entry { Placeholder = "Specify Any", FontSize = 20 };
+            AadharCardEntry = new Entry { Placeholder = "Aadhar Card No", FontSize = 20 };
+            TelephoneEntry = new Entry { Placeholder = "Telephone No", FontSize = 20 };
 
             var otherGrid = CreateFormGrid();
             otherGrid.RowSpacing = 10;
             AddToGrid(otherGrid, CreateLabel("Jamat(જમાત):"), 0);
             AddToGrid(otherGrid, Jamat, 1);
             AddToGrid(otherGrid, CreateLabel("If Single Parent   :"), 2);
-            AddToGrid(otherGrid, Picker7, 3);
+            AddToGrid(otherGrid, SingleParentPicker, 3);
             AddToGrid(otherGrid, CreateLabel("If Single Parent YES  :"), 4);
-            AddToGrid(otherGrid, Picker8, 5);
+            AddToGrid(otherGrid, SingleParentReasonPicker, 5);
             AddToGrid(otherGrid, CreateLabel("If Handicapped(જો વિકલાંગ):"), 6);
-            AddToGrid(otherGrid, Picker9, 7);
+            AddToGrid(otherGrid, HandicappedPicker, 7);
             AddToGrid(otherGrid, CreateLabel("If Handicapped YES(જો વિકલાંગ હા):"), 8);
-            AddToGrid(otherGrid, Entry12, 9);
+            AddToGrid(otherGrid, HandicapDetailEntry, 9);
             AddToGrid(otherGrid, CreateLabel("Aadhar Card No(આધાર કાર્ડ નંબર):"), 10);
-            AddToGrid(otherGrid, Entry10, 11);
+            AddToGrid(otherGrid, AadharCardEntry, 11);
             AddToGrid(otherGrid, CreateLabel("Telephone No(ટેલીફોન નંબર):"), 12);
-            AddToGrid(otherGrid, Entry11, 13);
+            AddToGrid(otherGrid, TelephoneEntry, 13);
 
             btn = CreateButton("Save AND Continue");
             btn.Clicked += ButtonUpdate_OnClicked;
-            Label11 = new Label { IsVisible = false };
+            StudentIdLabel = new Label { IsVisible = false };
 
-            Page3 = CreateTabPage("Other's Details", otherGrid, CreateButtonLayout(btn, Label11));
+            OtherDetailsTab = CreateTabPage("Other's Details", otherGrid, CreateButtonLayout(btn, StudentIdLabel));
 
-            Children.Add(Page1);
-            Children.Add(Page2);
-            Children.Add(Page3);
+            Children.Add(PersonalDetailsTab);
+            Children.Add(AddressTab);
+            Children.Add(OtherDetailsTab);
         }
 
         private static Label CreateLabel(string text)
@@ -224,12 +224,12 @@ namespace Velbeno
         /// NEXT handler on the first tab. It moves to the Address tab unless the required-field
         /// check raises the alert.
         /// </summary>
-        private void move2(object sender, EventArgs e)
+        private void PersonalDetailsNextButton_OnClicked(object sender, EventArgs e)
         {
             // The terms are joined with &&, so the alert appears only when every one of them is
             // blank at once. SelectedIndex.ToString() gives "-1" when nothing is picked.
-            if (String.IsNullOrWhiteSpace(Entry1.Text) && String.IsNullOrWhiteSpace(Entry2.Text) && String.IsNullOrWhiteSpace(Picker4.SelectedIndex.ToString()) &&
-            String.IsNullOrWhiteSpace(DatePicker1.Date.ToString()) && String.IsNullOrWhiteSpace(Entry5.Text) && String.IsNullOrWhiteSpace(Entry6.Text))
+            if (String.IsNullOrWhiteSpace(LastNameEntry.Text) && String.IsNullOrWhiteSpace(FirstNameEntry.Text) && String.IsNullOrWhiteSpace(GenderPicker.SelectedIndex.ToString()) &&
+            String.IsNullOrWhiteSpace(BirthDatePicker.Date.ToString()) && String.IsNullOrWhiteSpace(EmailEntry.Text) && String.IsNullOrWhiteSpace(MobileNoEntry.Text))
             {
                 // This alert is not awaited, so the handler returns straight away and stays on the
                 // current tab.
@@ -237,19 +237,19 @@ namespace Velbeno
             }
             else
             {
-                this.CurrentPage = Page2;
+                this.CurrentPage = AddressTab;
             }
         }
 
         /// <summary>
         /// NEXT handler on the Address tab. It moves on to the last tab.
         /// </summary>
-        private void move3(object sender, EventArgs e)
+        private void AddressNextButton_OnClicked(object sender, EventArgs e)
         {
-            // As in move2, the terms are joined with &&, and each SelectedIndex term becomes "-1"
+            // As in PersonalDetailsNextButton_OnClicked, the terms are joined with &&, and each SelectedIndex term becomes "-1"
             // rather than blank when nothing is picked.
-            if (String.IsNullOrWhiteSpace(Editor1.Text) && String.IsNullOrWhiteSpace(Picker1.SelectedIndex.ToString()) &&
-            String.IsNullOrWhiteSpace(Picker2.SelectedIndex.ToString()) && String.IsNullOrWhiteSpace(Entry9.Text) && String.IsNullOrWhiteSpace(Picker3.SelectedIndex.ToString())
+            if (String.IsNullOrWhiteSpace(AddressEntry.Text) && String.IsNullOrWhiteSpace(StatePicker.SelectedIndex.ToString()) &&
+            String.IsNullOrWhiteSpace(DistrictPicker.SelectedIndex.ToString()) && String.IsNullOrWhiteSpace(PincodeEntry.Text) && String.IsNullOrWhiteSpace(CityPicker.SelectedIndex.ToString())
             )
             {
                 DisplayAlert("Alert", "please fill all required fields", "Ok");
@@ -258,23 +258,23 @@ namespace Velbeno
             {
                 // A rented-residence answer left unpicked defaults to index 1, which is "No", so
                 // the packet always carries a value for it once this tab is passed.
-                if (Picker5.SelectedIndex < 0)
+                if (RentedResidencePicker.SelectedIndex < 0)
                 {
-                    Picker5.SelectedIndex = 1;
+                    RentedResidencePicker.SelectedIndex = 1;
                 }
-                this.CurrentPage = Page3;
+                this.CurrentPage = OtherDetailsTab;
             }
         }
         /// <summary>
-        /// Validation runs on every keystroke, and the result shows in the Emailisvalid label.
+        /// Validation runs on every keystroke, and the result shows in the EmailCheckLabel label.
         /// </summary>
-        private void Entry5_OnTextChanged(object sender, TextChangedEventArgs e)
+        private void EmailEntry_OnTextChanged(object sender, TextChangedEventArgs e)
         {
-            IsValidEmail(Entry5.Text);
+            IsValidEmail(EmailEntry.Text);
         }
         public bool isemailchecked = false;
         /// <summary>
-        /// Sets Emailisvalid.Text as a side effect on every path, and returns whether the address
+        /// Sets EmailCheckLabel.Text as a side effect on every path, and returns whether the address
         /// passed. The label messages are in Gujarati, with provider names in Gujarati script.
         /// </summary>
         public bool IsValidEmail(string email)
@@ -282,7 +282,7 @@ namespace Velbeno
             // This runs first so that the Split('@') below always yields at least two parts.
             if (string.IsNullOrEmpty(email) || !email.Contains("@"))
             {
-                Emailisvalid.Text = "કૃપા કરીને માન્ય ઇમેઇલ દાખલ કરો";
+                EmailCheckLabel.Text = "કૃપા કરીને માન્ય ઇમેઇલ દાખલ કરો";
                 return false;
             }
             // With more than one '@', only the text between the first and second '@' is treated as
@@ -301,12 +301,12 @@ namespace Velbeno
                 // For example, "abcde" (5 characters) fails and "abcdef" passes.
                 if (username.Length < 6 || username.Length > 30 || (username.Contains(" ") == true) || username.Contains("..") == true)
                 {
-                    Emailisvalid.Text = "ગુગલ it's invalid!";
+                    EmailCheckLabel.Text = "ગુગલ it's invalid!";
                     return false;
                 }
                 else
                 {
-                    Emailisvalid.Text = "ગુગલ is valid!";
+                    EmailCheckLabel.Text = "ગુગલ is valid!";
                     return true;
                 }
             }
@@ -317,12 +317,12 @@ namespace Velbeno
                 // underscore and no "..".
                 if (username.Length < 4 || username.Length > 32 || (username.Contains(" ") == true) || (username.Contains("_") == true) || username.Contains("..") == true)
                 {
-                    Emailisvalid.Text = "યાહુ it's invalid!";
+                    EmailCheckLabel.Text = "યાહુ it's invalid!";
                     return false;
                 }
                 else
                 {
-                    Emailisvalid.Text = "યાહુ is valid!";
+                    EmailCheckLabel.Text = "યાહુ is valid!";
                     return true;
                 }
             }
@@ -333,215 +333,215 @@ namespace Velbeno
                 // and no uppercase letter.
                 if (username.Length < 4 || username.Length > 25 || (username.Contains(" ") == true) || username.Contains("..") == true || (username.Any(char.IsUpper)) == true)
                 {
-                    Emailisvalid.Text = "રાઇડિફમેલ it's invalid!";
+                    EmailCheckLabel.Text = "રાઇડિફમેલ it's invalid!";
                     return false;
                 }
                 else
                 {
-                    Emailisvalid.Text = "રાઇડિફમેલ is valid!";
+                    EmailCheckLabel.Text = "રાઇડિફમેલ is valid!";
                     return true;
                 }
             }
 
             else if (rightside == "lmao" || rightside == "lele" || rightside == "miumium" || rightside == "yopmail")
             {
-                Emailisvalid.Text = "તે માન્ય નથી";
+                EmailCheckLabel.Text = "તે માન્ય નથી";
                 return false;
             }
             else if (mailarray1.Count() > 3)
             {
-                Emailisvalid.Text = "આ માન્ય નથી";
+                EmailCheckLabel.Text = "આ માન્ય નથી";
                 return false;
             }
             else if (goodarray.Contains(rightside))
             {
-                Emailisvalid.Text = "કૃપા કરીને માન્ય ઇમેઇલ દાખલ કરો";
+                EmailCheckLabel.Text = "કૃપા કરીને માન્ય ઇમેઇલ દાખલ કરો";
                 return false;
             }
             else
             {
-                Emailisvalid.Text = "માન્ય";
+                EmailCheckLabel.Text = "માન્ય";
                 return true;
             }
         }
 
         /// <summary>
         /// Refills the district picker whenever the state changes. Items.Clear() resets the
-        /// district selection, which raises Picker2's change handler with no selected item. That
+        /// district selection, which raises DistrictPicker's change handler with no selected item. That
         /// handler ignores it.
         /// </summary>
-        private void Picker1_OnSelectedIndexChanged(object sender, EventArgs e)
+        private void StatePicker_OnSelectedIndexChanged(object sender, EventArgs e)
         {
             // The null check covers the moment the selection is cleared as well as the start,
             // before any state has been picked.
-            if (Picker1.SelectedItem != null)
+            if (StatePicker.SelectedItem != null)
             {
                 // The match is on trimmed text and is case-sensitive, so an item must read exactly
                 // "Gujarat".
-                if (Picker1.SelectedItem.ToString().Trim() == "Gujarat")
+                if (StatePicker.SelectedItem.ToString().Trim() == "Gujarat")
                 {
                     // Clearing before adding keeps lists from different states from being mixed.
-                    Picker2.Items.Clear();
-                    Picker2.IsEnabled = true;
-                    // Some names appear more than once in this list. Picker2's handler matches by
+                    DistrictPicker.Items.Clear();
+                    DistrictPicker.IsEnabled = true;
+                    // Some names appear more than once in this list. DistrictPicker's handler matches by
                     // text, so any copy of a name leads to the same city list.
-                    Picker2.Items.Add("Ahmedabad");
-                    Picker2.Items.Add("Amreli");
-                    Picker2.Items.Add("Anand");
-                    Picker2.Items.Add("Aravalli");
-                    Picker2.Items.Add("Bapu Nagar");
-                    Picker2.Items.Add("Banaskantha");
-                    Picker2.Items.Add("Bharuch");
-                    Picker2.Items.Add("Bhavnagar");
-                    Picker2.Items.Add("Bhuj");
-                    Picker2.Items.Add("Bodeli");
-                    Picker2.Items.Add("Botad");
-                    Picker2.Items.Add("Chhota Udepur");
-                    Picker2.Items.Add("Dahod");
-                    Picker2.Items.Add("Dang");
-                    Picker2.Items.Add("Deesa");
-                    Picker2.Items.Add("Devbhumi Dwarka");
-                    Picker2.Items.Add("Dhandhuka");
-                    Picker2.Items.Add("Dhanera");
-                    Picker2.Items.Add("Dharampur");
-                    Picker2.Items.Add("Dholka");
-                    Picker2.Items.Add("Dhoraji");
-                    Picker2.Items.Add("Dhrangadhra");
-                    Picker2.Items.Add("Dohad");
-                    Picker2.Items.Add("Dwarka");
-                    Picker2.Items.Add("Unjha");
-                    Picker2.Items.Add("Wankaner");
-                    Picker2.Items.Add("Gandhinagar");
-                    Picker2.Items.Add("Gir Somnath");
-                    Picker2.Items.Add("Godhra");
-                    Picker2.Items.Add("Gondal");
-                    Picker2.Items.Add("Halol");
-                    Picker2.Items.Add("Halwad");
-                    Picker2.Items.Add("Himatnagar");
-                    Picker2.Items.Add("Jasdan");
-                    Picker2.Items.Add("Jhalawad");
-                    Picker2.Items.Add("Jambusar");
-                    Picker2.Items.Add("Jamnagar");
-                    Picker2.Items.Add("Jetpur");
-                    Picker2.Items.Add("Kadi");
-                    Picker2.Items.Add("Kalol");
-                    Picker2.Items.Add("Kapadvanj");
-                    Picker2.Items.Add("Keshod");
-                    Picker2.Items.Add("Khambhat");
-                    Picker2.Items.Add("Kheda");
-                    Picker2.Items.Add("Khedbrahma");
-                    Picker2.Items.Add("Kheralu");
-                    Picker2.Items.Add("Kodinar");
-                    Picker2.Items.Add("Kutch");
-                    Picker2.Items.Add("Limdi");
-                    Picker2.Items.Add("Lunawada");
-                    Picker2.Items.Add("Mahemdabad");
-                    Picker2.Items.Add("Mahesana");
-                    Picker2.Items.Add("Mahuva");
-                    Picker2.Items.Add("Mandvi");
-                    Picker2.Items.Add("Mehsana");
-                    Picker2.Items.Add("Mithapur");
-                    Picker2.Items.Add("Modasa");
-                    Picker2.Items.Add("Morbi");
-                    Picker2.Items.Add("Nadiad");
-                    Picker2.Items.Add("Naliya");
-                    Picker2.Items.Add("Nandurbar");
-                    Picker2.Items.Add("Navsari");
-                    Picker2.Items.Add("Nakhatrana");
-                    Picker2.Items.Add("Panchmahal");
-                    Picker2.Items.Add("Palanpur");
-                    Picker2.Items.Add("Palitana");
-                    Picker2.Items.Add("Pardi");
-                    Picker2.Items.Add("Patan");
-                    Picker2.Items.Add("Porbandar");
-                    Picker2.Items.Add("Radhanpur");
-                    Picker2.Items.Add("Rajkot");
-                    Picker2.Items.Add("Rajpipla");
-                    Picker2.Items.Add("Rapar");
-                    Picker2.Items.Add("Sabarkantha");
-                    Picker2.Items.Add("Sanand");
-                    Picker2.Items.Add("Santrampur");
-                    Picker2.Items.Add("Sanchor");
-                    Picker2.Items.Add("Bardoli");
-                    Picker2.Items.Add("Savarkundla");
-                    Picker2.Items.Add("Shehera");
-                    Picker2.Items.Add("Siddhapur");
-                    Picker2.Items.Add("Sihore");
-                    Picker2.Items.Add("Jambughoda");
-                    Picker2.Items.Add("Modasa");
-                    Picker2.Items.Add("Idar");
-                    Picker2.Items.Add("Songadh");
-                    Picker2.Items.Add("Surat");
-                    Picker2.Items.Add("Surendranagar");
-                    Picker2.Items.Add("Talaja");
-                    Picker2.Items.Add("Talala");
-                    Picker2.Items.Add("Tankara");
-                    Picker2.Items.Add("Thangadh");
-                    Picker2.Items.Add("Tharad");
-                    Picker2.Items.Add("Umar Gam");
-                    Picker2.Items.Add("Umbargam");
-                    Picker2.Items.Add("Unjha");
-                    Picker2.Items.Add("Upleta");
-                    Picker2.Items.Add("Vadgam");
-                    Picker2.Items.Add("Vadodara");
-                    Picker2.Items.Add("Valsad");
-                    Picker2.Items.Add("Vansda");
-                    Picker2.Items.Add("Vapi");
-                    Picker2.Items.Add("Vav");
-                    Picker2.Items.Add("Vejalpur");
-                    Picker2.Items.Add("Veraval");
-                    Picker2.Items.Add("Vijapur");
-                    Picker2.Items.Add("Vinchchiya");
-                    Picker2.Items.Add("Visnagar");
-                    Picker2.Items.Add("Vyara");
-                    Picker2.Items.Add("Wadhwan");
-                    Picker2.Items.Add("Waghodia");
-                    Picker2.Items.Add("Zalod");
-                    Picker2.Items.Add("Porbandar");
-                    Picker2.Items.Add("Rajkot");
-                    Picker2.Items.Add("Surendranagar");
-                    Picker2.Items.Add("Gir Somnath");
-                    Picker2.Items.Add("Junagadh");
-                    Picker2.Items.Add("Amreli");
-                    Picker2.Items.Add("Bhavnagar");
-                    Picker2.Items.Add("Anand");
-                    Picker2.Items.Add("Kheda");
-                    Picker2.Items.Add("Mehsana");
-                    Picker2.Items.Add("Valsad");
-                    Picker2.Items.Add("Dang");
-                    Picker2.Items.Add("Vadodara");
-                    Picker2.Items.Add("Bharuch");
-                    Picker2.Items.Add("Panchmahal");
-                    Picker2.Items.Add("Sabarkantha");
-                    Picker2.Items.Add("Aravalli");
-                    Picker2.Items.Add("Narmada");
-                    Picker2.Items.Add("Banaskantha");
-                    Picker2.Items.Add("Patan");
-                    Picker2.Items.Add("Botad");
-                    Picker2.Items.Add("Dahod");
-                    Picker2.Items.Add("Chhota Udepur");
-                    Picker2.Items.Add("Mansa");
-                    Picker2.Items.Add("Vapi");
+                    DistrictPicker.Items.Add("Ahmedabad");
+                    DistrictPicker.Items.Add("Amreli");
+                    DistrictPicker.Items.Add("Anand");
+                    DistrictPicker.Items.Add("Aravalli");
+                    DistrictPicker.Items.Add("Bapu Nagar");
+                    DistrictPicker.Items.Add("Banaskantha");
+                    DistrictPicker.Items.Add("Bharuch");
+                    DistrictPicker.Items.Add("Bhavnagar");
+                    DistrictPicker.Items.Add("Bhuj");
+                    DistrictPicker.Items.Add("Bodeli");
+                    DistrictPicker.Items.Add("Botad");
+                    DistrictPicker.Items.Add("Chhota Udepur");
+                    DistrictPicker.Items.Add("Dahod");
+                    DistrictPicker.Items.Add("Dang");
+                    DistrictPicker.Items.Add("Deesa");
+                    DistrictPicker.Items.Add("Devbhumi Dwarka");
+                    DistrictPicker.Items.Add("Dhandhuka");
+                    DistrictPicker.Items.Add("Dhanera");
+                    DistrictPicker.Items.Add("Dharampur");
+                    DistrictPicker.Items.Add("Dholka");
+                    DistrictPicker.Items.Add("Dhoraji");
+                    DistrictPicker.Items.Add("Dhrangadhra");
+                    DistrictPicker.Items.Add("Dohad");
+                    DistrictPicker.Items.Add("Dwarka");
+                    DistrictPicker.Items.Add("Unjha");
+                    DistrictPicker.Items.Add("Wankaner");
+                    DistrictPicker.Items.Add("Gandhinagar");
+                    DistrictPicker.Items.Add("Gir Somnath");
+                    DistrictPicker.Items.Add("Godhra");
+                    DistrictPicker.Items.Add("Gondal");
+                    DistrictPicker.Items.Add("Halol");
+                    DistrictPicker.Items.Add("Halwad");
+                    DistrictPicker.Items.Add("Himatnagar");
+                    DistrictPicker.Items.Add("Jasdan");
+                    DistrictPicker.Items.Add("Jhalawad");
+                    DistrictPicker.Items.Add("Jambusar");
+                    DistrictPicker.Items.Add("Jamnagar");
+                    DistrictPicker.Items.Add("Jetpur");
+                    DistrictPicker.Items.Add("Kadi");
+                    DistrictPicker.Items.Add("Kalol");
+                    DistrictPicker.Items.Add("Kapadvanj");
+                    DistrictPicker.Items.Add("Keshod");
+                    DistrictPicker.Items.Add("Khambhat");
+                    DistrictPicker.Items.Add("Kheda");
+                    DistrictPicker.Items.Add("Khedbrahma");
+                    DistrictPicker.Items.Add("Kheralu");
+                    DistrictPicker.Items.Add("Kodinar");
+                    DistrictPicker.Items.Add("Kutch");
+                    DistrictPicker.Items.Add("Limdi");
+                    DistrictPicker.Items.Add("Lunawada");
+                    DistrictPicker.Items.Add("Mahemdabad");
+                    DistrictPicker.Items.Add("Mahesana");
+                    DistrictPicker.Items.Add("Mahuva");
+                    DistrictPicker.Items.Add("Mandvi");
+                    DistrictPicker.Items.Add("Mehsana");
+                    DistrictPicker.Items.Add("Mithapur");
+                    DistrictPicker.Items.Add("Modasa");
+                    DistrictPicker.Items.Add("Morbi");
+                    DistrictPicker.Items.Add("Nadiad");
+                    DistrictPicker.Items.Add("Naliya");
+                    DistrictPicker.Items.Add("Nandurbar");
+                    DistrictPicker.Items.Add("Navsari");
+                    DistrictPicker.Items.Add("Nakhatrana");
+                    DistrictPicker.Items.Add("Panchmahal");
+                    DistrictPicker.Items.Add("Palanpur");
+                    DistrictPicker.Items.Add("Palitana");
+                    DistrictPicker.Items.Add("Pardi");
+                    DistrictPicker.Items.Add("Patan");
+                    DistrictPicker.Items.Add("Porbandar");
+                    DistrictPicker.Items.Add("Radhanpur");
+                    DistrictPicker.Items.Add("Rajkot");
+                    DistrictPicker.Items.Add("Rajpipla");
+                    DistrictPicker.Items.Add("Rapar");
+                    DistrictPicker.Items.Add("Sabarkantha");
+                    DistrictPicker.Items.Add("Sanand");
+                    DistrictPicker.Items.Add("Santrampur");
+                    DistrictPicker.Items.Add("Sanchor");
+                    DistrictPicker.Items.Add("Bardoli");
+                    DistrictPicker.Items.Add("Savarkundla");
+                    DistrictPicker.Items.Add("Shehera");
+                    DistrictPicker.Items.Add("Siddhapur");
+                    DistrictPicker.Items.Add("Sihore");
+                    DistrictPicker.Items.Add("Jambughoda");
+                    DistrictPicker.Items.Add("Modasa");
+                    DistrictPicker.Items.Add("Idar");
+                    DistrictPicker.Items.Add("Songadh");
+                    DistrictPicker.Items.Add("Surat");
+                    DistrictPicker.Items.Add("Surendranagar");
+                    DistrictPicker.Items.Add("Talaja");
+                    DistrictPicker.Items.Add("Talala");
+                    DistrictPicker.Items.Add("Tankara");
+                    DistrictPicker.Items.Add("Thangadh");
+                    DistrictPicker.Items.Add("Tharad");
+                    DistrictPicker.Items.Add("Umar Gam");
+                    DistrictPicker.Items.Add("Umbargam");
+                    DistrictPicker.Items.Add("Unjha");
+                    DistrictPicker.Items.Add("Upleta");
+                    DistrictPicker.Items.Add("Vadgam");
+                    DistrictPicker.Items.Add("Vadodara");
+                    DistrictPicker.Items.Add("Valsad");
+                    DistrictPicker.Items.Add("Vansda");
+                    DistrictPicker.Items.Add("Vapi");
+                    DistrictPicker.Items.Add("Vav");
+                    DistrictPicker.Items.Add("Vejalpur");
+                    DistrictPicker.Items.Add("Veraval");
+                    DistrictPicker.Items.Add("Vijapur");
+                    DistrictPicker.Items.Add("Vinchchiya");
+                    DistrictPicker.Items.Add("Visnagar");
+                    DistrictPicker.Items.Add("Vyara");
+                    DistrictPicker.Items.Add("Wadhwan");
+                    DistrictPicker.Items.Add("Waghodia");
+                    DistrictPicker.Items.Add("Zalod");
+                    DistrictPicker.Items.Add("Porbandar");
+                    DistrictPicker.Items.Add("Rajkot");
+                    DistrictPicker.Items.Add("Surendranagar");
+                    DistrictPicker.Items.Add("Gir Somnath");
+                    DistrictPicker.Items.Add("Junagadh");
+                    DistrictPicker.Items.Add("Amreli");
+                    DistrictPicker.Items.Add("Bhavnagar");
+                    DistrictPicker.Items.Add("Anand");
+                    DistrictPicker.Items.Add("Kheda");
+                    DistrictPicker.Items.Add("Mehsana");
+                    DistrictPicker.Items.Add("Valsad");
+                    DistrictPicker.Items.Add("Dang");
+                    DistrictPicker.Items.Add("Vadodara");
+                    DistrictPicker.Items.Add("Bharuch");
+                    DistrictPicker.Items.Add("Panchmahal");
+                    DistrictPicker.Items.Add("Sabarkantha");
+                    DistrictPicker.Items.Add("Aravalli");
+                    DistrictPicker.Items.Add("Narmada");
+                    DistrictPicker.Items.Add("Banaskantha");
+                    DistrictPicker.Items.Add("Patan");
+                    DistrictPicker.Items.Add("Botad");
+                    DistrictPicker.Items.Add("Dahod");
+                    DistrictPicker.Items.Add("Chhota Udepur");
+                    DistrictPicker.Items.Add("Mansa");
+                    DistrictPicker.Items.Add("Vapi");
                 }
-                else if (Picker1.SelectedItem.ToString().Trim() == "Maharashtra")
+                else if (StatePicker.SelectedItem.ToString().Trim() == "Maharashtra")
                 {
-                    Picker2.Items.Clear();
-                    Picker2.IsEnabled = true;
-                    Picker2.Items.Add("Mumbai");
-                    Picker2.Items.Add("Thane");
-                    Picker2.Items.Add("Pune");
-                    Picker2.Items.Add("Nashik");
-                    Picker2.Items.Add("Sangli");
-                    Picker2.Items.Add("Bhandara");
-                    Picker2.Items.Add("Nagpur");
-                    Picker2.Items.Add("Navi Mumbai");
+                    DistrictPicker.Items.Clear();
+                    DistrictPicker.IsEnabled = true;
+                    DistrictPicker.Items.Add("Mumbai");
+                    DistrictPicker.Items.Add("Thane");
+                    DistrictPicker.Items.Add("Pune");
+                    DistrictPicker.Items.Add("Nashik");
+                    DistrictPicker.Items.Add("Sangli");
+                    DistrictPicker.Items.Add("Bhandara");
+                    DistrictPicker.Items.Add("Nagpur");
+                    DistrictPicker.Items.Add("Navi Mumbai");
                 }
                 else
                 {
                     // For any other state the district list is left empty. The city picker keeps
                     // whatever items it already had, because clearing this list reports a null
-                    // selection, and Picker2's handler ignores null.
-                    Picker2.Items.Clear();
+                    // selection, and DistrictPicker's handler ignores null.
+                    DistrictPicker.Items.Clear();
                 }
             }
         }
@@ -550,343 +550,343 @@ namespace Velbeno
         /// Fills the city/sub-district picker from the chosen district. A district name with no
         /// branch here falls through to the final else branch and leaves the city picker empty.
         /// </summary>
-        private void Picker2_OnSelectedIndexChanged(object sender, EventArgs e)
+        private void DistrictPicker_OnSelectedIndexChanged(object sender, EventArgs e)
         {
             // The null check covers the selection being reset when the district list is cleared by
             // a state change.
-            if (Picker2.SelectedItem != null)
+            if (DistrictPicker.SelectedItem != null)
             {
                 // Branches compare the trimmed text exactly, so the spelling must match the entry
-                // added in Picker1's handler.
-                if (Picker2.SelectedItem.ToString().Trim() == "Porbandar")
+                // added in StatePicker's handler.
+                if (DistrictPicker.SelectedItem.ToString().Trim() == "Porbandar")
                 {
                     // Every branch clears the list before adding, so lists from different
                     // districts never mix.
-                    Picker3.Items.Clear();
-                    Picker3.IsEnabled = true;
-                    Picker3.Items.Add("Porbandar City");
-                    Picker3.Items.Add("Kutiyana");
-                    Picker3.Items.Add("Ranavav");
-                    Picker3.Items.Add("Madhavpur");
+                    CityPicker.Items.Clear();
+                    CityPicker.IsEnabled = true;
+                    CityPicker.Items.Add("Porbandar City");
+                    CityPicker.Items.Add("Kutiyana");
+                    CityPicker.Items.Add("Ranavav");
+                    CityPicker.Items.Add("Madhavpur");
                 }
-                else if (Picker2.SelectedItem.ToString().Trim() == "Rajkot")
+                else if (DistrictPicker.SelectedItem.ToString().Trim() == "Rajkot")
                 {
-                    Picker3.Items.Clear();
-                    Picker3.IsEnabled = true;
-                    Picker3.Items.Add("Rajkot City");
-                    Picker3.Items.Add("Jetpur");
-                    Picker3.Items.Add("Jasdan");
-                    Picker3.Items.Add("Junagadh");
-                    Picker3.Items.Add("Dhoraji");
-                    Picker3.Items.Add("Kotda Sangani");
-                    Picker3.Items.Add("Upleta");
-                    Picker3.Items.Add("Gondal");
-                    Picker3.Items.Add("Paddhari");
+                    CityPicker.Items.Clear();
+                    CityPicker.IsEnabled = true;
+                    CityPicker.Items.Add("Rajkot City");
+                    CityPicker.Items.Add("Jetpur");
+                    CityPicker.Items.Add("Jasdan");
+                    CityPicker.Items.Add("Junagadh");
+                    CityPicker.Items.Add("Dhoraji");
+                    CityPicker.Items.Add("Kotda Sangani");
+                    CityPicker.Items.Add("Upleta");
+                    CityPicker.Items.Add("Gondal");
+                    CityPicker.Items.Add("Paddhari");
                 }
-                else if (Picker2.SelectedItem.ToString().Trim() == "Surendranagar")
+                else if (DistrictPicker.SelectedItem.ToString().Trim() == "Surendranagar")
                 {
-                    Picker3.Items.Clear();
-                    Picker3.IsEnabled = true;
-                    Picker3.Items.Add("Surendranagar");
-                    Picker3.Items.Add("Chotila");
-                    Picker3.Items.Add("Dhrangadhra");
-                    Picker3.Items.Add("Wankaner");
-                    Picker3.Items.Add("Halvad");
-                    Picker3.Items.Add("Limbdi");
+                    CityPicker.Items.Clear();
+                    CityPicker.IsEnabled = true;
+                    CityPicker.Items.Add("Surendranagar");
+                    CityPicker.Items.Add("Chotila");
+                    CityPicker.Items.Add("Dhrangadhra");
+                    CityPicker.Items.Add("Wankaner");
+                    CityPicker.Items.Add("Halvad");
+                    CityPicker.Items.Add("Limbdi");
                 }
-                else if (Picker2.SelectedItem.ToString().Trim() == "Gir Somnath")
+                else if (DistrictPicker.SelectedItem.ToString().Trim() == "Gir Somnath")
                 {
-                    Picker3.Items.Clear();
-                    Picker3.IsEnabled = true;
-                    Picker3.Items.Add("Veraval");
-                    Picker3.Items.Add("Talala");
-                    Picker3.Items.Add("Kodinar");
-                    Picker3.Items.Add("Sutrapada");
-                    Picker3.Items.Add("Una");
+                    CityPicker.Items.Clear();
+                    CityPicker.IsEnabled = true;
+                    CityPicker.Items.Add("Veraval");
+                    CityPicker.Items.Add("Talala");
+                    CityPicker.Items.Add("Kodinar");
+                    CityPicker.Items.Add("Sutrapada");
+                    CityPicker.Items.Add("Una");
                 }
-                else if (Picker2.SelectedItem.ToString().Trim() == "Junagadh")
+                else if (DistrictPicker.SelectedItem.ToString().Trim() == "Junagadh")
                 {
-                    Picker3.Items.Clear();
-                    Picker3.IsEnabled = true;
-                    Picker3.Items.Add("Junagadh City");
-                    Picker3.Items.Add("Veraval");
-                    Picker3.Items.Add("Vanthali");
-                    Picker3.Items.Add("Sutrapada");
-                    Picker3.Items.Add("Kodinar");
-                    Picker3.Items.Add("Talala");
-                    Picker3.Items.Add("Visavadar");
-                    Picker3.Items.Add("Mendarda");
-                    Picker3.Items.Add("Una");
-                    Picker3.Items.Add("Malia Hatina");
+                    CityPicker.Items.Clear();
+                    CityPicker.IsEnabled = true;
+                    CityPicker.Items.Add("Junagadh City");
+                    CityPicker.Items.Add("Veraval");
+                    CityPicker.Items.Add("Vanthali");
+                    CityPicker.Items.Add("Sutrapada");
+                    CityPicker.Items.Add("Kodinar");
+                    CityPicker.Items.Add("Talala");
+                    CityPicker.Items.Add("Visavadar");
+                    CityPicker.Items.Add("Mendarda");
+                    CityPicker.Items.Add("Una");
+                    CityPicker.Items.Add("Malia Hatina");
                 }
-                else if (Picker2.SelectedItem.ToString().Trim() == "Amreli")
+                else if (DistrictPicker.SelectedItem.ToString().Trim() == "Amreli")
                 {
-                    Picker3.Items.Clear();
-                    Picker3.IsEnabled = true;
-                    Picker3.Items.Add("Amreli");
-                    Picker3.Items.Add("Dhari");
-                    Picker3.Items.Add("Bagasra");
-                    Picker3.Items.Add("Kunkaval");
-                    Picker3.Items.Add("Lathi");
-                    Picker3.Items.Add("Rajula");
-                    Picker3.Items.Add("Jafrabad");
+                    CityPicker.Items.Clear();
+                    CityPicker.IsEnabled = true;
+                    CityPicker.Items.Add("Amreli");
+                    CityPicker.Items.Add("Dhari");
+                    CityPicker.Items.Add("Bagasra");
+                    CityPicker.Items.Add("Kunkaval");
+                    CityPicker.Items.Add("Lathi");
+                    CityPicker.Items.Add("Rajula");
+                    CityPicker.Items.Add("Jafrabad");
                     // A name may appear twice in a list. Both copies are picked and sent the same
                     // way, because the packet takes the selected item's text.
-                    Picker3.Items.Add("Dhari");
-                    Picker3.Items.Add("Babra");
-                    Picker3.Items.Add("Ruvapari");
-                    Picker3.Items.Add("Khambha");
+                    CityPicker.Items.Add("Dhari");
+                    CityPicker.Items.Add("Babra");
+                    CityPicker.Items.Add("Ruvapari");
+                    CityPicker.Items.Add("Khambha");
                 }
-                else if (Picker2.SelectedItem.ToString().Trim() == "Bhavnagar")
+                else if (DistrictPicker.SelectedItem.ToString().Trim() == "Bhavnagar")
                 {
-                    Picker3.Items.Clear();
-                    Picker3.IsEnabled = true;
-                    Picker3.Items.Add("Bhavnagar");
-                    Picker3.Items.Add("Gariadhar");
-                    Picker3.Items.Add("Mehuva");
-                    Picker3.Items.Add("Palitana");
-                    Picker3.Items.Add("Sihor");
-                    Picker3.Items.Add("Vallabhipur");
-                    Picker3.Items.Add("Vartej");
-                    Picker3.Items.Add("Gadhada");
-                    Picker3.Items.Add("Paliyad");
-                    Picker3.Items.Add("Umrala");
-                    Picker3.Items.Add("Ghogha");
-                    Picker3.Items.Add("Jesar");
+                    CityPicker.Items.Clear();
+                    CityPicker.IsEnabled = true;
+                    CityPicker.Items.Add("Bhavnagar");
+                    CityPicker.Items.Add("Gariadhar");
+                    CityPicker.Items.Add("Mehuva");
+                    CityPicker.Items.Add("Palitana");
+                    CityPicker.Items.Add("Sihor");
+                    CityPicker.Items.Add("Vallabhipur");
+                    CityPicker.Items.Add("Vartej");
+                    CityPicker.Items.Add("Gadhada");
+                    CityPicker.Items.Add("Paliyad");
+                    CityPicker.Items.Add("Umrala");
+                    CityPicker.Items.Add("Ghogha");
+                    CityPicker.Items.Add("Jesar");
                 }
-                else if (Picker2.SelectedItem.ToString().Trim() == "Anand")
+                else if (DistrictPicker.SelectedItem.ToString().Trim() == "Anand")
                 {
-                    Picker3.Items.Clear();
-                    Picker3.IsEnabled = true;
-                    Picker3.Items.Add("Anand");
-                    Picker3.Items.Add("Bhalej");
-                    Picker3.Items.Add("Khambhat");
-                    Picker3.Items.Add("Petlad");
-                    Picker3.Items.Add("Sojitra");
-                    Picker3.Items.Add("Peer Khijar");
-                    Picker3.Items.Add("Mahisagar");
+                    CityPicker.Items.Clear();
+                    CityPicker.IsEnabled = true;
+                    CityPicker.Items.Add("Anand");
+                    CityPicker.Items.Add("Bhalej");
+                    CityPicker.Items.Add("Khambhat");
+                    CityPicker.Items.Add("Petlad");
+                    CityPicker.Items.Add("Sojitra");
+                    CityPicker.Items.Add("Peer Khijar");
+                    CityPicker.Items.Add("Mahisagar");
                 }
-                else if (Picker2.SelectedItem.ToString().Trim() == "Kheda")
+                else if (DistrictPicker.SelectedItem.ToString().Trim() == "Kheda")
                 {
-                    Picker3.Items.Clear();
-                    Picker3.IsEnabled = true;
-                    Picker3.Items.Add("Nadiad");
-                    Picker3.Items.Add("Kapadvanj");
-                    Picker3.Items.Add("Mahudha");
-                    Picker3.Items.Add("Matar");
-                    Picker3.Items.Add("Kheda");
-                    Picker3.Items.Add("Balasinor");
-                    Picker3.Items.Add("Thasra");
-                    Picker3.Items.Add("Kathlal");
-                    Picker3.Items.Add("Vadatal");
-                    Picker3.Items.Add("Mahemdavad");
-                    Picker3.Items.Add("Virpur");
-                    Picker3.Items.Add("Galteshwar");
+                    CityPicker.Items.Clear();
+                    CityPicker.IsEnabled = true;
+                    CityPicker.Items.Add("Nadiad");
+                    CityPicker.Items.Add("Kapadvanj");
+                    CityPicker.Items.Add("Mahudha");
+                    CityPicker.Items.Add("Matar");
+                    CityPicker.Items.Add("Kheda");
+                    CityPicker.Items.Add("Balasinor");
+                    CityPicker.Items.Add("Thasra");
+                    CityPicker.Items.Add("Kathlal");
+                    CityPicker.Items.Add("Vadatal");
+                    CityPicker.Items.Add("Mahemdavad");
+                    CityPicker.Items.Add("Virpur");
+                    CityPicker.Items.Add("Galteshwar");
                 }
-                else if (Picker2.SelectedItem.ToString().Trim() == "Mehsana")
+                else if (DistrictPicker.SelectedItem.ToString().Trim() == "Mehsana")
                 {
-                    Picker3.Items.Clear();
-                    Picker3.IsEnabled = true;
-                    Picker3.Items.Add("Mehsana");
-                    Picker3.Items.Add("Becharaji");
-                    Picker3.Items.Add("Kadi");
-                    Picker3.Items.Add("Kheralu");
-                    Picker3.Items.Add("Vadnagar");
-                    Picker3.Items.Add("Visnagar");
-                    Picker3.Items.Add("Vijapur");
-                    Picker3.Items.Add("Unjha");
-                    Picker3.Items.Add("Kalol");
-                    Picker3.Items.Add("Satlasana");
-                    Picker3.Items.Add("Mansa");
-                    Picker3.Items.Add("Jotana");
-                    Picker3.Items.Add("Gozariya");
+                    CityPicker.Items.Clear();
+                    CityPicker.IsEnabled = true;
+                    CityPicker.Items.Add("Mehsana");
+                    CityPicker.Items.Add("Becharaji");
+                    CityPicker.Items.Add("Kadi");
+                    CityPicker.Items.Add("Kheralu");
+                    CityPicker.Items.Add("Vadnagar");
+                    CityPicker.Items.Add("Visnagar");
+                    CityPicker.Items.Add("Vijapur");
+                    CityPicker.Items.Add("Unjha");
+                    CityPicker.Items.Add("Kalol");
+                    CityPicker.Items.Add("Satlasana");
+                    CityPicker.Items.Add("Mansa");
+                    CityPicker.Items.Add("Jotana");
+                    CityPicker.Items.Add("Gozariya");
                 }
-                else if (Picker2.SelectedItem.ToString().Trim() == "Valsad")
+                else if (DistrictPicker.SelectedItem.ToString().Trim() == "Valsad")
                 {
-                    Picker3.Items.Clear();
-                    Picker3.IsEnabled = true;
-                    Picker3.Items.Add("Valsad");
-                    Picker3.Items.Add("Pardi");
-                    Picker3.Items.Add("Kaprada");
-                    Picker3.Items.Add("Umbergaon");
-                    Picker3.Items.Add("Dharampur");
-                    Picker3.Items.Add("Ahirgam");
-                    Picker3.Items.Add("Vapi (part)");
+                    CityPicker.Items.Clear();
+                    CityPicker.IsEnabled = true;
+                    CityPicker.Items.Add("Valsad");
+                    CityPicker.Items.Add("Pardi");
+                    CityPicker.Items.Add("Kaprada");
+                    CityPicker.Items.Add("Umbergaon");
+                    CityPicker.Items.Add("Dharampur");
+                    CityPicker.Items.Add("Ahirgam");
+                    CityPicker.Items.Add("Vapi (part)");
                 }
-                else if (Picker2.SelectedItem.ToString().Trim() == "Dang")
+                else if (DistrictPicker.SelectedItem.ToString().Trim() == "Dang")
                 {
-                    Picker3.Items.Clear();
-                    Picker3.IsEnabled = true;
-                    Picker3.Items.Add("Ahwa");
+                    CityPicker.Items.Clear();
+                    CityPicker.IsEnabled = true;
+                    CityPicker.Items.Add("Ahwa");
                 }
-                else if (Picker2.SelectedItem.ToString().Trim() == "Vadodara")
+                else if (DistrictPicker.SelectedItem.ToString().Trim() == "Vadodara")
                 {
-                    Picker3.Items.Clear();
-                    Picker3.IsEnabled = true;
-                    Picker3.Items.Add("Vadodara");
-                    Picker3.Items.Add("Bodeli");
-                    Picker3.Items.Add("Chhota Udaipur");
-                    Picker3.Items.Add("Dabhoi");
-                    Picker3.Items.Add("Nasvadi");
-                    Picker3.Items.Add("Sankheda");
-                    Picker3.Items.Add("Savli");
+                    CityPicker.Items.Clear();
+                    CityPicker.IsEnabled = true;
+                    CityPicker.Items.Add("Vadodara");
+                    CityPicker.Items.Add("Bodeli");
+                    CityPicker.Items.Add("Chhota Udaipur");
+                    CityPicker.Items.Add("Dabhoi");
+                    CityPicker.Items.Add("Nasvadi");
+                    CityPicker.Items.Add("Sankheda");
+                    CityPicker.Items.Add("Savli");
                 }
-                else if (Picker2.SelectedItem.ToString().Trim() == "Bharuch")
+                else if (DistrictPicker.SelectedItem.ToString().Trim() == "Bharuch")
                 {
-                    Picker3.Items.Clear();
-                    Picker3.IsEnabled = true;
-                    Picker3.Items.Add("Bharuch");
-                    Picker3.Items.Add("Ankleshwar");
-                    Picker3.Items.Add("Jambusar");
-                    Picker3.Items.Add("Amod");
-                    Picker3.Items.Add("Valia");
-                    Picker3.Items.Add("Hansot");
-                    Picker3.Items.Add("Jhagadia");
-                    Picker3.Items.Add("Vagra");
-                    Picker3.Items.Add("Zaghad");
-                    Picker3.Items.Add("Netrang");
+                    CityPicker.Items.Clear();
+                    CityPicker.IsEnabled = true;
+                    CityPicker.Items.Add("Bharuch");
+                    CityPicker.Items.Add("Ankleshwar");
+                    CityPicker.Items.Add("Jambusar");
+                    CityPicker.Items.Add("Amod");
+                    CityPicker.Items.Add("Valia");
+                    CityPicker.Items.Add("Hansot");
+                    CityPicker.Items.Add("Jhagadia");
+                    CityPicker.Items.Add("Vagra");
+                    CityPicker.Items.Add("Zaghad");
+                    CityPicker.Items.Add("Netrang");
                 }
-                else if (Picker2.SelectedItem.ToString().Trim() == "Panchmahal")
+                else if (DistrictPicker.SelectedItem.ToString().Trim() == "Panchmahal")
                 {
-                    Picker3.Items.Clear();
-                    Picker3.IsEnabled = true;
-                    Picker3.Items.Add("Godhra");
-                    Picker3.Items.Add("Morwa Hadaf");
-                    Picker3.Items.Add("Halol");
-                    Picker3.Items.Add("Shehra");
-                    Picker3.Items.Add("Kalol");
-                    Picker3.Items.Add("Ghoghamba");
-                    Picker3.Items.Add("Santrampur");
-                    Picker3.Items.Add("Jambughoda");
-                    Picker3.Items.Add("Kadana");
+                    CityPicker.Items.Clear();
+                    CityPicker.IsEnabled = true;
+                    CityPicker.Items.Add("Godhra");
+                    CityPicker.Items.Add("Morwa Hadaf");
+                    CityPicker.Items.Add("Halol");
+                    CityPicker.Items.Add("Shehra");
+                    CityPicker.Items.Add("Kalol");
+                    CityPicker.Items.Add("Ghoghamba");
+                    CityPicker.Items.Add("Santrampur");
+                    CityPicker.Items.Add("Jambughoda");
+                    CityPicker.Items.Add("Kadana");
                 }
-                else if (Picker2.SelectedItem.ToString().Trim() == "Patan")
+                else if (DistrictPicker.SelectedItem.ToString().Trim() == "Patan")
                 {
-                    Picker3.Items.Clear();
-                    Picker3.IsEnabled = true;
-                    Picker3.Items.Add("Patan");
-                    Picker3.Items.Add("Santalpur");
-                    Picker3.Items.Add("Radhanpur");
-                    Picker3.Items.Add("Chansma");
-                    Picker3.Items.Add("Sami");
-                    Picker3.Items.Add("Harij");
+                    CityPicker.Items.Clear();
+                    CityPicker.IsEnabled = true;
+                    CityPicker.Items.Add("Patan");
+                    CityPicker.Items.Add("Santalpur");
+                    CityPicker.Items.Add("Radhanpur");
+                    CityPicker.Items.Add("Chansma");
+                    CityPicker.Items.Add("Sami");
+                    CityPicker.Items.Add("Harij");
                 }
-                else if (Picker2.SelectedItem.ToString().Trim() == "Botad")
+                else if (DistrictPicker.SelectedItem.ToString().Trim() == "Botad")
                 {
-                    Picker3.Items.Clear();
-                    Picker3.IsEnabled = true;
-                    Picker3.Items.Add("Botad");
-                    Picker3.Items.Add("Gadhada");
-                    Picker3.Items.Add("Vallabhipur");
-                    Picker3.Items.Add("Barwala");
-                    Picker3.Items.Add("Ranpur");
+                    CityPicker.Items.Clear();
+                    CityPicker.IsEnabled = true;
+                    CityPicker.Items.Add("Botad");
+                    CityPicker.Items.Add("Gadhada");
+                    CityPicker.Items.Add("Vallabhipur");
+                    CityPicker.Items.Add("Barwala");
+                    CityPicker.Items.Add("Ranpur");
                 }
-                else if (Picker2.SelectedItem.ToString().Trim() == "Aravalli")
+                else if (DistrictPicker.SelectedItem.ToString().Trim() == "Aravalli")
                 {
-                    Picker3.Items.Clear();
-                    Picker3.IsEnabled = true;
-                    Picker3.Items.Add("Bhiloda");
-                    Picker3.Items.Add("Modasa");
-                    Picker3.Items.Add("Bayad");
-                    Picker3.Items.Add("Dhansura");
-                    Picker3.Items.Add("Meghraj");
-                    Picker3.Items.Add("Malpur");
-                    Picker3.Items.Add("Bhiloda");
-                    Picker3.Items.Add("Modasa");
+                    CityPicker.Items.Clear();
+                    CityPicker.IsEnabled = true;
+                    CityPicker.Items.Add("Bhiloda");
+                    CityPicker.Items.Add("Modasa");
+                    CityPicker.Items.Add("Bayad");
+                    CityPicker.Items.Add("Dhansura");
+                    CityPicker.Items.Add("Meghraj");
+                    CityPicker.Items.Add("Malpur");
+                    CityPicker.Items.Add("Bhiloda");
+                    CityPicker.Items.Add("Modasa");
                 }
-                else if (Picker2.SelectedItem.ToString().Trim() == "Narmada")
+                else if (DistrictPicker.SelectedItem.ToString().Trim() == "Narmada")
                 {
-                    Picker3.Items.Clear();
-                    Picker3.IsEnabled = true;
-                    Picker3.Items.Add("Rajpipla");
-                    Picker3.Items.Add("Sagbara");
-                    Picker3.Items.Add("Dediapada");
-                    Picker3.Items.Add("Nandod");
-                    Picker3.Items.Add("Tilkwada");
-                    Picker3.Items.Add("Garudeshwar");
+                    CityPicker.Items.Clear();
+                    CityPicker.IsEnabled = true;
+                    CityPicker.Items.Add("Rajpipla");
+                    CityPicker.Items.Add("Sagbara");
+                    CityPicker.Items.Add("Dediapada");
+                    CityPicker.Items.Add("Nandod");
+                    CityPicker.Items.Add("Tilkwada");
+                    CityPicker.Items.Add("Garudeshwar");
                 }
-                else if (Picker2.SelectedItem.ToString().Trim() == "Banaskantha")
+                else if (DistrictPicker.SelectedItem.ToString().Trim() == "Banaskantha")
                 {
-                    Picker3.Items.Clear();
-                    Picker3.IsEnabled = true;
-                    Picker3.Items.Add("Palanpur");
-                    Picker3.Items.Add("Vadgam");
-                    Picker3.Items.Add("Dhanera");
-                    Picker3.Items.Add("Deesa");
-                    Picker3.Items.Add("Tharad");
-                    Picker3.Items.Add("Vav");
-                    Picker3.Items.Add("Deodar");
-                    Picker3.Items.Add("Dantewada");
-                    Picker3.Items.Add("Danta");
-                    Picker3.Items.Add("Amirgadh Deodar");
-                    Picker3.Items.Add("Lakhani");
-                    Picker3.Items.Add("Dharampur");
-                    Picker3.Items.Add("Amirgadh");
+                    CityPicker.Items.Clear();
+                    CityPicker.IsEnabled = true;
+                    CityPicker.Items.Add("Palanpur");
+                    CityPicker.Items.Add("Vadgam");
+                    CityPicker.Items.Add("Dhanera");
+                    CityPicker.Items.Add("Deesa");
+                    CityPicker.Items.Add("Tharad");
+                    CityPicker.Items.Add("Vav");
+                    CityPicker.Items.Add("Deodar");
+                    CityPicker.Items.Add("Dantewada");
+                    CityPicker.Items.Add("Danta");
+                    CityPicker.Items.Add("Amirgadh Deodar");
+                    CityPicker.Items.Add("Lakhani");
+                    CityPicker.Items.Add("Dharampur");
+                    CityPicker.Items.Add("Amirgadh");
                 }
-                else if (Picker2.SelectedItem.ToString().Trim() == "Sabarkantha")
+                else if (DistrictPicker.SelectedItem.ToString().Trim() == "Sabarkantha")
                 {
-                    Picker3.Items.Clear();
-                    Picker3.IsEnabled = true;
-                    Picker3.Items.Add("Himatnagar");
-                    Picker3.Items.Add("Idar");
-                    Picker3.Items.Add("Prantij");
-                    Picker3.Items.Add("Malpur");
-                    Picker3.Items.Add("Modasa");
-                    Picker3.Items.Add("Bayad");
-                    Picker3.Items.Add("Meghraj");
-                    Picker3.Items.Add("Khedbrahma");
-                    Picker3.Items.Add("Bhiloda");
-                    Picker3.Items.Add("Talod");
-                    Picker3.Items.Add("Vijaynagar");
-                    Picker3.Items.Add("Vadalli");
+                    CityPicker.Items.Clear();
+                    CityPicker.IsEnabled = true;
+                    CityPicker.Items.Add("Himatnagar");
+                    CityPicker.Items.Add("Idar");
+                    CityPicker.Items.Add("Prantij");
+                    CityPicker.Items.Add("Malpur");
+                    CityPicker.Items.Add("Modasa");
+                    CityPicker.Items.Add("Bayad");
+                    CityPicker.Items.Add("Meghraj");
+                    CityPicker.Items.Add("Khedbrahma");
+                    CityPicker.Items.Add("Bhiloda");
+                    CityPicker.Items.Add("Talod");
+                    CityPicker.Items.Add("Vijaynagar");
+                    CityPicker.Items.Add("Vadalli");
                 }
-                else if (Picker2.SelectedItem.ToString().Trim() == "Bapu Nagar")
+                else if (DistrictPicker.SelectedItem.ToString().Trim() == "Bapu Nagar")
                 {
-                    Picker3.Items.Clear();
-                    Picker3.IsEnabled = true;
-                    Picker3.Items.Add("Bapu Nagar");
+                    CityPicker.Items.Clear();
+                    CityPicker.IsEnabled = true;
+                    CityPicker.Items.Add("Bapu Nagar");
                 }
-                else if (Picker2.SelectedItem.ToString().Trim() == "Navsari")
+                else if (DistrictPicker.SelectedItem.ToString().Trim() == "Navsari")
                 {
-                    Picker3.Items.Clear();
-                    Picker3.IsEnabled = true;
-                    Picker3.Items.Add("Navsari");
-                    Picker3.Items.Add("Vansda");
-                    Picker3.Items.Add("Chikhli");
-                    Picker3.Items.Add("Gandevi");
-                    Picker3.Items.Add("Jalalpore");
-                    Picker3.Items.Add("Bilimora");
-                    Picker3.Items.Add("Khergam");
+                    CityPicker.Items.Clear();
+                    CityPicker.IsEnabled = true;
+                    CityPicker.Items.Add("Navsari");
+                    CityPicker.Items.Add("Vansda");
+                    CityPicker.Items.Add("Chikhli");
+                    CityPicker.Items.Add("Gandevi");
+                    CityPicker.Items.Add("Jalalpore");
+                    CityPicker.Items.Add("Bilimora");
+                    CityPicker.Items.Add("Khergam");
                 }
 
-                else if (Picker2.SelectedItem.ToString().Trim() == "Ahmedabad")
+                else if (DistrictPicker.SelectedItem.ToString().Trim() == "Ahmedabad")
                 {
-                    Picker3.Items.Clear();
-                    Picker3.IsEnabled = true;
-                    Picker3.Items.Add("Ahmedabad City");
-                    Picker3.Items.Add("Sanand");
-                    Picker3.Items.Add("Viramgam");
-                    Picker3.Items.Add("Dholka");
-                    Picker3.Items.Add("Detroj");
-                    Picker3.Items.Add("Bavla");
-                    Picker3.Items.Add("Dholera");
-                    Picker3.Items.Add("Dhandhuka");
-                    Picker3.Items.Add("Mandal");
-                    Picker3.Items.Add("Kanjari");
-                    Picker3.Items.Add("Ranpur");
-                    Picker3.Items.Add("Golagram");
-                    Picker3.Items.Add("Umiyati");
-                    Picker3.Items.Add("Babra");
-                    Picker3.Items.Add("Chandola");
-                    Picker3.Items.Add("Babra");
-                    Picker3.Items.Add("Babriya");
-                    Picker3.Items.Add("Sakora");
+                    CityPicker.Items.Clear();
+                    CityPicker.IsEnabled = true;
+                    CityPicker.Items.Add("Ahmedabad City");
+                    CityPicker.Items.Add("Sanand");
+                    CityPicker.Items.Add("Viramgam");
+                    CityPicker.Items.Add("Dholka");
+                    CityPicker.Items.Add("Detroj");
+                    CityPicker.Items.Add("Bavla");
+                    CityPicker.Items.Add("Dholera");
+                    CityPicker.Items.Add("Dhandhuka");
+                    CityPicker.Items.Add("Mandal");
+                    CityPicker.Items.Add("Kanjari");
+                    CityPicker.Items.Add("Ranpur");
+                    CityPicker.Items.Add("Golagram");
+                    CityPicker.Items.Add("Umiyati");
+                    CityPicker.Items.Add("Babra");
+                    CityPicker.Items.Add("Chandola");
+                    CityPicker.Items.Add("Babra");
+                    CityPicker.Items.Add("Babriya");
+                    CityPicker.Items.Add("Sakora");
                 }
                 else
                 {
                     // A district that is selected but has no list of its own ends up with an empty
                     // city picker.
-                    Picker3.Items.Clear();
+                    CityPicker.Items.Clear();
                 }
             }
         }

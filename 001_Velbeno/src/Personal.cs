@@ -40,7 +40,7 @@ namespace Velbeno
             LoadState();
             _sqLiteConnection = DependencyService.Get<XamarinForms.SQLite.SQLite.ISQLite>().GetConnection();
             var s = _sqLiteConnection.Get<TrustProfile>(1);
-            Label11.Text = s.Stud_Id;
+            StudentIdLabel.Text = s.Stud_Id;
             _sqLiteConnection.CreateTable<personal25>();
 
 
@@ -73,7 +73,7 @@ namespace Velbeno
                sts = JsonConvert.DeserializeObject<List<states>>(responseString);
                 foreach (var per in sts)
                 {
-                    Picker1.Items.Add(per.StateName);
+                    StatePicker.Items.Add(per.StateName);
                     
 
                 }
@@ -87,7 +87,7 @@ namespace Velbeno
         private async void ButtonUpdate_OnClicked(object sender, EventArgs e)
         {
                 // A "/" in the address is not allowed (Validate); the escaped path would carry it, so refuse it here.
-                if (Editor1.Text != null && Editor1.Text.Contains("/"))
+                if (AddressEntry.Text != null && AddressEntry.Text.Contains("/"))
                 {
                     DisplayAlert("Notification", "Please Fill Proper Details", "OK", "CANCEL");
                     return;
@@ -97,117 +97,117 @@ namespace Velbeno
                 await Navigation.PushPopupAsync(loadingPage);
 
                 //validation
-                var validentry4 = Entry4.Text;
+                var validentry4 = MotherNameEntry.Text;
 
                 if (validentry4 == "" || validentry4 == null)
                 {
-                    Entry4.Text = "NULL";
+                    MotherNameEntry.Text = "NULL";
                 }
-                var validentry10 = Entry10.Text;
+                var validentry10 = AadharCardEntry.Text;
 
                 if (validentry10 == "" || validentry10 == null)
                 {
-                    Entry10.Text = "NULL";
+                    AadharCardEntry.Text = "NULL";
                 }
-                var validentry6 = Entry6.Text;
+                var validentry6 = MobileNoEntry.Text;
 
                 if (validentry6 == "" || validentry6 == null)
                 {
-                    Entry6.Text = "NULL";
+                    MobileNoEntry.Text = "NULL";
                 }
-                var validentry5 = Entry5.Text;
+                var validentry5 = EmailEntry.Text;
 
                 if (validentry5 == "" || validentry5 == null)
                 {
-                    Entry5.Text = "NULL";
+                    EmailEntry.Text = "NULL";
                 }
 
-                gender = Picker4.SelectedIndex == -1 ? Picker4.Title : Picker4.Items[Picker4.SelectedIndex];
-                var validentry11 = Entry11.Text;
+                gender = GenderPicker.SelectedIndex == -1 ? GenderPicker.Title : GenderPicker.Items[GenderPicker.SelectedIndex];
+                var validentry11 = TelephoneEntry.Text;
 
                 if (validentry11 == "" || validentry11 == null)
                 {
-                    Entry11.Text = "NULL";
+                    TelephoneEntry.Text = "NULL";
                 }
-                var validentry1 = Editor1.Text;
+                var validentry1 = AddressEntry.Text;
 
                 if (validentry1 == "" || validentry1 == null)
                 {
-                    Editor1.Text = "NULL";
+                    AddressEntry.Text = "NULL";
                 }
-                state = Picker1.SelectedIndex == -1 ? Picker1.Title : Picker1.Items[Picker1.SelectedIndex];
-                city = Picker3.SelectedIndex == -1 ? Picker3.Title : Picker3.Items[Picker3.SelectedIndex];
+                state = StatePicker.SelectedIndex == -1 ? StatePicker.Title : StatePicker.Items[StatePicker.SelectedIndex];
+                city = CityPicker.SelectedIndex == -1 ? CityPicker.Title : CityPicker.Items[CityPicker.SelectedIndex];
 
-                var validentry8 = Entry8.Text;
+                var validentry8 = AreaEntry.Text;
 
                 if (validentry8 == "" || validentry8 == null)
                 {
-                    Entry8.Text = "NULL";
+                    AreaEntry.Text = "NULL";
                 }
-                var validentry9 = Entry9.Text;
+                var validentry9 = PincodeEntry.Text;
 
                 if (validentry9 == "" || validentry9 == null)
                 {
-                    Entry9.Text = "0";
+                    PincodeEntry.Text = "0";
                 }
 
-                singleparent = Picker7.SelectedIndex == -1 ? Picker7.Title : Picker7.Items[Picker7.SelectedIndex];
+                singleparent = SingleParentPicker.SelectedIndex == -1 ? SingleParentPicker.Title : SingleParentPicker.Items[SingleParentPicker.SelectedIndex];
                 singleparentYes =
-                    Picker8.SelectedIndex == -1 ? Picker8.Title : Picker8.Items[Picker8.SelectedIndex];
+                    SingleParentReasonPicker.SelectedIndex == -1 ? SingleParentReasonPicker.Title : SingleParentReasonPicker.Items[SingleParentReasonPicker.SelectedIndex];
 
-                handi = Picker9.SelectedIndex == -1 ? Picker9.Title : Picker9.Items[Picker9.SelectedIndex];
-                var validentry12 = Entry12.Text;
+                handi = HandicappedPicker.SelectedIndex == -1 ? HandicappedPicker.Title : HandicappedPicker.Items[HandicappedPicker.SelectedIndex];
+                var validentry12 = HandicapDetailEntry.Text;
 
                 if (validentry12 == "" || validentry12 == null)
                 {
-                    Entry12.Text = "NULL";
+                    HandicapDetailEntry.Text = "NULL";
                 }
-                rent = Picker5.SelectedIndex == -1 ? Picker5.Title : Picker5.Items[Picker5.SelectedIndex];
-                var validentry7 = Entry7.Text;
+                rent = RentedResidencePicker.SelectedIndex == -1 ? RentedResidencePicker.Title : RentedResidencePicker.Items[RentedResidencePicker.SelectedIndex];
+                var validentry7 = LandmarkEntry.Text;
 
                 if (validentry7 == "" || validentry7 == null)
                 {
-                    Entry7.Text = "NULL";
+                    LandmarkEntry.Text = "NULL";
                 }
-                var date = DatePicker1.Date;
+                var date = BirthDatePicker.Date;
                 var dateTime = date.ToString("MM-dd-yyyy");
 
 
-                dist = Picker2.SelectedIndex == -1 ? Picker2.Title : Picker2.Items[Picker2.SelectedIndex];
+                dist = DistrictPicker.SelectedIndex == -1 ? DistrictPicker.Title : DistrictPicker.Items[DistrictPicker.SelectedIndex];
 
 
                 _sqLiteConnection.Update(new personal25
                 {
                     ID = 1,
-                    Last_Name = Entry1.Text,
-                    First_Name = Entry2.Text,
-                    Middle_Name = Entry3.Text,
-                    Mother_Name = Entry4.Text,
-                    Email_ID = Entry5.Text,
-                    Mobile_No = Entry6.Text,
-                    D_O_B = DatePicker1.Date.ToString(),
+                    Last_Name = LastNameEntry.Text,
+                    First_Name = FirstNameEntry.Text,
+                    Middle_Name = MiddleNameEntry.Text,
+                    Mother_Name = MotherNameEntry.Text,
+                    Email_ID = EmailEntry.Text,
+                    Mobile_No = MobileNoEntry.Text,
+                    D_O_B = BirthDatePicker.Date.ToString(),
                     Gender = gender,
-                    Address = Editor1.Text,
-                    Landmark = Entry7.Text,
-                    Area = Entry8.Text,
+                    Address = AddressEntry.Text,
+                    Landmark = LandmarkEntry.Text,
+                    Area = AreaEntry.Text,
                     State = state,
                     District = dist,
                     City = city,
-                    Pincode = Entry9.Text,
+                    Pincode = PincodeEntry.Text,
                     Rented = rent,
                     Jamat = Jamat.Text,
                     If_Single_Parent = singleparent,
                     If_Single_Parent_Yes = singleparentYes,
                     Handicapped = handi,
-                    Handicapped_Yes = Entry12.Text,
-                    Aadhar_Card = Entry10.Text,
-                    Telephone = Entry11.Text
+                    Handicapped_Yes = HandicapDetailEntry.Text,
+                    Aadhar_Card = AadharCardEntry.Text,
+                    Telephone = TelephoneEntry.Text
                 });
 
 
                 try
                 {
-                    var uri = new Uri("http://203.0.113.10/velbeno_testing1/test/" + PathSegment(Label11.Text) + "/" + PathSegment(Entry4.Text) + "/" + PathSegment(Entry10.Text) + "/" + PathSegment(Entry6.Text) + "/" + PathSegment(Entry5.Text) + "/" + PathSegment(gender) + "/" + PathSegment(Entry11.Text) + "/" + PathSegment(Editor1.Text) + "/" + PathSegment(state) + "/" + PathSegment(city) + "/" + PathSegment(Entry8.Text) + "/" + PathSegment(Entry9.Text) + "/" + PathSegment(singleparent) + "/" + PathSegment(singleparentYes) + "/" + PathSegment(handi) + "/" + PathSegment(Entry12.Text) + "/" + PathSegment(rent) + "/" + PathSegment(Entry7.Text) + "/" + PathSegment(dateTime) + "/" + PathSegment(dist));
+                    var uri = new Uri("http://203.0.113.10/velbeno_testing1/test/" + PathSegment(StudentIdLabel.Text) + "/" + PathSegment(MotherNameEntry.Text) + "/" + PathSegment(AadharCardEntry.Text) + "/" + PathSegment(MobileNoEntry.Text) + "/" + PathSegment(EmailEntry.Text) + "/" + PathSegment(gender) + "/" + PathSegment(TelephoneEntry.Text) + "/" + PathSegment(AddressEntry.Text) + "/" + PathSegment(state) + "/" + PathSegment(city) + "/" + PathSegment(AreaEntry.Text) + "/" + PathSegment(PincodeEntry.Text) + "/" + PathSegment(singleparent) + "/" + PathSegment(singleparentYes) + "/" + PathSegment(handi) + "/" + PathSegment(HandicapDetailEntry.Text) + "/" + PathSegment(rent) + "/" + PathSegment(LandmarkEntry.Text) + "/" + PathSegment(dateTime) + "/" + PathSegment(dist));
 
                     dynamic PostData = new ExpandoObject();
 
@@ -265,7 +265,7 @@ namespace Velbeno
                 var datetime = Convert.ToDateTime(studIdUpdate.D_O_B);
                 var dateTimeStringss = datetime.ToString("MM-dd-yyyy");
 
-                var uri = new Uri("http://203.0.113.10/velbeno_testing1/test/" + PathSegment(Label11.Text) + "/" + PathSegment(studIdUpdate.Mother_Name) + "/" + PathSegment(studIdUpdate.Aadhar_Card) + "/" + PathSegment(studIdUpdate.Mobile_No) + "/" + PathSegment(studIdUpdate.Email_ID) + "/" + PathSegment(studIdUpdate.Gender) + "/" + PathSegment(studIdUpdate.Telephone) + "/" + PathSegment(studIdUpdate.Address) + "/" + PathSegment(studIdUpdate.State) + "/" + PathSegment(studIdUpdate.City) + "/" + PathSegment(studIdUpdate.Area) + "/" + PathSegment(studIdUpdate.Pincode) + "/" + PathSegment(studIdUpdate.If_Single_Parent) + "/" + PathSegment(studIdUpdate.If_Single_Parent_Yes) + "/" + PathSegment(studIdUpdate.Handicapped) + "/" + PathSegment(studIdUpdate.Handicapped_Yes) + "/" + PathSegment(studIdUpdate.Rented) + "/" + PathSegment(studIdUpdate.Landmark) + "/" + PathSegment(dateTimeStringss) + "/" + PathSegment(studIdUpdate.District));
+                var uri = new Uri("http://203.0.113.10/velbeno_testing1/test/" + PathSegment(StudentIdLabel.Text) + "/" + PathSegment(studIdUpdate.Mother_Name) + "/" + PathSegment(studIdUpdate.Aadhar_Card) + "/" + PathSegment(studIdUpdate.Mobile_No) + "/" + PathSegment(studIdUpdate.Email_ID) + "/" + PathSegment(studIdUpdate.Gender) + "/" + PathSegment(studIdUpdate.Telephone) + "/" + PathSegment(studIdUpdate.Address) + "/" + PathSegment(studIdUpdate.State) + "/" + PathSegment(studIdUpdate.City) + "/" + PathSegment(studIdUpdate.Area) + "/" + PathSegment(studIdUpdate.Pincode) + "/" + PathSegment(studIdUpdate.If_Single_Parent) + "/" + PathSegment(studIdUpdate.If_Single_Parent_Yes) + "/" + PathSegment(studIdUpdate.Handicapped) + "/" + PathSegment(studIdUpdate.Handicapped_Yes) + "/" + PathSegment(studIdUpdate.Rented) + "/" + PathSegment(studIdUpdate.Landmark) + "/" + PathSegment(dateTimeStringss) + "/" + PathSegment(studIdUpdate.District));
 
 
                 dynamic PostData = new ExpandoObject();
@@ -286,7 +286,7 @@ namespace Velbeno
 
             try
             {
-                var uris = new Uri("http://203.0.113.10/velbeno_testing1/GetPersonal/" + Label11.Text);
+                var uris = new Uri("http://203.0.113.10/velbeno_testing1/GetPersonal/" + StudentIdLabel.Text);
 
                 using (var client = new HttpClient())
                 {
@@ -298,95 +298,95 @@ namespace Velbeno
                     {
                         GetPersonals.Add(_user);
 
-                        Entry1.Text = _user.Lname;
-                        Entry2.Text = _user.Fname;
-                        Entry3.Text = _user.Mname;
-                        Entry4.Text = _user.Mother_Name;
-                        Entry5.Text = _user.emailId;
-                        Entry6.Text = _user.MobNo;
-                        DatePicker1.Date = Convert.ToDateTime(_user.DOB);
-                        Picker4.Title = _user.gender;
-                        if (Picker4.Title == null)
+                        LastNameEntry.Text = _user.Lname;
+                        FirstNameEntry.Text = _user.Fname;
+                        MiddleNameEntry.Text = _user.Mname;
+                        MotherNameEntry.Text = _user.Mother_Name;
+                        EmailEntry.Text = _user.emailId;
+                        MobileNoEntry.Text = _user.MobNo;
+                        BirthDatePicker.Date = Convert.ToDateTime(_user.DOB);
+                        GenderPicker.Title = _user.gender;
+                        if (GenderPicker.Title == null)
                         {
-                            Picker4.Title = "Select Any";
+                            GenderPicker.Title = "Select Any";
 
                         }
-                        Editor1.Text = _user.address;
-                        Entry7.Text = _user.Landmark;
-                        Entry8.Text = _user.area;
-                        Picker1.Title = _user.state;
-                        if (Picker1.Title == null)
+                        AddressEntry.Text = _user.address;
+                        LandmarkEntry.Text = _user.Landmark;
+                        AreaEntry.Text = _user.area;
+                        StatePicker.Title = _user.state;
+                        if (StatePicker.Title == null)
                         {
-                            Picker1.Title = "Select Any";
+                            StatePicker.Title = "Select Any";
                         }
-                        Picker2.Title = _user.DistrictName;
-                        if (Picker2.Title == null)
+                        DistrictPicker.Title = _user.DistrictName;
+                        if (DistrictPicker.Title == null)
                         {
-                            Picker2.Title = "Select Any";
-                        }
-
-                        Picker3.Title = _user.city;
-                        if (Picker3.Title == null)
-                        {
-                            Picker3.Title = "Select Any";
+                            DistrictPicker.Title = "Select Any";
                         }
 
-
-
-                        Entry9.Text = _user.pincode;
-                        Picker5.Title = _user.RentedResidence;
-                        if (Picker5.Title == null)
+                        CityPicker.Title = _user.city;
+                        if (CityPicker.Title == null)
                         {
-                            Picker5.Title = "Select Any";
+                            CityPicker.Title = "Select Any";
+                        }
+
+
+
+                        PincodeEntry.Text = _user.pincode;
+                        RentedResidencePicker.Title = _user.RentedResidence;
+                        if (RentedResidencePicker.Title == null)
+                        {
+                            RentedResidencePicker.Title = "Select Any";
                         }
                         Jamat.Text = _user.Jamat;
-                        Picker7.Title = _user.singleparent;
-                        if (Picker7.Title == null)
+                        SingleParentPicker.Title = _user.singleparent;
+                        if (SingleParentPicker.Title == null)
                         {
-                            Picker7.Title = "Select Any";
+                            SingleParentPicker.Title = "Select Any";
                         }
-                        Picker8.Title = _user.singleparent_yes;
-                        if (Picker8.Title == null)
+                        SingleParentReasonPicker.Title = _user.singleparent_yes;
+                        if (SingleParentReasonPicker.Title == null)
                         {
-                            Picker8.Title = "Select Any";
+                            SingleParentReasonPicker.Title = "Select Any";
                         }
-                        Picker9.Title = _user.is_handi;
-                        if (Picker9.Title == null)
+                        HandicappedPicker.Title = _user.is_handi;
+                        if (HandicappedPicker.Title == null)
                         {
-                            Picker9.Title = "Select Any";
+                            HandicappedPicker.Title = "Select Any";
                         }
-                        Entry12.Text = _user.is_handi_yes;
-                        Entry10.Text = _user.AadharNo;
-                        Entry11.Text = _user.telno;
+                        HandicapDetailEntry.Text = _user.is_handi_yes;
+                        AadharCardEntry.Text = _user.AadharNo;
+                        TelephoneEntry.Text = _user.telno;
                     }
                 }
 
                 _sqLiteConnection.Insert(new personal25
                 {
                     
-                    Last_Name = Entry1.Text,
-                    First_Name = Entry2.Text,
-                    Middle_Name = Entry3.Text,
-                    Mother_Name = Entry4.Text,
-                    Email_ID = Entry5.Text,
-                    Mobile_No = Entry6.Text,
-                    D_O_B = DatePicker1.Date.ToString(),
-                    Gender = Picker4.Title,
-                    Address = Editor1.Text,
-                    Landmark = Entry7.Text,
-                    Area = Entry8.Text,
-                    State = Picker1.Title,
-                    District = Picker2.Title,
-                    City = Picker3.Title,
-                    Pincode = Entry9.Text,
-                    Rented = Picker5.Title,
+                    Last_Name = LastNameEntry.Text,
+                    First_Name = FirstNameEntry.Text,
+                    Middle_Name = MiddleNameEntry.Text,
+                    Mother_Name = MotherNameEntry.Text,
+                    Email_ID = EmailEntry.Text,
+                    Mobile_No = MobileNoEntry.Text,
+                    D_O_B = BirthDatePicker.Date.ToString(),
+                    Gender = GenderPicker.Title,
+                    Address = AddressEntry.Text,
+                    Landmark = LandmarkEntry.Text,
+                    Area = AreaEntry.Text,
+                    State = StatePicker.Title,
+                    District = DistrictPicker.Title,
+                    City = CityPicker.Title,
+                    Pincode = PincodeEntry.Text,
+                    Rented = RentedResidencePicker.Title,
                     Jamat = Jamat.Text,
-                    If_Single_Parent = Picker7.Title,
-                    If_Single_Parent_Yes = Picker8.Title,
-                    Handicapped = Picker9.Title,
-                    Handicapped_Yes = Entry12.Text,
-                    Aadhar_Card = Entry10.Text,
-                    Telephone = Entry11.Text
+                    If_Single_Parent = SingleParentPicker.Title,
+                    If_Single_Parent_Yes = SingleParentReasonPicker.Title,
+                    Handicapped = HandicappedPicker.Title,
+                    Handicapped_Yes = HandicapDetailEntry.Text,
+                    Aadhar_Card = AadharCardEntry.Text,
+                    Telephone = TelephoneEntry.Text
                 });
 
                 await Navigation.RemovePopupPageAsync(loadingPage);
@@ -399,29 +399,29 @@ namespace Velbeno
                 {
                     var getdata = _sqLiteConnection.Get<personal25>(1);
 
-                    Entry1.Text = getdata.Last_Name;
-                    Entry2.Text = getdata.First_Name;
-                    Entry3.Text = getdata.Middle_Name;
-                    Entry4.Text = getdata.Mother_Name;
-                    Entry5.Text = getdata.Email_ID;
-                    Entry6.Text = getdata.Mobile_No;
-                    DatePicker1.Date = Convert.ToDateTime(getdata.D_O_B);
-                    Picker4.Title = getdata.Gender;
-                    Editor1.Text = getdata.Address;
-                    Entry7.Text = getdata.Landmark;
-                    Entry8.Text = getdata.Area;
-                    Picker1.Title = getdata.State;
-                    Picker2.Title = getdata.District;
-                    Picker3.Title = getdata.City;
-                    Entry9.Text = getdata.Pincode;
-                    Picker5.Title = getdata.Rented;
+                    LastNameEntry.Text = getdata.Last_Name;
+                    FirstNameEntry.Text = getdata.First_Name;
+                    MiddleNameEntry.Text = getdata.Middle_Name;
+                    MotherNameEntry.Text = getdata.Mother_Name;
+                    EmailEntry.Text = getdata.Email_ID;
+                    MobileNoEntry.Text = getdata.Mobile_No;
+                    BirthDatePicker.Date = Convert.ToDateTime(getdata.D_O_B);
+                    GenderPicker.Title = getdata.Gender;
+                    AddressEntry.Text = getdata.Address;
+                    LandmarkEntry.Text = getdata.Landmark;
+                    AreaEntry.Text = getdata.Area;
+                    StatePicker.Title = getdata.State;
+                    DistrictPicker.Title = getdata.District;
+                    CityPicker.Title = getdata.City;
+                    PincodeEntry.Text = getdata.Pincode;
+                    RentedResidencePicker.Title = getdata.Rented;
                     Jamat.Text = getdata.Jamat;
-                    Picker7.Title = getdata.If_Single_Parent;
-                    Picker8.Title = getdata.If_Single_Parent_Yes;
-                    Picker9.Title = getdata.Handicapped;
-                    Entry12.Text = getdata.Handicapped_Yes;
-                    Entry10.Text = getdata.Aadhar_Card;
-                    Entry11.Text = getdata.Telephone;
+                    SingleParentPicker.Title = getdata.If_Single_Parent;
+                    SingleParentReasonPicker.Title = getdata.If_Single_Parent_Yes;
+                    HandicappedPicker.Title = getdata.Handicapped;
+                    HandicapDetailEntry.Text = getdata.Handicapped_Yes;
+                    AadharCardEntry.Text = getdata.Aadhar_Card;
+                    TelephoneEntry.Text = getdata.Telephone;
                     await Navigation.RemovePopupPageAsync(loadingPage);
 
 
@@ -450,23 +450,23 @@ namespace Velbeno
 
         private bool Validate()
         {
-            if (Editor1.Text != null && Editor1.Text.Contains("/"))
+            if (AddressEntry.Text != null && AddressEntry.Text.Contains("/"))
             {
                 if (DisplayAlert("Error", "(/)is not allowed please enter(-)", "OK").ToString() == "True")
                 {
-                    Editor1.Focus();
+                    AddressEntry.Focus();
                 }
 
-                Editor1.TextColor = Color.Red;
+                AddressEntry.TextColor = Color.Red;
                 return false;
             }
             else
             {
-                Editor1.TextColor = Color.Default;
+                AddressEntry.TextColor = Color.Default;
                 return true;
             }
         }
-        private void Editor1_OnTextChanged(object sender, TextChangedEventArgs e)
+        private void AddressEntry_OnTextChanged(object sender, TextChangedEventArgs e)
         {
             Validate();
 

@@ -31,34 +31,34 @@ namespace Velbeno.Tests
             using var app = new AppDriver();
             app.LogInScholarship();
             Open(app, "l5.png");
-            var state = app.Find<Picker>("Picker1");
+            var state = app.Find<Picker>("StatePicker");
             app.WaitFor(() => state.Items.Count > 0, "the states");
             Assert.Equal(new[] { "Gujarat", "Maharashtra", "Rajasthan" }, state.Items);
-            app.Type("Entry4", "Meera Patel");
-            app.Type("Entry5", "asha@example.org");
-            app.Type("Entry6", "9876543210");
-            app.Find<DatePicker>("DatePicker1").Date = new DateTime(2008, 5, 14);
-            app.Pick("Picker4", "Female");
+            app.Type("MotherNameEntry", "Meera Patel");
+            app.Type("EmailEntry", "asha@example.org");
+            app.Type("MobileNoEntry", "9876543210");
+            app.Find<DatePicker>("BirthDatePicker").Date = new DateTime(2008, 5, 14);
+            app.Pick("GenderPicker", "Female");
             app.Press("NEXT");
             app.WaitFor(() => app.Page.Title == "Address", "the Address tab");
-            app.Type("Editor1", "12 Ring Road");
-            app.Type("Entry7", "Opp. S/T Depot");
-            app.Pick("Picker1", "Gujarat");
-            app.Pick("Picker2", "Rajkot");
-            app.Pick("Picker3", "Gondal");
-            app.Type("Entry9", "360311");
+            app.Type("AddressEntry", "12 Ring Road");
+            app.Type("LandmarkEntry", "Opp. S/T Depot");
+            app.Pick("StatePicker", "Gujarat");
+            app.Pick("DistrictPicker", "Rajkot");
+            app.Pick("CityPicker", "Gondal");
+            app.Type("PincodeEntry", "360311");
             app.Press("NEXT");
             app.WaitFor(() => app.Page.Title == "Other's Details", "the last tab");
             Assert.Equal("Kalol Jamat", app.Find<Entry>("Jamat").Text);
-            app.Type("Entry11", "0281123456");
+            app.Type("TelephoneEntry", "0281123456");
             Save(app, "Updated Successfully");
 
             Open(app, "l5.png");
             Assert.Equal(new[] { "Meera Patel", "asha@example.org", "12 Ring Road", "Opp. S/T Depot", "360311", "0281123456" },
-                new[] { "Entry4", "Entry5", "Editor1", "Entry7", "Entry9", "Entry11" }.Select(n => app.Find<Entry>(n).Text));
+                new[] { "MotherNameEntry", "EmailEntry", "AddressEntry", "LandmarkEntry", "PincodeEntry", "TelephoneEntry" }.Select(n => app.Find<Entry>(n).Text));
             Assert.Equal(new[] { "Female", "Gujarat", "Rajkot", "Gondal", "No" },
-                new[] { "Picker4", "Picker1", "Picker2", "Picker3", "Picker5" }.Select(n => app.Find<Picker>(n).Title));
-            Assert.Equal(new DateTime(2008, 5, 14), app.Find<DatePicker>("DatePicker1").Date);
+                new[] { "GenderPicker", "StatePicker", "DistrictPicker", "CityPicker", "RentedResidencePicker" }.Select(n => app.Find<Picker>(n).Title));
+            Assert.Equal(new DateTime(2008, 5, 14), app.Find<DatePicker>("BirthDatePicker").Date);
         }
 
         // Job 10: the email entry says whether the address is valid; a "/" in the address is refused.
@@ -68,20 +68,20 @@ namespace Velbeno.Tests
             using var app = new AppDriver();
             app.LogInScholarship();
             Open(app, "l5.png");
-            var valid = app.Find<Label>("Emailisvalid");
-            app.Type("Entry5", "asha.example.org");
+            var valid = app.Find<Label>("EmailCheckLabel");
+            app.Type("EmailEntry", "asha.example.org");
             Assert.Equal("કૃપા કરીને માન્ય ઇમેઇલ દાખલ કરો", valid.Text);
-            app.Type("Entry5", "asha@example.org");
+            app.Type("EmailEntry", "asha@example.org");
             Assert.Equal("માન્ય", valid.Text);
 
             app.SelectTab("Address");
-            app.Type("Editor1", "12/B Ring Road");
+            app.Type("AddressEntry", "12/B Ring Road");
             Assert.Equal("(/)is not allowed please enter(-)", app.WaitForAlert().Message);
-            Assert.Equal(Color.Red, app.Find<Entry>("Editor1").TextColor);
+            Assert.Equal(Color.Red, app.Find<Entry>("AddressEntry").TextColor);
             app.Press("btn");
             Assert.Equal("Please Fill Proper Details", app.WaitForAlert().Message);
-            app.Type("Editor1", "12-B Ring Road");
-            Assert.Equal(Color.Default, app.Find<Entry>("Editor1").TextColor);
+            app.Type("AddressEntry", "12-B Ring Road");
+            Assert.Equal(Color.Default, app.Find<Entry>("AddressEntry").TextColor);
             Save(app, "Updated Successfully");
         }
 

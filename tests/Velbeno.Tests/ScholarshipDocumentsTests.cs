@@ -81,7 +81,7 @@ namespace Velbeno.Tests
             using var app = new AppDriver();
             app.LogInScholarship();
             ScholarshipDetailsTests.Open(app, "l5.png");
-            app.Type("Entry4", "Meera Patel");
+            app.Type("MotherNameEntry", "Meera Patel");
             ScholarshipDetailsTests.Save(app, "Updated Successfully");
             ScholarshipDetailsTests.Open(app, "l8.png");
             app.Type("Entry1", "Kiran Patel");
