@@ -287,15 +287,15 @@ namespace Velbeno
             }
             // With more than one '@', only the text between the first and second '@' is treated as
             // the domain part.
-            string[] mailarray = email.Split('@');
-            string username = mailarray[0];
-            string rightside = mailarray[1];
+            string[] emailParts = email.Split('@');
+            string username = emailParts[0];
+            string domainPart = emailParts[1];
             // The dot count of the domain part is used only by the "more than 3 labels" rule
             // further down.
-            string[] mailarray1 = rightside.Split('.');
+            string[] domainLabels = domainPart.Split('.');
             // Domain parts that match one of these words are rejected with the generic message.
-            string[] goodarray = { "space","quote","nopass"   };
-            if (rightside == "gmail")
+            string[] blockedDomains = { "space","quote","nopass"   };
+            if (domainPart == "gmail")
             {
                 // For gmail, the name part must be 6 to 30 characters, with no space and no "..".
                 // For example, "abcde" (5 characters) fails and "abcdef" passes.
@@ -311,7 +311,7 @@ namespace Velbeno
                 }
             }
 
-            else if (rightside == "yahoo")
+            else if (domainPart == "yahoo")
             {
                 // For yahoo, the name part must be 4 to 32 characters, with no space, no
                 // underscore and no "..".
@@ -327,7 +327,7 @@ namespace Velbeno
                 }
             }
 
-            else if (rightside == "rediffmail")
+            else if (domainPart == "rediffmail")
             {
                 // For rediffmail, the name part must be 4 to 25 characters, with no space, no ".."
                 // and no uppercase letter.
@@ -343,17 +343,17 @@ namespace Velbeno
                 }
             }
 
-            else if (rightside == "lmao" || rightside == "lele" || rightside == "miumium" || rightside == "yopmail")
+            else if (domainPart == "lmao" || domainPart == "lele" || domainPart == "miumium" || domainPart == "yopmail")
             {
                 EmailCheckLabel.Text = "તે માન્ય નથી";
                 return false;
             }
-            else if (mailarray1.Count() > 3)
+            else if (domainLabels.Count() > 3)
             {
                 EmailCheckLabel.Text = "આ માન્ય નથી";
                 return false;
             }
-            else if (goodarray.Contains(rightside))
+            else if (blockedDomains.Contains(domainPart))
             {
                 EmailCheckLabel.Text = "કૃપા કરીને માન્ય ઇમેઇલ દાખલ કરો";
                 return false;

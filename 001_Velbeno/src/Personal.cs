@@ -19,9 +19,9 @@ namespace Velbeno
     {
         public ObservableCollection<People> Peoples { get; set; } = new ObservableCollection<People>();
         private List<jamat> Jamats;
-        private List<states> sts;
-        private List<District> Dist1;
-        private List<City> Cty;
+        private List<states> stateList;
+        private List<District> districtList;
+        private List<City> cityList;
         private string id;
         private readonly SQLiteConnection _sqLiteConnection;
         public ObservableCollection<GetPersonal> GetPersonals { get; set; }
@@ -30,7 +30,7 @@ namespace Velbeno
         public string city;
         public string singleparent;
         public string singleparentYes;
-        public string handi;
+        public string handicapped;
         public string rent;
         public string dist;
 
@@ -70,8 +70,8 @@ namespace Velbeno
               
               responseString = response.Content.ReadAsStringAsync().Result;
 
-               sts = JsonConvert.DeserializeObject<List<states>>(responseString);
-                foreach (var per in sts)
+               stateList = JsonConvert.DeserializeObject<List<states>>(responseString);
+                foreach (var per in stateList)
                 {
                     StatePicker.Items.Add(per.StateName);
                     
@@ -97,56 +97,56 @@ namespace Velbeno
                 await Navigation.PushPopupAsync(loadingPage);
 
                 //validation
-                var validentry4 = MotherNameEntry.Text;
+                var typedMotherName = MotherNameEntry.Text;
 
-                if (validentry4 == "" || validentry4 == null)
+                if (typedMotherName == "" || typedMotherName == null)
                 {
                     MotherNameEntry.Text = "NULL";
                 }
-                var validentry10 = AadharCardEntry.Text;
+                var typedAadharCard = AadharCardEntry.Text;
 
-                if (validentry10 == "" || validentry10 == null)
+                if (typedAadharCard == "" || typedAadharCard == null)
                 {
                     AadharCardEntry.Text = "NULL";
                 }
-                var validentry6 = MobileNoEntry.Text;
+                var typedMobileNo = MobileNoEntry.Text;
 
-                if (validentry6 == "" || validentry6 == null)
+                if (typedMobileNo == "" || typedMobileNo == null)
                 {
                     MobileNoEntry.Text = "NULL";
                 }
-                var validentry5 = EmailEntry.Text;
+                var typedEmail = EmailEntry.Text;
 
-                if (validentry5 == "" || validentry5 == null)
+                if (typedEmail == "" || typedEmail == null)
                 {
                     EmailEntry.Text = "NULL";
                 }
 
                 gender = GenderPicker.SelectedIndex == -1 ? GenderPicker.Title : GenderPicker.Items[GenderPicker.SelectedIndex];
-                var validentry11 = TelephoneEntry.Text;
+                var typedTelephone = TelephoneEntry.Text;
 
-                if (validentry11 == "" || validentry11 == null)
+                if (typedTelephone == "" || typedTelephone == null)
                 {
                     TelephoneEntry.Text = "NULL";
                 }
-                var validentry1 = AddressEntry.Text;
+                var typedAddress = AddressEntry.Text;
 
-                if (validentry1 == "" || validentry1 == null)
+                if (typedAddress == "" || typedAddress == null)
                 {
                     AddressEntry.Text = "NULL";
                 }
                 state = StatePicker.SelectedIndex == -1 ? StatePicker.Title : StatePicker.Items[StatePicker.SelectedIndex];
                 city = CityPicker.SelectedIndex == -1 ? CityPicker.Title : CityPicker.Items[CityPicker.SelectedIndex];
 
-                var validentry8 = AreaEntry.Text;
+                var typedArea = AreaEntry.Text;
 
-                if (validentry8 == "" || validentry8 == null)
+                if (typedArea == "" || typedArea == null)
                 {
                     AreaEntry.Text = "NULL";
                 }
-                var validentry9 = PincodeEntry.Text;
+                var typedPincode = PincodeEntry.Text;
 
-                if (validentry9 == "" || validentry9 == null)
+                if (typedPincode == "" || typedPincode == null)
                 {
                     PincodeEntry.Text = "0";
                 }
@@ -155,22 +155,22 @@ namespace Velbeno
                 singleparentYes =
                     SingleParentReasonPicker.SelectedIndex == -1 ? SingleParentReasonPicker.Title : SingleParentReasonPicker.Items[SingleParentReasonPicker.SelectedIndex];
 
-                handi = HandicappedPicker.SelectedIndex == -1 ? HandicappedPicker.Title : HandicappedPicker.Items[HandicappedPicker.SelectedIndex];
-                var validentry12 = HandicapDetailEntry.Text;
+                handicapped = HandicappedPicker.SelectedIndex == -1 ? HandicappedPicker.Title : HandicappedPicker.Items[HandicappedPicker.SelectedIndex];
+                var typedHandicapDetail = HandicapDetailEntry.Text;
 
-                if (validentry12 == "" || validentry12 == null)
+                if (typedHandicapDetail == "" || typedHandicapDetail == null)
                 {
                     HandicapDetailEntry.Text = "NULL";
                 }
                 rent = RentedResidencePicker.SelectedIndex == -1 ? RentedResidencePicker.Title : RentedResidencePicker.Items[RentedResidencePicker.SelectedIndex];
-                var validentry7 = LandmarkEntry.Text;
+                var typedLandmark = LandmarkEntry.Text;
 
-                if (validentry7 == "" || validentry7 == null)
+                if (typedLandmark == "" || typedLandmark == null)
                 {
                     LandmarkEntry.Text = "NULL";
                 }
                 var date = BirthDatePicker.Date;
-                var dateTime = date.ToString("MM-dd-yyyy");
+                var birthDateText = date.ToString("MM-dd-yyyy");
 
 
                 dist = DistrictPicker.SelectedIndex == -1 ? DistrictPicker.Title : DistrictPicker.Items[DistrictPicker.SelectedIndex];
@@ -198,7 +198,7 @@ namespace Velbeno
                     Jamat = Jamat.Text,
                     If_Single_Parent = singleparent,
                     If_Single_Parent_Yes = singleparentYes,
-                    Handicapped = handi,
+                    Handicapped = handicapped,
                     Handicapped_Yes = HandicapDetailEntry.Text,
                     Aadhar_Card = AadharCardEntry.Text,
                     Telephone = TelephoneEntry.Text
@@ -207,7 +207,7 @@ namespace Velbeno
 
                 try
                 {
-                    var uri = new Uri("http://203.0.113.10/velbeno_testing1/test/" + PathSegment(StudentIdLabel.Text) + "/" + PathSegment(MotherNameEntry.Text) + "/" + PathSegment(AadharCardEntry.Text) + "/" + PathSegment(MobileNoEntry.Text) + "/" + PathSegment(EmailEntry.Text) + "/" + PathSegment(gender) + "/" + PathSegment(TelephoneEntry.Text) + "/" + PathSegment(AddressEntry.Text) + "/" + PathSegment(state) + "/" + PathSegment(city) + "/" + PathSegment(AreaEntry.Text) + "/" + PathSegment(PincodeEntry.Text) + "/" + PathSegment(singleparent) + "/" + PathSegment(singleparentYes) + "/" + PathSegment(handi) + "/" + PathSegment(HandicapDetailEntry.Text) + "/" + PathSegment(rent) + "/" + PathSegment(LandmarkEntry.Text) + "/" + PathSegment(dateTime) + "/" + PathSegment(dist));
+                    var uri = new Uri("http://203.0.113.10/velbeno_testing1/test/" + PathSegment(StudentIdLabel.Text) + "/" + PathSegment(MotherNameEntry.Text) + "/" + PathSegment(AadharCardEntry.Text) + "/" + PathSegment(MobileNoEntry.Text) + "/" + PathSegment(EmailEntry.Text) + "/" + PathSegment(gender) + "/" + PathSegment(TelephoneEntry.Text) + "/" + PathSegment(AddressEntry.Text) + "/" + PathSegment(state) + "/" + PathSegment(city) + "/" + PathSegment(AreaEntry.Text) + "/" + PathSegment(PincodeEntry.Text) + "/" + PathSegment(singleparent) + "/" + PathSegment(singleparentYes) + "/" + PathSegment(handicapped) + "/" + PathSegment(HandicapDetailEntry.Text) + "/" + PathSegment(rent) + "/" + PathSegment(LandmarkEntry.Text) + "/" + PathSegment(birthDateText) + "/" + PathSegment(dist));
 
                     dynamic PostData = new ExpandoObject();
 
@@ -216,14 +216,14 @@ namespace Velbeno
 
                     var content = new HttpClient();
                     var response = await content.PutAsync(uri, new StringContent(json, Encoding.UTF8, "application/json"));
-                    var responJsonText = await response.Content.ReadAsStringAsync();
+                    var replyText = await response.Content.ReadAsStringAsync();
 
                     await Navigation.RemovePopupPageAsync(loadingPage);
-                    if (responJsonText == "\"Updated Successfully\"")
+                    if (replyText == "\"Updated Successfully\"")
                     {
-                        var okcanc = await DisplayAlert("Notification", "Updated Successfully", "OK", "CANCEL");
+                        var accepted = await DisplayAlert("Notification", "Updated Successfully", "OK", "CANCEL");
 
-                        if (okcanc.ToString() == "True")
+                        if (accepted)
                         {
                             this.Navigation.RemovePage(this);
                         }
@@ -241,9 +241,9 @@ namespace Velbeno
                 {
                     await Navigation.RemovePopupPageAsync(loadingPage);
 
-                    var okcanc = await DisplayAlert("Notification", "Updated Successfully", "OK", "CANCEL");
+                    var accepted = await DisplayAlert("Notification", "Updated Successfully", "OK", "CANCEL");
 
-                    if (okcanc.ToString() == "True")
+                    if (accepted)
                     {
                         this.Navigation.RemovePage(this);
                     }
@@ -260,12 +260,12 @@ namespace Velbeno
 
             try
             {
-                var studIdUpdate = _sqLiteConnection.Get<personal25>(1);
+                var storedPersonal = _sqLiteConnection.Get<personal25>(1);
 
-                var datetime = Convert.ToDateTime(studIdUpdate.D_O_B);
-                var dateTimeStringss = datetime.ToString("MM-dd-yyyy");
+                var storedBirthDate = Convert.ToDateTime(storedPersonal.D_O_B);
+                var storedBirthDateText = storedBirthDate.ToString("MM-dd-yyyy");
 
-                var uri = new Uri("http://203.0.113.10/velbeno_testing1/test/" + PathSegment(StudentIdLabel.Text) + "/" + PathSegment(studIdUpdate.Mother_Name) + "/" + PathSegment(studIdUpdate.Aadhar_Card) + "/" + PathSegment(studIdUpdate.Mobile_No) + "/" + PathSegment(studIdUpdate.Email_ID) + "/" + PathSegment(studIdUpdate.Gender) + "/" + PathSegment(studIdUpdate.Telephone) + "/" + PathSegment(studIdUpdate.Address) + "/" + PathSegment(studIdUpdate.State) + "/" + PathSegment(studIdUpdate.City) + "/" + PathSegment(studIdUpdate.Area) + "/" + PathSegment(studIdUpdate.Pincode) + "/" + PathSegment(studIdUpdate.If_Single_Parent) + "/" + PathSegment(studIdUpdate.If_Single_Parent_Yes) + "/" + PathSegment(studIdUpdate.Handicapped) + "/" + PathSegment(studIdUpdate.Handicapped_Yes) + "/" + PathSegment(studIdUpdate.Rented) + "/" + PathSegment(studIdUpdate.Landmark) + "/" + PathSegment(dateTimeStringss) + "/" + PathSegment(studIdUpdate.District));
+                var uri = new Uri("http://203.0.113.10/velbeno_testing1/test/" + PathSegment(StudentIdLabel.Text) + "/" + PathSegment(storedPersonal.Mother_Name) + "/" + PathSegment(storedPersonal.Aadhar_Card) + "/" + PathSegment(storedPersonal.Mobile_No) + "/" + PathSegment(storedPersonal.Email_ID) + "/" + PathSegment(storedPersonal.Gender) + "/" + PathSegment(storedPersonal.Telephone) + "/" + PathSegment(storedPersonal.Address) + "/" + PathSegment(storedPersonal.State) + "/" + PathSegment(storedPersonal.City) + "/" + PathSegment(storedPersonal.Area) + "/" + PathSegment(storedPersonal.Pincode) + "/" + PathSegment(storedPersonal.If_Single_Parent) + "/" + PathSegment(storedPersonal.If_Single_Parent_Yes) + "/" + PathSegment(storedPersonal.Handicapped) + "/" + PathSegment(storedPersonal.Handicapped_Yes) + "/" + PathSegment(storedPersonal.Rented) + "/" + PathSegment(storedPersonal.Landmark) + "/" + PathSegment(storedBirthDateText) + "/" + PathSegment(storedPersonal.District));
 
 
                 dynamic PostData = new ExpandoObject();
@@ -275,7 +275,7 @@ namespace Velbeno
 
                 var content = new HttpClient();
                 var response = await content.PutAsync(uri, new StringContent(json, Encoding.UTF8, "application/json"));
-                var responJsonText = await response.Content.ReadAsStringAsync();
+                var replyText = await response.Content.ReadAsStringAsync();
               
 
             }
@@ -286,46 +286,46 @@ namespace Velbeno
 
             try
             {
-                var uris = new Uri("http://203.0.113.10/velbeno_testing1/GetPersonal/" + StudentIdLabel.Text);
+                var personalUri = new Uri("http://203.0.113.10/velbeno_testing1/GetPersonal/" + StudentIdLabel.Text);
 
                 using (var client = new HttpClient())
                 {
-                    var response = await client.GetStringAsync(uris);
+                    var response = await client.GetStringAsync(personalUri);
                     var users = JsonConvert.DeserializeObject<GetPersonal[]>(response);
 
 
-                    foreach (var _user in users)
+                    foreach (var personalRecord in users)
                     {
-                        GetPersonals.Add(_user);
+                        GetPersonals.Add(personalRecord);
 
-                        LastNameEntry.Text = _user.Lname;
-                        FirstNameEntry.Text = _user.Fname;
-                        MiddleNameEntry.Text = _user.Mname;
-                        MotherNameEntry.Text = _user.Mother_Name;
-                        EmailEntry.Text = _user.emailId;
-                        MobileNoEntry.Text = _user.MobNo;
-                        BirthDatePicker.Date = Convert.ToDateTime(_user.DOB);
-                        GenderPicker.Title = _user.gender;
+                        LastNameEntry.Text = personalRecord.Lname;
+                        FirstNameEntry.Text = personalRecord.Fname;
+                        MiddleNameEntry.Text = personalRecord.Mname;
+                        MotherNameEntry.Text = personalRecord.Mother_Name;
+                        EmailEntry.Text = personalRecord.emailId;
+                        MobileNoEntry.Text = personalRecord.MobNo;
+                        BirthDatePicker.Date = Convert.ToDateTime(personalRecord.DOB);
+                        GenderPicker.Title = personalRecord.gender;
                         if (GenderPicker.Title == null)
                         {
                             GenderPicker.Title = "Select Any";
 
                         }
-                        AddressEntry.Text = _user.address;
-                        LandmarkEntry.Text = _user.Landmark;
-                        AreaEntry.Text = _user.area;
-                        StatePicker.Title = _user.state;
+                        AddressEntry.Text = personalRecord.address;
+                        LandmarkEntry.Text = personalRecord.Landmark;
+                        AreaEntry.Text = personalRecord.area;
+                        StatePicker.Title = personalRecord.state;
                         if (StatePicker.Title == null)
                         {
                             StatePicker.Title = "Select Any";
                         }
-                        DistrictPicker.Title = _user.DistrictName;
+                        DistrictPicker.Title = personalRecord.DistrictName;
                         if (DistrictPicker.Title == null)
                         {
                             DistrictPicker.Title = "Select Any";
                         }
 
-                        CityPicker.Title = _user.city;
+                        CityPicker.Title = personalRecord.city;
                         if (CityPicker.Title == null)
                         {
                             CityPicker.Title = "Select Any";
@@ -333,31 +333,31 @@ namespace Velbeno
 
 
 
-                        PincodeEntry.Text = _user.pincode;
-                        RentedResidencePicker.Title = _user.RentedResidence;
+                        PincodeEntry.Text = personalRecord.pincode;
+                        RentedResidencePicker.Title = personalRecord.RentedResidence;
                         if (RentedResidencePicker.Title == null)
                         {
                             RentedResidencePicker.Title = "Select Any";
                         }
-                        Jamat.Text = _user.Jamat;
-                        SingleParentPicker.Title = _user.singleparent;
+                        Jamat.Text = personalRecord.Jamat;
+                        SingleParentPicker.Title = personalRecord.singleparent;
                         if (SingleParentPicker.Title == null)
                         {
                             SingleParentPicker.Title = "Select Any";
                         }
-                        SingleParentReasonPicker.Title = _user.singleparent_yes;
+                        SingleParentReasonPicker.Title = personalRecord.singleparent_yes;
                         if (SingleParentReasonPicker.Title == null)
                         {
                             SingleParentReasonPicker.Title = "Select Any";
                         }
-                        HandicappedPicker.Title = _user.is_handi;
+                        HandicappedPicker.Title = personalRecord.is_handi;
                         if (HandicappedPicker.Title == null)
                         {
                             HandicappedPicker.Title = "Select Any";
                         }
-                        HandicapDetailEntry.Text = _user.is_handi_yes;
-                        AadharCardEntry.Text = _user.AadharNo;
-                        TelephoneEntry.Text = _user.telno;
+                        HandicapDetailEntry.Text = personalRecord.is_handi_yes;
+                        AadharCardEntry.Text = personalRecord.AadharNo;
+                        TelephoneEntry.Text = personalRecord.telno;
                     }
                 }
 
@@ -397,31 +397,31 @@ namespace Velbeno
 
                 try
                 {
-                    var getdata = _sqLiteConnection.Get<personal25>(1);
+                    var storedPersonal = _sqLiteConnection.Get<personal25>(1);
 
-                    LastNameEntry.Text = getdata.Last_Name;
-                    FirstNameEntry.Text = getdata.First_Name;
-                    MiddleNameEntry.Text = getdata.Middle_Name;
-                    MotherNameEntry.Text = getdata.Mother_Name;
-                    EmailEntry.Text = getdata.Email_ID;
-                    MobileNoEntry.Text = getdata.Mobile_No;
-                    BirthDatePicker.Date = Convert.ToDateTime(getdata.D_O_B);
-                    GenderPicker.Title = getdata.Gender;
-                    AddressEntry.Text = getdata.Address;
-                    LandmarkEntry.Text = getdata.Landmark;
-                    AreaEntry.Text = getdata.Area;
-                    StatePicker.Title = getdata.State;
-                    DistrictPicker.Title = getdata.District;
-                    CityPicker.Title = getdata.City;
-                    PincodeEntry.Text = getdata.Pincode;
-                    RentedResidencePicker.Title = getdata.Rented;
-                    Jamat.Text = getdata.Jamat;
-                    SingleParentPicker.Title = getdata.If_Single_Parent;
-                    SingleParentReasonPicker.Title = getdata.If_Single_Parent_Yes;
-                    HandicappedPicker.Title = getdata.Handicapped;
-                    HandicapDetailEntry.Text = getdata.Handicapped_Yes;
-                    AadharCardEntry.Text = getdata.Aadhar_Card;
-                    TelephoneEntry.Text = getdata.Telephone;
+                    LastNameEntry.Text = storedPersonal.Last_Name;
+                    FirstNameEntry.Text = storedPersonal.First_Name;
+                    MiddleNameEntry.Text = storedPersonal.Middle_Name;
+                    MotherNameEntry.Text = storedPersonal.Mother_Name;
+                    EmailEntry.Text = storedPersonal.Email_ID;
+                    MobileNoEntry.Text = storedPersonal.Mobile_No;
+                    BirthDatePicker.Date = Convert.ToDateTime(storedPersonal.D_O_B);
+                    GenderPicker.Title = storedPersonal.Gender;
+                    AddressEntry.Text = storedPersonal.Address;
+                    LandmarkEntry.Text = storedPersonal.Landmark;
+                    AreaEntry.Text = storedPersonal.Area;
+                    StatePicker.Title = storedPersonal.State;
+                    DistrictPicker.Title = storedPersonal.District;
+                    CityPicker.Title = storedPersonal.City;
+                    PincodeEntry.Text = storedPersonal.Pincode;
+                    RentedResidencePicker.Title = storedPersonal.Rented;
+                    Jamat.Text = storedPersonal.Jamat;
+                    SingleParentPicker.Title = storedPersonal.If_Single_Parent;
+                    SingleParentReasonPicker.Title = storedPersonal.If_Single_Parent_Yes;
+                    HandicappedPicker.Title = storedPersonal.Handicapped;
+                    HandicapDetailEntry.Text = storedPersonal.Handicapped_Yes;
+                    AadharCardEntry.Text = storedPersonal.Aadhar_Card;
+                    TelephoneEntry.Text = storedPersonal.Telephone;
                     await Navigation.RemovePopupPageAsync(loadingPage);
 
 
