@@ -25,7 +25,7 @@ namespace Velbeno
 			InitializeComponent ();
 		    _sqLiteConnection = DependencyService.Get<XamarinForms.SQLite.SQLite.ISQLite>().GetConnection();
 		    var userDetails = _sqLiteConnection.Get<TrustProfile>(1);
-		    Label11.Text = userDetails.Stud_Id;
+		    StudentIdLabel.Text = userDetails.Stud_Id;
 		    _sqLiteConnection.CreateTable<famly11>();
 		    GetFamilies = new ObservableCollection<GetFamily>();
 		    var userDetails5 = _sqLiteConnection.Get<ISCONFIRM>(1);
@@ -35,138 +35,138 @@ namespace Velbeno
 		    }
         }
 
-        private void Move2(object sender, EventArgs e)
+        private void FatherNextButton_OnClicked(object sender, EventArgs e)
         {
-            CurrentPage = Page2;
+            CurrentPage = MotherTab;
         }
 
-        private void Move3(object sender, EventArgs e)
+        private void MotherNextButton_OnClicked(object sender, EventArgs e)
         {
-            CurrentPage = Page3;
+            CurrentPage = MembersTab;
         }
 
-        private void Move4(object sender, EventArgs e)
+        private void MembersNextButton_OnClicked(object sender, EventArgs e)
         {
-            CurrentPage = Page4;
+            CurrentPage = IncomeTab;
         }
 
         private async void Update(object sender, EventArgs e)
         {
             var loadingPage = new LoadingPopupPage();
             await Navigation.PushPopupAsync(loadingPage);
-            var fn = Entry1.Text;
+            var fn = FatherNameEntry.Text;
             if (fn == "" ^ fn == null)
             {
-                Entry1.Text = "NULL";
+                FatherNameEntry.Text = "NULL";
             }
-            var fadd = Entry2.Text;
+            var fadd = FatherAddressEntry.Text;
             if (fadd == "" ^ fadd == null)
             {
-                Entry2.Text = "NULL";
+                FatherAddressEntry.Text = "NULL";
             }
-            var fmob = Entry3.Text;
+            var fmob = FatherMobileEntry.Text;
             if (fmob == "" ^ fmob == null)
             {
-                Entry3.Text = "NULL";
+                FatherMobileEntry.Text = "NULL";
             }
-            var femail = Entry4.Text;
+            var femail = FatherEmailEntry.Text;
             if (femail == "" ^ femail == null)
             {
-                Entry4.Text = "NULL";
+                FatherEmailEntry.Text = "NULL";
             }
-            var moname = Entry5.Text;
+            var moname = MotherNameEntry.Text;
             if (moname == "" ^ moname == null)
             {
-                Entry5.Text = "NULL";
+                MotherNameEntry.Text = "NULL";
             }
-            var moadd = Entry6.Text;
+            var moadd = MotherAddressEntry.Text;
             if (moadd == "" ^ moadd == null)
             {
-                Entry6.Text = "NULL";
+                MotherAddressEntry.Text = "NULL";
             }
-            var momob = Entry7.Text;
+            var momob = MotherMobileEntry.Text;
             if (momob == "" ^ momob == null)
             {
-                Entry7.Text = "NULL";
+                MotherMobileEntry.Text = "NULL";
             }
-            var moemail = Entry8.Text;
+            var moemail = MotherEmailEntry.Text;
             if (moemail == "" ^ moemail == null)
             {
-                Entry8.Text = "NULL";
+                MotherEmailEntry.Text = "NULL";
             }
-            var nofdep = Entry9.Text;
+            var nofdep = DependentsEntry.Text;
             if (nofdep == "" ^ nofdep == null)
             {
-                Entry9.Text = 0.ToString();
+                DependentsEntry.Text = 0.ToString();
             }
-            var nofnon = Entry10.Text;
+            var nofnon = NonDependentsEntry.Text;
             if (nofnon == "" ^ nofnon == null)
             {
-                Entry10.Text = 0.ToString();
+                NonDependentsEntry.Text = 0.ToString();
             }
-            var notal = Entry11.Text;
+            var notal = TotalMembersEntry.Text;
             if (notal == "" ^ notal == null)
             {
-                Entry11.Text = 0.ToString();
+                TotalMembersEntry.Text = 0.ToString();
             }
-            var qual = Entry12.Text;
+            var qual = EducatedTill10thEntry.Text;
             if (qual == "" ^ qual == null)
             {
-                Entry12.Text = 0.ToString();
+                EducatedTill10thEntry.Text = 0.ToString();
             }
-            var nopersp = Entry13.Text;
+            var nopersp = StudyingMembersEntry.Text;
             if (nopersp == "" ^ nopersp == null)
             {
-                Entry13.Text = 0.ToString();
+                StudyingMembersEntry.Text = 0.ToString();
             }
-            var anninc = Entry14.Text;
+            var anninc = AnnualIncomeEntry.Text;
             if (anninc == "" ^ anninc == null)
             {
-                Entry14.Text = 0.ToString();
+                AnnualIncomeEntry.Text = 0.ToString();
             }
-            var iwhouse = Entry15.Text;
+            var iwhouse = MonthlyRentEntry.Text;
             if (iwhouse == "" ^ iwhouse == null)
             {
-                Entry15.Text = 0.ToString();
+                MonthlyRentEntry.Text = 0.ToString();
             }
-            var eletbillam = Entry16.Text;
+            var eletbillam = ElectricityBillEntry.Text;
             if (eletbillam == "" ^ eletbillam == null)
             {
-                Entry16.Text = 0.ToString();
+                ElectricityBillEntry.Text = 0.ToString();
             }
-            p5 = Picker1.SelectedIndex == -1 ? Picker1.Title : Picker1.SelectedIndex.ToString();
-            p6 = Picker2.SelectedIndex == -1 ? Picker2.Title : Picker2.SelectedIndex.ToString();
-            p7 = Picker3.SelectedIndex == -1 ? Picker3.Title : Picker3.SelectedIndex.ToString();
+            p5 = FatherOccupationPicker.SelectedIndex == -1 ? FatherOccupationPicker.Title : FatherOccupationPicker.SelectedIndex.ToString();
+            p6 = MotherOccupationPicker.SelectedIndex == -1 ? MotherOccupationPicker.Title : MotherOccupationPicker.SelectedIndex.ToString();
+            p7 = HouseOwnPicker.SelectedIndex == -1 ? HouseOwnPicker.Title : HouseOwnPicker.SelectedIndex.ToString();
             _sqLiteConnection.Update(new famly11
             {
                 ID = 1,
-                Father_Name = Entry1.Text,
-                F_Address = Entry2.Text,
-                F_Mobile = Entry3.Text,
-                F_EmailId = Entry4.Text,
+                Father_Name = FatherNameEntry.Text,
+                F_Address = FatherAddressEntry.Text,
+                F_Mobile = FatherMobileEntry.Text,
+                F_EmailId = FatherEmailEntry.Text,
                 F_Occupation = p5,
-                Mother_Name = Entry5.Text,
-                M_Address = Entry6.Text,
-                M_Mobile = Entry7.Text,
-                M_EmailId = Entry8.Text,
+                Mother_Name = MotherNameEntry.Text,
+                M_Address = MotherAddressEntry.Text,
+                M_Mobile = MotherMobileEntry.Text,
+                M_EmailId = MotherEmailEntry.Text,
                 M_Occupation = p6,
-                No_Of_Dependencies = Entry9.Text,
-                No_of_Non_Dependencies = Entry10.Text,
-                Total = Entry11.Text,
-                Members_Educated_till_10th = Entry12.Text,
-                Member_Currently_Persuing_Education = Entry13.Text,
-                Annual_Family_Income = Entry14.Text,
+                No_Of_Dependencies = DependentsEntry.Text,
+                No_of_Non_Dependencies = NonDependentsEntry.Text,
+                Total = TotalMembersEntry.Text,
+                Members_Educated_till_10th = EducatedTill10thEntry.Text,
+                Member_Currently_Persuing_Education = StudyingMembersEntry.Text,
+                Annual_Family_Income = AnnualIncomeEntry.Text,
                 House_Own = p7,
-                If_House_Rented_per_Month = Entry15.Text,
-                Electricity_Bill_Amt_Month = Entry16.Text,
+                If_House_Rented_per_Month = MonthlyRentEntry.Text,
+                Electricity_Bill_Amt_Month = ElectricityBillEntry.Text,
             });
             try
             {
                 var uri =
-                    new Uri("http://203.0.113.10/velbeno_testing1/family/" + PathSegment(Label11.Text) + "/" + PathSegment(Entry1.Text) + "/" +
-                            PathSegment(p5) + "/" + PathSegment(Entry2.Text) + "/" + PathSegment(Entry3.Text) + "/" + PathSegment(Entry4.Text) + "/" + PathSegment(Entry5.Text) + "/" +
-                            PathSegment(p6) + "/" + PathSegment(Entry6.Text) + "/" + PathSegment(Entry7.Text) + "/" + PathSegment(Entry8.Text) + "/" + PathSegment(Entry9.Text) + "/" + PathSegment(Entry10.Text) + "/" + PathSegment(Entry11.Text) + "/" + PathSegment(Entry12.Text) + "/" + PathSegment(Entry13.Text) + "/" + PathSegment(Entry14.Text) + "/" + PathSegment(p7) + 
-                            "/" + PathSegment(Entry15.Text) + "/" + PathSegment(Entry16.Text));
+                    new Uri("http://203.0.113.10/velbeno_testing1/family/" + PathSegment(StudentIdLabel.Text) + "/" + PathSegment(FatherNameEntry.Text) + "/" +
+                            PathSegment(p5) + "/" + PathSegment(FatherAddressEntry.Text) + "/" + PathSegment(FatherMobileEntry.Text) + "/" + PathSegment(FatherEmailEntry.Text) + "/" + PathSegment(MotherNameEntry.Text) + "/" +
+                            PathSegment(p6) + "/" + PathSegment(MotherAddressEntry.Text) + "/" + PathSegment(MotherMobileEntry.Text) + "/" + PathSegment(MotherEmailEntry.Text) + "/" + PathSegment(DependentsEntry.Text) + "/" + PathSegment(NonDependentsEntry.Text) + "/" + PathSegment(TotalMembersEntry.Text) + "/" + PathSegment(EducatedTill10thEntry.Text) + "/" + PathSegment(StudyingMembersEntry.Text) + "/" + PathSegment(AnnualIncomeEntry.Text) + "/" + PathSegment(p7) + 
+                            "/" + PathSegment(MonthlyRentEntry.Text) + "/" + PathSegment(ElectricityBillEntry.Text));
                 dynamic expando = new System.Dynamic.ExpandoObject();
                 var abc = "";
                 abc = JsonConvert.SerializeObject(expando);
@@ -201,34 +201,34 @@ namespace Velbeno
             
         }
 
-        private void Entry10_OnTextChanged(object sender, TextChangedEventArgs e)
+        private void NonDependentsEntry_OnTextChanged(object sender, TextChangedEventArgs e)
         {
-            if (Entry10.Text == "")
+            if (NonDependentsEntry.Text == "")
             {
                 B = 0;
             }
             else
             {
-                int.TryParse(Entry10.Text, out B);
+                int.TryParse(NonDependentsEntry.Text, out B);
             }
-            int.TryParse(Entry9.Text, out A);
+            int.TryParse(DependentsEntry.Text, out A);
             C = (A + B);
-            Entry11.Text = C.ToString();
+            TotalMembersEntry.Text = C.ToString();
         }
 
-        private void Entry9_OnTextChanged(object sender, TextChangedEventArgs e)
+        private void DependentsEntry_OnTextChanged(object sender, TextChangedEventArgs e)
         {
-            if (Entry9.Text == "")
+            if (DependentsEntry.Text == "")
             {
                 A = 0;
             }
             else
             {
-                int.TryParse(Entry9.Text, out A);
+                int.TryParse(DependentsEntry.Text, out A);
             }
-            int.TryParse(Entry10.Text, out B);
+            int.TryParse(NonDependentsEntry.Text, out B);
             C = (A + B);
-            Entry11.Text = C.ToString();
+            TotalMembersEntry.Text = C.ToString();
         }
 
         private async void Family_OnAppearing(object sender, EventArgs e)
@@ -239,7 +239,7 @@ namespace Velbeno
             {
                 var userDetails = _sqLiteConnection.Get<famly11>(1);
                 var uri =
-                    new Uri("http://203.0.113.10/velbeno_testing1/family/" + PathSegment(Label11.Text) + "/" + PathSegment(userDetails.Father_Name) + "/" +
+                    new Uri("http://203.0.113.10/velbeno_testing1/family/" + PathSegment(StudentIdLabel.Text) + "/" + PathSegment(userDetails.Father_Name) + "/" +
                             PathSegment(userDetails.F_Occupation) + "/" + PathSegment(userDetails.F_Address) + "/" + PathSegment(userDetails.F_Mobile) + "/" +
                             PathSegment(userDetails.F_EmailId) + "/" + PathSegment(userDetails.Mother_Name) + "/" + PathSegment(userDetails.M_Occupation) + "/" +
                             PathSegment(userDetails.M_Address) + "/" + PathSegment(userDetails.M_Mobile) + "/" + PathSegment(userDetails.M_EmailId) + "/" + PathSegment(userDetails.No_Of_Dependencies) + "/" + PathSegment(userDetails.No_of_Non_Dependencies) + "/"
@@ -261,7 +261,7 @@ namespace Velbeno
             try
             {
                 var uri =
-                    new Uri("http://203.0.113.10/velbeno_testing1/GetFamily/" + Label11.Text);
+                    new Uri("http://203.0.113.10/velbeno_testing1/GetFamily/" + StudentIdLabel.Text);
                 using (var client = new HttpClient())
                 {
                     var response = await client.GetStringAsync(uri);
@@ -269,45 +269,45 @@ namespace Velbeno
                     foreach (var GetFamily in postItems1)
                     {
                         GetFamilies.Add(GetFamily);
-                        Entry1.Text = GetFamily.Mname;
-                        Entry2.Text = GetFamily.Father_Add;
-                        Entry3.Text = GetFamily.Father_Mob;
-                        Entry4.Text = GetFamily.Father_Email;
+                        FatherNameEntry.Text = GetFamily.Mname;
+                        FatherAddressEntry.Text = GetFamily.Father_Add;
+                        FatherMobileEntry.Text = GetFamily.Father_Mob;
+                        FatherEmailEntry.Text = GetFamily.Father_Email;
                         if (GetFamily.Father_Occ == null ^ GetFamily.Father_Occ == "Select Any")
                         {
-                            Picker1.Title = "Select Any";
+                            FatherOccupationPicker.Title = "Select Any";
                         }
                         else
                         {
-                            Picker1.SelectedIndex = Convert.ToInt32(GetFamily.Father_Occ);
+                            FatherOccupationPicker.SelectedIndex = Convert.ToInt32(GetFamily.Father_Occ);
                         }
-                        Entry5.Text = GetFamily.Mother_Name;
-                        Entry6.Text = GetFamily.Mother_Add;
-                        Entry7.Text = GetFamily.Mother_Mob;
-                        Entry8.Text = GetFamily.Mother_Email;
+                        MotherNameEntry.Text = GetFamily.Mother_Name;
+                        MotherAddressEntry.Text = GetFamily.Mother_Add;
+                        MotherMobileEntry.Text = GetFamily.Mother_Mob;
+                        MotherEmailEntry.Text = GetFamily.Mother_Email;
                         if (GetFamily.Mother_occ == null ^ GetFamily.Mother_occ == "Select Any")
                         {
-                            Picker2.Title = "Select Any";
+                            MotherOccupationPicker.Title = "Select Any";
                         }
                         else
                         {
-                            Picker2.SelectedIndex = Convert.ToInt32(GetFamily.Mother_occ);
+                            MotherOccupationPicker.SelectedIndex = Convert.ToInt32(GetFamily.Mother_occ);
                         }
-                        Entry9.Text = GetFamily.No_of_Eaerning_Person.ToString();
-                        Entry10.Text = GetFamily.No_of_Non_Earning_Person.ToString();
-                        Entry12.Text = GetFamily.Qual_10th.ToString();
-                        Entry13.Text = GetFamily.No_of_Person_Curr_Persuing_Edu.ToString();
-                        Entry14.Text = GetFamily.Annual_income.ToString();
+                        DependentsEntry.Text = GetFamily.No_of_Eaerning_Person.ToString();
+                        NonDependentsEntry.Text = GetFamily.No_of_Non_Earning_Person.ToString();
+                        EducatedTill10thEntry.Text = GetFamily.Qual_10th.ToString();
+                        StudyingMembersEntry.Text = GetFamily.No_of_Person_Curr_Persuing_Edu.ToString();
+                        AnnualIncomeEntry.Text = GetFamily.Annual_income.ToString();
                         if (GetFamily.House_Own == null ^ GetFamily.House_Own == "Select Any")
                         {
-                            Picker3.Title = "Select Any";
+                            HouseOwnPicker.Title = "Select Any";
                         }
                         else
                         {
-                            Picker3.SelectedIndex = Convert.ToInt32(GetFamily.House_Own);
+                            HouseOwnPicker.SelectedIndex = Convert.ToInt32(GetFamily.House_Own);
                         }
-                        Entry15.Text = GetFamily.Rent_Per_Month.ToString();
-                        Entry16.Text = GetFamily.Elect_BillAmt.ToString();
+                        MonthlyRentEntry.Text = GetFamily.Rent_Per_Month.ToString();
+                        ElectricityBillEntry.Text = GetFamily.Elect_BillAmt.ToString();
                         
                         if (GetFamily.Father_Occ == null ^ GetFamily.Father_Occ == "Select Any")
                         {
@@ -315,7 +315,7 @@ namespace Velbeno
                         }
                         else
                         {
-                            f_occ = Picker1.SelectedIndex;
+                            f_occ = FatherOccupationPicker.SelectedIndex;
                         }
                         if (GetFamily.Mother_occ == null ^ GetFamily.Mother_occ == "Select Any")
                         {
@@ -323,7 +323,7 @@ namespace Velbeno
                         }
                         else
                         {
-                            M_occ = Picker2.SelectedIndex;
+                            M_occ = MotherOccupationPicker.SelectedIndex;
                         }
                         if (GetFamily.House_Own == null ^ GetFamily.House_Own == "Select Any")
                         {
@@ -331,31 +331,31 @@ namespace Velbeno
                         }
                         else
                         {
-                            House = Picker3.SelectedIndex;
+                            House = HouseOwnPicker.SelectedIndex;
                         }
                     }
                 }
                 _sqLiteConnection.Insert(new famly11
                 {
-                    Father_Name = Entry1.Text,
-                    F_Address = Entry2.Text,
-                    F_Mobile = Entry3.Text,
-                    F_EmailId = Entry4.Text,
+                    Father_Name = FatherNameEntry.Text,
+                    F_Address = FatherAddressEntry.Text,
+                    F_Mobile = FatherMobileEntry.Text,
+                    F_EmailId = FatherEmailEntry.Text,
                     F_Occupation = f_occ.ToString(),
-                    Mother_Name = Entry5.Text,
-                    M_Address = Entry6.Text,
-                    M_Mobile = Entry7.Text,
-                    M_EmailId = Entry8.Text,
+                    Mother_Name = MotherNameEntry.Text,
+                    M_Address = MotherAddressEntry.Text,
+                    M_Mobile = MotherMobileEntry.Text,
+                    M_EmailId = MotherEmailEntry.Text,
                     M_Occupation = M_occ.ToString(),
-                    No_Of_Dependencies = Entry9.Text,
-                    No_of_Non_Dependencies = Entry10.Text,
-                    Total = Entry11.Text,
-                    Members_Educated_till_10th = Entry12.Text,
-                    Member_Currently_Persuing_Education = Entry13.Text,
-                    Annual_Family_Income = Entry14.Text,
+                    No_Of_Dependencies = DependentsEntry.Text,
+                    No_of_Non_Dependencies = NonDependentsEntry.Text,
+                    Total = TotalMembersEntry.Text,
+                    Members_Educated_till_10th = EducatedTill10thEntry.Text,
+                    Member_Currently_Persuing_Education = StudyingMembersEntry.Text,
+                    Annual_Family_Income = AnnualIncomeEntry.Text,
                     House_Own = House.ToString(),
-                    If_House_Rented_per_Month = Entry15.Text,
-                    Electricity_Bill_Amt_Month = Entry16.Text,
+                    If_House_Rented_per_Month = MonthlyRentEntry.Text,
+                    Electricity_Bill_Amt_Month = ElectricityBillEntry.Text,
                 });
                 await Navigation.RemovePopupPageAsync(loadingPage);
             }
@@ -365,25 +365,25 @@ namespace Velbeno
                 {
 
                     var userDetails = _sqLiteConnection.Get<famly11>(1);
-                    Entry1.Text = userDetails.Father_Name;
-                    Entry2.Text = userDetails.F_Address;
-                    Entry3.Text = userDetails.F_Mobile;
-                    Entry4.Text = userDetails.F_EmailId;
-                    Picker1.SelectedIndex = int.TryParse(userDetails.F_Occupation, out var f) ? f : -1;
-                    Entry5.Text = userDetails.Mother_Name;
-                    Entry6.Text = userDetails.M_Address;
-                    Entry7.Text = userDetails.M_Mobile;
-                    Entry8.Text = userDetails.M_EmailId;
-                    Picker2.SelectedIndex = int.TryParse(userDetails.M_Occupation, out var m) ? m : -1;
-                    Entry9.Text = userDetails.No_Of_Dependencies;
-                    Entry10.Text = userDetails.No_of_Non_Dependencies;
-                    Entry11.Text = userDetails.Total;
-                    Entry12.Text = userDetails.Members_Educated_till_10th;
-                    Entry13.Text = userDetails.Member_Currently_Persuing_Education;
-                    Entry14.Text = userDetails.Annual_Family_Income;
-                    Picker3.SelectedIndex = int.TryParse(userDetails.House_Own, out var h) ? h : -1;
-                    Entry15.Text = userDetails.If_House_Rented_per_Month;
-                    Entry16.Text = userDetails.Electricity_Bill_Amt_Month;
+                    FatherNameEntry.Text = userDetails.Father_Name;
+                    FatherAddressEntry.Text = userDetails.F_Address;
+                    FatherMobileEntry.Text = userDetails.F_Mobile;
+                    FatherEmailEntry.Text = userDetails.F_EmailId;
+                    FatherOccupationPicker.SelectedIndex = int.TryParse(userDetails.F_Occupation, out var f) ? f : -1;
+                    MotherNameEntry.Text = userDetails.Mother_Name;
+                    MotherAddressEntry.Text = userDetails.M_Address;
+                    MotherMobileEntry.Text = userDetails.M_Mobile;
+                    MotherEmailEntry.Text = userDetails.M_EmailId;
+                    MotherOccupationPicker.SelectedIndex = int.TryParse(userDetails.M_Occupation, out var m) ? m : -1;
+                    DependentsEntry.Text = userDetails.No_Of_Dependencies;
+                    NonDependentsEntry.Text = userDetails.No_of_Non_Dependencies;
+                    TotalMembersEntry.Text = userDetails.Total;
+                    EducatedTill10thEntry.Text = userDetails.Members_Educated_till_10th;
+                    StudyingMembersEntry.Text = userDetails.Member_Currently_Persuing_Education;
+                    AnnualIncomeEntry.Text = userDetails.Annual_Family_Income;
+                    HouseOwnPicker.SelectedIndex = int.TryParse(userDetails.House_Own, out var h) ? h : -1;
+                    MonthlyRentEntry.Text = userDetails.If_House_Rented_per_Month;
+                    ElectricityBillEntry.Text = userDetails.Electricity_Bill_Amt_Month;
                     await Navigation.RemovePopupPageAsync(loadingPage);
                 }
                 catch (Exception)

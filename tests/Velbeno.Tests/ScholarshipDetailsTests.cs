@@ -177,23 +177,23 @@ namespace Velbeno.Tests
             app.Back();
             app.WaitForPage<profile>();
             Open(app, "l8.png");
-            app.Type("Entry1", "Kiran Patel");
-            app.Type("Entry2", "12/B Ring Road");
-            app.Type("Entry3", "9825012345");
-            app.Pick("Picker1", "Service");
+            app.Type("FatherNameEntry", "Kiran Patel");
+            app.Type("FatherAddressEntry", "12/B Ring Road");
+            app.Type("FatherMobileEntry", "9825012345");
+            app.Pick("FatherOccupationPicker", "Service");
             app.Press("NEXT");
             app.WaitFor(() => app.Page.Title == "Mother's Details", "the mother's tab");
-            app.Type("Entry5", "Meera Patel");
+            app.Type("MotherNameEntry", "Meera Patel");
             app.Press("NEXT");
             app.WaitFor(() => app.Page.Title == "Other Details", "the third tab");
-            app.Type("Entry9", "2");
-            app.Type("Entry10", "3");
-            app.Type("Entry12", "4");
+            app.Type("DependentsEntry", "2");
+            app.Type("NonDependentsEntry", "3");
+            app.Type("EducatedTill10thEntry", "4");
             app.Press("NEXT");
             app.WaitFor(() => app.Page.Title == "Other's Details", "the last tab");
-            app.Type("Entry14", "240000");
-            app.Pick("Picker3", "No");
-            app.Type("Entry15", "3500");
+            app.Type("AnnualIncomeEntry", "240000");
+            app.Pick("HouseOwnPicker", "No");
+            app.Type("MonthlyRentEntry", "3500");
             Save(app, "Updated Successfully");
 
             foreach (var online in new[] { true, false })
@@ -201,10 +201,10 @@ namespace Velbeno.Tests
                 app.Network = online;
                 Open(app, "l8.png");
                 Assert.Equal(new[] { "Kiran Patel", "12/B Ring Road", "9825012345", "Meera Patel", "2", "3", "5", "4", "240000", "3500" },
-                    new[] { "Entry1", "Entry2", "Entry3", "Entry5", "Entry9", "Entry10", "Entry11", "Entry12", "Entry14", "Entry15" }.Select(n => app.Find<Entry>(n).Text));
-                Assert.Equal(new[] { "Service", null, "No" }, new[] { "Picker1", "Picker2", "Picker3" }.Select(n => (string)app.Find<Picker>(n).SelectedItem));
+                    new[] { "FatherNameEntry", "FatherAddressEntry", "FatherMobileEntry", "MotherNameEntry", "DependentsEntry", "NonDependentsEntry", "TotalMembersEntry", "EducatedTill10thEntry", "AnnualIncomeEntry", "MonthlyRentEntry" }.Select(n => app.Find<Entry>(n).Text));
+                Assert.Equal(new[] { "Service", null, "No" }, new[] { "FatherOccupationPicker", "MotherOccupationPicker", "HouseOwnPicker" }.Select(n => (string)app.Find<Picker>(n).SelectedItem));
                 if (online)
-                    Assert.Equal("Select Any", app.Find<Picker>("Picker2").Title);
+                    Assert.Equal("Select Any", app.Find<Picker>("MotherOccupationPicker").Title);
                 app.Back();
                 app.WaitForPage<profile>();
             }
@@ -217,12 +217,12 @@ namespace Velbeno.Tests
             using var app = new AppDriver();
             app.LogInScholarship();
             Open(app, "l8.png");
-            var total = app.Find<Entry>("Entry11");
+            var total = app.Find<Entry>("TotalMembersEntry");
             Assert.Equal("0", total.Text);
             foreach (var (earning, other, sum) in new[] { ("1", "0", "1"), ("12", "0", "12"), ("12", "3", "15"), ("", "3", "3"), ("", "", "0"), ("-", "3", "3") })
             {
-                app.Type("Entry9", earning);
-                app.Type("Entry10", other);
+                app.Type("DependentsEntry", earning);
+                app.Type("NonDependentsEntry", other);
                 Assert.Equal(sum, total.Text);
             }
         }

@@ -84,7 +84,7 @@ namespace Velbeno.Tests
             app.Type("MotherNameEntry", "Meera Patel");
             ScholarshipDetailsTests.Save(app, "Updated Successfully");
             ScholarshipDetailsTests.Open(app, "l8.png");
-            app.Type("Entry1", "Kiran Patel");
+            app.Type("FatherNameEntry", "Kiran Patel");
             ScholarshipDetailsTests.Save(app, "Updated Successfully");
             ScholarshipDetailsTests.Open(app, "l6.png");
             ScholarshipDetailsTests.FillSchool(app, "2019-2020", "Sunrise School", "X STD", "15000");
