@@ -16,7 +16,7 @@ namespace Velbeno
 
         public ObservableCollection<GetFamily> GetFamilies { get; set; }
 
-        public string p1, p2, p3, p5, p6, p7;
+        public string p1, p2, p3, fatherOccupation, motherOccupation, houseOwn;
 
         public int B, A, C, f_occ, M_occ, House;
 
@@ -28,8 +28,8 @@ namespace Velbeno
 		    StudentIdLabel.Text = userDetails.Stud_Id;
 		    _sqLiteConnection.CreateTable<famly11>();
 		    GetFamilies = new ObservableCollection<GetFamily>();
-		    var userDetails5 = _sqLiteConnection.Get<ISCONFIRM>(1);
-		    if (userDetails5.value == 1)
+		    var confirmation = _sqLiteConnection.Get<ISCONFIRM>(1);
+		    if (confirmation.value == 1)
 		    {
 		        btn.IsVisible = false;
 		    }
@@ -54,89 +54,89 @@ namespace Velbeno
         {
             var loadingPage = new LoadingPopupPage();
             await Navigation.PushPopupAsync(loadingPage);
-            var fn = FatherNameEntry.Text;
-            if (fn == "" ^ fn == null)
+            var typedFatherName = FatherNameEntry.Text;
+            if (typedFatherName == "" ^ typedFatherName == null)
             {
                 FatherNameEntry.Text = "NULL";
             }
-            var fadd = FatherAddressEntry.Text;
-            if (fadd == "" ^ fadd == null)
+            var typedFatherAddress = FatherAddressEntry.Text;
+            if (typedFatherAddress == "" ^ typedFatherAddress == null)
             {
                 FatherAddressEntry.Text = "NULL";
             }
-            var fmob = FatherMobileEntry.Text;
-            if (fmob == "" ^ fmob == null)
+            var typedFatherMobile = FatherMobileEntry.Text;
+            if (typedFatherMobile == "" ^ typedFatherMobile == null)
             {
                 FatherMobileEntry.Text = "NULL";
             }
-            var femail = FatherEmailEntry.Text;
-            if (femail == "" ^ femail == null)
+            var typedFatherEmail = FatherEmailEntry.Text;
+            if (typedFatherEmail == "" ^ typedFatherEmail == null)
             {
                 FatherEmailEntry.Text = "NULL";
             }
-            var moname = MotherNameEntry.Text;
-            if (moname == "" ^ moname == null)
+            var typedMotherName = MotherNameEntry.Text;
+            if (typedMotherName == "" ^ typedMotherName == null)
             {
                 MotherNameEntry.Text = "NULL";
             }
-            var moadd = MotherAddressEntry.Text;
-            if (moadd == "" ^ moadd == null)
+            var typedMotherAddress = MotherAddressEntry.Text;
+            if (typedMotherAddress == "" ^ typedMotherAddress == null)
             {
                 MotherAddressEntry.Text = "NULL";
             }
-            var momob = MotherMobileEntry.Text;
-            if (momob == "" ^ momob == null)
+            var typedMotherMobile = MotherMobileEntry.Text;
+            if (typedMotherMobile == "" ^ typedMotherMobile == null)
             {
                 MotherMobileEntry.Text = "NULL";
             }
-            var moemail = MotherEmailEntry.Text;
-            if (moemail == "" ^ moemail == null)
+            var typedMotherEmail = MotherEmailEntry.Text;
+            if (typedMotherEmail == "" ^ typedMotherEmail == null)
             {
                 MotherEmailEntry.Text = "NULL";
             }
-            var nofdep = DependentsEntry.Text;
-            if (nofdep == "" ^ nofdep == null)
+            var typedDependents = DependentsEntry.Text;
+            if (typedDependents == "" ^ typedDependents == null)
             {
                 DependentsEntry.Text = 0.ToString();
             }
-            var nofnon = NonDependentsEntry.Text;
-            if (nofnon == "" ^ nofnon == null)
+            var typedNonDependents = NonDependentsEntry.Text;
+            if (typedNonDependents == "" ^ typedNonDependents == null)
             {
                 NonDependentsEntry.Text = 0.ToString();
             }
-            var notal = TotalMembersEntry.Text;
-            if (notal == "" ^ notal == null)
+            var typedTotalMembers = TotalMembersEntry.Text;
+            if (typedTotalMembers == "" ^ typedTotalMembers == null)
             {
                 TotalMembersEntry.Text = 0.ToString();
             }
-            var qual = EducatedTill10thEntry.Text;
-            if (qual == "" ^ qual == null)
+            var typedEducatedTill10th = EducatedTill10thEntry.Text;
+            if (typedEducatedTill10th == "" ^ typedEducatedTill10th == null)
             {
                 EducatedTill10thEntry.Text = 0.ToString();
             }
-            var nopersp = StudyingMembersEntry.Text;
-            if (nopersp == "" ^ nopersp == null)
+            var typedStudyingMembers = StudyingMembersEntry.Text;
+            if (typedStudyingMembers == "" ^ typedStudyingMembers == null)
             {
                 StudyingMembersEntry.Text = 0.ToString();
             }
-            var anninc = AnnualIncomeEntry.Text;
-            if (anninc == "" ^ anninc == null)
+            var typedAnnualIncome = AnnualIncomeEntry.Text;
+            if (typedAnnualIncome == "" ^ typedAnnualIncome == null)
             {
                 AnnualIncomeEntry.Text = 0.ToString();
             }
-            var iwhouse = MonthlyRentEntry.Text;
-            if (iwhouse == "" ^ iwhouse == null)
+            var typedMonthlyRent = MonthlyRentEntry.Text;
+            if (typedMonthlyRent == "" ^ typedMonthlyRent == null)
             {
                 MonthlyRentEntry.Text = 0.ToString();
             }
-            var eletbillam = ElectricityBillEntry.Text;
-            if (eletbillam == "" ^ eletbillam == null)
+            var typedElectricityBill = ElectricityBillEntry.Text;
+            if (typedElectricityBill == "" ^ typedElectricityBill == null)
             {
                 ElectricityBillEntry.Text = 0.ToString();
             }
-            p5 = FatherOccupationPicker.SelectedIndex == -1 ? FatherOccupationPicker.Title : FatherOccupationPicker.SelectedIndex.ToString();
-            p6 = MotherOccupationPicker.SelectedIndex == -1 ? MotherOccupationPicker.Title : MotherOccupationPicker.SelectedIndex.ToString();
-            p7 = HouseOwnPicker.SelectedIndex == -1 ? HouseOwnPicker.Title : HouseOwnPicker.SelectedIndex.ToString();
+            fatherOccupation = FatherOccupationPicker.SelectedIndex == -1 ? FatherOccupationPicker.Title : FatherOccupationPicker.SelectedIndex.ToString();
+            motherOccupation = MotherOccupationPicker.SelectedIndex == -1 ? MotherOccupationPicker.Title : MotherOccupationPicker.SelectedIndex.ToString();
+            houseOwn = HouseOwnPicker.SelectedIndex == -1 ? HouseOwnPicker.Title : HouseOwnPicker.SelectedIndex.ToString();
             _sqLiteConnection.Update(new famly11
             {
                 ID = 1,
@@ -144,19 +144,19 @@ namespace Velbeno
                 F_Address = FatherAddressEntry.Text,
                 F_Mobile = FatherMobileEntry.Text,
                 F_EmailId = FatherEmailEntry.Text,
-                F_Occupation = p5,
+                F_Occupation = fatherOccupation,
                 Mother_Name = MotherNameEntry.Text,
                 M_Address = MotherAddressEntry.Text,
                 M_Mobile = MotherMobileEntry.Text,
                 M_EmailId = MotherEmailEntry.Text,
-                M_Occupation = p6,
+                M_Occupation = motherOccupation,
                 No_Of_Dependencies = DependentsEntry.Text,
                 No_of_Non_Dependencies = NonDependentsEntry.Text,
                 Total = TotalMembersEntry.Text,
                 Members_Educated_till_10th = EducatedTill10thEntry.Text,
                 Member_Currently_Persuing_Education = StudyingMembersEntry.Text,
                 Annual_Family_Income = AnnualIncomeEntry.Text,
-                House_Own = p7,
+                House_Own = houseOwn,
                 If_House_Rented_per_Month = MonthlyRentEntry.Text,
                 Electricity_Bill_Amt_Month = ElectricityBillEntry.Text,
             });
@@ -164,20 +164,20 @@ namespace Velbeno
             {
                 var uri =
                     new Uri("http://203.0.113.10/velbeno_testing1/family/" + PathSegment(StudentIdLabel.Text) + "/" + PathSegment(FatherNameEntry.Text) + "/" +
-                            PathSegment(p5) + "/" + PathSegment(FatherAddressEntry.Text) + "/" + PathSegment(FatherMobileEntry.Text) + "/" + PathSegment(FatherEmailEntry.Text) + "/" + PathSegment(MotherNameEntry.Text) + "/" +
-                            PathSegment(p6) + "/" + PathSegment(MotherAddressEntry.Text) + "/" + PathSegment(MotherMobileEntry.Text) + "/" + PathSegment(MotherEmailEntry.Text) + "/" + PathSegment(DependentsEntry.Text) + "/" + PathSegment(NonDependentsEntry.Text) + "/" + PathSegment(TotalMembersEntry.Text) + "/" + PathSegment(EducatedTill10thEntry.Text) + "/" + PathSegment(StudyingMembersEntry.Text) + "/" + PathSegment(AnnualIncomeEntry.Text) + "/" + PathSegment(p7) + 
+                            PathSegment(fatherOccupation) + "/" + PathSegment(FatherAddressEntry.Text) + "/" + PathSegment(FatherMobileEntry.Text) + "/" + PathSegment(FatherEmailEntry.Text) + "/" + PathSegment(MotherNameEntry.Text) + "/" +
+                            PathSegment(motherOccupation) + "/" + PathSegment(MotherAddressEntry.Text) + "/" + PathSegment(MotherMobileEntry.Text) + "/" + PathSegment(MotherEmailEntry.Text) + "/" + PathSegment(DependentsEntry.Text) + "/" + PathSegment(NonDependentsEntry.Text) + "/" + PathSegment(TotalMembersEntry.Text) + "/" + PathSegment(EducatedTill10thEntry.Text) + "/" + PathSegment(StudyingMembersEntry.Text) + "/" + PathSegment(AnnualIncomeEntry.Text) + "/" + PathSegment(houseOwn) + 
                             "/" + PathSegment(MonthlyRentEntry.Text) + "/" + PathSegment(ElectricityBillEntry.Text));
                 dynamic expando = new System.Dynamic.ExpandoObject();
-                var abc = "";
-                abc = JsonConvert.SerializeObject(expando);
-                var response = await new HttpClient().PutAsync(uri, new StringContent(abc, System.Text.Encoding.UTF8, "application/json"));
-                var response5 = await response.Content.ReadAsStringAsync();
-                if (response5 == "\"Updated Successfully\"")
+                var emptyJson = "";
+                emptyJson = JsonConvert.SerializeObject(expando);
+                var response = await new HttpClient().PutAsync(uri, new StringContent(emptyJson, System.Text.Encoding.UTF8, "application/json"));
+                var replyText = await response.Content.ReadAsStringAsync();
+                if (replyText == "\"Updated Successfully\"")
                 {
                     await Navigation.RemovePopupPageAsync(loadingPage);
-                    var a = await
+                    var accepted = await
                         DisplayAlert("Notification", "Updated Successfully", "OK", "CANCEL");
-                    if (a.ToString() == "True")
+                    if (accepted)
                     {
                         Navigation.RemovePage(this);
                     }
@@ -191,9 +191,9 @@ namespace Velbeno
             catch (Exception)
             {
                 await Navigation.RemovePopupPageAsync(loadingPage);
-                var a = await
+                var accepted = await
                     DisplayAlert("Notification", "Updated Successfully", "OK", "CANCEL");
-                if (a.ToString() == "True")
+                if (accepted)
                 {
                     Navigation.RemovePage(this);
                 }
@@ -249,10 +249,10 @@ namespace Velbeno
                             PathSegment(userDetails.If_House_Rented_per_Month) + "/" +
                             PathSegment(userDetails.Electricity_Bill_Amt_Month));
                 dynamic expando = new System.Dynamic.ExpandoObject();
-                var abc = "";
-                abc = JsonConvert.SerializeObject(expando);
-                var response = await new HttpClient().PutAsync(uri, new StringContent(abc, System.Text.Encoding.UTF8, "application/json"));
-                var response5 = await response.Content.ReadAsStringAsync();
+                var emptyJson = "";
+                emptyJson = JsonConvert.SerializeObject(expando);
+                var response = await new HttpClient().PutAsync(uri, new StringContent(emptyJson, System.Text.Encoding.UTF8, "application/json"));
+                var replyText = await response.Content.ReadAsStringAsync();
             }
             catch (Exception)
             {
@@ -265,8 +265,8 @@ namespace Velbeno
                 using (var client = new HttpClient())
                 {
                     var response = await client.GetStringAsync(uri);
-                    var postItems1 = JsonConvert.DeserializeObject<GetFamily[]>(response);
-                    foreach (var GetFamily in postItems1)
+                    var familyRecords = JsonConvert.DeserializeObject<GetFamily[]>(response);
+                    foreach (var GetFamily in familyRecords)
                     {
                         GetFamilies.Add(GetFamily);
                         FatherNameEntry.Text = GetFamily.Mname;
