@@ -18,18 +18,18 @@ namespace Velbeno
     public partial class Bank : ContentPage
     {
         private readonly SQLiteConnection _sqLiteConnection;
-        List<BankName1> Bnk;
-        List<BankName1> Bnk1;
-        List<BankCity> Cty;
-        List<BankCity> Cty1;
-        List<BankBranch> Bb;
-        List<BankIFSC> BI;
-        List<BankBranch> Bb1;
+        List<BankName1> bankNames;
+        List<BankName1> matchingBankNames;
+        List<BankCity> bankCities;
+        List<BankCity> matchingBankCities;
+        List<BankBranch> bankBranches;
+        List<BankIFSC> ifscCodes;
+        List<BankBranch> matchingBankBranches;
         public string b, c, bb, BName, CName, bName;
         public ObservableCollection<GetBank> GetBanks { get; set; }
-        bool isFirstB = true;
-        bool isFirstC = true;
-        bool isFirstBB = true;
+        bool isFirstBankSearch = true;
+        bool isFirstBankCitySearch = true;
+        bool isFirstBranchSearch = true;
         public Bank()
         {
             InitializeComponent();
@@ -38,7 +38,7 @@ namespace Velbeno
 
             var entBal = _sqLiteConnection.Get<XamarinForms.SQLite.TrustProfile>(1);
 
-            LabelStdid.Text = entBal.Stud_Id;
+            StudentIdLabel.Text = entBal.Stud_Id;
 
             _sqLiteConnection.CreateTable<bank>();
 
@@ -51,19 +51,19 @@ namespace Velbeno
                 btn.IsVisible = false;
             }
 
-            sbSearch.TextChanged += (sender, e) =>
+            BankSearch.TextChanged += (sender, e) =>
             {
-                BankName(sbSearch.Text);
+                BankName(BankSearch.Text);
             };
 
-            cityItem.TextChanged += (sender, e) =>
+            BankCitySearch.TextChanged += (sender, e) =>
             {
-                cityNAme(cityItem.Text);
+                BankCityName(BankCitySearch.Text);
             };
 
-            BracnchItem.TextChanged += (sender, e) =>
+            BranchSearch.TextChanged += (sender, e) =>
             {
-                BranchName(BracnchItem.Text);
+                BranchName(BranchSearch.Text);
             };
         }
 
@@ -80,8 +80,8 @@ namespace Velbeno
                 var uri = string.Format($"/velbeno_testing1/GetBankName");
                 var response = await client.GetAsync(uri);
                 temp = response.Content.ReadAsStringAsync().Result;
-                Bnk = JsonConvert.DeserializeObject<List<BankName1>>(temp);
-                BankNameee.ItemsSource = Bnk;
+                bankNames = JsonConvert.DeserializeObject<List<BankName1>>(temp);
+                BankList.ItemsSource = bankNames;
                 await Navigation.RemovePopupPageAsync(loadingPage);
             }
             catch (Exception)
@@ -100,14 +100,14 @@ namespace Velbeno
 
             string a = todoItem.Text;
 
-            Entry2.Text = a;
+            AccountNoEntry.Text = a;
 
             try
             {
                 var bankB = _sqLiteConnection.Get<bank>(1);
                 
                 HttpClient client1 = new HttpClient();
-                var uri1 = new Uri("http://203.0.113.10/velbeno_testing1/Bank/" + PathSegment(LabelStdid.Text) + "/" + PathSegment(bankB.BankNameee1) + "/" + PathSegment(bankB.City111) + "/" + PathSegment(bankB.Bracnch1) + "/" + PathSegment(bankB.IFSCCODE1) + "/" + PathSegment(bankB.Bank_Account_Name1));
+                var uri1 = new Uri("http://203.0.113.10/velbeno_testing1/Bank/" + PathSegment(StudentIdLabel.Text) + "/" + PathSegment(bankB.BankNameee1) + "/" + PathSegment(bankB.City111) + "/" + PathSegment(bankB.Bracnch1) + "/" + PathSegment(bankB.IFSCCODE1) + "/" + PathSegment(bankB.Bank_Account_Name1));
 
                 dynamic bankstu = new ExpandoObject();
 
@@ -133,7 +133,7 @@ namespace Velbeno
                 {
                     try
                     {
-                        var uri = new Uri("http://203.0.113.10/velbeno_testing1/GetBank/" + LabelStdid.Text);
+                        var uri = new Uri("http://203.0.113.10/velbeno_testing1/GetBank/" + StudentIdLabel.Text);
                         using (var client = new HttpClient())
                         {
                             String stuBank = await client.GetStringAsync(uri);
@@ -143,35 +143,35 @@ namespace Velbeno
                             foreach (var ADD in BankPanRoot)
                             {
                                 GetBanks.Add(ADD);
-                                sbSearch.Text = ADD.Bank_Name;
-                                if (sbSearch.Text == null)
+                                BankSearch.Text = ADD.Bank_Name;
+                                if (BankSearch.Text == null)
                                 {
-                                    sbSearch.Text = "Select Any";
+                                    BankSearch.Text = "Select Any";
                                 }
 
-                                cityItem.Text = ADD.BankCity;
-                                if (cityItem.Text == null)
+                                BankCitySearch.Text = ADD.BankCity;
+                                if (BankCitySearch.Text == null)
                                 {
-                                    cityItem.Text = "Select Any";
+                                    BankCitySearch.Text = "Select Any";
                                 }
 
-                                BracnchItem.Text = ADD.Branch_Name;
-                                if (BracnchItem.Text == null)
+                                BranchSearch.Text = ADD.Branch_Name;
+                                if (BranchSearch.Text == null)
                                 {
-                                    BracnchItem.Text = "Select Any";
+                                    BranchSearch.Text = "Select Any";
                                 }
                                 IFSCCODE.Text = ADD.Bank_IFSC_Code;
-                                Entry2.Text = ADD.BankAccNo;
-                                Entry1.Text = ADD.BankAccountName;
+                                AccountNoEntry.Text = ADD.BankAccNo;
+                                AccountNameEntry.Text = ADD.BankAccountName;
                             }
                         }
                         _sqLiteConnection.Insert(new bank
                         {
-                            BankNameee1 = sbSearch.Text,
-                            City111 = cityItem.Text,
-                            Bracnch1 = BracnchItem.Text,
+                            BankNameee1 = BankSearch.Text,
+                            City111 = BankCitySearch.Text,
+                            Bracnch1 = BranchSearch.Text,
                             IFSCCODE1 = IFSCCODE.Text,
-                            Bank_Account_Name1 = Entry1.Text,
+                            Bank_Account_Name1 = AccountNameEntry.Text,
                             Bank_Account_No1 = a,
                         });
 
@@ -188,11 +188,11 @@ namespace Velbeno
                         try
                         {
                             var bank = _sqLiteConnection.Get<bank>(1);
-                            sbSearch.Text = bank.BankNameee1;
-                            cityItem.Text = bank.City111;
-                            BracnchItem.Text = bank.Bracnch1;
+                            BankSearch.Text = bank.BankNameee1;
+                            BankCitySearch.Text = bank.City111;
+                            BranchSearch.Text = bank.Bracnch1;
                             IFSCCODE.Text = bank.IFSCCODE1;
-                            Entry1.Text = bank.Bank_Account_Name1;
+                            AccountNameEntry.Text = bank.Bank_Account_Name1;
                         }
                         catch (Exception)
                         {
@@ -219,18 +219,18 @@ namespace Velbeno
             }
         }
 
-        private async void BankNameee_OnSelectedIndexChanged(object sender, SelectedItemChangedEventArgs e)
+        private async void BankList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             if (e == null) return;
 
-            if (Cty != null)
+            if (bankCities != null)
             {
-                Cty.Clear();
+                bankCities.Clear();
             }
 
-            if (Bb != null)
+            if (bankBranches != null)
             {
-                Bb.Clear();
+                bankBranches.Clear();
             }
 
             var q = (BankName1)e.SelectedItem;
@@ -241,7 +241,7 @@ namespace Velbeno
             }
             else
             {
-                sbSearch.Text = b;
+                BankSearch.Text = b;
             }
             string temp = null;
 
@@ -252,25 +252,25 @@ namespace Velbeno
                 var uri = string.Format($"/velbeno_testing1/GetBankCityName/" + b);
                 var response = await client.GetAsync(uri);
                 temp = response.Content.ReadAsStringAsync().Result;
-                Cty = JsonConvert.DeserializeObject<List<BankCity>>(temp);
-                City11.ItemsSource = Cty;
+                bankCities = JsonConvert.DeserializeObject<List<BankCity>>(temp);
+                BankCityList.ItemsSource = bankCities;
 
                 IFSCCODE.Text = "";
-                BracnchItem.Text = "";
-                cityItem.Text = "";
+                BranchSearch.Text = "";
+                BankCitySearch.Text = "";
             }
             catch (Exception)
             {
             }
-            scroll.IsVisible = false;
+            BankScroll.IsVisible = false;
             CityScroll.IsVisible = true;
         }
 
-        private async void City11_OnSelectedIndexChanged(object sender, SelectedItemChangedEventArgs e)
+        private async void BankCityList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            if (Bb != null)
+            if (bankBranches != null)
             {
-                Bb.Clear();
+                bankBranches.Clear();
             }
 
             var q = (BankCity)e.SelectedItem;
@@ -284,8 +284,8 @@ namespace Velbeno
                 var uri = string.Format($"/velbeno_testing1/GetBranchName/" + b + "/" + c);
                 var response = await client.GetAsync(uri);
                 temp = response.Content.ReadAsStringAsync().Result;
-                Bb = JsonConvert.DeserializeObject<List<BankBranch>>(temp);
-                Bracnch.ItemsSource = Bb;
+                bankBranches = JsonConvert.DeserializeObject<List<BankBranch>>(temp);
+                BranchList.ItemsSource = bankBranches;
 
                 IFSCCODE.Text = "";
 
@@ -295,8 +295,8 @@ namespace Velbeno
                 }
                 else
                 {
-                    cityItem.Text = c;
-                    BracnchItem.Text = "";
+                    BankCitySearch.Text = c;
+                    BranchSearch.Text = "";
                 }
             }
             catch (Exception)
@@ -306,7 +306,7 @@ namespace Velbeno
             BranchScroll.IsVisible = true;
         }
 
-        private async void Bracnch_OnSelectedIndexChanged(object sender, SelectedItemChangedEventArgs e)
+        private async void BranchList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             IFSCCODE.Text = "";
             var q = (BankBranch)e.SelectedItem;
@@ -318,7 +318,7 @@ namespace Velbeno
             }
             else
             {
-                BracnchItem.Text = bb;
+                BranchSearch.Text = bb;
             }
 
             string temp = null;
@@ -329,8 +329,8 @@ namespace Velbeno
                 var uri = string.Format($"/velbeno_testing1/GetIfsc/" + b + "/" + c + "/" + bb);
                 var response = await client.GetAsync(uri);
                 temp = response.Content.ReadAsStringAsync().Result;
-                BI = JsonConvert.DeserializeObject<List<BankIFSC>>(temp);
-                foreach (var item in BI)
+                ifscCodes = JsonConvert.DeserializeObject<List<BankIFSC>>(temp);
+                foreach (var item in ifscCodes)
                 {
                     IFSCCODE.Text = item.IFSC;
                 }
@@ -351,37 +351,37 @@ namespace Velbeno
             {
                 IFSCCODE.Text = "NULL";
             }
-            string aa = Entry1.Text;
+            string aa = AccountNameEntry.Text;
             if (aa == "" | aa == null)
             {
-                Entry1.Text = "NULL";
+                AccountNameEntry.Text = "NULL";
             }
-            string aaa = sbSearch.Text;
+            string aaa = BankSearch.Text;
             if (aaa == "" | aaa == null)
             {
-                sbSearch.Text = "NULL";
+                BankSearch.Text = "NULL";
             }
-            string aaaa = cityItem.Text;
+            string aaaa = BankCitySearch.Text;
             if (aaaa == "" | aaaa == null)
             {
-                cityItem.Text = "NULL";
+                BankCitySearch.Text = "NULL";
             }
-            string aaaaa = BracnchItem.Text;
+            string aaaaa = BranchSearch.Text;
             if (aaaaa == "" | aaaaa == null)
             {
-                BracnchItem.Text = "NULL";
+                BranchSearch.Text = "NULL";
             }
 
-            BName = sbSearch.Text;
-            CName = cityItem.Text;
-            bName = BracnchItem.Text;
+            BName = BankSearch.Text;
+            CName = BankCitySearch.Text;
+            bName = BranchSearch.Text;
 
-            _sqLiteConnection.Update(new bank { ID = 1, BankNameee1 = BName, City111 = CName, Bracnch1 = bName, IFSCCODE1 = IFSCCODE.Text, Bank_Account_No1 = Entry2.Text, Bank_Account_Name1 = Entry1.Text });
+            _sqLiteConnection.Update(new bank { ID = 1, BankNameee1 = BName, City111 = CName, Bracnch1 = bName, IFSCCODE1 = IFSCCODE.Text, Bank_Account_No1 = AccountNoEntry.Text, Bank_Account_Name1 = AccountNameEntry.Text });
 
             try
             {
                 HttpClient hcc = new HttpClient();
-                var uri11 = new Uri("http://203.0.113.10/velbeno_testing1/Bank/" + PathSegment(LabelStdid.Text) + "/" + PathSegment(BName) + "/" + PathSegment(CName) + "/" + PathSegment(bName) + "/" + PathSegment(IFSCCODE.Text) + "/" + PathSegment(Entry1.Text));
+                var uri11 = new Uri("http://203.0.113.10/velbeno_testing1/Bank/" + PathSegment(StudentIdLabel.Text) + "/" + PathSegment(BName) + "/" + PathSegment(CName) + "/" + PathSegment(bName) + "/" + PathSegment(IFSCCODE.Text) + "/" + PathSegment(AccountNameEntry.Text));
 
                 dynamic ax = new ExpandoObject();
 
@@ -424,34 +424,34 @@ namespace Velbeno
             return Uri.EscapeDataString(Convert.ToString(value) ?? string.Empty);
         }
 
-        private void cityNAme(string filter)
+        private void BankCityName(string filter)
         {
             try
             {
-                if (Cty != null && Cty.Count != 0)
+                if (bankCities != null && bankCities.Count != 0)
                 {
-                    if (!isFirstC)
+                    if (!isFirstBankCitySearch)
                     {
                         CityScroll.IsVisible = true;
-                        scroll.IsVisible = false;
+                        BankScroll.IsVisible = false;
                         BranchScroll.IsVisible = false;
-                        City11.BeginRefresh();
+                        BankCityList.BeginRefresh();
                         if (string.IsNullOrWhiteSpace(filter))
                         {
                             CityScroll.IsVisible = true;
-                            scroll.IsVisible = false;
+                            BankScroll.IsVisible = false;
                             BranchScroll.IsVisible = false;
-                            City11.ItemsSource = Cty;
+                            BankCityList.ItemsSource = bankCities;
                         }
                         else
                         {
-                            Cty1 = Cty.Where(x => x.City.ToLower().Contains(filter.ToLower())).ToList();
-                            City11.ItemsSource = Cty1;
+                            matchingBankCities = bankCities.Where(x => x.City.ToLower().Contains(filter.ToLower())).ToList();
+                            BankCityList.ItemsSource = matchingBankCities;
                         }
                     }
-                    City11.EndRefresh();
+                    BankCityList.EndRefresh();
                 }
-                isFirstC = false;
+                isFirstBankCitySearch = false;
             }
             catch (Exception)
             {
@@ -462,28 +462,28 @@ namespace Velbeno
         private void BankName(string text)
         {
             {
-                if (!isFirstB && Bnk != null)
+                if (!isFirstBankSearch && bankNames != null)
                 {
-                    scroll.IsVisible = true;
+                    BankScroll.IsVisible = true;
                     CityScroll.IsVisible = false;
                     BranchScroll.IsVisible = false;
-                    BankNameee.BeginRefresh();
+                    BankList.BeginRefresh();
                     if (string.IsNullOrWhiteSpace(text))
                     {
-                        scroll.IsVisible = false;
+                        BankScroll.IsVisible = false;
                         CityScroll.IsVisible = false;
                         BranchScroll.IsVisible = false;
-                        BankNameee.ItemsSource = Bnk;
+                        BankList.ItemsSource = bankNames;
                     }
                     else
                     {
-                        Bnk1 = Bnk.Where(x => x.BankName.ToLower().Contains(text.ToLower())).ToList();
-                        BankNameee.ItemsSource = Bnk1;
+                        matchingBankNames = bankNames.Where(x => x.BankName.ToLower().Contains(text.ToLower())).ToList();
+                        BankList.ItemsSource = matchingBankNames;
                     }
 
-                    BankNameee.EndRefresh();
+                    BankList.EndRefresh();
                 }
-                isFirstB = false;
+                isFirstBankSearch = false;
             }
         }
 
@@ -491,31 +491,31 @@ namespace Velbeno
         {
             try
             {
-                if (Bb != null && Bb.Count != 0)
+                if (bankBranches != null && bankBranches.Count != 0)
                 {
-                    if (!isFirstBB)
+                    if (!isFirstBranchSearch)
                     {
                         CityScroll.IsVisible = false;
                         BranchScroll.IsVisible = true;
-                        scroll.IsVisible = false;
-                        Bracnch.BeginRefresh();
+                        BankScroll.IsVisible = false;
+                        BranchList.BeginRefresh();
                         if (string.IsNullOrWhiteSpace(text))
                         {
-                            scroll.IsVisible = false;
+                            BankScroll.IsVisible = false;
                             CityScroll.IsVisible = false;
                             BranchScroll.IsVisible = true;
-                            Bracnch.ItemsSource = Bb;
+                            BranchList.ItemsSource = bankBranches;
                         }
                         else
                         {
-                            Bb1 = Bb.Where(x => x.Branch.ToLower().Contains(text.ToLower())).ToList();
-                            Bracnch.ItemsSource = Bb1;
+                            matchingBankBranches = bankBranches.Where(x => x.Branch.ToLower().Contains(text.ToLower())).ToList();
+                            BranchList.ItemsSource = matchingBankBranches;
                         }
 
                     }
-                    Bracnch.EndRefresh();
+                    BranchList.EndRefresh();
                 }
-                isFirstBB = false;
+                isFirstBranchSearch = false;
             }
             catch (Exception)
             {

@@ -235,27 +235,27 @@ namespace Velbeno.Tests
             using var app = new AppDriver();
             app.LogInScholarship();
             Open(app, "l9.png");
-            Assert.Equal("50100200300", app.Find<Entry>("Entry2").Text);
-            app.Type("sbSearch", "state");
-            Assert.Equal(new[] { "State Bank of India" }, app.Rows("BankNameee"));
-            app.SelectRow("BankNameee", "State Bank of India");
-            app.WaitFor(() => app.Rows("City11").Count > 0, "the bank's cities");
-            app.SelectRow("City11", "Ahmedabad");
-            app.WaitFor(() => app.Rows("Bracnch").Count > 0, "the branches");
-            Assert.Equal(new[] { "Navrangpura", "Maninagar" }, app.Rows("Bracnch"));
-            app.SelectRow("Bracnch", "Maninagar");
+            Assert.Equal("50100200300", app.Find<Entry>("AccountNoEntry").Text);
+            app.Type("BankSearch", "state");
+            Assert.Equal(new[] { "State Bank of India" }, app.Rows("BankList"));
+            app.SelectRow("BankList", "State Bank of India");
+            app.WaitFor(() => app.Rows("BankCityList").Count > 0, "the bank's cities");
+            app.SelectRow("BankCityList", "Ahmedabad");
+            app.WaitFor(() => app.Rows("BranchList").Count > 0, "the branches");
+            Assert.Equal(new[] { "Navrangpura", "Maninagar" }, app.Rows("BranchList"));
+            app.SelectRow("BranchList", "Maninagar");
             var ifsc = app.Find<Entry>("IFSCCODE");
             app.WaitFor(() => ifsc.Text == "SBIN0001002", "the IFSC code");
-            app.Type("Entry1", "Asha K Patel");
+            app.Type("AccountNameEntry", "Asha K Patel");
             Save(app, "\"Updated Successfully\"");
 
             Open(app, "l9.png");
             Assert.Equal(new[] { "State Bank of India", "Ahmedabad", "Maninagar", "SBIN0001002", "50100200300", "Asha K Patel" },
-                new[] { "sbSearch", "cityItem", "BracnchItem", "IFSCCODE", "Entry2", "Entry1" }.Select(n => app.Find<Entry>(n).Text));
-            app.Type("Entry1", "Asha Patel w/o Kiran");
+                new[] { "BankSearch", "BankCitySearch", "BranchSearch", "IFSCCODE", "AccountNoEntry", "AccountNameEntry" }.Select(n => app.Find<Entry>(n).Text));
+            app.Type("AccountNameEntry", "Asha Patel w/o Kiran");
             Save(app, "\"Updated Successfully\"");
             Open(app, "l9.png");
-            Assert.Equal("Asha Patel w/o Kiran", app.Find<Entry>("Entry1").Text);
+            Assert.Equal("Asha Patel w/o Kiran", app.Find<Entry>("AccountNameEntry").Text);
         }
     }
 }

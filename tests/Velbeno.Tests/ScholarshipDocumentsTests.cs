@@ -90,7 +90,7 @@ namespace Velbeno.Tests
             ScholarshipDetailsTests.FillSchool(app, "2019-2020", "Sunrise School", "X STD", "15000");
             ScholarshipDetailsTests.Save(app, "School Details Filled Successfully");
             ScholarshipDetailsTests.Open(app, "l9.png");
-            app.Type("Entry1", "Asha K Patel");
+            app.Type("AccountNameEntry", "Asha K Patel");
             ScholarshipDetailsTests.Save(app, "\"Updated Successfully\"");
             app.Network = false;
             Assert.Contains("Bank_Account_No1 : 50100200300,Bank_Account_Name1 : Asha K Patel", ViewDetails(app));
