@@ -36,9 +36,9 @@ namespace Velbeno
 
             _sqLiteConnection = DependencyService.Get<XamarinForms.SQLite.SQLite.ISQLite>().GetConnection();
 
-            var entBal = _sqLiteConnection.Get<XamarinForms.SQLite.TrustProfile>(1);
+            var trustProfile = _sqLiteConnection.Get<XamarinForms.SQLite.TrustProfile>(1);
 
-            StudentIdLabel.Text = entBal.Stud_Id;
+            StudentIdLabel.Text = trustProfile.Stud_Id;
 
             _sqLiteConnection.CreateTable<bank>();
 
@@ -72,15 +72,15 @@ namespace Velbeno
             var loadingPage = new LoadingPopupPage();
             await Navigation.PushPopupAsync(loadingPage);
 
-            String temp;
+            String listJson;
             try
             {
                 var client = new HttpClient();
                 client.BaseAddress = new Uri("http://203.0.113.10");
                 var uri = string.Format($"/velbeno_testing1/GetBankName");
                 var response = await client.GetAsync(uri);
-                temp = response.Content.ReadAsStringAsync().Result;
-                bankNames = JsonConvert.DeserializeObject<List<BankName1>>(temp);
+                listJson = response.Content.ReadAsStringAsync().Result;
+                bankNames = JsonConvert.DeserializeObject<List<BankName1>>(listJson);
                 BankList.ItemsSource = bankNames;
                 await Navigation.RemovePopupPageAsync(loadingPage);
             }
@@ -104,17 +104,17 @@ namespace Velbeno
 
             try
             {
-                var bankB = _sqLiteConnection.Get<bank>(1);
+                var storedBank = _sqLiteConnection.Get<bank>(1);
                 
                 HttpClient client1 = new HttpClient();
-                var uri1 = new Uri("http://203.0.113.10/velbeno_testing1/Bank/" + PathSegment(StudentIdLabel.Text) + "/" + PathSegment(bankB.BankNameee1) + "/" + PathSegment(bankB.City111) + "/" + PathSegment(bankB.Bracnch1) + "/" + PathSegment(bankB.IFSCCODE1) + "/" + PathSegment(bankB.Bank_Account_Name1));
+                var storedBankUri = new Uri("http://203.0.113.10/velbeno_testing1/Bank/" + PathSegment(StudentIdLabel.Text) + "/" + PathSegment(storedBank.BankNameee1) + "/" + PathSegment(storedBank.City111) + "/" + PathSegment(storedBank.Bracnch1) + "/" + PathSegment(storedBank.IFSCCODE1) + "/" + PathSegment(storedBank.Bank_Account_Name1));
 
-                dynamic bankstu = new ExpandoObject();
+                dynamic emptyBody = new ExpandoObject();
 
-                string bankstuD = JsonConvert.SerializeObject(bankstu);
+                string emptyJson = JsonConvert.SerializeObject(emptyBody);
 
-                var response1 = await new HttpClient().PutAsync(uri1, new StringContent(bankstuD, Encoding.UTF8, "application/json"));
-                string result1 = await response1.Content.ReadAsStringAsync();
+                var storedBankResponse = await new HttpClient().PutAsync(storedBankUri, new StringContent(emptyJson, Encoding.UTF8, "application/json"));
+                string storedBankReply = await storedBankResponse.Content.ReadAsStringAsync();
             }
             catch
             {
@@ -124,9 +124,9 @@ namespace Velbeno
             var current = DependencyService.Get<INetworkConnection>();
             current.CheckNetworkConnection();
             var message = current.IsConnected;
-            var netmes = message ? "You are Connected" : "You are Not Connected";
+            var connectionText = message ? "You are Connected" : "You are Not Connected";
 
-            if (netmes == "You are Connected")
+            if (connectionText == "You are Connected")
             {
                 int check = 0;
 
@@ -136,11 +136,11 @@ namespace Velbeno
                         var uri = new Uri("http://203.0.113.10/velbeno_testing1/GetBank/" + StudentIdLabel.Text);
                         using (var client = new HttpClient())
                         {
-                            String stuBank = await client.GetStringAsync(uri);
+                            String bankJson = await client.GetStringAsync(uri);
 
-                            GetBank[] BankPanRoot = JsonConvert.DeserializeObject<GetBank[]>(stuBank);
+                            GetBank[] bankRecords = JsonConvert.DeserializeObject<GetBank[]>(bankJson);
 
-                            foreach (var ADD in BankPanRoot)
+                            foreach (var ADD in bankRecords)
                             {
                                 GetBanks.Add(ADD);
                                 BankSearch.Text = ADD.Bank_Name;
@@ -233,8 +233,8 @@ namespace Velbeno
                 bankBranches.Clear();
             }
 
-            var q = (BankName1)e.SelectedItem;
-            b = q.BankName;
+            var pickedBank = (BankName1)e.SelectedItem;
+            b = pickedBank.BankName;
             if (b == null)
             {
                 b = "XYZ";
@@ -243,7 +243,7 @@ namespace Velbeno
             {
                 BankSearch.Text = b;
             }
-            string temp = null;
+            string listJson = null;
 
             try
             {
@@ -251,8 +251,8 @@ namespace Velbeno
                 client.BaseAddress = new Uri("http://203.0.113.10");
                 var uri = string.Format($"/velbeno_testing1/GetBankCityName/" + b);
                 var response = await client.GetAsync(uri);
-                temp = response.Content.ReadAsStringAsync().Result;
-                bankCities = JsonConvert.DeserializeObject<List<BankCity>>(temp);
+                listJson = response.Content.ReadAsStringAsync().Result;
+                bankCities = JsonConvert.DeserializeObject<List<BankCity>>(listJson);
                 BankCityList.ItemsSource = bankCities;
 
                 IFSCCODE.Text = "";
@@ -273,18 +273,18 @@ namespace Velbeno
                 bankBranches.Clear();
             }
 
-            var q = (BankCity)e.SelectedItem;
-            c = q.City;
+            var pickedCity = (BankCity)e.SelectedItem;
+            c = pickedCity.City;
 
-            string temp = null;
+            string listJson = null;
             try
             {
                 var client = new HttpClient();
                 client.BaseAddress = new Uri("http://203.0.113.10");
                 var uri = string.Format($"/velbeno_testing1/GetBranchName/" + b + "/" + c);
                 var response = await client.GetAsync(uri);
-                temp = response.Content.ReadAsStringAsync().Result;
-                bankBranches = JsonConvert.DeserializeObject<List<BankBranch>>(temp);
+                listJson = response.Content.ReadAsStringAsync().Result;
+                bankBranches = JsonConvert.DeserializeObject<List<BankBranch>>(listJson);
                 BranchList.ItemsSource = bankBranches;
 
                 IFSCCODE.Text = "";
@@ -309,8 +309,8 @@ namespace Velbeno
         private async void BranchList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             IFSCCODE.Text = "";
-            var q = (BankBranch)e.SelectedItem;
-            bb = q.Branch;
+            var pickedBranch = (BankBranch)e.SelectedItem;
+            bb = pickedBranch.Branch;
 
             if (bb == null)
             {
@@ -321,15 +321,15 @@ namespace Velbeno
                 BranchSearch.Text = bb;
             }
 
-            string temp = null;
+            string listJson = null;
             try
             {
                 var client = new HttpClient();
                 client.BaseAddress = new Uri("http://203.0.113.10");
                 var uri = string.Format($"/velbeno_testing1/GetIfsc/" + b + "/" + c + "/" + bb);
                 var response = await client.GetAsync(uri);
-                temp = response.Content.ReadAsStringAsync().Result;
-                ifscCodes = JsonConvert.DeserializeObject<List<BankIFSC>>(temp);
+                listJson = response.Content.ReadAsStringAsync().Result;
+                ifscCodes = JsonConvert.DeserializeObject<List<BankIFSC>>(listJson);
                 foreach (var item in ifscCodes)
                 {
                     IFSCCODE.Text = item.IFSC;
@@ -351,23 +351,23 @@ namespace Velbeno
             {
                 IFSCCODE.Text = "NULL";
             }
-            string aa = AccountNameEntry.Text;
-            if (aa == "" | aa == null)
+            string typedAccountName = AccountNameEntry.Text;
+            if (typedAccountName == "" | typedAccountName == null)
             {
                 AccountNameEntry.Text = "NULL";
             }
-            string aaa = BankSearch.Text;
-            if (aaa == "" | aaa == null)
+            string typedBankName = BankSearch.Text;
+            if (typedBankName == "" | typedBankName == null)
             {
                 BankSearch.Text = "NULL";
             }
-            string aaaa = BankCitySearch.Text;
-            if (aaaa == "" | aaaa == null)
+            string typedBankCity = BankCitySearch.Text;
+            if (typedBankCity == "" | typedBankCity == null)
             {
                 BankCitySearch.Text = "NULL";
             }
-            string aaaaa = BranchSearch.Text;
-            if (aaaaa == "" | aaaaa == null)
+            string typedBranchName = BranchSearch.Text;
+            if (typedBranchName == "" | typedBranchName == null)
             {
                 BranchSearch.Text = "NULL";
             }
@@ -381,23 +381,23 @@ namespace Velbeno
             try
             {
                 HttpClient hcc = new HttpClient();
-                var uri11 = new Uri("http://203.0.113.10/velbeno_testing1/Bank/" + PathSegment(StudentIdLabel.Text) + "/" + PathSegment(BName) + "/" + PathSegment(CName) + "/" + PathSegment(bName) + "/" + PathSegment(IFSCCODE.Text) + "/" + PathSegment(AccountNameEntry.Text));
+                var saveUri = new Uri("http://203.0.113.10/velbeno_testing1/Bank/" + PathSegment(StudentIdLabel.Text) + "/" + PathSegment(BName) + "/" + PathSegment(CName) + "/" + PathSegment(bName) + "/" + PathSegment(IFSCCODE.Text) + "/" + PathSegment(AccountNameEntry.Text));
 
-                dynamic ax = new ExpandoObject();
+                dynamic emptyBody = new ExpandoObject();
 
-                string aaxx = JsonConvert.SerializeObject(ax);
+                string emptyJson = JsonConvert.SerializeObject(emptyBody);
 
-                var response = await new HttpClient().PutAsync(uri11, new StringContent(aaxx, Encoding.UTF8, "application/json"));
+                var response = await new HttpClient().PutAsync(saveUri, new StringContent(emptyJson, Encoding.UTF8, "application/json"));
                 string result = await response.Content.ReadAsStringAsync();
 
-                string responJsonText = result;
+                string replyText = result;
 
                 await Navigation.RemovePopupPageAsync(loadingPage);
 
-                if (responJsonText == "\"Updated Successfully\"")
+                if (replyText == "\"Updated Successfully\"")
                 {
-                    var display = await this.DisplayAlert("Notification", responJsonText, "OK", "CANCEL");
-                    if (display.ToString() == "True")
+                    var display = await this.DisplayAlert("Notification", replyText, "OK", "CANCEL");
+                    if (display)
                     {
                         this.Navigation.RemovePage(this);
                     }
@@ -412,7 +412,7 @@ namespace Velbeno
             {
                 await Navigation.RemovePopupPageAsync(loadingPage);
                 var display = await this.DisplayAlert("Notification", "Updated Successfully", "OK", "CANCEL");
-                if (display.ToString() == "True")
+                if (display)
                 {
                     this.Navigation.RemovePage(this);
                 }
