@@ -27,7 +27,7 @@ namespace Velbeno
             ScStds = new ObservableCollection<Std>();
             _sqLiteConnection = DependencyService.Get<XamarinForms.SQLite.SQLite.ISQLite>().GetConnection();
             TrustProfile t = _sqLiteConnection.Get<TrustProfile>(1);
-            Label1.Text = t.Stud_Id;
+            StudentIdLabel.Text = t.Stud_Id;
 
 
 
@@ -73,7 +73,7 @@ namespace Velbeno
                     if (u.flag == 0)
                     {
                         var uri = new Uri(
-                            "http://203.0.113.10/velbeno_testing1/InsSchool/" + PathSegment(Label1.Text) + "/" + PathSegment(u.Select_Academic_Year) + "/" + PathSegment(u.GRNO) + "/" + PathSegment(u.School_Name) + "/" + PathSegment(u.School_Address) + "/" + PathSegment(u.School_Email_ID) + "/" + PathSegment(u.School_Fees_Payment_Type) + "/" + PathSegment(u.School_Fees) + "/" + PathSegment(u.School_Tel) + "/" + PathSegment(u.School_Type) + "/" + PathSegment(u.Percentage) + "/" + PathSegment(u.Standard_Id)+"/"+PathSegment(u.Other_Standard));
+                            "http://203.0.113.10/velbeno_testing1/InsSchool/" + PathSegment(StudentIdLabel.Text) + "/" + PathSegment(u.Select_Academic_Year) + "/" + PathSegment(u.GRNO) + "/" + PathSegment(u.School_Name) + "/" + PathSegment(u.School_Address) + "/" + PathSegment(u.School_Email_ID) + "/" + PathSegment(u.School_Fees_Payment_Type) + "/" + PathSegment(u.School_Fees) + "/" + PathSegment(u.School_Tel) + "/" + PathSegment(u.School_Type) + "/" + PathSegment(u.Percentage) + "/" + PathSegment(u.Standard_Id)+"/"+PathSegment(u.Other_Standard));
                         dynamic rg = new System.Dynamic.ExpandoObject();
                         string s = JsonConvert.SerializeObject(rg);
 
@@ -104,7 +104,7 @@ namespace Velbeno
                     {
 
 
-                        var uri = new Uri("http://203.0.113.10/velbeno_testing1/GetSchool/" + PathSegment(Label1.Text));
+                        var uri = new Uri("http://203.0.113.10/velbeno_testing1/GetSchool/" + PathSegment(StudentIdLabel.Text));
 
                         using (HttpClient client = new HttpClient())
                         {
@@ -116,7 +116,7 @@ namespace Velbeno
                             foreach (Std course in courses)
                                 ScStds.Add(course);
 
-                            ListView1.ItemsSource = ScStds;
+                            SchoolList.ItemsSource = ScStds;
 
                             var bb = 0;
                             try
@@ -179,7 +179,7 @@ namespace Velbeno
                         {
                             await this.Navigation.RemovePopupPageAsync(loadingPage);
                             var school = _sqLiteConnection.Table<school25>();
-                            ListView1.ItemsSource = school;
+                            SchoolList.ItemsSource = school;
 
 
 
@@ -215,7 +215,7 @@ namespace Velbeno
 
 
 
-        private void ListView1_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
+        private void SchoolList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             btn.IsEnabled = false;
             if (e == null) return; // has been set to null, do not 'process' tapped event
@@ -365,7 +365,7 @@ namespace Velbeno
             {
                 
                 var uri = new Uri(
-                    "http://203.0.113.10/velbeno_testing1/InsSchool/" + PathSegment(Label1.Text) + "/" + PathSegment(acdyrr) + "/" + PathSegment(GRNO.Text) + "/" + PathSegment(School_Name.Text) + "/" + PathSegment(School_Address.Text) + "/" + PathSegment(School_Email.Text) + "/" + PathSegment(FeesPa) + "/" + PathSegment(School_Fees.Text) + "/" + PathSegment(School_tell_No.Text) + "/" + PathSegment(sclType) + "/" + PathSegment(Percentage.Text) + "/" + PathSegment(Stan)+"/"+PathSegment(If_Other_Standard.Text));
+                    "http://203.0.113.10/velbeno_testing1/InsSchool/" + PathSegment(StudentIdLabel.Text) + "/" + PathSegment(acdyrr) + "/" + PathSegment(GRNO.Text) + "/" + PathSegment(School_Name.Text) + "/" + PathSegment(School_Address.Text) + "/" + PathSegment(School_Email.Text) + "/" + PathSegment(FeesPa) + "/" + PathSegment(School_Fees.Text) + "/" + PathSegment(School_tell_No.Text) + "/" + PathSegment(sclType) + "/" + PathSegment(Percentage.Text) + "/" + PathSegment(Stan)+"/"+PathSegment(If_Other_Standard.Text));
                 dynamic rg = new System.Dynamic.ExpandoObject();
                 string test = JsonConvert.SerializeObject(rg);
                 var response = await new HttpClient().PostAsync(uri, new StringContent(test, Encoding.UTF8, "application/json"));

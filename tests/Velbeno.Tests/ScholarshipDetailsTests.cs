@@ -128,7 +128,7 @@ namespace Velbeno.Tests
             using var app = new AppDriver();
             app.LogInScholarship();
             Open(app, "l6.png");
-            Assert.Empty(app.Rows("ListView1"));
+            Assert.Empty(app.Rows("SchoolList"));
             FillSchool(app, "2018-2019", "Sunrise School", "IX STD", "12000");
             Save(app, "School Details Filled Successfully");
             Open(app, "l6.png");
@@ -136,10 +136,10 @@ namespace Velbeno.Tests
             Save(app, "School Details Filled Successfully");
 
             Open(app, "l6.png");
-            Assert.Equal(new[] { "IX STD", "X STD" }, app.Rows("ListView1"));
+            Assert.Equal(new[] { "IX STD", "X STD" }, app.Rows("SchoolList"));
             app.Reappear();
-            Assert.Equal(new[] { "IX STD", "X STD" }, app.Rows("ListView1"));
-            app.SelectRow("ListView1", "IX STD");
+            Assert.Equal(new[] { "IX STD", "X STD" }, app.Rows("SchoolList"));
+            app.SelectRow("SchoolList", "IX STD");
             Assert.Equal("2018-2019", app.Find<Picker>("AcademicYear").Title);
             Assert.Equal("Sunrise School", app.Find<Entry>("School_Name").Text);
             Assert.Equal("12000", app.Find<Entry>("School_Fees").Text);
@@ -159,11 +159,11 @@ namespace Velbeno.Tests
 
             app.Network = true;
             Open(app, "l6.png");
-            Assert.Equal(new[] { "XI STD" }, app.Rows("ListView1"));
+            Assert.Equal(new[] { "XI STD" }, app.Rows("SchoolList"));
             app.Back();
             app.WaitForPage<profile>();
             Open(app, "l6.png");
-            Assert.Equal(new[] { "XI STD" }, app.Rows("ListView1"));
+            Assert.Equal(new[] { "XI STD" }, app.Rows("SchoolList"));
         }
 
         // Job 12: family details over four tabs (an address with a "/"); Save; reopening shows them, the pickers as
