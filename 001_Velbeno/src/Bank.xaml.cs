@@ -48,7 +48,7 @@ namespace Velbeno
 
             if (_sqLiteConnection.Get<ISCONFIRM>(1).value == 1)
             {
-                btn.IsVisible = false;
+                SaveButton.IsVisible = false;
             }
 
             BankSearch.TextChanged += (sender, e) =>

@@ -31,7 +31,7 @@ namespace Velbeno
 		    var confirmation = _sqLiteConnection.Get<ISCONFIRM>(1);
 		    if (confirmation.value == 1)
 		    {
-		        btn.IsVisible = false;
+		        SaveButton.IsVisible = false;
 		    }
         }
 

@@ -44,7 +44,7 @@ namespace Velbeno
         private Entry HandicapDetailEntry;
         private Entry AadharCardEntry;
         private Entry TelephoneEntry;
-        private Button btn;
+        private Button SaveButton;
         private Label StudentIdLabel;
 
         private void InitializeComponent()
@@ -163,11 +163,11 @@ namespace Velbeno
             AddToGrid(otherGrid, CreateLabel("Telephone No(ટેલીફોન નંબર):"), 12);
             AddToGrid(otherGrid, TelephoneEntry, 13);
 
-            btn = CreateButton("Save AND Continue");
-            btn.Clicked += ButtonUpdate_OnClicked;
+            SaveButton = CreateButton("Save AND Continue");
+            SaveButton.Clicked += ButtonUpdate_OnClicked;
             StudentIdLabel = new Label { IsVisible = false };
 
-            OtherDetailsTab = CreateTabPage("Other's Details", otherGrid, CreateButtonLayout(btn, StudentIdLabel));
+            OtherDetailsTab = CreateTabPage("Other's Details", otherGrid, CreateButtonLayout(SaveButton, StudentIdLabel));
 
             Children.Add(PersonalDetailsTab);
             Children.Add(AddressTab);

@@ -49,7 +49,7 @@ namespace Velbeno
             var list=_sqLiteConnection.Get<ISCONFIRM>(1);
             if (list.value== 1)
             {
-                btn.IsVisible = false;
+                SaveButton.IsVisible = false;
             }
 
 

@@ -31,7 +31,7 @@ namespace Velbeno
 
 
 
-            btn.IsEnabled = true;
+            SaveButton.IsEnabled = true;
             var TableInfo = "school25";
             if (!_sqLiteConnection.GetTableInfo(TableInfo).Any())
             {
@@ -39,7 +39,7 @@ namespace Velbeno
             }
             if (_sqLiteConnection.Get<ISCONFIRM>(1).value == 1)
             {
-                btn.IsVisible = false;
+                SaveButton.IsVisible = false;
             }
 
         }
@@ -217,7 +217,7 @@ namespace Velbeno
 
         private void SchoolList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            btn.IsEnabled = false;
+            SaveButton.IsEnabled = false;
             if (e == null) return; // has been set to null, do not 'process' tapped event
             try
             {

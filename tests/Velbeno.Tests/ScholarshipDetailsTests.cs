@@ -19,7 +19,7 @@ namespace Velbeno.Tests
         // Saves with the page's button; the success alert's OK closes the page.
         internal static void Save(AppDriver app, string message)
         {
-            app.Press("btn");
+            app.Press("SaveButton");
             Assert.Equal(message, app.WaitForAlert().Message);
             app.WaitForPage<profile>();
         }
@@ -78,7 +78,7 @@ namespace Velbeno.Tests
             app.Type("AddressEntry", "12/B Ring Road");
             Assert.Equal("(/)is not allowed please enter(-)", app.WaitForAlert().Message);
             Assert.Equal(Color.Red, app.Find<Entry>("AddressEntry").TextColor);
-            app.Press("btn");
+            app.Press("SaveButton");
             Assert.Equal("Please Fill Proper Details", app.WaitForAlert().Message);
             app.Type("AddressEntry", "12-B Ring Road");
             Assert.Equal(Color.Default, app.Find<Entry>("AddressEntry").TextColor);
@@ -95,7 +95,7 @@ namespace Velbeno.Tests
             {
                 var page = Open(app, tile);
                 app.AnswerNextAlert(false);
-                app.Press("btn");
+                app.Press("SaveButton");
                 Assert.Contains("Successfully", app.WaitForAlert().Message);
                 app.WaitForNoPopup();
                 Assert.Same(page, app.Page);

@@ -198,7 +198,7 @@ namespace Velbeno.Tests
             foreach (var tile in new[] { "l5.png", "l6.png", "l8.png", "l9.png" })
             {
                 ScholarshipDetailsTests.Open(app, tile);
-                Assert.False(app.Find<Button>("btn").IsVisible, tile);
+                Assert.False(app.Find<Button>("SaveButton").IsVisible, tile);
                 app.Back();
                 app.WaitForPage<profile>();
             }
