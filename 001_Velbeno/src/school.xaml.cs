@@ -14,10 +14,10 @@ namespace Velbeno
 {
     public partial class school : ContentPage
     {
-        public string acdyrr;
-        public string sclType;
-        public string FeesPa;
-        public string Stan;
+        public string academicYear;
+        public string schoolType;
+        public string feesPaymentType;
+        public string standardName;
         private readonly SQLiteConnection _sqLiteConnection;
         public ObservableCollection<Std> ScStds { get; set; }
         public school ()
@@ -32,8 +32,8 @@ namespace Velbeno
 
 
             SaveButton.IsEnabled = true;
-            var TableInfo = "school25";
-            if (!_sqLiteConnection.GetTableInfo(TableInfo).Any())
+            var schoolTableName = "school25";
+            if (!_sqLiteConnection.GetTableInfo(schoolTableName).Any())
             {
                 _sqLiteConnection.CreateTable<school25>();
             }
@@ -61,21 +61,15 @@ namespace Velbeno
                 for (int i = 0, j = Up.Count(); i < j; i++)
                 {
 
-                    int CntKey = i;
-                    int Cnt1 = CntKey + 1;
-                    CntKey = Cnt1;
-                    int q = Cnt1;
+                    int rowId = i + 1;
 
-                    int Cnt2 = q;
-                    q = Cnt2;
-
-                    var u = _sqLiteConnection.Get<school25>(q);
+                    var u = _sqLiteConnection.Get<school25>(rowId);
                     if (u.flag == 0)
                     {
                         var uri = new Uri(
                             "http://203.0.113.10/velbeno_testing1/InsSchool/" + PathSegment(StudentIdLabel.Text) + "/" + PathSegment(u.Select_Academic_Year) + "/" + PathSegment(u.GRNO) + "/" + PathSegment(u.School_Name) + "/" + PathSegment(u.School_Address) + "/" + PathSegment(u.School_Email_ID) + "/" + PathSegment(u.School_Fees_Payment_Type) + "/" + PathSegment(u.School_Fees) + "/" + PathSegment(u.School_Tel) + "/" + PathSegment(u.School_Type) + "/" + PathSegment(u.Percentage) + "/" + PathSegment(u.Standard_Id)+"/"+PathSegment(u.Other_Standard));
-                        dynamic rg = new System.Dynamic.ExpandoObject();
-                        string s = JsonConvert.SerializeObject(rg);
+                        dynamic emptyBody = new System.Dynamic.ExpandoObject();
+                        string s = JsonConvert.SerializeObject(emptyBody);
 
 
                         var response = await new HttpClient().PostAsync(uri, new StringContent(s, Encoding.UTF8, "application/json"));
@@ -157,9 +151,7 @@ namespace Velbeno
                                 bb = 1;
                             }
 
-                            int b = bb;
-
-                            if (b == 1)
+                            if (bb == 1)
                             {
                                 await this.Navigation.RemovePopupPageAsync(loadingPage);
                             }
@@ -170,8 +162,7 @@ namespace Velbeno
                         or = 1;
                     }
 
-                    var x = or;
-                    if (x == 1)
+                    if (or == 1)
                     {
 
 
@@ -271,38 +262,38 @@ namespace Velbeno
 
             if (AcademicYear.SelectedIndex == -1)
             {
-                acdyrr = "select any";
+                academicYear = "select any";
             }
             else
             {
-                acdyrr = AcademicYear.Items[AcademicYear.SelectedIndex];
+                academicYear = AcademicYear.Items[AcademicYear.SelectedIndex];
             }
 
             if (FeesPay.SelectedIndex == -1)
             {
-                FeesPa = "select any";
+                feesPaymentType = "select any";
             }
             else
             {
-                FeesPa = FeesPay.Items[FeesPay.SelectedIndex];
+                feesPaymentType = FeesPay.Items[FeesPay.SelectedIndex];
             }
 
             if (SchoolType.SelectedIndex == -1)
             {
-                sclType = "select any";
+                schoolType = "select any";
             }
             else
             {
-                sclType = SchoolType.Items[SchoolType.SelectedIndex];
+                schoolType = SchoolType.Items[SchoolType.SelectedIndex];
             }
 
             if (Standard.SelectedIndex == -1)
             {
-                Stan = "select any";
+                standardName = "select any";
             }
             else
             {
-                Stan = Standard.Items[Standard.SelectedIndex];
+                standardName = Standard.Items[Standard.SelectedIndex];
             }
 
 
@@ -317,8 +308,8 @@ namespace Velbeno
                 School_Name.Text = "NULL";
             }
 
-            var q = GRNO.Text;
-            if (q == "" || q == null)
+            var typedGrNo = GRNO.Text;
+            if (typedGrNo == "" || typedGrNo == null)
             {
                 GRNO.Text = Convert.ToString(0);
             }
@@ -365,9 +356,9 @@ namespace Velbeno
             {
                 
                 var uri = new Uri(
-                    "http://203.0.113.10/velbeno_testing1/InsSchool/" + PathSegment(StudentIdLabel.Text) + "/" + PathSegment(acdyrr) + "/" + PathSegment(GRNO.Text) + "/" + PathSegment(School_Name.Text) + "/" + PathSegment(School_Address.Text) + "/" + PathSegment(School_Email.Text) + "/" + PathSegment(FeesPa) + "/" + PathSegment(School_Fees.Text) + "/" + PathSegment(School_tell_No.Text) + "/" + PathSegment(sclType) + "/" + PathSegment(Percentage.Text) + "/" + PathSegment(Stan)+"/"+PathSegment(If_Other_Standard.Text));
-                dynamic rg = new System.Dynamic.ExpandoObject();
-                string test = JsonConvert.SerializeObject(rg);
+                    "http://203.0.113.10/velbeno_testing1/InsSchool/" + PathSegment(StudentIdLabel.Text) + "/" + PathSegment(academicYear) + "/" + PathSegment(GRNO.Text) + "/" + PathSegment(School_Name.Text) + "/" + PathSegment(School_Address.Text) + "/" + PathSegment(School_Email.Text) + "/" + PathSegment(feesPaymentType) + "/" + PathSegment(School_Fees.Text) + "/" + PathSegment(School_tell_No.Text) + "/" + PathSegment(schoolType) + "/" + PathSegment(Percentage.Text) + "/" + PathSegment(standardName)+"/"+PathSegment(If_Other_Standard.Text));
+                dynamic emptyBody = new System.Dynamic.ExpandoObject();
+                string test = JsonConvert.SerializeObject(emptyBody);
                 var response = await new HttpClient().PostAsync(uri, new StringContent(test, Encoding.UTF8, "application/json"));
                 var result = await response.Content.ReadAsStringAsync();
 
@@ -378,23 +369,22 @@ namespace Velbeno
                     {
 
                         flag = 1,
-                        Select_Academic_Year = acdyrr,
+                        Select_Academic_Year = academicYear,
                         School_Name = School_Name.Text,
                         GRNO = GRNO.Text,
                         School_Tel = School_tell_No.Text,
                         School_Email_ID = School_Email.Text,
                         School_Address = School_Address.Text,
-                        School_Type = sclType,
+                        School_Type = schoolType,
                         School_Fees = double.TryParse(School_Fees.Text, out var fees) ? fees : 0,
-                        School_Fees_Payment_Type = FeesPa,
-                        Standard_Id = Stan,
+                        School_Fees_Payment_Type = feesPaymentType,
+                        Standard_Id = standardName,
                         Other_Standard = If_Other_Standard.Text,
                         Percentage = Percentage.Text
                     });
 
-                    var response2 = await DisplayAlert("Notification", "School Details Filled Successfully", "OK", "CANCEL");
-                    var Response = Convert.ToString(response2);
-                    if (Response == "True")
+                    var accepted = await DisplayAlert("Notification", "School Details Filled Successfully", "OK", "CANCEL");
+                    if (accepted)
                     {
                         this.Navigation.RemovePage(this);
 
@@ -411,23 +401,22 @@ namespace Velbeno
                 _sqLiteConnection.Insert(new school25
                 {
                     flag = 0,
-                    Select_Academic_Year = acdyrr,
+                    Select_Academic_Year = academicYear,
                     School_Name = School_Name.Text,
                     GRNO = GRNO.Text,
                     School_Tel = School_tell_No.Text,
                     School_Email_ID = School_Email.Text,
                     School_Address = School_Address.Text,
-                    School_Type = sclType,
+                    School_Type = schoolType,
                     School_Fees = double.TryParse(School_Fees.Text, out var fees) ? fees : 0,
-                    School_Fees_Payment_Type = FeesPa,
-                    Standard_Id = Stan,
+                    School_Fees_Payment_Type = feesPaymentType,
+                    Standard_Id = standardName,
                     Other_Standard = If_Other_Standard.Text,
                     Percentage = Percentage.Text
                 });
                 await this.Navigation.RemovePopupPageAsync(loadingPage);
                 var response = await DisplayAlert("Notification", "School Details Filled Successfully", "OK", "CANCEL");
-                var Response = Convert.ToString(response);
-                if (Response == "True")
+                if (response)
                 {
                     this.Navigation.RemovePage(this);
                 }
