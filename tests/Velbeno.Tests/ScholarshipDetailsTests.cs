@@ -19,7 +19,7 @@ namespace Velbeno.Tests
         // Saves with the page's button; the success alert's OK closes the page.
         internal static void Save(AppDriver app, string message)
         {
-            app.Press("btn");
+            app.Press("SaveButton");
             Assert.Equal(message, app.WaitForAlert().Message);
             app.WaitForPage<profile>();
         }
@@ -31,34 +31,34 @@ namespace Velbeno.Tests
             using var app = new AppDriver();
             app.LogInScholarship();
             Open(app, "l5.png");
-            var state = app.Find<Picker>("Picker1");
+            var state = app.Find<Picker>("StatePicker");
             app.WaitFor(() => state.Items.Count > 0, "the states");
             Assert.Equal(new[] { "Gujarat", "Maharashtra", "Rajasthan" }, state.Items);
-            app.Type("Entry4", "Meera Patel");
-            app.Type("Entry5", "asha@example.org");
-            app.Type("Entry6", "9876543210");
-            app.Find<DatePicker>("DatePicker1").Date = new DateTime(2008, 5, 14);
-            app.Pick("Picker4", "Female");
+            app.Type("MotherNameEntry", "Meera Patel");
+            app.Type("EmailEntry", "asha@example.org");
+            app.Type("MobileNoEntry", "9876543210");
+            app.Find<DatePicker>("BirthDatePicker").Date = new DateTime(2008, 5, 14);
+            app.Pick("GenderPicker", "Female");
             app.Press("NEXT");
             app.WaitFor(() => app.Page.Title == "Address", "the Address tab");
-            app.Type("Editor1", "12 Ring Road");
-            app.Type("Entry7", "Opp. S/T Depot");
-            app.Pick("Picker1", "Gujarat");
-            app.Pick("Picker2", "Rajkot");
-            app.Pick("Picker3", "Gondal");
-            app.Type("Entry9", "360311");
+            app.Type("AddressEntry", "12 Ring Road");
+            app.Type("LandmarkEntry", "Opp. S/T Depot");
+            app.Pick("StatePicker", "Gujarat");
+            app.Pick("DistrictPicker", "Rajkot");
+            app.Pick("CityPicker", "Gondal");
+            app.Type("PincodeEntry", "360311");
             app.Press("NEXT");
             app.WaitFor(() => app.Page.Title == "Other's Details", "the last tab");
             Assert.Equal("Kalol Jamat", app.Find<Entry>("Jamat").Text);
-            app.Type("Entry11", "0281123456");
+            app.Type("TelephoneEntry", "0281123456");
             Save(app, "Updated Successfully");
 
             Open(app, "l5.png");
             Assert.Equal(new[] { "Meera Patel", "asha@example.org", "12 Ring Road", "Opp. S/T Depot", "360311", "0281123456" },
-                new[] { "Entry4", "Entry5", "Editor1", "Entry7", "Entry9", "Entry11" }.Select(n => app.Find<Entry>(n).Text));
+                new[] { "MotherNameEntry", "EmailEntry", "AddressEntry", "LandmarkEntry", "PincodeEntry", "TelephoneEntry" }.Select(n => app.Find<Entry>(n).Text));
             Assert.Equal(new[] { "Female", "Gujarat", "Rajkot", "Gondal", "No" },
-                new[] { "Picker4", "Picker1", "Picker2", "Picker3", "Picker5" }.Select(n => app.Find<Picker>(n).Title));
-            Assert.Equal(new DateTime(2008, 5, 14), app.Find<DatePicker>("DatePicker1").Date);
+                new[] { "GenderPicker", "StatePicker", "DistrictPicker", "CityPicker", "RentedResidencePicker" }.Select(n => app.Find<Picker>(n).Title));
+            Assert.Equal(new DateTime(2008, 5, 14), app.Find<DatePicker>("BirthDatePicker").Date);
         }
 
         // Job 10: the email entry says whether the address is valid; a "/" in the address is refused.
@@ -68,20 +68,20 @@ namespace Velbeno.Tests
             using var app = new AppDriver();
             app.LogInScholarship();
             Open(app, "l5.png");
-            var valid = app.Find<Label>("Emailisvalid");
-            app.Type("Entry5", "asha.example.org");
+            var valid = app.Find<Label>("EmailCheckLabel");
+            app.Type("EmailEntry", "asha.example.org");
             Assert.Equal("કૃપા કરીને માન્ય ઇમેઇલ દાખલ કરો", valid.Text);
-            app.Type("Entry5", "asha@example.org");
+            app.Type("EmailEntry", "asha@example.org");
             Assert.Equal("માન્ય", valid.Text);
 
             app.SelectTab("Address");
-            app.Type("Editor1", "12/B Ring Road");
+            app.Type("AddressEntry", "12/B Ring Road");
             Assert.Equal("(/)is not allowed please enter(-)", app.WaitForAlert().Message);
-            Assert.Equal(Color.Red, app.Find<Entry>("Editor1").TextColor);
-            app.Press("btn");
+            Assert.Equal(Color.Red, app.Find<Entry>("AddressEntry").TextColor);
+            app.Press("SaveButton");
             Assert.Equal("Please Fill Proper Details", app.WaitForAlert().Message);
-            app.Type("Editor1", "12-B Ring Road");
-            Assert.Equal(Color.Default, app.Find<Entry>("Editor1").TextColor);
+            app.Type("AddressEntry", "12-B Ring Road");
+            Assert.Equal(Color.Default, app.Find<Entry>("AddressEntry").TextColor);
             Save(app, "Updated Successfully");
         }
 
@@ -95,7 +95,7 @@ namespace Velbeno.Tests
             {
                 var page = Open(app, tile);
                 app.AnswerNextAlert(false);
-                app.Press("btn");
+                app.Press("SaveButton");
                 Assert.Contains("Successfully", app.WaitForAlert().Message);
                 app.WaitForNoPopup();
                 Assert.Same(page, app.Page);
@@ -128,7 +128,7 @@ namespace Velbeno.Tests
             using var app = new AppDriver();
             app.LogInScholarship();
             Open(app, "l6.png");
-            Assert.Empty(app.Rows("ListView1"));
+            Assert.Empty(app.Rows("SchoolList"));
             FillSchool(app, "2018-2019", "Sunrise School", "IX STD", "12000");
             Save(app, "School Details Filled Successfully");
             Open(app, "l6.png");
@@ -136,10 +136,10 @@ namespace Velbeno.Tests
             Save(app, "School Details Filled Successfully");
 
             Open(app, "l6.png");
-            Assert.Equal(new[] { "IX STD", "X STD" }, app.Rows("ListView1"));
+            Assert.Equal(new[] { "IX STD", "X STD" }, app.Rows("SchoolList"));
             app.Reappear();
-            Assert.Equal(new[] { "IX STD", "X STD" }, app.Rows("ListView1"));
-            app.SelectRow("ListView1", "IX STD");
+            Assert.Equal(new[] { "IX STD", "X STD" }, app.Rows("SchoolList"));
+            app.SelectRow("SchoolList", "IX STD");
             Assert.Equal("2018-2019", app.Find<Picker>("AcademicYear").Title);
             Assert.Equal("Sunrise School", app.Find<Entry>("School_Name").Text);
             Assert.Equal("12000", app.Find<Entry>("School_Fees").Text);
@@ -159,11 +159,11 @@ namespace Velbeno.Tests
 
             app.Network = true;
             Open(app, "l6.png");
-            Assert.Equal(new[] { "XI STD" }, app.Rows("ListView1"));
+            Assert.Equal(new[] { "XI STD" }, app.Rows("SchoolList"));
             app.Back();
             app.WaitForPage<profile>();
             Open(app, "l6.png");
-            Assert.Equal(new[] { "XI STD" }, app.Rows("ListView1"));
+            Assert.Equal(new[] { "XI STD" }, app.Rows("SchoolList"));
         }
 
         // Job 12: family details over four tabs (an address with a "/"); Save; reopening shows them, the pickers as
@@ -177,23 +177,23 @@ namespace Velbeno.Tests
             app.Back();
             app.WaitForPage<profile>();
             Open(app, "l8.png");
-            app.Type("Entry1", "Kiran Patel");
-            app.Type("Entry2", "12/B Ring Road");
-            app.Type("Entry3", "9825012345");
-            app.Pick("Picker1", "Service");
+            app.Type("FatherNameEntry", "Kiran Patel");
+            app.Type("FatherAddressEntry", "12/B Ring Road");
+            app.Type("FatherMobileEntry", "9825012345");
+            app.Pick("FatherOccupationPicker", "Service");
             app.Press("NEXT");
             app.WaitFor(() => app.Page.Title == "Mother's Details", "the mother's tab");
-            app.Type("Entry5", "Meera Patel");
+            app.Type("MotherNameEntry", "Meera Patel");
             app.Press("NEXT");
             app.WaitFor(() => app.Page.Title == "Other Details", "the third tab");
-            app.Type("Entry9", "2");
-            app.Type("Entry10", "3");
-            app.Type("Entry12", "4");
+            app.Type("DependentsEntry", "2");
+            app.Type("NonDependentsEntry", "3");
+            app.Type("EducatedTill10thEntry", "4");
             app.Press("NEXT");
             app.WaitFor(() => app.Page.Title == "Other's Details", "the last tab");
-            app.Type("Entry14", "240000");
-            app.Pick("Picker3", "No");
-            app.Type("Entry15", "3500");
+            app.Type("AnnualIncomeEntry", "240000");
+            app.Pick("HouseOwnPicker", "No");
+            app.Type("MonthlyRentEntry", "3500");
             Save(app, "Updated Successfully");
 
             foreach (var online in new[] { true, false })
@@ -201,10 +201,10 @@ namespace Velbeno.Tests
                 app.Network = online;
                 Open(app, "l8.png");
                 Assert.Equal(new[] { "Kiran Patel", "12/B Ring Road", "9825012345", "Meera Patel", "2", "3", "5", "4", "240000", "3500" },
-                    new[] { "Entry1", "Entry2", "Entry3", "Entry5", "Entry9", "Entry10", "Entry11", "Entry12", "Entry14", "Entry15" }.Select(n => app.Find<Entry>(n).Text));
-                Assert.Equal(new[] { "Service", null, "No" }, new[] { "Picker1", "Picker2", "Picker3" }.Select(n => (string)app.Find<Picker>(n).SelectedItem));
+                    new[] { "FatherNameEntry", "FatherAddressEntry", "FatherMobileEntry", "MotherNameEntry", "DependentsEntry", "NonDependentsEntry", "TotalMembersEntry", "EducatedTill10thEntry", "AnnualIncomeEntry", "MonthlyRentEntry" }.Select(n => app.Find<Entry>(n).Text));
+                Assert.Equal(new[] { "Service", null, "No" }, new[] { "FatherOccupationPicker", "MotherOccupationPicker", "HouseOwnPicker" }.Select(n => (string)app.Find<Picker>(n).SelectedItem));
                 if (online)
-                    Assert.Equal("Select Any", app.Find<Picker>("Picker2").Title);
+                    Assert.Equal("Select Any", app.Find<Picker>("MotherOccupationPicker").Title);
                 app.Back();
                 app.WaitForPage<profile>();
             }
@@ -217,12 +217,12 @@ namespace Velbeno.Tests
             using var app = new AppDriver();
             app.LogInScholarship();
             Open(app, "l8.png");
-            var total = app.Find<Entry>("Entry11");
+            var total = app.Find<Entry>("TotalMembersEntry");
             Assert.Equal("0", total.Text);
             foreach (var (earning, other, sum) in new[] { ("1", "0", "1"), ("12", "0", "12"), ("12", "3", "15"), ("", "3", "3"), ("", "", "0"), ("-", "3", "3") })
             {
-                app.Type("Entry9", earning);
-                app.Type("Entry10", other);
+                app.Type("DependentsEntry", earning);
+                app.Type("NonDependentsEntry", other);
                 Assert.Equal(sum, total.Text);
             }
         }
@@ -235,27 +235,27 @@ namespace Velbeno.Tests
             using var app = new AppDriver();
             app.LogInScholarship();
             Open(app, "l9.png");
-            Assert.Equal("50100200300", app.Find<Entry>("Entry2").Text);
-            app.Type("sbSearch", "state");
-            Assert.Equal(new[] { "State Bank of India" }, app.Rows("BankNameee"));
-            app.SelectRow("BankNameee", "State Bank of India");
-            app.WaitFor(() => app.Rows("City11").Count > 0, "the bank's cities");
-            app.SelectRow("City11", "Ahmedabad");
-            app.WaitFor(() => app.Rows("Bracnch").Count > 0, "the branches");
-            Assert.Equal(new[] { "Navrangpura", "Maninagar" }, app.Rows("Bracnch"));
-            app.SelectRow("Bracnch", "Maninagar");
+            Assert.Equal("50100200300", app.Find<Entry>("AccountNoEntry").Text);
+            app.Type("BankSearch", "state");
+            Assert.Equal(new[] { "State Bank of India" }, app.Rows("BankList"));
+            app.SelectRow("BankList", "State Bank of India");
+            app.WaitFor(() => app.Rows("BankCityList").Count > 0, "the bank's cities");
+            app.SelectRow("BankCityList", "Ahmedabad");
+            app.WaitFor(() => app.Rows("BranchList").Count > 0, "the branches");
+            Assert.Equal(new[] { "Navrangpura", "Maninagar" }, app.Rows("BranchList"));
+            app.SelectRow("BranchList", "Maninagar");
             var ifsc = app.Find<Entry>("IFSCCODE");
             app.WaitFor(() => ifsc.Text == "SBIN0001002", "the IFSC code");
-            app.Type("Entry1", "Asha K Patel");
+            app.Type("AccountNameEntry", "Asha K Patel");
             Save(app, "\"Updated Successfully\"");
 
             Open(app, "l9.png");
             Assert.Equal(new[] { "State Bank of India", "Ahmedabad", "Maninagar", "SBIN0001002", "50100200300", "Asha K Patel" },
-                new[] { "sbSearch", "cityItem", "BracnchItem", "IFSCCODE", "Entry2", "Entry1" }.Select(n => app.Find<Entry>(n).Text));
-            app.Type("Entry1", "Asha Patel w/o Kiran");
+                new[] { "BankSearch", "BankCitySearch", "BranchSearch", "IFSCCODE", "AccountNoEntry", "AccountNameEntry" }.Select(n => app.Find<Entry>(n).Text));
+            app.Type("AccountNameEntry", "Asha Patel w/o Kiran");
             Save(app, "\"Updated Successfully\"");
             Open(app, "l9.png");
-            Assert.Equal("Asha Patel w/o Kiran", app.Find<Entry>("Entry1").Text);
+            Assert.Equal("Asha Patel w/o Kiran", app.Find<Entry>("AccountNameEntry").Text);
         }
     }
 }

@@ -81,16 +81,16 @@ namespace Velbeno.Tests
             using var app = new AppDriver();
             app.LogInScholarship();
             ScholarshipDetailsTests.Open(app, "l5.png");
-            app.Type("Entry4", "Meera Patel");
+            app.Type("MotherNameEntry", "Meera Patel");
             ScholarshipDetailsTests.Save(app, "Updated Successfully");
             ScholarshipDetailsTests.Open(app, "l8.png");
-            app.Type("Entry1", "Kiran Patel");
+            app.Type("FatherNameEntry", "Kiran Patel");
             ScholarshipDetailsTests.Save(app, "Updated Successfully");
             ScholarshipDetailsTests.Open(app, "l6.png");
             ScholarshipDetailsTests.FillSchool(app, "2019-2020", "Sunrise School", "X STD", "15000");
             ScholarshipDetailsTests.Save(app, "School Details Filled Successfully");
             ScholarshipDetailsTests.Open(app, "l9.png");
-            app.Type("Entry1", "Asha K Patel");
+            app.Type("AccountNameEntry", "Asha K Patel");
             ScholarshipDetailsTests.Save(app, "\"Updated Successfully\"");
             app.Network = false;
             Assert.Contains("Bank_Account_No1 : 50100200300,Bank_Account_Name1 : Asha K Patel", ViewDetails(app));
@@ -198,7 +198,7 @@ namespace Velbeno.Tests
             foreach (var tile in new[] { "l5.png", "l6.png", "l8.png", "l9.png" })
             {
                 ScholarshipDetailsTests.Open(app, tile);
-                Assert.False(app.Find<Button>("btn").IsVisible, tile);
+                Assert.False(app.Find<Button>("SaveButton").IsVisible, tile);
                 app.Back();
                 app.WaitForPage<profile>();
             }
