@@ -209,10 +209,10 @@ namespace Velbeno
                     using (var client = new HttpClient())
                     {
                         var per = await client.GetByteArrayAsync("http://203.0.113.10/docs_testing1/GetDocDownload/" + tappedDocument.Stud_Image_ID);
-                        byte[] imgByte = per;
+                        byte[] downloadedBytes = per;
 
                         DependencyService.Get<ISaveAndLoad>()
-                            .SaveText(LocalFileName(tappedDocument.ImageName), imgByte);
+                            .SaveText(LocalFileName(tappedDocument.ImageName), downloadedBytes);
 
 
                         string saveMessage = DependencyService.Get<ISaveAndLoad>().Return();

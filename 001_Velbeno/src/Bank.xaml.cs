@@ -25,7 +25,7 @@ namespace Velbeno
         List<BankBranch> bankBranches;
         List<BankIFSC> ifscCodes;
         List<BankBranch> matchingBankBranches;
-        public string b, c, bb, BName, CName, bName;
+        public string b, c, bb, enteredBankName, enteredBankCity, enteredBranchName;
         public ObservableCollection<GetBank> GetBanks { get; set; }
         bool isFirstBankSearch = true;
         bool isFirstBankCitySearch = true;
@@ -341,7 +341,7 @@ namespace Velbeno
             BranchScroll.IsVisible = false;
         }
 
-        private async void Button_OnClicked(object sender, EventArgs e)
+        private async void SaveButton_OnClicked(object sender, EventArgs e)
         {
             var loadingPage = new LoadingPopupPage();
             await Navigation.PushPopupAsync(loadingPage);
@@ -372,16 +372,16 @@ namespace Velbeno
                 BranchSearch.Text = "NULL";
             }
 
-            BName = BankSearch.Text;
-            CName = BankCitySearch.Text;
-            bName = BranchSearch.Text;
+            enteredBankName = BankSearch.Text;
+            enteredBankCity = BankCitySearch.Text;
+            enteredBranchName = BranchSearch.Text;
 
-            _sqLiteConnection.Update(new bank { ID = 1, BankNameee1 = BName, City111 = CName, Bracnch1 = bName, IFSCCODE1 = IFSCCODE.Text, Bank_Account_No1 = AccountNoEntry.Text, Bank_Account_Name1 = AccountNameEntry.Text });
+            _sqLiteConnection.Update(new bank { ID = 1, BankNameee1 = enteredBankName, City111 = enteredBankCity, Bracnch1 = enteredBranchName, IFSCCODE1 = IFSCCODE.Text, Bank_Account_No1 = AccountNoEntry.Text, Bank_Account_Name1 = AccountNameEntry.Text });
 
             try
             {
                 HttpClient hcc = new HttpClient();
-                var saveUri = new Uri("http://203.0.113.10/velbeno_testing1/Bank/" + PathSegment(StudentIdLabel.Text) + "/" + PathSegment(BName) + "/" + PathSegment(CName) + "/" + PathSegment(bName) + "/" + PathSegment(IFSCCODE.Text) + "/" + PathSegment(AccountNameEntry.Text));
+                var saveUri = new Uri("http://203.0.113.10/velbeno_testing1/Bank/" + PathSegment(StudentIdLabel.Text) + "/" + PathSegment(enteredBankName) + "/" + PathSegment(enteredBankCity) + "/" + PathSegment(enteredBranchName) + "/" + PathSegment(IFSCCODE.Text) + "/" + PathSegment(AccountNameEntry.Text));
 
                 dynamic emptyBody = new ExpandoObject();
 

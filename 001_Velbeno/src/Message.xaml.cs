@@ -30,13 +30,13 @@ namespace Velbeno
                 Uri message = new Uri("http://203.0.113.10/velbeno_testing1/GetMessage");
                 using (var client = new HttpClient())
                 {
-                    var response1 = await client.GetStringAsync(message);
+                    var messageJson = await client.GetStringAsync(message);
                     // Clearing before adding keeps the list from doubling each time the page
                     // reappears, since this handler runs on every Appearing event.
                     msg11.Clear();
                     // A JSON "null" body yields a null array, and the foreach then throws and is
                     // reported as a load failure.
-                    foreach (var obj in JsonConvert.DeserializeObject<Message1[]>(response1))
+                    foreach (var obj in JsonConvert.DeserializeObject<Message1[]>(messageJson))
                     {
                         msg11.Add(obj);
                     }

@@ -252,7 +252,7 @@ namespace Velbeno
 
 
 
-        private async void Button_OnClicked(object sender, EventArgs e)
+        private async void SaveButton_OnClicked(object sender, EventArgs e)
         {
 
             LoadingPopupPage loadingPage = new LoadingPopupPage();

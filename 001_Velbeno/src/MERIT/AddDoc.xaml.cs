@@ -313,9 +313,9 @@ namespace Velbeno.MERIT
                         var listedDocuments = JsonConvert.DeserializeObject<GetDownloadMed_Merit[]>(content);
 
                         ScStds.Clear();
-                        foreach (var data1 in listedDocuments)
+                        foreach (var listedDocument in listedDocuments)
                         {
-                            ScStds.Add(data1);
+                            ScStds.Add(listedDocument);
                         }
 
                         DocumentList.ItemsSource = ScStds;

@@ -221,8 +221,8 @@ namespace Velbeno.MERIT
 				{
 					BaseAddress = new Uri("http://203.0.113.10")
 				};
-				var uri1 = string.Format("/velbeno_testing1/GetBankCityName/" + b);
-				HttpResponseMessage response = await client.GetAsync(uri1);
+				var requestPath = string.Format("/velbeno_testing1/GetBankCityName/" + b);
+				HttpResponseMessage response = await client.GetAsync(requestPath);
 				replyText = response.Content.ReadAsStringAsync().Result;
 				bankCities = JsonConvert.DeserializeObject<List<BankCity>>(replyText);
 
@@ -257,8 +257,8 @@ namespace Velbeno.MERIT
 				{
 					BaseAddress = new Uri("http://203.0.113.10")
 				};
-				var uri1 = string.Format("/velbeno_testing1/GetBranchName/" + b + "/" + c + "");
-				HttpResponseMessage response = await client.GetAsync(uri1);
+				var requestPath = string.Format("/velbeno_testing1/GetBranchName/" + b + "/" + c + "");
+				HttpResponseMessage response = await client.GetAsync(requestPath);
 				replyText = response.Content.ReadAsStringAsync().Result;
 				bankBranches = JsonConvert.DeserializeObject<List<BankBranch>>(replyText);
 
@@ -309,8 +309,8 @@ namespace Velbeno.MERIT
 				{
 					BaseAddress = new Uri("http://203.0.113.10")
 				};
-				var uri1 = string.Format("/velbeno_testing1/GetIfsc/" + b + "/" + c + "/" + bb + "");
-				HttpResponseMessage response = await client.GetAsync(uri1);
+				var requestPath = string.Format("/velbeno_testing1/GetIfsc/" + b + "/" + c + "/" + bb + "");
+				HttpResponseMessage response = await client.GetAsync(requestPath);
 				replyText = response.Content.ReadAsStringAsync().Result;
 				ifscCodes = JsonConvert.DeserializeObject<List<BankIFSC>>(replyText);
 

@@ -149,9 +149,9 @@ namespace Velbeno.Mediclaim
             {
                 await Navigation.RemovePopupPageAsync(loadingPage);
 
-                var ans = await DisplayAlert("Notification", "Invalid 'Username' or 'password", "OK", "CANCEL");
+                var accepted = await DisplayAlert("Notification", "Invalid 'Username' or 'password", "OK", "CANCEL");
 
-                if (ans)
+                if (accepted)
                 {
                     UsernameEntry.Text = "";
                     PasswordEntry.Text = "";

@@ -308,9 +308,9 @@ namespace Velbeno.Mediclaim
                     var response = JsonConvert.DeserializeObject<medcliam[]>(replyText);
 
                     ScStds.Clear();
-                    foreach (var std in response)
+                    foreach (var listedClaim in response)
                     {
-                        ScStds.Add(std);
+                        ScStds.Add(listedClaim);
                     }
 
                     ClaimList.ItemsSource = ScStds;

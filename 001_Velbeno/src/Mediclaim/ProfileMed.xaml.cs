@@ -82,8 +82,8 @@ namespace Velbeno.Mediclaim
 	            {
 	                LoadingIndicator.IsRunning = true;
 	                ProfilePhoto.IsVisible = false;
-	                byte[] imgByte= photoRow.imagesss;
-                        Stream StreamMethod() { return new MemoryStream(imgByte); }
+	                byte[] photoBytes= photoRow.imagesss;
+                        Stream StreamMethod() { return new MemoryStream(photoBytes); }
                         var photoSource = ImageSource.FromStream(StreamMethod);
 	                await Task.Delay(100);
                     ProfilePhoto.Source = photoSource;
