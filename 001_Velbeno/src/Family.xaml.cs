@@ -16,7 +16,7 @@ namespace Velbeno
 
         public ObservableCollection<GetFamily> GetFamilies { get; set; }
 
-        public string p1, p2, p3, fatherOccupation, motherOccupation, houseOwn;
+        public string fatherOccupation, motherOccupation, houseOwn;
 
         public int B, A, C, f_occ, M_occ, House;
 
