@@ -215,7 +215,7 @@ namespace Velbeno
                             .SaveText(LocalFileName(tappedDocument.ImageName), downloadedBytes);
 
 
-                        string saveMessage = DependencyService.Get<ISaveAndLoad>().Return();
+                        string saveMessage = DependencyService.Get<ISaveAndLoad>().LastSaveMessage();
                         await DisplayAlert("Notification", saveMessage, "OK");
                     }
 

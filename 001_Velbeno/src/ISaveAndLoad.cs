@@ -7,8 +7,8 @@ namespace Velbeno
         /// <summary>
         /// Writes raw bytes under the given name; platform decides the folder.
         /// </summary>
-        void SaveText(string filename, byte[] byts);
+        void SaveText(string filename, byte[] fileBytes);
         string LoadText(string filename);
-        string Return();
+        string LastSaveMessage();
     }
 }

@@ -12,7 +12,7 @@ namespace Velbeno.Droid
     {
         public string message;
 
-        public void SaveText(string filename, byte[] byts)
+        public void SaveText(string filename, byte[] fileBytes)
         {
 
 
@@ -27,7 +27,7 @@ namespace Velbeno.Droid
                     directory.Mkdirs();
                 }
                 var filePath = System.IO.Path.Combine(directory.ToString(), filename);
-                System.IO.File.WriteAllBytes(filePath, byts);
+                System.IO.File.WriteAllBytes(filePath, fileBytes);
                 message = "Your Document Is Downloaded And Saved on Your Internal Storage";
 
             }
@@ -55,7 +55,7 @@ namespace Velbeno.Droid
         /// <summary>
         /// Returns the message from the most recent SaveText, or null before any save.
         /// </summary>
-        public string Return()
+        public string LastSaveMessage()
         {
             return message;
         }

@@ -207,7 +207,7 @@ namespace Velbeno.MERIT
                         var bytes = await client.GetByteArrayAsync("http://203.0.113.10/MeritList/Uploads/" + name);
 
                         DependencyService.Get<ISaveAndLoad>().SaveText(name, bytes);
-                        await DisplayAlert("Notification", DependencyService.Get<ISaveAndLoad>().Return(), "OK");
+                        await DisplayAlert("Notification", DependencyService.Get<ISaveAndLoad>().LastSaveMessage(), "OK");
                     }
 
                     DocPicker.IsEnabled = true;

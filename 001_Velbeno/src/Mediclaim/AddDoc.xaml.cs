@@ -200,7 +200,7 @@ namespace Velbeno.Mediclaim
 
                             DependencyService.Get<ISaveAndLoad>().SaveText(tappedFileName, downloadedBytes);
 
-                            var saveMessage = DependencyService.Get<ISaveAndLoad>().Return(); 
+                            var saveMessage = DependencyService.Get<ISaveAndLoad>().LastSaveMessage(); 
                             await this.DisplayAlert("Notification", saveMessage, "OK");
                             DocPicker.IsEnabled = true;
                             BrowseButton.IsEnabled = true;
