@@ -25,7 +25,7 @@ namespace Velbeno
         List<BankBranch> bankBranches;
         List<BankIFSC> ifscCodes;
         List<BankBranch> matchingBankBranches;
-        public string b, c, bb, enteredBankName, enteredBankCity, enteredBranchName;
+        public string selectedBankName, selectedCityName, selectedBranchName, enteredBankName, enteredBankCity, enteredBranchName;
         public ObservableCollection<GetBank> GetBanks { get; set; }
         bool isFirstBankSearch = true;
         bool isFirstBankCitySearch = true;
@@ -233,15 +233,15 @@ namespace Velbeno
                 bankBranches.Clear();
             }
 
-            var pickedBank = (BankName1)e.SelectedItem;
-            b = pickedBank.BankName;
-            if (b == null)
+            var selectedBank = (BankName1)e.SelectedItem;
+            selectedBankName = selectedBank.BankName;
+            if (selectedBankName == null)
             {
-                b = "XYZ";
+                selectedBankName = "XYZ";
             }
             else
             {
-                BankSearch.Text = b;
+                BankSearch.Text = selectedBankName;
             }
             string listJson = null;
 
@@ -249,7 +249,7 @@ namespace Velbeno
             {
                 var client = new HttpClient();
                 client.BaseAddress = new Uri("http://203.0.113.10");
-                var uri = string.Format($"/velbeno_testing1/GetBankCityName/" + b);
+                var uri = string.Format($"/velbeno_testing1/GetBankCityName/" + selectedBankName);
                 var response = await client.GetAsync(uri);
                 listJson = response.Content.ReadAsStringAsync().Result;
                 bankCities = JsonConvert.DeserializeObject<List<BankCity>>(listJson);
@@ -273,15 +273,15 @@ namespace Velbeno
                 bankBranches.Clear();
             }
 
-            var pickedCity = (BankCity)e.SelectedItem;
-            c = pickedCity.City;
+            var selectedBankCity = (BankCity)e.SelectedItem;
+            selectedCityName = selectedBankCity.City;
 
             string listJson = null;
             try
             {
                 var client = new HttpClient();
                 client.BaseAddress = new Uri("http://203.0.113.10");
-                var uri = string.Format($"/velbeno_testing1/GetBranchName/" + b + "/" + c);
+                var uri = string.Format($"/velbeno_testing1/GetBranchName/" + selectedBankName + "/" + selectedCityName);
                 var response = await client.GetAsync(uri);
                 listJson = response.Content.ReadAsStringAsync().Result;
                 bankBranches = JsonConvert.DeserializeObject<List<BankBranch>>(listJson);
@@ -289,13 +289,13 @@ namespace Velbeno
 
                 IFSCCODE.Text = "";
 
-                if (c == null)
+                if (selectedCityName == null)
                 {
-                    c = "XYZ";
+                    selectedCityName = "XYZ";
                 }
                 else
                 {
-                    BankCitySearch.Text = c;
+                    BankCitySearch.Text = selectedCityName;
                     BranchSearch.Text = "";
                 }
             }
@@ -309,16 +309,16 @@ namespace Velbeno
         private async void BranchList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             IFSCCODE.Text = "";
-            var pickedBranch = (BankBranch)e.SelectedItem;
-            bb = pickedBranch.Branch;
+            var selectedBranch = (BankBranch)e.SelectedItem;
+            selectedBranchName = selectedBranch.Branch;
 
-            if (bb == null)
+            if (selectedBranchName == null)
             {
-                bb = "XYZ";
+                selectedBranchName = "XYZ";
             }
             else
             {
-                BranchSearch.Text = bb;
+                BranchSearch.Text = selectedBranchName;
             }
 
             string listJson = null;
@@ -326,7 +326,7 @@ namespace Velbeno
             {
                 var client = new HttpClient();
                 client.BaseAddress = new Uri("http://203.0.113.10");
-                var uri = string.Format($"/velbeno_testing1/GetIfsc/" + b + "/" + c + "/" + bb);
+                var uri = string.Format($"/velbeno_testing1/GetIfsc/" + selectedBankName + "/" + selectedCityName + "/" + selectedBranchName);
                 var response = await client.GetAsync(uri);
                 listJson = response.Content.ReadAsStringAsync().Result;
                 ifscCodes = JsonConvert.DeserializeObject<List<BankIFSC>>(listJson);

@@ -19,7 +19,7 @@ namespace Velbeno
         List<jamat> Jamats = new List<jamat>();
         List<jamat> matchingJamats;
         readonly SQLiteConnection _sqLiteConnection;
-        public string b;
+        public string selectedJamatName;
 
         public Register()
         {
@@ -40,10 +40,10 @@ namespace Velbeno
                        ? "You are Connected" : "You are Not Connected";
                 if (isConnected == "You are Connected")
                 {
-                    HttpClient c = new HttpClient();
-                    c.BaseAddress = new Uri("http://203.0.113.10");
+                    HttpClient jamatClient = new HttpClient();
+                    jamatClient.BaseAddress = new Uri("http://203.0.113.10");
                     var jamatPath = string.Format("/velbeno_testing1/GetJamat");
-                    var result = await c.GetAsync(jamatPath);
+                    var result = await jamatClient.GetAsync(jamatPath);
                     var replyText = result.Content.ReadAsStringAsync().Result;
                     Jamats = JsonConvert.DeserializeObject<List<jamat>>(replyText);
                     JamatList.ItemsSource = Jamats;
@@ -203,15 +203,15 @@ namespace Velbeno
 
 
                 var selectedJamat = (jamat)e.SelectedItem;
-                b = selectedJamat.jamat_Name;
+                selectedJamatName = selectedJamat.jamat_Name;
 
-                if (b == null)
+                if (selectedJamatName == null)
                 {
-                    b = "XYZ";
+                    selectedJamatName = "XYZ";
                 }
                 else
                 {
-                    JamatEntry.Text = b;
+                    JamatEntry.Text = selectedJamatName;
 
                 }
 

@@ -33,9 +33,9 @@ namespace Velbeno.MERIT
 		private List<BankIFSC> ifscCodes;
 		private List<BankBranch> matchingBankBranches;
 		private List<BankIFSC> matchingIfscCodes;
-		public string b;
-		public string c;
-		public string bb;
+		public string selectedBankName;
+		public string selectedCityName;
+		public string selectedBranchName;
 		public string state;
 		public string cityName;
 		public string dist;
@@ -200,16 +200,16 @@ namespace Velbeno.MERIT
 			bankCities?.Clear();
 			bankBranches?.Clear();
 			
-			var bankname = (BankName1) e.SelectedItem;
+			var selectedBank = (BankName1) e.SelectedItem;
 
-		    b = bankname.BankName;
-		    if (b == null)
+		    selectedBankName = selectedBank.BankName;
+		    if (selectedBankName == null)
 		    {
-		        b = "XYZ";
+		        selectedBankName = "XYZ";
 		    }
 		    else
 		    {
-                BankSearch.Text = b;
+                BankSearch.Text = selectedBankName;
 		    }
 
 			string replyText = null;
@@ -221,7 +221,7 @@ namespace Velbeno.MERIT
 				{
 					BaseAddress = new Uri("http://203.0.113.10")
 				};
-				var requestPath = string.Format("/velbeno_testing1/GetBankCityName/" + b);
+				var requestPath = string.Format("/velbeno_testing1/GetBankCityName/" + selectedBankName);
 				HttpResponseMessage response = await client.GetAsync(requestPath);
 				replyText = response.Content.ReadAsStringAsync().Result;
 				bankCities = JsonConvert.DeserializeObject<List<BankCity>>(replyText);
@@ -247,7 +247,7 @@ namespace Velbeno.MERIT
 
 			var selectedBankCity = (BankCity) e.SelectedItem;
 
-			 c = selectedBankCity.City;
+			 selectedCityName = selectedBankCity.City;
 
              string replyText = null;
 
@@ -257,7 +257,7 @@ namespace Velbeno.MERIT
 				{
 					BaseAddress = new Uri("http://203.0.113.10")
 				};
-				var requestPath = string.Format("/velbeno_testing1/GetBranchName/" + b + "/" + c + "");
+				var requestPath = string.Format("/velbeno_testing1/GetBranchName/" + selectedBankName + "/" + selectedCityName + "");
 				HttpResponseMessage response = await client.GetAsync(requestPath);
 				replyText = response.Content.ReadAsStringAsync().Result;
 				bankBranches = JsonConvert.DeserializeObject<List<BankBranch>>(replyText);
@@ -266,13 +266,13 @@ namespace Velbeno.MERIT
 
 				IFSCCODE.Text = "";
 
-				 if (c == null)
+				 if (selectedCityName == null)
 				 {
-				     c = "XYZ";
+				     selectedCityName = "XYZ";
 				 }
 				 else
 				 {
-				     BankCitySearch.Text = c;
+				     BankCitySearch.Text = selectedCityName;
 				     BranchSearch.Text = "";
 				 }
 			}
@@ -290,15 +290,15 @@ namespace Velbeno.MERIT
 			IFSCCODE.Text = "";
 			var selectedBranch = (BankBranch) e.SelectedItem;
 
-			bb = selectedBranch.Branch;
+			selectedBranchName = selectedBranch.Branch;
 			
-			 if (bb == null)
+			 if (selectedBranchName == null)
 			 {
-			     bb = "XYZ";
+			     selectedBranchName = "XYZ";
 			 }
 			 else
 			 {
-			     BranchSearch.Text = bb;
+			     BranchSearch.Text = selectedBranchName;
 			 }
 
              string replyText = null;
@@ -309,7 +309,7 @@ namespace Velbeno.MERIT
 				{
 					BaseAddress = new Uri("http://203.0.113.10")
 				};
-				var requestPath = string.Format("/velbeno_testing1/GetIfsc/" + b + "/" + c + "/" + bb + "");
+				var requestPath = string.Format("/velbeno_testing1/GetIfsc/" + selectedBankName + "/" + selectedCityName + "/" + selectedBranchName + "");
 				HttpResponseMessage response = await client.GetAsync(requestPath);
 				replyText = response.Content.ReadAsStringAsync().Result;
 				ifscCodes = JsonConvert.DeserializeObject<List<BankIFSC>>(replyText);

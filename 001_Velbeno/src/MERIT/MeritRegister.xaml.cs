@@ -16,7 +16,7 @@ namespace Velbeno.MERIT
     public partial class MeritRegister : ContentPage
     {
         private List<jamat> Jamats = new List<jamat>(), matchingJamats;
-        public string b;
+        public string selectedJamatName;
         public MeritRegister()
         {
             InitializeComponent();
@@ -210,15 +210,15 @@ namespace Velbeno.MERIT
 
                 jamat selectedJamat = (jamat)e.SelectedItem;
 
-                b = selectedJamat.jamat_Name;
-                if (b == null)
+                selectedJamatName = selectedJamat.jamat_Name;
+                if (selectedJamatName == null)
                 {
-                    b = "XYZ";
+                    selectedJamatName = "XYZ";
 
                 }
                 else
                 {
-                    JamatEntry.Text = b;
+                    JamatEntry.Text = selectedJamatName;
                 }
 
 

@@ -33,7 +33,7 @@ namespace Velbeno.Mediclaim
         private bool isFirstBankSearch = true;
         private bool isFirstBankCitySearch = true;
         private bool isFirstBranchSearch = true;
-        public string b, c, bb;
+        public string selectedBankName, selectedCityName, selectedBranchName;
         public string gender, state, city, dist, doc, enteredBankName, enteredBankCity, enteredBranchName;
 
         public PersonalMed()
@@ -252,19 +252,19 @@ namespace Velbeno.Mediclaim
             
             var selectedBank = (BankName1)e.SelectedItem;
 
-            b = selectedBank.BankName;
+            selectedBankName = selectedBank.BankName;
             // "XYZ" is sent in place of a null bank name so the request path keeps all of its
             // segments.
-            if (b == null)
+            if (selectedBankName == null)
             {
-                b = "XYZ";
+                selectedBankName = "XYZ";
 
             }
             else
             {
                 // Writing the name into the search bar fires its TextChanged handler, which calls
                 // BankName with the chosen name.
-                BankSearch.Text = b;
+                BankSearch.Text = selectedBankName;
             }
 
             string jsonString = "";
@@ -277,7 +277,7 @@ namespace Velbeno.Mediclaim
 
 
                 string Path;
-                Path = string.Format("/velbeno_testing1/GetBankCityName/" + b);
+                Path = string.Format("/velbeno_testing1/GetBankCityName/" + selectedBankName);
                 HttpResponseMessage response = await client.GetAsync(Path);
                 jsonString = response.Content.ReadAsStringAsync().Result;
 
@@ -307,7 +307,7 @@ namespace Velbeno.Mediclaim
             }
             
             var selectedBankCity = (BankCity)e.SelectedItem;
-            c = selectedBankCity.City;
+            selectedCityName = selectedBankCity.City;
 
             string jsonString = "";
             try {
@@ -318,24 +318,24 @@ namespace Velbeno.Mediclaim
 
 
                 string Path;
-                // The branch lookup needs both the bank kept in b and the city chosen here, so b
-                // must be set by a bank selection first.
-                Path = string.Format("/velbeno_testing1/GetBranchName/" + b + "/" + c);
+                // The branch lookup needs both the bank kept in selectedBankName and the city chosen
+                // here, so selectedBankName must be set by a bank selection first.
+                Path = string.Format("/velbeno_testing1/GetBranchName/" + selectedBankName + "/" + selectedCityName);
                 HttpResponseMessage response = await client.GetAsync(Path);
                 jsonString = response.Content.ReadAsStringAsync().Result;
 
                 bankBranches = JsonConvert.DeserializeObject<List<BankBranch>>(jsonString);
                 BranchList.ItemsSource = bankBranches;
                 IFSCCODE.Text = "";
-                // This null check comes after c has already been put into the request path, so
-                // "XYZ" only affects later IFSC requests.
-                if (c == null)
+                // This null check comes after selectedCityName has already been put into the request
+                // path, so "XYZ" only affects later IFSC requests.
+                if (selectedCityName == null)
                 {
-                    c = "XYZ";
+                    selectedCityName = "XYZ";
                 }
                 else
                 {
-                    BankCitySearch.Text = c;
+                    BankCitySearch.Text = selectedCityName;
                     BranchSearch.Text = "";
                 }
             }
@@ -351,15 +351,15 @@ namespace Velbeno.Mediclaim
         {
             IFSCCODE.Text = "";
             var selectedBranch = (BankBranch)e.SelectedItem;
-            bb = selectedBranch.Branch;
-            if (bb == null)
+            selectedBranchName = selectedBranch.Branch;
+            if (selectedBranchName == null)
             {
-                bb = "XYZ";
+                selectedBranchName = "XYZ";
 
             }
             else
             {
-                BranchSearch.Text = bb;
+                BranchSearch.Text = selectedBranchName;
             }
 
             string jsonString = "";
@@ -373,7 +373,7 @@ namespace Velbeno.Mediclaim
                 string Path;
                 // Bank, city and branch are concatenated into the path without escaping, so names
                 // containing '/' add extra path segments.
-                Path = string.Format("/velbeno_testing1/GetIfsc/" + b + "/" + c + "/" + bb);
+                Path = string.Format("/velbeno_testing1/GetIfsc/" + selectedBankName + "/" + selectedCityName + "/" + selectedBranchName);
                 HttpResponseMessage response = await client.GetAsync(Path);
 
                 jsonString = response.Content.ReadAsStringAsync().Result;

@@ -15,7 +15,7 @@ namespace Velbeno.Mediclaim
     {
         List<jamat> Jamats = new List<jamat>();
         List<jamat> matchingJamats;
-        public string b;
+        public string selectedJamatName;
         public RegisterMed()
         {
             InitializeComponent();
@@ -163,15 +163,15 @@ namespace Velbeno.Mediclaim
                 {
                     return;
                 }
-                var details = e.SelectedItem as jamat;
-                b = details.jamat_Name;
-                if (b == null)
+                var selectedJamat = e.SelectedItem as jamat;
+                selectedJamatName = selectedJamat.jamat_Name;
+                if (selectedJamatName == null)
                 {
-                    b = "XYZ";
+                    selectedJamatName = "XYZ";
                 }
                 else
                 {
-                    JamatEntry.Text = b;
+                    JamatEntry.Text = selectedJamatName;
                 }
                 JamatScroll.IsVisible = false;
             }
