@@ -26,8 +26,8 @@ namespace Velbeno
 
             ScStds = new ObservableCollection<Std>();
             _sqLiteConnection = DependencyService.Get<XamarinForms.SQLite.SQLite.ISQLite>().GetConnection();
-            TrustProfile t = _sqLiteConnection.Get<TrustProfile>(1);
-            StudentIdLabel.Text = t.Stud_Id;
+            TrustProfile trustProfile = _sqLiteConnection.Get<TrustProfile>(1);
+            StudentIdLabel.Text = trustProfile.Stud_Id;
 
 
 
@@ -51,31 +51,31 @@ namespace Velbeno
             LoadingPopupPage loadingPage = new LoadingPopupPage();
             await this.Navigation.PushPopupAsync(loadingPage);
 
-            var loginData2 = _sqLiteConnection.Get<TrustProfile>(1);
+            var trustProfile = _sqLiteConnection.Get<TrustProfile>(1);
 
 
             try
             {
 
-                var Up = _sqLiteConnection.Table<school25>().ToList();
-                for (int i = 0, j = Up.Count(); i < j; i++)
+                var storedSchools = _sqLiteConnection.Table<school25>().ToList();
+                for (int i = 0, j = storedSchools.Count(); i < j; i++)
                 {
 
                     int rowId = i + 1;
 
-                    var u = _sqLiteConnection.Get<school25>(rowId);
-                    if (u.flag == 0)
+                    var storedSchool = _sqLiteConnection.Get<school25>(rowId);
+                    if (storedSchool.flag == 0)
                     {
                         var uri = new Uri(
-                            "http://203.0.113.10/velbeno_testing1/InsSchool/" + PathSegment(StudentIdLabel.Text) + "/" + PathSegment(u.Select_Academic_Year) + "/" + PathSegment(u.GRNO) + "/" + PathSegment(u.School_Name) + "/" + PathSegment(u.School_Address) + "/" + PathSegment(u.School_Email_ID) + "/" + PathSegment(u.School_Fees_Payment_Type) + "/" + PathSegment(u.School_Fees) + "/" + PathSegment(u.School_Tel) + "/" + PathSegment(u.School_Type) + "/" + PathSegment(u.Percentage) + "/" + PathSegment(u.Standard_Id)+"/"+PathSegment(u.Other_Standard));
+                            "http://203.0.113.10/velbeno_testing1/InsSchool/" + PathSegment(StudentIdLabel.Text) + "/" + PathSegment(storedSchool.Select_Academic_Year) + "/" + PathSegment(storedSchool.GRNO) + "/" + PathSegment(storedSchool.School_Name) + "/" + PathSegment(storedSchool.School_Address) + "/" + PathSegment(storedSchool.School_Email_ID) + "/" + PathSegment(storedSchool.School_Fees_Payment_Type) + "/" + PathSegment(storedSchool.School_Fees) + "/" + PathSegment(storedSchool.School_Tel) + "/" + PathSegment(storedSchool.School_Type) + "/" + PathSegment(storedSchool.Percentage) + "/" + PathSegment(storedSchool.Standard_Id)+"/"+PathSegment(storedSchool.Other_Standard));
                         dynamic emptyBody = new System.Dynamic.ExpandoObject();
-                        string s = JsonConvert.SerializeObject(emptyBody);
+                        string emptyJson = JsonConvert.SerializeObject(emptyBody);
 
 
-                        var response = await new HttpClient().PostAsync(uri, new StringContent(s, Encoding.UTF8, "application/json"));
+                        var response = await new HttpClient().PostAsync(uri, new StringContent(emptyJson, Encoding.UTF8, "application/json"));
                         var result = await response.Content.ReadAsStringAsync();
-                        u.flag = 1;
-                        _sqLiteConnection.Update(u);
+                        storedSchool.flag = 1;
+                        _sqLiteConnection.Update(storedSchool);
 
                     }
                 }
@@ -93,7 +93,7 @@ namespace Velbeno
                 var isInternet = DependencyService.Get<INetworkConnection>().IsConnected ? "You are Connected" : "You are Not Connected";
                 if (isInternet == "You are Connected")
                 {
-                    var or = 0;
+                    var loadFailed = 0;
                     try
                     {
 
@@ -102,9 +102,9 @@ namespace Velbeno
 
                         using (HttpClient client = new HttpClient())
                         {
-                            string s = await client.GetStringAsync(uri);
+                            string schoolJson = await client.GetStringAsync(uri);
 
-                            var courses = JsonConvert.DeserializeObject<Std[]>(s);
+                            var courses = JsonConvert.DeserializeObject<Std[]>(schoolJson);
 
                             ScStds.Clear();
                             foreach (Std course in courses)
@@ -112,7 +112,7 @@ namespace Velbeno
 
                             SchoolList.ItemsSource = ScStds;
 
-                            var bb = 0;
+                            var refillFailed = 0;
                             try
                             {
 
@@ -148,10 +148,10 @@ namespace Velbeno
                             }
                             catch (Exception)
                             {
-                                bb = 1;
+                                refillFailed = 1;
                             }
 
-                            if (bb == 1)
+                            if (refillFailed == 1)
                             {
                                 await this.Navigation.RemovePopupPageAsync(loadingPage);
                             }
@@ -159,10 +159,10 @@ namespace Velbeno
                     }
                     catch (Exception)
                     {
-                        or = 1;
+                        loadFailed = 1;
                     }
 
-                    if (or == 1)
+                    if (loadFailed == 1)
                     {
 
 
@@ -258,7 +258,7 @@ namespace Velbeno
             LoadingPopupPage loadingPage = new LoadingPopupPage();
             await this.Navigation.PushPopupAsync(loadingPage);
 
-            var loginData2 = _sqLiteConnection.Get<TrustProfile>(1);
+            var trustProfile = _sqLiteConnection.Get<TrustProfile>(1);
 
             if (AcademicYear.SelectedIndex == -1)
             {
@@ -302,8 +302,8 @@ namespace Velbeno
 
             //----------------blank
 
-            var r = School_Name.Text;
-            if (r == "" || r == null)
+            var typedSchoolName = School_Name.Text;
+            if (typedSchoolName == "" || typedSchoolName == null)
             {
                 School_Name.Text = "NULL";
             }
@@ -314,38 +314,38 @@ namespace Velbeno
                 GRNO.Text = Convert.ToString(0);
             }
 
-            var w = School_tell_No.Text;
-            if (w == "" || w == null)
+            var typedSchoolTelephone = School_tell_No.Text;
+            if (typedSchoolTelephone == "" || typedSchoolTelephone == null)
             {
                 School_tell_No.Text = "NULL";
             }
 
-            var b = School_Email.Text;
-            if (b == "" || b == null)
+            var typedSchoolEmail = School_Email.Text;
+            if (typedSchoolEmail == "" || typedSchoolEmail == null)
             {
                 School_Email.Text = "NULL";
             }
 
-            var t = School_Address.Text;
-            if (t == "" || t == null)
+            var typedSchoolAddress = School_Address.Text;
+            if (typedSchoolAddress == "" || typedSchoolAddress == null)
             {
                 School_Address.Text = "NULL";
             }
 
-            var l = School_Fees.Text;
-            if (l == "" || l == null)
+            var typedSchoolFees = School_Fees.Text;
+            if (typedSchoolFees == "" || typedSchoolFees == null)
             {
                 School_Fees.Text = Convert.ToString(0);
             }
 
-            var v = If_Other_Standard.Text;
-            if (v == "" || v == null)
+            var typedOtherStandard = If_Other_Standard.Text;
+            if (typedOtherStandard == "" || typedOtherStandard == null)
             {
                 If_Other_Standard.Text = "NULL";
             }
 
-            var n = Percentage.Text;
-            if (n == "" || n == null)
+            var typedPercentage = Percentage.Text;
+            if (typedPercentage == "" || typedPercentage == null)
             {
                 Percentage.Text = Convert.ToString(0);
             }
@@ -358,8 +358,8 @@ namespace Velbeno
                 var uri = new Uri(
                     "http://203.0.113.10/velbeno_testing1/InsSchool/" + PathSegment(StudentIdLabel.Text) + "/" + PathSegment(academicYear) + "/" + PathSegment(GRNO.Text) + "/" + PathSegment(School_Name.Text) + "/" + PathSegment(School_Address.Text) + "/" + PathSegment(School_Email.Text) + "/" + PathSegment(feesPaymentType) + "/" + PathSegment(School_Fees.Text) + "/" + PathSegment(School_tell_No.Text) + "/" + PathSegment(schoolType) + "/" + PathSegment(Percentage.Text) + "/" + PathSegment(standardName)+"/"+PathSegment(If_Other_Standard.Text));
                 dynamic emptyBody = new System.Dynamic.ExpandoObject();
-                string test = JsonConvert.SerializeObject(emptyBody);
-                var response = await new HttpClient().PostAsync(uri, new StringContent(test, Encoding.UTF8, "application/json"));
+                string emptyJson = JsonConvert.SerializeObject(emptyBody);
+                var response = await new HttpClient().PostAsync(uri, new StringContent(emptyJson, Encoding.UTF8, "application/json"));
                 var result = await response.Content.ReadAsStringAsync();
 
                 if (result == "\"School Details Filled Successfully\"")

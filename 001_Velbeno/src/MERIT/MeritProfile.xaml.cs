@@ -43,14 +43,14 @@ namespace Velbeno.MERIT
 				{
 					using (var client = new HttpClient())
 					{
-						var bb = await client.GetByteArrayAsync("http://203.0.113.10/MeritList/Photo/" + Uri.EscapeDataString(signedInUser.Image ?? ""));
+						var photoBytes = await client.GetByteArrayAsync("http://203.0.113.10/MeritList/Photo/" + Uri.EscapeDataString(signedInUser.Image ?? ""));
 					
 						_sqLiteConnection.Update(new MeritProfileSql()
 						{
 							ID = 2,
-							imagesss = bb
+							imagesss = photoBytes
 						});
-						var photoSource = ImageSource.FromStream(() => new System.IO.MemoryStream(bb));
+						var photoSource = ImageSource.FromStream(() => new System.IO.MemoryStream(photoBytes));
 						await Task.Delay(100);
 						ProfilePhoto.Source = photoSource;
 						LoadingIndicator.IsRunning = false;
