@@ -18,7 +18,7 @@ namespace Velbeno
 
         public string fatherOccupation, motherOccupation, houseOwn;
 
-        public int B, A, C, f_occ, M_occ, House;
+        public int nonDependentCount, dependentCount, memberCount, f_occ, M_occ, House;
 
         public Family ()
 		{
@@ -205,30 +205,30 @@ namespace Velbeno
         {
             if (NonDependentsEntry.Text == "")
             {
-                B = 0;
+                nonDependentCount = 0;
             }
             else
             {
-                int.TryParse(NonDependentsEntry.Text, out B);
+                int.TryParse(NonDependentsEntry.Text, out nonDependentCount);
             }
-            int.TryParse(DependentsEntry.Text, out A);
-            C = (A + B);
-            TotalMembersEntry.Text = C.ToString();
+            int.TryParse(DependentsEntry.Text, out dependentCount);
+            memberCount = (dependentCount + nonDependentCount);
+            TotalMembersEntry.Text = memberCount.ToString();
         }
 
         private void DependentsEntry_OnTextChanged(object sender, TextChangedEventArgs e)
         {
             if (DependentsEntry.Text == "")
             {
-                A = 0;
+                dependentCount = 0;
             }
             else
             {
-                int.TryParse(DependentsEntry.Text, out A);
+                int.TryParse(DependentsEntry.Text, out dependentCount);
             }
-            int.TryParse(NonDependentsEntry.Text, out B);
-            C = (A + B);
-            TotalMembersEntry.Text = C.ToString();
+            int.TryParse(NonDependentsEntry.Text, out nonDependentCount);
+            memberCount = (dependentCount + nonDependentCount);
+            TotalMembersEntry.Text = memberCount.ToString();
         }
 
         private async void Family_OnAppearing(object sender, EventArgs e)
