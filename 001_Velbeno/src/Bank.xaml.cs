@@ -98,15 +98,14 @@ namespace Velbeno
 
             var todoItem = _sqLiteConnection.Get<TodoItem>(1);
 
-            string a = todoItem.Text;
+            string accountNo = todoItem.Text;
 
-            AccountNoEntry.Text = a;
+            AccountNoEntry.Text = accountNo;
 
             try
             {
                 var storedBank = _sqLiteConnection.Get<bank>(1);
                 
-                HttpClient client1 = new HttpClient();
                 var storedBankUri = new Uri("http://203.0.113.10/velbeno_testing1/Bank/" + PathSegment(StudentIdLabel.Text) + "/" + PathSegment(storedBank.BankNameee1) + "/" + PathSegment(storedBank.City111) + "/" + PathSegment(storedBank.Bracnch1) + "/" + PathSegment(storedBank.IFSCCODE1) + "/" + PathSegment(storedBank.Bank_Account_Name1));
 
                 dynamic emptyBody = new ExpandoObject();
@@ -172,7 +171,7 @@ namespace Velbeno
                             Bracnch1 = BranchSearch.Text,
                             IFSCCODE1 = IFSCCODE.Text,
                             Bank_Account_Name1 = AccountNameEntry.Text,
-                            Bank_Account_No1 = a,
+                            Bank_Account_No1 = accountNo,
                         });
 
                         await Navigation.RemovePopupPageAsync(loadingPage);
@@ -346,8 +345,8 @@ namespace Velbeno
             var loadingPage = new LoadingPopupPage();
             await Navigation.PushPopupAsync(loadingPage);
 
-            string a = IFSCCODE.Text;
-            if (a == "" | a == null)
+            string typedIfsc = IFSCCODE.Text;
+            if (typedIfsc == "" | typedIfsc == null)
             {
                 IFSCCODE.Text = "NULL";
             }
@@ -380,7 +379,6 @@ namespace Velbeno
 
             try
             {
-                HttpClient hcc = new HttpClient();
                 var saveUri = new Uri("http://203.0.113.10/velbeno_testing1/Bank/" + PathSegment(StudentIdLabel.Text) + "/" + PathSegment(enteredBankName) + "/" + PathSegment(enteredBankCity) + "/" + PathSegment(enteredBranchName) + "/" + PathSegment(IFSCCODE.Text) + "/" + PathSegment(AccountNameEntry.Text));
 
                 dynamic emptyBody = new ExpandoObject();
