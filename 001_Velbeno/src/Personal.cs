@@ -39,8 +39,8 @@ namespace Velbeno
             InitializeComponent();
             LoadState();
             _sqLiteConnection = DependencyService.Get<XamarinForms.SQLite.SQLite.ISQLite>().GetConnection();
-            var s = _sqLiteConnection.Get<TrustProfile>(1);
-            StudentIdLabel.Text = s.Stud_Id;
+            var trustProfile = _sqLiteConnection.Get<TrustProfile>(1);
+            StudentIdLabel.Text = trustProfile.Stud_Id;
             _sqLiteConnection.CreateTable<personal25>();
 
 
@@ -393,7 +393,7 @@ namespace Velbeno
             }
             catch (Exception ex)
             {
-                int a = 0;
+                int storedCopyFailed = 0;
 
                 try
                 {
@@ -429,9 +429,9 @@ namespace Velbeno
                 }
                 catch (Exception iee)
                 {
-                    a = 1;
+                    storedCopyFailed = 1;
                 }
-                if (a == 1)
+                if (storedCopyFailed == 1)
                 {
 
 
