@@ -25,38 +25,37 @@ namespace Velbeno.Mediclaim
             _sqLiteConnection = DependencyService.Get<XamarinForms.SQLite.SQLite.ISQLite>().GetConnection();
 
             // create tables  
-            string tablename = "SqlMediclaim";
-            bool hadUserTable = _sqLiteConnection.GetTableInfo(tablename).Any();
+            string userTableName = "SqlMediclaim";
+            bool hadUserTable = _sqLiteConnection.GetTableInfo(userTableName).Any();
             if (hadUserTable)
             {
                 _sqLiteConnection.DropTable<SqlMediclaim>();
             }
-            string tablename1 = "SqlMediclaim";
-            bool hasUserTable = _sqLiteConnection.GetTableInfo(tablename1).Any();
+            bool hasUserTable = _sqLiteConnection.GetTableInfo(userTableName).Any();
             if (hasUserTable == false)
             {
                 _sqLiteConnection.CreateTable<SqlMediclaim>();
             }
-            string tableeMEDpersonal = "MEDpersonal";
-            bool hasPersonalTable = _sqLiteConnection.GetTableInfo(tableeMEDpersonal).Any();
+            string personalTableName = "MEDpersonal";
+            bool hasPersonalTable = _sqLiteConnection.GetTableInfo(personalTableName).Any();
             if (hasPersonalTable)
             {
                 _sqLiteConnection.DropTable<MEDpersonal>();
             }
-            string tableeMEDmediclaim = "MEDmediclaim";
-            bool hasMediclaimTable = _sqLiteConnection.GetTableInfo(tableeMEDmediclaim).Any();
+            string mediclaimTableName = "MEDmediclaim";
+            bool hasMediclaimTable = _sqLiteConnection.GetTableInfo(mediclaimTableName).Any();
             if (hasMediclaimTable)
             {
                 _sqLiteConnection.DropTable<MEDmediclaim>();
             }
-            string tableeMEDfollowup = "MEDfollowup";
-            bool hasFollowUpTable = _sqLiteConnection.GetTableInfo(tableeMEDfollowup).Any();
+            string followUpTableName = "MEDfollowup";
+            bool hasFollowUpTable = _sqLiteConnection.GetTableInfo(followUpTableName).Any();
             if (hasFollowUpTable)
             {
                 _sqLiteConnection.DropTable<MEDfollowup>();
             }
-            string tableeMEDmedicine = "MEDmedicine";
-            bool hasMedicineTable = _sqLiteConnection.GetTableInfo(tableeMEDmedicine).Any();
+            string medicineTableName = "MEDmedicine";
+            bool hasMedicineTable = _sqLiteConnection.GetTableInfo(medicineTableName).Any();
             if (hasMedicineTable)
             {
                 _sqLiteConnection.DropTable<MEDmedicine>();
