@@ -51,9 +51,9 @@ namespace Velbeno
 
                     using (var client1 = new HttpClient()) //Get Stud Personal details
                     {
-                        var x1 = await client1.GetStringAsync(personalUri);
+                        var personalJson = await client1.GetStringAsync(personalUri);
 
-                        GetPersonal[] personalRows = JsonConvert.DeserializeObject<GetPersonal[]>(x1);
+                        GetPersonal[] personalRows = JsonConvert.DeserializeObject<GetPersonal[]>(personalJson);
                         foreach (var s in personalRows)
                         {
                             FullNameLabel.Text = s.Fname + " " + s.Lname + " " + s.Mname;
@@ -70,9 +70,9 @@ namespace Velbeno
                         Uri familyUri = new Uri("http://203.0.113.10/velbeno_testing1/GetFamily/" + STUD_ID);
                         using (var client2 = new HttpClient()) //Get Stud Family details
                         {
-                            var x2 = await client2.GetStringAsync(familyUri);
+                            var familyJson = await client2.GetStringAsync(familyUri);
 
-                            GetFamily[] familyRows = JsonConvert.DeserializeObject<GetFamily[]>(x2);
+                            GetFamily[] familyRows = JsonConvert.DeserializeObject<GetFamily[]>(familyJson);
                             foreach (var f in familyRows)
                             {
                                 Fthr_Name.Text = f.Mname;
