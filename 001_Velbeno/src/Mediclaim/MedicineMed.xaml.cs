@@ -49,9 +49,9 @@ namespace Velbeno.Mediclaim
           
                 var storedMedicines = _sqLiteConnection.Table<MEDmedicine>().ToList();
 
-                for (var flag = 0; flag <= storedMedicines.Count(); flag++)
+                for (var i = 0; i <= storedMedicines.Count(); i++)
                 {
-                    var id = flag;
+                    var id = i;
                     id += 1;
                     var medicine = _sqLiteConnection.Get<MEDmedicine>(id);
 
@@ -109,19 +109,19 @@ namespace Velbeno.Mediclaim
                         var unsynced = _sqLiteConnection.Table<MEDmedicine>().Where(x => x.flag == 0).ToList();
                         _sqLiteConnection.DropTable<MEDmedicine>();
                         _sqLiteConnection.CreateTable<MEDmedicine>();
-                        for (var flag = 0; flag < ScStds.Count(); flag++)
+                        for (var i = 0; i < ScStds.Count(); i++)
                         {
-                            var id = ScStds.ElementAt(flag);
+                            var serverMedicine = ScStds.ElementAt(i);
 
                             _sqLiteConnection.Insert(new MEDmedicine()
                             {
                                 flag = 1,
                                 StudID = signedInUser.ID_Increment,
-                                MedicineID = id.MedicineID,
-                                Amount = id.Amount,
-                                Dieseas = id.Dieseas,
-                                MedicineName = id.MedicineName,
-                                Quantity = id.Quantity,
+                                MedicineID = serverMedicine.MedicineID,
+                                Amount = serverMedicine.Amount,
+                                Dieseas = serverMedicine.Dieseas,
+                                MedicineName = serverMedicine.MedicineName,
+                                Quantity = serverMedicine.Quantity,
                             });
                         }
                         _sqLiteConnection.InsertAll(unsynced);
