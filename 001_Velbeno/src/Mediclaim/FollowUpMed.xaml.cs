@@ -112,17 +112,17 @@ namespace Velbeno.Mediclaim
                             _sqLiteConnection.CreateTable<MEDfollowup>();
                             for (int i = 0; i < ScStds.Count(); i++)
                             {
-                                var a = ScStds.ElementAt(i);
+                                var serverFollowUp = ScStds.ElementAt(i);
                                 _sqLiteConnection.Insert(new MEDfollowup
                                 {
 
                                     flag = 1,
-                                    FollowUpName = a.FollowUpName,
-                                    MothlyReqAmt = a.MothlyReqAmt,
-                                    FromDate = a.FromDate,
-                                    ToDate = a.ToDate,
+                                    FollowUpName = serverFollowUp.FollowUpName,
+                                    MothlyReqAmt = serverFollowUp.MothlyReqAmt,
+                                    FromDate = serverFollowUp.FromDate,
+                                    ToDate = serverFollowUp.ToDate,
                                     StudID = signedInUser.ID_Increment,
-                                    FollowUpID = a.FollowUpID,
+                                    FollowUpID = serverFollowUp.FollowUpID,
                                     
                                 });
 
