@@ -174,9 +174,9 @@ namespace Velbeno.Mediclaim
 
                     if (storedFollowUp.flag == 0)
                     {
-                        var sta = storedFollowUp.FromDate.Date.ToString("MM-dd-yyyy");
-                        var end = storedFollowUp.ToDate.Date.ToString("MM-dd-yyyy");
-                        var uri = new Uri("http://203.0.113.10/Mediclaim_Api/FollowUP/" + PathSegment(storedFollowUp.FollowUpName) + "/" + PathSegment(storedFollowUp.MothlyReqAmt.ToString()) + "/" + sta + "/" + end + "/" + PathSegment(signedInUser.ID_Increment.ToString()) + "");
+                        var storedFromDateText = storedFollowUp.FromDate.Date.ToString("MM-dd-yyyy");
+                        var storedToDateText = storedFollowUp.ToDate.Date.ToString("MM-dd-yyyy");
+                        var uri = new Uri("http://203.0.113.10/Mediclaim_Api/FollowUP/" + PathSegment(storedFollowUp.FollowUpName) + "/" + PathSegment(storedFollowUp.MothlyReqAmt.ToString()) + "/" + storedFromDateText + "/" + storedToDateText + "/" + PathSegment(signedInUser.ID_Increment.ToString()) + "");
 
                         dynamic element = new ExpandoObject();
                         string requestJson = JsonConvert.SerializeObject(element);
