@@ -49,9 +49,9 @@ namespace Velbeno
                 {
                     Uri personalUri = new Uri("http://203.0.113.10/velbeno_testing1/GetPersonal/" +STUD_ID);
 
-                    using (var client1 = new HttpClient()) //Get Stud Personal details
+                    using (var personalClient = new HttpClient()) //Get Stud Personal details
                     {
-                        var personalJson = await client1.GetStringAsync(personalUri);
+                        var personalJson = await personalClient.GetStringAsync(personalUri);
 
                         GetPersonal[] personalRows = JsonConvert.DeserializeObject<GetPersonal[]>(personalJson);
                         foreach (var s in personalRows)
@@ -68,9 +68,9 @@ namespace Velbeno
                         }
 
                         Uri familyUri = new Uri("http://203.0.113.10/velbeno_testing1/GetFamily/" + STUD_ID);
-                        using (var client2 = new HttpClient()) //Get Stud Family details
+                        using (var familyClient = new HttpClient()) //Get Stud Family details
                         {
-                            var familyJson = await client2.GetStringAsync(familyUri);
+                            var familyJson = await familyClient.GetStringAsync(familyUri);
 
                             GetFamily[] familyRows = JsonConvert.DeserializeObject<GetFamily[]>(familyJson);
                             foreach (var f in familyRows)

@@ -31,11 +31,11 @@ namespace  Velbeno.Mediclaim
             catch (Exception Q) { }
             try
             {
-                var uri2 = new Uri("http://203.0.113.10/Mediclaim_Api/Bank/" + PathSegment(details.Bank_Name) + "/" + PathSegment(details.BankCity) + "/" + PathSegment(details.Branch_Name) + "/" + PathSegment(details.Bank_IFSC_Code) + "/" + PathSegment(details.BankAccountName) +"/" + PathSegment(details.BankAccNo) + "/" + signedInUser.ID_Increment);
+                var storedBankUri = new Uri("http://203.0.113.10/Mediclaim_Api/Bank/" + PathSegment(details.Bank_Name) + "/" + PathSegment(details.BankCity) + "/" + PathSegment(details.Branch_Name) + "/" + PathSegment(details.Bank_IFSC_Code) + "/" + PathSegment(details.BankAccountName) +"/" + PathSegment(details.BankAccNo) + "/" + signedInUser.ID_Increment);
                 var data = new object();
                 var json = "";
                 json = JsonConvert.SerializeObject(data);
-                HttpResponseMessage response = await new HttpClient().PutAsync(uri2, new StringContent(json, Encoding.UTF8, "application/json"));
+                HttpResponseMessage response = await new HttpClient().PutAsync(storedBankUri, new StringContent(json, Encoding.UTF8, "application/json"));
                 string replyText = await response.Content.ReadAsStringAsync();
 
             }
