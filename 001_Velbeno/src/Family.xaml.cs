@@ -50,7 +50,7 @@ namespace Velbeno
             CurrentPage = IncomeTab;
         }
 
-        private async void Update(object sender, EventArgs e)
+        private async void SaveButton_OnClicked(object sender, EventArgs e)
         {
             var loadingPage = new LoadingPopupPage();
             await Navigation.PushPopupAsync(loadingPage);

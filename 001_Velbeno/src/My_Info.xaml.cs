@@ -219,7 +219,7 @@ namespace Velbeno
             }
         }
 
-        private async void b(object sender, EventArgs e) ////This function is used to Update the Profile pic
+        private async void EditPhoto_OnTapped(object sender, EventArgs e) ////This function is used to Update the Profile pic
         {
                 var loadingPage = new LoadingPopupPage();
 

@@ -211,7 +211,7 @@ namespace Velbeno.Mediclaim
             FromDate.IsEnabled = false;
             ToDate.IsEnabled = false;
 
-            StackLayout.IsVisible = true;
+            FollowUpFormLayout.IsVisible = true;
             FollowUpList.IsVisible = false;
             if (e == null || e.SelectedItem == null) return;
             try
@@ -306,7 +306,7 @@ namespace Velbeno.Mediclaim
 
         private async void VIEW_OnClicked(object sender, EventArgs e)
         {
-            StackLayout.IsVisible = false;
+            FollowUpFormLayout.IsVisible = false;
             await RefreshItems(true);
         }
 
@@ -317,7 +317,7 @@ namespace Velbeno.Mediclaim
             MonthlyReqAmount.IsEnabled = true;
             FromDate.IsEnabled = true;
             ToDate.IsEnabled = true;
-            StackLayout.IsVisible = true;
+            FollowUpFormLayout.IsVisible = true;
             FollowUpList.IsVisible = false;
         }
 
