@@ -394,8 +394,8 @@ namespace Velbeno
 
                 if (replyText == "\"Updated Successfully\"")
                 {
-                    var display = await this.DisplayAlert("Notification", replyText, "OK", "CANCEL");
-                    if (display)
+                    var accepted = await this.DisplayAlert("Notification", replyText, "OK", "CANCEL");
+                    if (accepted)
                     {
                         this.Navigation.RemovePage(this);
                     }
@@ -409,8 +409,8 @@ namespace Velbeno
             catch (Exception)
             {
                 await Navigation.RemovePopupPageAsync(loadingPage);
-                var display = await this.DisplayAlert("Notification", "Updated Successfully", "OK", "CANCEL");
-                if (display)
+                var accepted = await this.DisplayAlert("Notification", "Updated Successfully", "OK", "CANCEL");
+                if (accepted)
                 {
                     this.Navigation.RemovePage(this);
                 }

@@ -111,10 +111,10 @@ namespace Velbeno
 
                                 if (replyText == "\"Registeration Done Successfully\"")
                                 {
-                                    var res = await this.DisplayAlert("Notification", replyText, "OK", "CANCEL");
+                                    var accepted = await this.DisplayAlert("Notification", replyText, "OK", "CANCEL");
 
 
-                                    if (res)
+                                    if (accepted)
                                     {
                                         await Navigation.RemovePopupPageAsync(loadingPage);
                                         Navigation.RemovePage(this);

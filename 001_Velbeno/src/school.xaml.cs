@@ -415,8 +415,8 @@ namespace Velbeno
                     Percentage = Percentage.Text
                 });
                 await this.Navigation.RemovePopupPageAsync(loadingPage);
-                var response = await DisplayAlert("Notification", "School Details Filled Successfully", "OK", "CANCEL");
-                if (response)
+                var accepted = await DisplayAlert("Notification", "School Details Filled Successfully", "OK", "CANCEL");
+                if (accepted)
                 {
                     this.Navigation.RemovePage(this);
                 }

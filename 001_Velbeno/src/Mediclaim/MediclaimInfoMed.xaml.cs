@@ -184,9 +184,9 @@ namespace Velbeno.Mediclaim
                         StudID = signedInUser.ID_Increment,
                     });
 
-                    var result = await DisplayAlert("Notification", replyText, "OK", "CANCEL");
+                    var accepted = await DisplayAlert("Notification", replyText, "OK", "CANCEL");
 
-                    if (result)
+                    if (accepted)
                     {
                         Navigation.RemovePage(this);
                         return;
@@ -222,9 +222,9 @@ namespace Velbeno.Mediclaim
 
                 });
 
-                var result = await DisplayAlert("Notification", "Updated Successfully", "OK", "CANCEL");
+                var accepted = await DisplayAlert("Notification", "Updated Successfully", "OK", "CANCEL");
 
-                if (result)
+                if (accepted)
                 {
                     Navigation.RemovePage(this);
                 }
